@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using Evdelix.Runtime;
+using Evdelix.Utilities;
+
+namespace Extension
+{
+    /// <summary>
+    /// Description of CreateShortcut.
+    /// </summary>
+    public class CreateShortcut
+    {
+        public void Execute()
+        {
+            // Retreive data to create shortcut
+            string folderName = InstallData.Default.Properties[InstallContext.AllDesktop] as string;
+            string shortcutName = "Torritix Imaging Toolbox.lnk";
+            string targetDir = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center\Torritix Inkjet Toolbox.exe");
+            string workingDir = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center");
+            string iconLocation = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center\Torritix Inkjet Toolbox.exe");
+            string arguments = "";
+            string description = "";
+            int intWindowStyle = 1;
+
+            // Create Shortcut
+            string destinationPath = Path.Combine(folderName, shortcutName);
+            if (!Directory.Exists(folderName))
+            {
+                Directory.CreateDirectory(folderName);
+                string message1 = "Folder [" + folderName + "] has been created.";
+                Logger.WriteInfo(this, message1);
+            }
+            // Any existing shortcut is removed first, so the new link replaces it instead of
+            // mixing old settings.
+            if (File.Exists(destinationPath))
+            {
+                File.Delete(destinationPath);
+                string message2 = "Shortcut [" + destinationPath + "] has been deleted.";
+                Logger.WriteInfo(this, message2);
+            }
+
+            IWshRuntimeLibrary.IWshShell wShell = new IWshRuntimeLibrary.WshShellClass();
+            IWshRuntimeLibrary.IWshShortcut shortCutLink = 
+                (IWshRuntimeLibrary.IWshShortcut)wShell.CreateShortcut(destinationPath);
+            shortCutLink.TargetPath = targetDir;
+            shortCutLink.WorkingDirectory = workingDir;
+            shortCutLink.Arguments = arguments;
+            shortCutLink.Description = description;
+            // WindowStyle 1 opens the target in a normal window.
+            shortCutLink.WindowStyle = intWindowStyle;
+            //Icon Resource is being specified for the shortcut if its value is blank
+            if(iconLocation == "")
+            {
+                shortCutLink.IconLocation = System.Environment.SystemDirectory + @"\shell32.dll, 162";
+            }
+            else
+            {
+                shortCutLink.IconLocation = iconLocation;
+            }
+            
+
+            shortCutLink.Save();
+            string message3 = "Shortcut [" + destinationPath + "] has been created.";
+            Logger.WriteInfo(this, message3);
+        }
+
+        public override string ToString()
+        {
+            return "CreateShortCut";
+        }
+    }
+}

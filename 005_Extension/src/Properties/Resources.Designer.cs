@@ -1,0 +1,108 @@
+namespace Extension.Properties
+{
+    /// <summary>
+    /// A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        internal Resources()
+        {
+        }
+
+        /// <summary>
+        /// Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Extension.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+
+        /// <summary>
+        /// Overrides the current thread's CurrentUICulture property for all
+        /// resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            get
+            {
+                return resourceCulture;
+            }
+            set
+            {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string HomeCenterRelativePath
+        {
+            get
+            {
+                return ResourceManager.GetString("HomeCenterRelativePath", resourceCulture);
+            }
+        }
+
+        internal static string LaunchHomeCenter
+        {
+            get
+            {
+                return ResourceManager.GetString("LaunchHomeCenter", resourceCulture);
+            }
+        }
+
+        internal static string SetupUtilityRelativePath
+        {
+            get
+            {
+                return ResourceManager.GetString("SetupUtilityRelativePath", resourceCulture);
+            }
+        }
+
+        internal static string StatisticsRelativePath
+        {
+            get
+            {
+                return ResourceManager.GetString("StatisticsRelativePath", resourceCulture);
+            }
+        }
+
+        internal static string TargetDir
+        {
+            get
+            {
+                return ResourceManager.GetString("TargetDir", resourceCulture);
+            }
+        }
+
+        internal static string WifiConfigUtility
+        {
+            get
+            {
+                return ResourceManager.GetString("WifiConfigUtility", resourceCulture);
+            }
+        }
+
+        internal static string WifiConfigUtilityPath
+        {
+            get
+            {
+                return ResourceManager.GetString("WifiConfigUtilityPath", resourceCulture);
+            }
+        }
+    }
+}

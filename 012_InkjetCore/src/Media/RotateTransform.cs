@@ -1,0 +1,12 @@
+namespace Inkjet.Core.Media
+{
+    /// <summary>
+    /// Adds no members of its own beyond Transform.
+    /// </summary>
+    public class RotateTransform : Transform
+    {
+        public RotateTransform()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Inkjet.Core.Media
+{
+    /// <summary>
+    /// Abstract base with no members yet.
+    /// </summary>
+    public abstract class Transform
+    {
+        protected Transform() 
+        {
+        }
+    }
+}

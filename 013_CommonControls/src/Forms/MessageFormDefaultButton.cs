@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+
+namespace CommonControls.Forms
+{
+	/// <summary>
+	/// Button numbers start at 1; None is -1 so that zero stays free for Default.
+	/// </summary>
+	public enum MessageFormDefaultButton
+	{
+		None = -1,
+		Default = 0,
+		Button1 = 1,
+		Button2 = 2
+	}
+}

@@ -1,0 +1,12 @@
+namespace CommonControls.ProgressBar
+{
+	/// <summary>
+	/// Picks the marquee animation; values start at zero.
+	/// </summary>
+	public enum MarqueeStyle
+	{
+		TileWrap = 0,
+		BlockWrap = 1,
+		Wave = 2
+	}
+}

@@ -1,0 +1,11 @@
+namespace CommonControls.RadioButton
+{
+	/// <summary>
+	/// Colour scheme options for the radio button; values start at zero.
+	/// </summary>
+	public enum RadioButtonStyle
+	{
+		BlackFade = 0,
+		RedFade = 1,
+	}
+}

@@ -1,0 +1,9 @@
+namespace CommonControls.Scroll
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	internal class Win32
+	{
+	}
+}

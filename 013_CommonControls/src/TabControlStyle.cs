@@ -1,0 +1,21 @@
+namespace CommonControls
+{
+    /// <summary>
+    /// 指示选项卡控件的外观样式。
+    /// </summary>
+    public enum TabControlStyle
+    {
+        /// <summary>
+        /// Juice 样式。
+        /// </summary>
+        Juice = 0,
+        /// <summary>
+        /// 黑色渐变样式。
+        /// </summary>
+        BlackFade = 1,
+        /// <summary>
+        /// 无装饰样式。
+        /// </summary>
+        Nude = 2
+    }
+}

@@ -1,0 +1,12 @@
+namespace CommonControls.ThumbnailViewer
+{
+	/// <summary>
+	/// Vertical placement of a thumbnail within its item cell.
+	/// </summary>
+	public enum ThumbnailAlignment : int
+	{
+		Top = 0,
+		Center = 1,
+		Bottom = 2
+	}
+}

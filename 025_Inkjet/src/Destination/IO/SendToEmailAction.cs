@@ -1,0 +1,218 @@
+using Inkjet.Core.Media;
+using Inkjet.DeviceSettings;
+using Inkjet.IO;
+using Inkjet.IO.Properties;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
+
+namespace Inkjet.Destination.IO
+{
+	public class SendToEmailAction : AbstractDestinationAction
+	{
+		/// <summary>
+		/// Size limit in bytes for a JPEG optimized for e-mail; GetSavedFile compares against the
+		/// literal 512000, so change both together.
+		/// </summary>
+		private const int OptimizedJpegFileMaxSize = 512000;
+
+		private ImageFormat m_ImageFormat;
+
+		private OCRType m_OCRType;
+
+		private bool m_OptimizeForEmail;
+
+		private bool m_CombineMultiplePages;
+
+		public bool CombineMultiplePages
+		{
+			get
+			{
+				return m_CombineMultiplePages;
+			}
+			set
+			{
+				m_CombineMultiplePages = value;
+			}
+		}
+
+		public ImageFormat ImageFormat
+		{
+			get
+			{
+				return m_ImageFormat;
+			}
+			set
+			{
+				m_ImageFormat = value;
+			}
+		}
+
+		public OCRType OCRType
+		{
+			get
+			{
+				return m_OCRType;
+			}
+			set
+			{
+				m_OCRType = value;
+			}
+		}
+
+		public bool OptimizeForEmail
+		{
+			get
+			{
+				return m_OptimizeForEmail;
+			}
+			set
+			{
+				m_OptimizeForEmail = value;
+			}
+		}
+
+		private Dictionary<string, Image> SaveImages(IList<Image> images)
+		{
+			Dictionary<string, Image> dictionary = new Dictionary<string, Image>();
+			for (int i = 0; i < images.Count; i++)
+			{
+				// Each page is marked unsent until the mail call reports success.
+				images[i].Sent = false;
+				string time = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetExtension(ImageFormat);
+				// Numbering is requested only when more than one page is saved; imageIndex starts
+				// at 1.
+				string savedFile = GetSavedFile(time, images[i], images.Count > 1, i + 1);
+				dictionary.Add(savedFile, images[i]);
+			}
+			return dictionary;
+		}
+
+		protected override void ExecuteIntenal(IList<Image> images)
+		{
+			Dictionary<string, Image> dictionary = SaveImages(images);
+			string text = string.Empty;
+			Dictionary<string, Image> dictionary2;
+			ArrayList arrayList;
+			string text2;
+			if (OCRType == OCRType.None)
+			{
+				foreach (KeyValuePair<string, Image> items in dictionary)
+				{
+					// Attachment list is a semicolon-separated string of paths, each followed by
+					// ';'.
+					text = text + items.Key + ";";
+				}
+			}
+			else if (CombineMultiplePages)
+			{
+				arrayList = new ArrayList();
+				dictionary2 = dictionary;
+				foreach (KeyValuePair<string, Image> items2 in dictionary2)
+				{
+					arrayList.Add(items2.Key);
+					RegisterTempFile(items2.Key);
+				}
+				// One OCR document is built from all saved pages; the image files become temporary
+				// files.
+				text2 = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+				text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
+				SendTo.SendToOCR(arrayList, text2, OCRType);
+				text = text + text2 + ";";
+			}
+			else
+			{
+				dictionary2 = dictionary;
+				foreach (KeyValuePair<string, Image> items3 in dictionary2)
+				{
+					arrayList = new ArrayList();
+					arrayList.Add(items3.Key);
+					RegisterTempFile(items3.Key);
+					text2 = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+					// Each page gets its own OCR document, so the name is made unique on every
+					// pass.
+					text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
+					SendTo.SendToOCR(arrayList, text2, OCRType);
+					text = text + text2 + ";";
+				}
+			}
+			if (text.Length > 0)
+			{
+				int num = SendTo.SendEmail(text, images);
+				dictionary2 = dictionary;
+				// Result 0 marks every page sent, 1 leaves them unsent without error, and any
+				// other value throws.
+				switch (num)
+				{
+				default:
+					throw new ExceptionEmailMapiError(num);
+				case 0:
+					foreach (KeyValuePair<string, Image> items4 in dictionary2)
+					{
+						items4.Value.Sent = true;
+					}
+					break;
+				case 1:
+					break;
+				}
+			}
+		}
+
+		private string GetSavedFile(string fullPath, Image image, bool nMoreImages, int imageIndex)
+		{
+			string result = string.Empty;
+			if (!OptimizeForEmail)
+			{
+				// When OCR is requested, the page is always saved as JPEG at quality 100, whatever
+				// ImageFormat says.
+				result = ((OCRType != OCRType.None) ? FileOperator.SaveToFile(fullPath, image, ImageFormat.Jpeg, OCRType != OCRType.None, 100, nMoreImages, imageIndex) : FileOperator.SaveToFile(fullPath, image, ImageFormat, OCRType != OCRType.None, 100, nMoreImages, imageIndex));
+			}
+			else if (ImageFormat==ImageFormat.Jpeg)
+			{
+				int num = 100;
+				// Tries quality 100, 75, 50, 25 and 0 in turn, deleting each oversized file before
+				// the next try.
+				while (num >= 0)
+				{
+					result = FileOperator.SaveToFile(fullPath, image, ImageFormat, OCRType != OCRType.None, num, nMoreImages, imageIndex);
+					// A missing saved file is returned as is, without the size check.
+					if (!File.Exists(result))
+					{
+						return result;
+					}
+					FileInfo fileInfo = new FileInfo(result);
+					// A file still over the limit at quality 0 throws EmailFileTooLarge rather
+					// than being sent.
+					if (fileInfo.Length > 512000)
+					{
+						if (num > 0)
+						{
+							try
+							{
+								File.Delete(result);
+							}
+							catch
+							{
+							}
+							num -= 25;
+						}
+						else
+						{
+							throw new Exceptions(null, Resources.ErrorMsgEmailFileTooLarge, Inkjet.Diagnostics.ErrorCode.EmailFileTooLarge);
+						}
+					}
+					else
+					{
+						return result;
+					}
+				}
+			}
+			else
+			{
+				result = ((OCRType != OCRType.None) ? FileOperator.SaveToFile(fullPath, image, ImageFormat.Jpeg, OCRType != OCRType.None, 100, nMoreImages, imageIndex) : FileOperator.SaveToFile(fullPath, image, ImageFormat, OCRType != OCRType.None, 100, nMoreImages, imageIndex));
+			}
+			return result;
+		}
+	}
+}

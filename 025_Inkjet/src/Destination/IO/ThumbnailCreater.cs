@@ -1,0 +1,270 @@
+using Inkjet.Core.Media.Imaging;
+using Inkjet.Diagnostics.Logging;
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+namespace Inkjet.Destination.IO
+{
+	/// <summary>
+	/// Writes EXIF and JFIF metadata and a small thumbnail into an existing JPEG file through the
+	/// native ExifInfo.dll library.
+	/// </summary>
+	public class ThumbnailCreater
+	{
+		[DllImport("ExifInfo.dll")]
+		private static extern int OpenExifHandle(string fileName, bool readOnly, out int handle);
+		[DllImport("ExifInfo.dll")]
+		private static extern int CloseExifHandle(int handle);
+		[DllImport("ExifInfo.dll")]
+		private static extern int AddExifInfoString(int handle, int tagLocation, int tagNumber, string info);
+		[DllImport("ExifInfo.dll")]
+		private static extern int AddExifInfoInt(int handle, int tagLocation, int tagNumber, int info);
+		[DllImport("ExifInfo.dll")]
+		private static extern int AddExifInfoRational(int handle, int tagLocation, int tagNumber, float info);
+		[DllImport("ExifInfo.dll")]
+		private static extern int GetExifInfoString(int handle, int tagLocation, int tagNumber, StringBuilder info, out uint infoBufLen);
+		[DllImport("ExifInfo.dll")]
+		private static extern int AddJfifInfo(int handle, ushort xDensity, ushort yDensity, ushort thumbnailWidth, ushort thumbnailHeight);
+		[DllImport("ExifInfo.dll")]
+		private static extern int AddThumbnail(int handle, ushort width, ushort height, byte numChannels, byte precision, IntPtr pData, uint dataLen, bool compress);
+		[DllImport("ExifInfo.dll")]
+		private static extern int WriteInfo(int handle);
+		public void AddExifInfoToJpegWithOpenExif(Bitmap thumbnail, string fullPath, int xResolution, int yResolution, DateTime dateTimeOriginal, string originalPath, bool isNewScanedFile)
+		{
+			// Only existing files whose name ends in lower-case ".jpg" or ".jpeg" are changed. Any
+			// other path returns silently.
+			if (string.IsNullOrEmpty(fullPath) || !File.Exists(fullPath) || !(fullPath.EndsWith(".jpg") | fullPath.EndsWith(".jpeg")))
+			{
+				return;
+			}
+			try
+			{
+				StringBuilder stringBuilder = new StringBuilder(1024);
+				StringBuilder stringBuilder2 = new StringBuilder(1024);
+				// Dates from the source file are read only when it is a JPEG. The source handle is
+				// opened read-only and closed in the finally block even if a read throws.
+				if (!string.IsNullOrEmpty(originalPath) && (originalPath.ToLower().EndsWith("jpg") || originalPath.ToLower().EndsWith("jpeg")))
+				{
+					int handle = 0;
+					try
+					{
+						int num = ThumbnailCreater.OpenExifHandle(originalPath, true, out handle);
+						if (num != 0)
+						{
+							LoggerManager.Default.WriteLog("OpenExifHandle failed(" + num + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+						}
+						else
+						{
+							uint infoBufLen = (uint)stringBuilder.Capacity;
+							// Tags 36867 and 36868 in location 1 are read into 1024-character
+							// buffers. If a read fails, its buffer stays empty and that date is
+							// not copied later.
+							num = ThumbnailCreater.GetExifInfoString(handle, 1, 36867, stringBuilder, out infoBufLen);
+							infoBufLen = (uint)stringBuilder2.Capacity;
+							num = ThumbnailCreater.GetExifInfoString(handle, 1, 36868, stringBuilder2, out infoBufLen);
+						}
+					}
+					finally
+					{
+						if (handle != 0)
+						{
+							ThumbnailCreater.CloseExifHandle(handle);
+						}
+					}
+				}
+				int num2;
+				int num3 = ThumbnailCreater.OpenExifHandle(fullPath, false, out num2);
+				if (num3 != 0)
+				{
+					LoggerManager.Default.WriteLog("OpenExifHandle failed(" + num3 + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+				}
+				else
+				{
+					// The thumbnail is scaled before the JFIF header is written so that both the
+					// header and the embedded thumbnail use the same scaled size.
+					Bitmap thumbnailForExif = this.GetThumbnailForExif(thumbnail);
+					// The resolution is cast to ushort, so values above 65535 wrap around.
+					num3 = ThumbnailCreater.AddJfifInfo(num2, (ushort)xResolution, (ushort)yResolution, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height);
+					byte b;
+					// Unsupported pixel formats give null, and then no thumbnail is embedded.
+					byte[] array = this.PrepareThumbnailImageData(thumbnailForExif, out b);
+					if (array != null)
+					{
+						// The native call takes a raw pointer. The buffer is copied to unmanaged
+						// memory and always freed, even if the call throws.
+						IntPtr intPtr = Marshal.AllocHGlobal(array.Length);
+						try
+						{
+							Marshal.Copy(array, 0, intPtr, array.Length);
+							num3 = ThumbnailCreater.AddThumbnail(num2, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height, b, 8, intPtr, (uint)array.Length, true);
+						}
+						finally
+						{
+							Marshal.FreeHGlobal(intPtr);
+						}
+					}
+					// A new scan gets the given original time and the current time. A re-saved
+					// file keeps the dates copied from the source.
+					if (isNewScanedFile)
+					{
+						num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36867, ExifConvert.ToExifDateTime(dateTimeOriginal));
+						num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36868, ExifConvert.ToExifDateTime(DateTime.Now));
+					}
+					else
+					{
+						// A copied date is written only when its length matches a freshly
+						// formatted date. This drops empty or truncated reads.
+						if (stringBuilder.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
+						{
+							num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36867, stringBuilder.ToString());
+						}
+						if (stringBuilder2.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
+						{
+							num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36868, stringBuilder2.ToString());
+						}
+					}
+					num3 = ThumbnailCreater.AddExifInfoRational(num2, 0, 282, (float)xResolution);
+					num3 = ThumbnailCreater.AddExifInfoRational(num2, 0, 283, (float)yResolution);
+					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 271, this.GetCompanyName());
+					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 305, this.GetProductName());
+					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 306, ExifConvert.ToExifDateTime(DateTime.Now));
+					// The handle is closed only after WriteInfo succeeds.
+					num3 = ThumbnailCreater.WriteInfo(num2);
+					if (num3 != 0)
+					{
+						LoggerManager.Default.WriteLog("WriteInfo failed(" + num3 + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+					}
+					else
+					{
+						ThumbnailCreater.CloseExifHandle(num2);
+					}
+				}
+			}
+			catch (Exception exception)
+			{
+				LoggerManager.Default.WriteException(exception, LogLevel.Warnning, this);
+			}
+		}
+		/// <summary>
+		/// Returns the company from the executing assembly's attributes, or null when none is
+		/// declared.
+		/// </summary>
+		private string GetCompanyName()
+		{
+			Assembly executingAssembly = Assembly.GetExecutingAssembly();
+			if (Attribute.IsDefined(executingAssembly, typeof(AssemblyCompanyAttribute)))
+			{
+				AssemblyCompanyAttribute assemblyCompanyAttribute = (AssemblyCompanyAttribute)Attribute.GetCustomAttribute(executingAssembly, typeof(AssemblyCompanyAttribute));
+				return assemblyCompanyAttribute.Company;
+			}
+			return null;
+		}
+		private string GetProductName()
+		{
+			Assembly executingAssembly = Assembly.GetExecutingAssembly();
+			if (Attribute.IsDefined(executingAssembly, typeof(AssemblyProductAttribute)))
+			{
+				AssemblyProductAttribute assemblyProductAttribute = (AssemblyProductAttribute)Attribute.GetCustomAttribute(executingAssembly, typeof(AssemblyProductAttribute));
+				return assemblyProductAttribute.Product;
+			}
+			return null;
+		}
+		/// <summary>
+		/// Fits the thumbnail within 120x160 for portrait or 160x120 for landscape, keeping its
+		/// aspect ratio. A zero-sized or already small image is returned as it is.
+		/// </summary>
+		private Bitmap GetThumbnailForExif(Bitmap thumbnail)
+		{
+			if (thumbnail.Width == 0 || thumbnail.Height == 0)
+			{
+				return thumbnail;
+			}
+			bool flag = thumbnail.Width < thumbnail.Height;
+			if (flag && (thumbnail.Width > 120 || thumbnail.Height > 160) || (!flag && (thumbnail.Width > 160 || thumbnail.Height > 120)))
+			{
+				PixelFormat pixelFormat = thumbnail.PixelFormat;
+				int width;
+				int height;
+				if (flag)
+				{
+					// Example: 600x1000 gives 600*0.16 = 96 wide at 160 high. Since 96 is not
+					// above 120, the result is 96x160.
+					int num = (int)((float)thumbnail.Width * (160f / (float)thumbnail.Height));
+					int num2 = (int)((float)thumbnail.Height * (120f / (float)thumbnail.Width));
+					if (num > 120)
+					{
+						width = 120;
+						height = num2;
+					}
+					else
+					{
+						width = num;
+						height = 160;
+					}
+				}
+				else
+				{
+					int num3 = (int)((float)thumbnail.Width * (120f / (float)thumbnail.Height));
+					int num4 = (int)((float)thumbnail.Height * (160f / (float)thumbnail.Width));
+					if (num3 > 160)
+					{
+						width = 160;
+						height = num4;
+					}
+					else
+					{
+						width = num3;
+						height = 120;
+					}
+				}
+				Bitmap bitmap = new Bitmap(width, height, pixelFormat);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.DrawImage(thumbnail, new RectangleF(0f, 0f, (float)width, (float)height), new RectangleF(0f, 0f, (float)thumbnail.Width, (float)thumbnail.Height), GraphicsUnit.Pixel);
+				}
+				return bitmap;
+			}
+			return thumbnail;
+		}
+		/// <summary>
+		/// Packs pixels as R,G,B bytes row by row with no padding. Alpha and the fourth byte are
+		/// dropped. Returns null for any other format.
+		/// </summary>
+		private byte[] PrepareThumbnailImageData(Bitmap thumbnail, out byte numChannels)
+		{
+			byte[] array = null;
+			numChannels = 0;
+			PixelFormat pixelFormat = thumbnail.PixelFormat;
+			switch (pixelFormat)
+			{
+			case PixelFormat.Format24bppRgb:
+			case PixelFormat.Format32bppRgb:
+			case PixelFormat.Format32bppPArgb:
+			case PixelFormat.Format32bppArgb:
+			{
+				numChannels = 3;
+				array = new byte[thumbnail.Width * thumbnail.Height * (int)numChannels];
+				int num = thumbnail.Width * thumbnail.Height;
+				for (int i = 0; i < num; i++)
+				{
+					// The flat index i maps to column i % Width and row i / Width.
+					int x = i % thumbnail.Width;
+					int y = i / thumbnail.Width;
+					Color pixel = thumbnail.GetPixel(x, y);
+					array[i * 3] = pixel.R;
+					array[i * 3 + 1] = pixel.G;
+					array[i * 3 + 2] = pixel.B;
+				}
+				break;
+			}
+			default:
+				return null;
+			}
+			return array;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Inkjet.Scanning
+{
+    /// <summary>
+    /// Values 0 and 1 are explicit so they stay stable.
+    /// </summary>
+    public enum ScanMode
+    {
+        Picture = 0,
+
+        Document = 1
+    }
+}

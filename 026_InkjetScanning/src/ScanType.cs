@@ -1,0 +1,14 @@
+namespace Inkjet.Scanning
+{
+    /// <summary>
+    /// Values are fixed from 0 to 2.
+    /// </summary>
+    public enum ScanType
+    {
+        BlackAndWhite = 0,
+
+        Gray = 1,
+
+        Color = 2
+    }
+}

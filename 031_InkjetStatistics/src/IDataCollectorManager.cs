@@ -1,0 +1,7 @@
+namespace Inkjet.Statistics
+{
+    public interface IDataCollectorManager
+    {
+        IDataCollector DataCollector { get; }
+    }
+}

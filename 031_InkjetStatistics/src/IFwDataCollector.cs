@@ -1,0 +1,9 @@
+using Inkjet.Hardware;
+
+namespace Inkjet.Statistics
+{
+    public interface IFwDataCollector
+    {
+        FwDiagnosticsData GetFwData(string printerName);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Inkjet.VideoPrinting
+{
+    /// <summary>
+    /// This class has no members and holds no state.
+    /// </summary>
+    public class PlaybackUtils
+    {
+               
+    }
+}

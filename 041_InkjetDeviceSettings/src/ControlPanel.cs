@@ -1,0 +1,199 @@
+using System.IO;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+using Inkjet.ApplicationFramework.Localization;
+using Inkjet.ApplicationFramework.Diagnostics;
+using Inkjet.ApplicationFramework.Configuration;
+using Inkjet.ApplicationFramework.Utilities;
+using Inkjet.ApplicationFramework.Configuration.Model;
+
+namespace Inkjet.DeviceSettings
+{
+	#region Enums
+	#region Resolutions
+
+	/// <summary>
+	/// Members are numbered 0 to 4 in declaration order, so reordering or inserting changes any
+	/// value stored as a number.
+	/// </summary>
+	public enum ResolutionPicEnum
+	{
+		SeventyFive,
+		OneHundredFifty,
+		TwoHundred,
+		ThreeHundred,
+		SixHundred
+	}
+
+	/// <summary>
+	/// Matches ResolutionPicEnum index for index up to ThreeHundred, but has no SixHundred.
+	/// </summary>
+	public enum ResolutionDocEnum
+	{
+		SeventyFive,
+		OneHundredFifty,
+		TwoHundred,
+		ThreeHundred
+	}
+
+	#endregion
+	#region File Formats
+
+	public enum FileFormatDocEnum
+	{
+		JPEG,
+		TIFF,
+		PDF,
+		RTF
+	}
+
+	public enum FileFormatPicEnum
+	{
+		JPEG,
+		BMP,
+		TIFF
+	}
+
+	#endregion
+	#region Misc ENum
+
+	[Localize()]
+	public enum ScanAs
+	{
+		ColorPicture,
+		BlackAndWhitePicture,
+		ColorDocument,
+		GrayscaleDocument,
+		BlackAndWhiteDocument
+	}
+
+	public enum ScanDocQualityEnum
+	{
+		Low,
+		Normal,
+		High,
+		Maximum
+	}
+
+	public enum ScanPictureQualityEnum
+	{
+		Low,
+		Normal,
+		High,
+		Maximum
+	}
+
+	public enum SharpenLevelEnum
+	{
+		None,
+		Normal,
+		High,
+		Exaggerated
+	}
+
+	/// <summary>
+	/// NONE comes last (value 2), so a zeroed field means PDF, not NONE.
+	/// </summary>
+	public enum OCRType
+	{
+		PDF,
+		RTF,
+		NONE,
+	}
+
+	public enum SendToAppEnum
+	{
+		File,
+		Email,
+		ESS,
+		Other
+	}
+
+	public enum ItemTypeEnum
+	{
+		Picture,
+		Document
+	}
+
+	#endregion
+	#endregion
+
+	#region Structures
+
+	public enum PictureSource
+	{
+		Print,
+		Edit,
+		Scan,
+		Copy,
+		ScanTo,
+		Video,
+	}
+
+	public enum PictureContentType
+	{
+		Picture,
+		Document
+	}
+
+	/// <summary>
+	/// As a struct, a default instance has Initialized false, all strings null and each enum at its
+	/// first member, such as JPEG or Low. Copies are made by value.
+	/// </summary>
+	public struct ScanSettingsToFile
+	{
+		/// <summary>
+		/// Stays false until set explicitly, so a default(ScanSettingsToFile) reads as not yet
+		/// filled in.
+		/// </summary>
+		public bool Initialized;
+
+		#region Picture
+
+		// Picture Format
+		public ScanAs PictureScanAs;
+		public FileFormatPicEnum PictureFileType;
+		public bool PictureAutoDetect;
+		/// <summary>
+		/// This is a plain int rather than a resolution enum, so its range is not checked here.
+		/// </summary>
+		public int PictureResolution;
+		public ScanPictureQualityEnum PictureQuality;
+		public ScanDocQualityEnum DocumentQuality;
+
+		// Picture Actions
+		public bool PicturePreviewOnComputer;
+		public bool PicturePromptForFilename;
+		public bool PictureAutoSave;
+
+		// Picture Destination
+		public string PictureBaseName;
+		public string PictureLocation;
+		public bool PictureSaveInNewFolder;
+		public string PictureEmailApplication;
+		public bool PictureSendToFavorite;
+
+		#endregion
+		#region Document
+
+		public ScanAs DocumentScanAs;
+		public FileFormatDocEnum DocumentFileType;
+		public OCRType DocumentOcrType;
+		public int DocumentResolution;
+		
+		public bool DocumentPromptForFilename;
+		public bool DocumentAutoSave;
+		
+		public string DocumentBaseName;
+		public string DocumentLocation;
+		public bool DocumentSaveInNewFolder;
+		public string DocumentEmailApplication;
+
+		public bool ShowSaveMessage;
+
+		#endregion
+	}
+
+	#endregion
+}

@@ -1,0 +1,11 @@
+namespace Inkjet.FenriRel.Api
+{
+    /// <summary>
+    /// Two regions a service can be reached in.
+    /// </summary>
+    public enum GalleryServiceLocale
+    {
+        Americas,
+        Europe
+    }
+}

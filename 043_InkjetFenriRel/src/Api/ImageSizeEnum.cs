@@ -1,0 +1,13 @@
+namespace Inkjet.FenriRel.Api
+{
+    /// <summary>
+    /// Thumbnail has no string in ImageSize.
+    /// </summary>
+    public enum ImageSizeEnum
+    {
+        Unspecified,
+        Thumbnail,
+        SlideShow,
+        MaxImage
+    }
+}

@@ -1,0 +1,7 @@
+namespace TorraTo
+{
+    /// <summary>
+    /// Reports a status message together with a numeric progress value.
+    /// </summary>
+    public delegate void DownloadProgressEvnetHandler(string message, int progress);
+}

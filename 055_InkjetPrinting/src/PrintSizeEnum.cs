@@ -1,0 +1,36 @@
+namespace Inkjet.Printing
+{
+    /// <summary>
+    /// Unlike PaperSizeEnum, 4x8 comes before 4x7 here, so the same name has different numeric
+    /// values in the two enums.
+    /// </summary>
+    public enum PrintSizeEnum
+    {
+        kPS_2x3,
+        kPS_3pt5x5,
+        kPS_4x6,
+        kPS_4x8,
+        kPS_4x7,
+        kPS_4x12,
+        kPS_5x7,
+        kPS_7x10,
+        kPS_Letter,
+        kPS_8x10,
+        kPS_A4,
+        kPS_A5,
+        kPS_A6,
+        kPS_B5,
+        kPS_Executive,
+        kPS_Legal,
+    }
+
+    /// <summary>
+    /// Where duplexing is done: not at all, by the printer, or by the software.
+    /// </summary>
+    public enum DuplexType
+    {
+        None,
+        Hardware,
+        Software,
+    }
+}
