@@ -60,6 +60,14 @@ namespace Inkjet.Diagnostics
         }
 
         /// <summary>
+        /// Creates the shared instance for a program that registers its error service.
+        /// </summary>
+        public static ErrorManager CreateSharedInstance(object service)
+        {
+            return Default;
+        }
+
+        /// <summary>
         /// 初始化函数，设置子组件代号
         /// </summary>
         /// <param name="subComponentID">子组件代号</param>
