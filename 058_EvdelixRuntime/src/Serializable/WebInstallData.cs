@@ -18,7 +18,13 @@ namespace Evdelix.Runtime.Serializable
             Write,
 
             [XmlEnum(Name = "All")]
-            ReadAndWrite = 2
+            ReadAndWrite = 2,
+
+            /// <summary>
+            /// The item is neither read nor written (InstallFromWebSetRegistry skips it).
+            /// </summary>
+            [XmlEnum(Name = "None")]
+            NONE = 3
         }
 
       public class WebInstallKeyItem
