@@ -11,7 +11,7 @@ namespace Inkjet.Configuration
         /// <summary>
         /// Must run before any getter.
         /// </summary>
-        void Initialize(string configFilePath, Assembly assembly, string resourceName);
+        void Initialize(string productFilePath, Assembly assembly, string baseFileName);
         string GetStringValue(string propertyName, string defaultValue);
         int GetIntValue(string propertyName, int defaultValue);
         bool GetBoolValue(string propertyName, bool defaultValue);

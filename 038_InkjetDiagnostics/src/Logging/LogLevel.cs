@@ -17,7 +17,7 @@ namespace Inkjet.Diagnostics.Logging
 	{
 		Low = 1,
 		Normal = 2, Medium = 2, Unknown = 2, Informational = 2,
-		High = 3, HIGH = 3, Warning = 3,
+		High = 3, HIGH = 3, HIGH_PRIORITY = 3, Warning = 3,
 		Critical = 4, Error = 4,
 	}
 
@@ -26,12 +26,12 @@ namespace Inkjet.Diagnostics.Logging
 		Debug = 1,
 		Info = 2, SETTINGS = 2, CONTROL = 2,
 		Warning = 3,
-		Error = 4, Unhandled = 4,
+		Error = 4, Unhandled = 4, Critical = 4,
 	}
 
 	public enum LoggingLevel
 	{
-		debug = 1,
+		debug = 1, Debug = 1,
 		Normal = 2, Information = 2, info = 2,
 		Warn = 3, Warning = 3,
 		Error = 4, Critical = 4,
@@ -72,7 +72,7 @@ namespace Inkjet.Diagnostics.Logging
 
 	public enum LoggerLevel
 	{
-		Error = 4,
+		Error = 4, Fatal = 4,
 	}
 
 	public enum LogPriorityID
