@@ -111,6 +111,34 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void LevelAboveTheRangeIsClampedAndLetsDebugEntriesThrough()
+        {
+            using (RegistryKey program = Registry.CurrentUser.OpenSubKey(m_LoggingKeyPath + "\\" + ProgramKey, true))
+            {
+                program.SetValue("Level", 7, RegistryValueKind.DWord);
+            }
+            LoggerManager.Default.EnterLoggingStage("Diagnostics Test Log", LogFileType.Html, ProgramKey);
+
+            LoggerManager.Write("TraceKept", LoggingLevel.debug, LogCategory.Trace, this);
+
+            Assert.Contains("TraceKept", ReadLog());
+        }
+
+        [Fact]
+        public void TextStageWritesAUnicodePlainTextLog()
+        {
+            Directory.CreateDirectory(m_LogFolder);
+            LoggerManager.Default.EnterLoggingStage("Diagnostics Test Log", LogFileType.TEXT, ProgramKey);
+
+            Logger.Log(this, "StepFailed", 0);
+            LoggerManager.Default.ExitLoggingStage();
+
+            string log = File.ReadAllText(Path.Combine(m_LogFolder, "Diagnostics Test Log.txt"), System.Text.Encoding.Unicode);
+            Assert.Contains("ERROR", log);
+            Assert.Contains("StepFailed", log);
+        }
+
+        [Fact]
         public void LogRollsOverPastTwoMegabytes()
         {
             LoggerManager.Default.EnterLoggingStage("Diagnostics Test Log", LogFileType.Html, ProgramKey);
