@@ -39,7 +39,8 @@ namespace ShellLib
 			ControlPanel,
 			Network,
 			RecycleBin,
-			MyVideo
+			MyVideo,
+			MyVideos = MyVideo
 		}
 
 		/// <summary>

@@ -394,7 +394,7 @@ namespace Inkjet.Utilities
                 IntPtr.Zero,
                 IntPtr.Zero,
                 path,
-                ref eaten,
+                out eaten,
                 out pldFolderPath,
                 ref folderAttrs);
 
