@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Windows.Input;
 
 namespace Inkjet.Core
 {

@@ -1,7 +1,6 @@
 using System.Configuration;
 using Inkjet.Configuration;
 using Inkjet.Core.Configuration.Packages;
-using Inkjet.Core.Configuration.Printing;
 
 namespace Inkjet.Core.Configuration
 {

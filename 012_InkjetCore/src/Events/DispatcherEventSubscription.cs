@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite;
 using System.Windows;
 
 namespace Inkjet.Core.Events

@@ -83,7 +83,7 @@ namespace Inkjet.Core.Media
                 // the box's rotated local coordinates.
                 g.TranslateTransform((float)textBox.TextBounds.OriginalPosition.X,
                     (float)textBox.TextBounds.OriginalPosition.Y);
-                g.RotateTransform(textBox.TextBounds.RotateAngle);
+                g.RotateTransform((float)textBox.TextBounds.RotateAngle);
                 g.SetClip(textBox.TextBounds.Rectangle);
 
 
@@ -106,7 +106,7 @@ namespace Inkjet.Core.Media
                 SolidBrush solidBrush = new SolidBrush(textBox.TextColor);
 
                 textBox.DrawStringOnImage(g, textBox.TextContent, rightFont, solidBrush,
-                    textBox.TextBounds.Rectangle, sf, textBox.TextBounds.OperationRatio, hiQualityFont);
+                    textBox.TextBounds.Rectangle, sf, (float)textBox.TextBounds.OperationRatio, hiQualityFont);
                 g.Dispose();
             }
         }

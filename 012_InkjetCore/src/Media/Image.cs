@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
-using Inkjet.Core.Resource;
 using System.Drawing;
 using Inkjet.Diagnostics.Logging;
 

@@ -105,5 +105,13 @@ namespace Inkjet.Core.Media
             return result;
         }
         #endregion
+
+        /// <summary>
+        /// Image libraries whose folders list their own sub folders have nothing to refresh here.
+        /// </summary>
+        public override bool RefreshSubFolders(MediaFolder folder)
+        {
+            return true;
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace Inkjet.Core.Media
                     {
                         // The source image is disposed after it is copied, so the returned bitmap
                         // does not depend on it.
-                        using (Image image = Image.FromFile(element.Path))
+                        using (System.Drawing.Image image = System.Drawing.Image.FromFile(element.Path))
                         {
                             try
                             {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Collections.Generic;
-using Inkjet.Core.Image;
 using Inkjet.Diagnostics.Logging;
 
 namespace Inkjet.Core.Media

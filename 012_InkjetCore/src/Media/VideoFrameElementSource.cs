@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using Inkjet.Core.Utils;
 
 namespace Inkjet.Core.Media
 {

@@ -1,4 +1,3 @@
-using Inkjet.Core.Utils;
 using System;
 using System.IO;
 using System.Reflection;

@@ -137,10 +137,8 @@ namespace Inkjet.Core.Packages
         /// <summary>
         /// 获取或设置组件的加载模式
         /// </summary>
-        public int LoadingMode
+        public LoadingMode LoadingMode
         {
-            // Declared as int here, while PackageInfo.LoadingMode uses the LoadingMode enum, so
-            // callers must convert between them.
             get;
             set;
         }

@@ -122,7 +122,7 @@ namespace Inkjet.Core.Packages
                 {
                     foreach (var ct in packageInfo.BelongToCategories)
                     {
-                        if (ct == categoryName)
+                        if (ct == categoryName || categoryName == Categories.All)
                         {
                             packageGroup.Add(packageInfo);
                             // Stops at the first matching category, so each package is listed

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.Practices.Composite.Regions;
 
 namespace Inkjet.Core.Regions
 {

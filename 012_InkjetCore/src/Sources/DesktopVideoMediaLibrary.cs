@@ -39,5 +39,16 @@ namespace Inkjet.Core.Sources
             file.LocalPath = file.FullPath;
             return file;
         }
+
+        public override bool HasSubFolders(MediaFolder folder)
+        {
+            // As in DesktopImageMediaLibrary: the desktop folders answer this themselves.
+            throw new System.NotSupportedException();
+        }
+
+        public override bool RefreshSubFolders(MediaFolder folder)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -83,6 +83,57 @@ namespace Inkjet.Core.Tray
         }
 
 
+        public virtual IMediaElementTray Insert(MediaElement item, int index)
+        {
+            if (item == null)
+                throw new ArgumentNullException();
+
+            var newItem = new MediaElementInfo(item);
+            item.Properties["MediaElementInfoString"] = new WeakReference(newItem);
+            MediaElementInfoCollection.Insert(index, newItem);
+
+            if (IsCapacityActive && !ChainOperation)
+            {
+                IsOverFlow();
+            }
+
+            return this;
+        }
+
+        public virtual IMediaElementTray InsertRange(IEnumerable<MediaElement> items, int index)
+        {
+            if (items == null)
+                throw new ArgumentNullException();
+
+            ChainOperationCount++;
+
+            foreach (MediaElement item in items)
+                Insert(item, index++);
+
+            if (IsCapacityActive)
+            {
+                IsOverFlow();
+            }
+
+            ChainOperationCount--;
+
+            return this;
+        }
+
+        /// <summary>
+        /// Puts newItem where oldItem stands, keeping its selected and dirty flags.
+        /// </summary>
+        public virtual void Replace(MediaElement newItem, MediaElement oldItem)
+        {
+            if (newItem == null || oldItem == null)
+                throw new ArgumentNullException();
+
+            MediaElementInfo oldInfo = GetMediaElementInfo(oldItem);
+            var newInfo = new MediaElementInfo(newItem) { IsSelected = oldInfo.IsSelected, IsDirty = oldInfo.IsDirty };
+            newItem.Properties["MediaElementInfoString"] = new WeakReference(newInfo);
+            MediaElementInfoCollection[MediaElementInfoCollection.IndexOf(oldInfo)] = newInfo;
+        }
+
         public virtual void Remove(MediaElement item)
         {
             if (item == null)

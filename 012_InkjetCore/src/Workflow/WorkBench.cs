@@ -48,7 +48,7 @@ namespace Inkjet.Core.Workflow
                 // Paths are kept per workflow in user settings, keyed by
                 // CurrentWorkflow.ToString(). Workflows with the same string share one path, and
                 // StringDictionary keys ignore case.
-                StringDictionary path = Settings.Default.DefaultBrowsePath;
+                StringDictionary path = Properties.Settings.Default.DefaultBrowsePath;
 
                 if ((path != null) && (null != this.CurrentWorkflow) && (path.Count != 0))
                 {
@@ -71,7 +71,7 @@ namespace Inkjet.Core.Workflow
                     return;
                 }
 
-                StringDictionary paths = Settings.Default.DefaultBrowsePath;
+                StringDictionary paths = Properties.Settings.Default.DefaultBrowsePath;
                 if (null == paths)
                 {
                     paths = new StringDictionary();
@@ -79,10 +79,10 @@ namespace Inkjet.Core.Workflow
 
                 paths[this.CurrentWorkflow.ToString()] = value;
                 // Reassigning stores the new dictionary when the setting was null.
-                Settings.Default.DefaultBrowsePath = paths;
+                Properties.Settings.Default.DefaultBrowsePath = paths;
 
                 // Each assignment saves the user settings immediately.
-                Settings.Default.Save();
+                Properties.Settings.Default.Save();
             }
         }
 

@@ -4,6 +4,8 @@ using System.IO;
 
 namespace Inkjet.Core.Media.Imaging
 {
+    using Image = System.Drawing.Image;
+
     public class ExifConvert
     {
         public static DateTime ToDateTime(string exifDateTime)

@@ -8,6 +8,8 @@ using Inkjet.Diagnostics.Logging;
 
 namespace Inkjet.Core.Media.Imaging
 {
+    using Image = System.Drawing.Image;
+
     /// <summary>
     /// Reads EXIF values through the native ExifInfo.dll using integer handles. Each handle
     /// returned by OpenExif should be passed to CloseExif.

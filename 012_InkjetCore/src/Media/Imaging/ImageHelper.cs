@@ -6,6 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Inkjet.Core.Media.Imaging
 {
+    using Image = System.Drawing.Image;
+
     /// <summary>
     /// Static helpers for loading, resizing and thumbnailing bitmaps. Several paths fall back to
     /// drawing the image in horizontal strips when GDI+ runs out of memory.

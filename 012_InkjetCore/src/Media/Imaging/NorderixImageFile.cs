@@ -6,8 +6,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
+using HighResolutionInterplate;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Diagnostics.Performance;
 
 namespace Inkjet.Core.Media.Imaging
 {

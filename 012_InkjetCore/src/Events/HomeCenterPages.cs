@@ -1,0 +1,10 @@
+namespace Inkjet.Core.Events
+{
+    /// <summary>
+    /// The pages of the home center that navigation events name.
+    /// </summary>
+    public enum HomeCenterPages
+    {
+        Home,
+    }
+}

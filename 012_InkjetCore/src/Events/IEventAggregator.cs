@@ -1,0 +1,10 @@
+namespace Inkjet.Core.Events
+{
+    /// <summary>
+    /// Hands out one shared instance of each event type.
+    /// </summary>
+    public interface IEventAggregator
+    {
+        TEventType GetEvent<TEventType>() where TEventType : EventBase;
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+
+namespace Inkjet.Core.Media.VideoOperation
+{
+    /// <summary>
+    /// Playback speed in 1/128 steps of normal speed; negative values play backwards, and the
+    /// two one-frame values step a single frame. Other names of the same values follow.
+    /// </summary>
+    public enum PlaySpeed
+    {
+        _Minus256 = -256,
+        _Minus128 = -128,
+        PlaySpeed_Back1Frame = -1,
+        PlaySpeed_1Frame = 1,
+        _64 = 64,
+        _128 = 128,
+        _256 = 256,
+        _512 = 512,
+
+        PlaySpeed_Normal = _128,
+        Normal = _128,
+        Default = _128,
+        Reverse = _Minus128,
+        X4 = _512,
+    }
+
+    /// <summary>
+    /// How playback repeats: once, in a loop, within limits, or segment after segment.
+    /// </summary>
+    [Flags]
+    public enum PlayMode
+    {
+        OnlyOnce = 0,
+        Loop = 1,
+        Limit = 2,
+        Sequential = 4,
+
+        PM_ONCE = OnlyOnce,
+        PM_REPEAT = Loop,
+    }
+
+    /// <summary>
+    /// The state of a player. Other names of the same values follow.
+    /// </summary>
+    public enum PlayStatus
+    {
+        Unknown,
+        Opened,
+        Started,
+        Paused,
+        Stopped,
+        Finished,
+        Closed,
+        StepForward,
+        StepBackward,
+        Seek,
+        Grab,
+
+        Playing = Started,
+        Pause = Paused,
+        Stop = Stopped,
+        End = Finished,
+        Grabbing = Grab,
+    }
+}
