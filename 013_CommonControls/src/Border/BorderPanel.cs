@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 namespace CommonControls.Border
 {
+    using Panel = System.Windows.Forms.Panel;
 	/// <summary>
 	/// Panel that draws a rectangular border and keeps at most one inner control, sized to fill the
 	/// area inside the border.

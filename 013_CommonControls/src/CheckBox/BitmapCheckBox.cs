@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Inkjet.Diagnostics.Logging;
 using CommonControls.Button;
+using ButtonState = CommonControls.Button.ButtonState;
 
 namespace CommonControls.CheckBox
 {

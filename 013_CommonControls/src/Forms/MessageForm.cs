@@ -12,6 +12,7 @@ using CommonControls.Properties;
 
 namespace CommonControls.Forms
 {
+    using Panel = System.Windows.Forms.Panel;
     using Button = System.Windows.Forms.Button;
 
     /// <summary>

@@ -9,12 +9,12 @@ namespace CommonControls.Forms
     /// <summary>
     /// 带黑色渐变背景的窗体
     /// </summary>
-    public class SysDefaultFontBlackFadeForm : CustomBorderForm
+    public class BlackFadeForm : CustomBorderForm
     {
         /// <summary>
         /// 构造函数
         /// </summary>
-        public SysDefaultFontBlackFadeForm()
+        public BlackFadeForm()
         {
             // The style is built once per instance; every window button and the frame image come
             // from the shared resource set.

@@ -12,13 +12,14 @@ using CommonControls.Properties;
 
 namespace CommonControls.Forms
 {
+    using Panel = System.Windows.Forms.Panel;
     using Button = System.Windows.Forms.Button;
 
     /// <summary>
     /// 系统错误消息对话框(使用系统默认字体)
     /// </summary>
     [System.ComponentModel.DesignerCategory("form")]
-    public sealed class SysDefaultFontErrorMessageForm : SysDefaultFontBlackFadeForm
+    public sealed class SysDefaultFontErrorMessageForm : BlackFadeForm
     {
         #region const and readonly field
 

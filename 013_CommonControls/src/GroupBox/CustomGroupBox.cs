@@ -6,6 +6,7 @@ using Inkjet.Diagnostics.Logging;
 
 namespace CommonControls.GroupBox
 {
+    using Panel = System.Windows.Forms.Panel;
     /// <summary>
     /// User customer groupbox control.
     /// </summary>

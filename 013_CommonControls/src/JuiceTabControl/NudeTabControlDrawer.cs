@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
-using CommonControls.Drawing;
 
 namespace CommonControls.JuiceTabControl
 {

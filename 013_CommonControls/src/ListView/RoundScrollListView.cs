@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using CommonControls.Scroll;
-using Win32;
+using static CommonControls.ListView.Win32;
 
 
 namespace CommonControls.ListView

@@ -1,5 +1,4 @@
 using CommonControls.Properties;
-using CommonControls.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Inkjet.Core;
 using Inkjet.Core.Media;
-using Inkjet.Core.PageFlip;
 using Inkjet.Core.Tray;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Utilities;
@@ -16,6 +15,8 @@ using BackgroundWorker = Inkjet.Utilities.BackgroundWorker;
 
 namespace CommonControls.Picture
 {
+    using Label = System.Windows.Forms.Label;
+    using Panel = System.Windows.Forms.Panel;
     /// <summary>
     /// 图片显示控件，同时显示一组图片
     /// </summary>

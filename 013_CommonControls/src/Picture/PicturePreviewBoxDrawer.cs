@@ -3,7 +3,6 @@ using System.Drawing;
 
 using Inkjet.Diagnostics.Logging;
 using CommonControls.Utility;
-using CommonControls.Resources;
 
 namespace CommonControls.Picture
 {

@@ -8,6 +8,10 @@ namespace CommonControls.ProgressBar
 	public enum BarType
 	{
 		Progress = 0,
-		Marquee = 1
+		Marquee = 1,
+		// Other names callers use for the same two kinds.
+		Normal = Progress,
+		Discrete = Progress,
+		Background = Marquee
 	}
 }

@@ -6,6 +6,12 @@ namespace CommonControls.ProgressBar
 	public enum DrawMethod
 	{
 		Tile = 0,
-		Stretch = 1
+		Stretch = 1,
+		// Other names callers use for the same two methods.
+		Normal = Stretch,
+		Fill = Stretch,
+		Glass = Stretch,
+		Block = Tile,
+		Line = Tile
 	}
 }

@@ -7,6 +7,12 @@ namespace CommonControls.ProgressBar
 	{
 		TileWrap = 0,
 		BlockWrap = 1,
-		Wave = 2
+		Wave = 2,
+		// Other names callers use for the same animations.
+		Normal = TileWrap,
+		Continuous = TileWrap,
+		LeftToRight = BlockWrap,
+		LowToHigh = BlockWrap,
+		LeftRight = Wave
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonControls.Themes;
 using Inkjet.Diagnostics.Logging;
 using CommonControls.Button;
 using ButtonState = CommonControls.Button.ButtonState;

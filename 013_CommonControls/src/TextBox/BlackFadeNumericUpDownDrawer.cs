@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CommonControls.Properties;
-using Inkjet.Coordinating;
 using System.Drawing.Drawing2D;
 
 namespace CommonControls.TextBox

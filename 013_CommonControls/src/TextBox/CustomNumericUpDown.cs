@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 namespace CommonControls.TextBox
 {
+    using Label = System.Windows.Forms.Label;
     public class CustomNumericUpDown : Control, IPresentationSeparated
     {
         public enum State

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Drawing;
 using Inkjet.Core;
-using Inkjet.Core.Plugins;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Core.Media;
 using Inkjet.Utilities;
