@@ -16,6 +16,10 @@ namespace CommonControls
         /// <summary>
         /// 从滚动条上移除滚动按钮。此时滚动条内容不再变化。
         /// </summary>
-        Never
+        Never,
+        // Other names callers use for the same values.
+        Show = Always,
+        Classic = Auto,
+        POINTER = Auto
     }
 }

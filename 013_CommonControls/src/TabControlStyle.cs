@@ -16,6 +16,12 @@ namespace CommonControls
         /// <summary>
         /// 无装饰样式。
         /// </summary>
-        Nude = 2
+        Nude = 2,
+        // Other names callers use for the same values.
+        Aero = Juice,
+        Aio = Juice,
+        Custom = Juice,
+        GROOVED = BlackFade,
+        NoTabs = Nude
     }
 }

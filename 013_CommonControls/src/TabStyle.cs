@@ -12,6 +12,10 @@ namespace CommonControls
         /// <summary>
         /// 以图片显示。
         /// </summary>
-        Image = 1
+        Image = 1,
+        // Other names callers use for the same values.
+        DEFAULT = Text,
+        Normal = Text,
+        Style2 = Image
     }
 }

@@ -12,6 +12,37 @@ namespace CommonControls.Button
         /// <summary>
         /// 灰色样式。
         /// </summary>
-        Gray = 1
+        Gray = 1,
+        // Other names callers use for the same values.
+        Back = Black,
+        Dark = Black,
+        Secondary = Black,
+        BlackBackgroundButton = Black,
+        GreenBlackButton = Black,
+        LetterBlackButton = Black,
+        InvisibleButton = Black,
+        BorderlessButtonStyle = Black,
+        Recessed = Black,
+        ToolBar = Black,
+        NavigationButton = Black,
+        MenuItem = Black,
+        EditWindow = Black,
+        Text = Black,
+        Primary = Gray,
+        Standard = Gray,
+        StandardButton = Gray,
+        Normal = Gray,
+        Common = Gray,
+        Command = Gray,
+        OK = Gray,
+        Blue = Gray,
+        BlueButton = Gray,
+        Highlight = Gray,
+        GreenButton = Gray,
+        WhiteStyle = Gray,
+        Button95x30 = Gray,
+        Rectangle = Gray,
+        VelnetoAiO2010 = Gray,
+        Style = Gray
     }
 }

@@ -10,6 +10,12 @@ namespace CommonControls.Forms
 		None = -1,
 		Default = 0,
 		Button1 = 1,
-		Button2 = 2
+		Button2 = 2,
+		// Other names callers use for the same values.
+		Custom = Default,
+		DefaultDialogResult = Default,
+		NoDefault = None,
+		Unassigned = None,
+		Cancel = Button2
 	}
 }

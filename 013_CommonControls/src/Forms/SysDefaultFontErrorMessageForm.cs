@@ -13,6 +13,7 @@ using CommonControls.Properties;
 namespace CommonControls.Forms
 {
     using Panel = System.Windows.Forms.Panel;
+    using Label = System.Windows.Forms.Label;
     using Button = System.Windows.Forms.Button;
 
     /// <summary>

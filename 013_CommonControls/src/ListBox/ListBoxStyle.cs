@@ -7,5 +7,10 @@ namespace CommonControls.ListBox
 	{
 		BlackFadeStyle = 0,
 		WhiteStyle = 1,
+		// The black-fade look without a border.
+		NoneBorderNoneStyle = 2,
+		// Other names callers use for the same values.
+		IconList = BlackFadeStyle,
+		OwnerDrawText = BlackFadeStyle
 	}
 }

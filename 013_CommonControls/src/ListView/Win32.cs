@@ -117,7 +117,7 @@ namespace CommonControls.ListView
             public int dwDrawStage;
             public IntPtr hdc;
             public RECT rc;
-            public IntPtr dwItemSpec;
+            public int dwItemSpec;
             public int uItemState;
             public IntPtr lItemlParam;
         }

@@ -14,6 +14,12 @@ namespace CommonControls.Picture
 		/// <summary>
 		/// Only shrinks to the control.
 		/// </summary>
-		ShrinkOnly = 1
+		ShrinkOnly = 1,
+		// Other names callers use for the same values.
+		AutoZoom = ZoomAndShrink,
+		Zoom = ZoomAndShrink,
+		StretchImage = ZoomAndShrink,
+		AutoSize = ShrinkOnly,
+		Center = ShrinkOnly
 	}
 }

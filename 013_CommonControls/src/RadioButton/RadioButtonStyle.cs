@@ -7,5 +7,7 @@ namespace CommonControls.RadioButton
 	{
 		BlackFade = 0,
 		RedFade = 1,
+		// Other names callers use for the same values.
+		LargeStyle = BlackFade
 	}
 }

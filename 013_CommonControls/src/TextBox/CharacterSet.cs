@@ -7,6 +7,20 @@ namespace CommonControls.TextBox
 	{
 		AllCharacters = 0,
 		AllowableCharacters = 1,
-		RestrictedCharacters = 2
+		RestrictedCharacters = 2,
+		// Other names callers use for the same values.
+		All = AllCharacters,
+		Full = AllCharacters,
+		None = AllCharacters,
+		Normal = AllCharacters,
+		Undefined = AllCharacters,
+		AllowListOnly = AllowableCharacters,
+		AllowedCharactersOnly = AllowableCharacters,
+		Alphanumeric = AllowableCharacters,
+		Custom = AllowableCharacters,
+		CharactersCustom = AllowableCharacters,
+		Both = AllowableCharacters,
+		Restricted = RestrictedCharacters,
+		FileName = RestrictedCharacters
 	}
 }

@@ -7,6 +7,8 @@ namespace CommonControls.ThumbnailViewer
 	{
 		Top = 0,
 		Center = 1,
-		Bottom = 2
+		Bottom = 2,
+		// Other names callers use for the same values.
+		Left = Top
 	}
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using CommonControls.Utility;
+using SelectionRectangleStyle = CommonControls.ThumbnailViewer.ThumbnailSelectionRectangleStyle;
 
 namespace CommonControls.ThumbnailViewer
 {

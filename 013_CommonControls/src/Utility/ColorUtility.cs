@@ -29,7 +29,7 @@ namespace CommonControls.Utility
         /// Walks up the parent chain past transparent controls to find the colour actually seen
         /// behind the control.
         /// </summary>
-        public static Color GetConcrateBackColor(Control control)
+        public static Color GetConcrateBackColor(this Control control)
         {
             while (control != null && control.BackColor == Color.Transparent)
             {

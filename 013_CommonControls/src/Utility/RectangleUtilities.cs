@@ -39,7 +39,7 @@ namespace CommonControls.Utility
         /// <summary>
         /// 原区域加上或减去一定值，得到该新区域。
         /// </summary>
-        public static Rectangle ResizeRectangle(Rectangle rectangle, int resizeSize)
+        public static Rectangle ResizeRectangle(this Rectangle rectangle, int resizeSize)
         {
             // resizeSize is added on each side, so each dimension changes by twice that amount.
             // For example, 10x10 resized by -3 gives 4x4, moved 3 pixels right and down.
