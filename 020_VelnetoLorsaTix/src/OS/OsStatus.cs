@@ -24,7 +24,8 @@ namespace Velneto.LorsaTix.OS
 			LowMemory,
 			FileNotFound,
 			FileAlreadyExists,
-			Last
+			Last,
+			OS_SUCCESS = Success
 		};
         #endregion
     }

@@ -7,7 +7,6 @@ namespace Velneto.LorsaTix.TwainGui {
     using Velneto.LorsaTix.OS;
     using Velneto.LorsaTix.OS.Logging;
     using Velneto.LorsaTix.OS.XmlTaskInterface;
-    using Velneto.LorsaTix.UI.Config.Access;
     using Velneto.LorsaTix.UI.DriverForms;
 
 	public class SaveProfileForm : DriverFormBase {

@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
 
 using Velneto.LorsaTix.OS.Logging;
-using Velneto.LorsaTix.OS.RegWrapper;
 
 namespace Velneto.LorsaTix.UI
 {

@@ -1,7 +1,7 @@
 using System;
 using Velneto.LorsaTix.OS;
 using Velneto.LorsaTix.OS.Logging;
-using Velneto.LorsaTix.OS.OsStatus;
+using static Velneto.LorsaTix.OS.OsStatus;
 
 namespace Velneto.LorsaTix.UI.DriverForms
 {

@@ -1247,7 +1247,7 @@ public class DriverFormBase : Form
       }
       // Tasks arriving from the driver run on the main form. The shown count is decremented here,
       // so the task-in timeout is set as for the no-form-shown state.
-      ms_taskindispatcher.TaskExecutor = (Object)MainDriverForm;
+      ms_taskindispatcher.TaskExecutor = (ITaskExecutor)(Object)MainDriverForm;
       FormWasShown = false;
     }
 

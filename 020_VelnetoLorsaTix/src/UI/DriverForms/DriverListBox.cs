@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Velneto.LorsaTix.OS.Logging;
-using Velneto.LorsaTix.OS.Xml;
 using Velneto.LorsaTix.OS.XmlTaskInterface;
 
 namespace Velneto.LorsaTix.UI.DriverForms

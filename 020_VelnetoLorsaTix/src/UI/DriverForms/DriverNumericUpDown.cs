@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Velneto.LorsaTix.OS.Logging;
-using Velneto.LorsaTix.OS.Xml;
 using Velneto.LorsaTix.OS.XmlTaskInterface;
 
 namespace Velneto.LorsaTix.UI.DriverForms

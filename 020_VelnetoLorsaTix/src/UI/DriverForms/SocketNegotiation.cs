@@ -138,7 +138,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
 
       // One read of at most 131072 bytes is taken as the whole reply. The -1 timeout is the same
       // value SocketThread uses when no Timeout is set.
-      if(OsStatus.OsSts.Success != m_ossocket.Read(aTaskBuffer, 0, 131072, out iBytesRead, -1))
+      if(OsStatus.OsSts.Success != m_ossocket.Read(aTaskBuffer, 0, 131072, ref iBytesRead, -1))
       {
         Log.WriteMessage("Failed to read the reply from the driver");
         return false;
@@ -227,7 +227,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
 
       byte[] aTaskBuffer = Encoding.UTF8.GetBytes(strTask);
 
-      if(OsStatus.OsSts.Success != m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, out iBytesWritten))
+      if(OsStatus.OsSts.Success != m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, ref iBytesWritten))
       {
         return 0;
       }

@@ -231,7 +231,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
         for (; i < iRetry; i++)
         {
           OsStatus.OsSts         osstatus;
-          osstatus = this.m_ossocket.Read(abyTaskMessage, 0, abyTaskMessage.Length, out iOsRead, i32Timeout);
+          osstatus = this.m_ossocket.Read(abyTaskMessage, 0, abyTaskMessage.Length, ref iOsRead, i32Timeout);
 
           if (OsStatus.OsSts.Success == osstatus)
           {

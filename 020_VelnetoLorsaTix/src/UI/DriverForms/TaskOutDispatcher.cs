@@ -98,7 +98,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
       Log.WriteDebugMessage(strTask);
 
       byte[] aTaskBuffer = Encoding.UTF8.GetBytes(strTask);
-      m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, out iBytesWritten);
+      m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, ref iBytesWritten);
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
       Log.WriteDebugMessage(strTask);
 
       byte[] aTaskBuffer = Encoding.UTF8.GetBytes(strTask);
-      m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, out iBytesWritten);
+      m_ossocket.Write(aTaskBuffer, 0, aTaskBuffer.Length, ref iBytesWritten);
     }
   }
 }
