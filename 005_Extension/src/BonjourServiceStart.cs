@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Evdelix.Utilities;
 using System.Management;
 using System.ServiceProcess;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -5,6 +5,7 @@ namespace Extension
 
     using Evdelix.Runtime;
     using Evdelix.Utilities;
+    using Inkjet.Diagnostics.ExceptionHandling;
 
     /// <summary>
     /// check environment parameter 

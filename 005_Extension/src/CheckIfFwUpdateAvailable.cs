@@ -1,6 +1,7 @@
 using System;
 using Evdelix.Utilities;
 using System.Collections.Generic;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

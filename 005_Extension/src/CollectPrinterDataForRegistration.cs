@@ -5,6 +5,7 @@ using Evdelix.Runtime;
 using Evdelix.Utilities;
 using Microsoft.Win32;
 using System.Security.Cryptography;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

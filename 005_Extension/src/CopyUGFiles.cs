@@ -6,6 +6,7 @@ using Evdelix.Utilities;
 using Evdelix.Runtime;
 using Evdelix.Runtime.Data;
 using IWshRuntimeLibrary;
+using File = System.IO.File;
 
 namespace Extension
 {

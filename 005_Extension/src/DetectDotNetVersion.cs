@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Win32;
 using Evdelix.Runtime;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -74,7 +74,7 @@ namespace Extension
                 //disable 64 bit file system redirect
                 if (_is64BitOs)
                 {
-                    if (!Evdelix.Utilities.Win64Utility.Wow64DisableWow64FsRedirection(ref oldValue))
+                    if (!Evdelix.Snowplow.Utilities.Wow64DisableWow64FsRedirection(ref oldValue))
                     {
                         Logger.WriteInfo(this, "Disable 64 bits file system redirection failed.");
                     }
@@ -89,7 +89,7 @@ namespace Extension
                 {
                     // Revert only runs when no exception occurs first; an exception skips it and
                     // goes straight to the catch.
-                    if (!Evdelix.Utilities.Win64Utility.Wow64RevertWow64FsRedirection(oldValue))
+                    if (!Evdelix.Snowplow.Utilities.Wow64RevertWow64FsRedirection(oldValue))
                     {
                         Logger.WriteInfo(this, "Enable 64 bits file system redirection failed.");
                     }
@@ -97,7 +97,7 @@ namespace Extension
             }
             catch (Exception ex)
             {
-                Evdelix.Utilities.Logger.WriteError(this, Evdelix.Utilities.ExceptionFormatter.FormatMessage(ex));
+                Evdelix.Utilities.Logger.WriteError(this, Inkjet.Diagnostics.ExceptionHandling.ExceptionFormatter.FormatMessage(ex));
             }
         }
 

@@ -4,6 +4,7 @@ using Microsoft.Win32;
 using Evdelix.Utilities;
 using Evdelix.Runtime.Data;
 using Evdelix.Runtime;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

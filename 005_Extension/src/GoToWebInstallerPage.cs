@@ -7,6 +7,7 @@ namespace Extension
 
     using Evdelix.Runtime;
     using Evdelix.Utilities;
+    using Inkjet.Diagnostics.ExceptionHandling;
 
     /// <summary>
     /// Go to Web Installer Page after IS installer.

@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using Evdelix.Runtime;
 using System.Management;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

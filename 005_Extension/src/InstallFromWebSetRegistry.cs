@@ -9,6 +9,7 @@ namespace Extension
     using Evdelix.Runtime;
     using Evdelix.Runtime.Registration.Registry;
     using Evdelix.Runtime.Serializable;
+    using Inkjet.Diagnostics.ExceptionHandling;
 
     /// <summary>
     /// Save installing settings from server.

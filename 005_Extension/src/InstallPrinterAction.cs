@@ -6,6 +6,7 @@ using Evdelix.Utilities;
 using System.IO;
 using Extension.Properties;
 using System.Diagnostics;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -45,7 +45,7 @@ namespace Extension
                     }
                     else
                     {
-                        Evdelix.Utilities.ProcessUtils.LaunchProcessAsCurrentUser(setupFilepath, "");
+                        Inkjet.Utilities.ProcessUtils.LaunchProcessAsCurrentUser(setupFilepath, "");
                     }
                  
                     sb.AppendFormat("{0:MM/dd/yy hh:mm:ss}: Launch home center successfully!\r\n", DateTime.Now);

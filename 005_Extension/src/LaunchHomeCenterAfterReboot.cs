@@ -4,6 +4,7 @@ using Evdelix.Utilities;
 using System.IO;
 using Microsoft.Win32;
 using Extension.Properties;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evdelix.Utilities;
-using Evdelix.Runtime.Installer;
 using Microsoft.Win32;
 using Evdelix.Runtime;
 

@@ -6,7 +6,7 @@ using System.IO;
 using Evdelix.Utilities  ;
 using Evdelix.Runtime;
 using Evdelix.Runtime.UI;
-using Evdelix.Runtime.Config;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -7,6 +7,7 @@ namespace Extension
     using System.Windows.Forms;
     using Evdelix.Runtime;
     using Evdelix.Utilities;
+    using Inkjet.Diagnostics.ExceptionHandling;
 
     /// <summary>
     /// Restarts the network discovery service after install, but not during removal or when Remind

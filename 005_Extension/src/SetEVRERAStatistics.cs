@@ -4,6 +4,7 @@ using System.IO;
 using Evdelix.Runtime;
 using Evdelix.Runtime.Utility;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

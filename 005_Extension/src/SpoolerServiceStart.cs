@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Management;
 using System.ServiceProcess;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

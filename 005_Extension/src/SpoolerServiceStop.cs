@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

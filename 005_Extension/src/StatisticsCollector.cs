@@ -5,6 +5,7 @@ using System.Security.Principal;
 using System.Security.AccessControl;
 using Evdelix.Runtime;
 using Evdelix.Utilities;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

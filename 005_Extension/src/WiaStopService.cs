@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Evdelix.Utilities;
 using System.ServiceProcess;
+using Inkjet.Diagnostics.ExceptionHandling;
 
 namespace Extension
 {

@@ -337,7 +337,11 @@ namespace Evdelix.Utilities
         Warning,
         Audit,
         Debug,
-        All
+        All,
+        /// <summary>
+        /// Everything is logged (registry Level 2); the same as All.
+        /// </summary>
+        Log = All
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using Microsoft.Win32;
 
 using Evdelix.Utilities;
 using Evdelix.Snowplow.Data;
-using Evdelix.Snowplow.HelperFuncs;
 
 namespace Evdelix.Snowplow
 {

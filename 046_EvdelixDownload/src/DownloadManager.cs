@@ -133,7 +133,7 @@ namespace Evdelix.Download
             // The unboxing cast throws if the key is missing or holds something other than a bool.
             bool isCurrentUserAsSystem = (bool)Evdelix.Runtime.InstallData.Default.Properties["IsCurrentUserAsSystem"];
 
-            bool isLoggedOnUserAdmin = ProcessUtils.IsLoggedOnUserAdmin();
+            bool isLoggedOnUserAdmin = Inkjet.Utilities.ProcessUtils.IsLoggedOnUserAdmin();
 
             // The system account or a non-admin user gets the KDownload engine. An admin gets a
             // new BITSDownloader on every call.

@@ -252,8 +252,7 @@ namespace EVRERASelfUpdater
             // colliding, for example "TortazaInstallerBackup_123456789".
             RandNumber = rand.Next().ToString();
             string backupFolderName = "TortazaInstallerBackup_" + RandNumber;
-            // The TEMP value comes from the user environment, not the process environment. When
-            // that value is missing, Path.Combine throws inside this type initializer.
+            // The TEMP value comes from the user environment, not the process environment.
             BackupFolder = Path.Combine(SpecialFolders.Temp, backupFolderName);
         }
 
@@ -1027,7 +1026,7 @@ namespace EVRERASelfUpdater
                 }
 
                 XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-                ns.AddNamespace("d", "http://www.velneto.com/tortaza/2008");
+                ns.AddNamespace("d", "http://www.velneto.example/tortaza/2008");
                 // SelectSingleNode returns null when no matching Property element exists. The
                 // MoveToAttribute call below then throws, and the catch logs the error.
                 XPathNavigator checkserverrootNav = nav.SelectSingleNode("//d:Product/d:Property[@Id='CheckServerRoot']", ns);

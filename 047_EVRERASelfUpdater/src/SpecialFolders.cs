@@ -251,8 +251,9 @@ namespace EVRERASelfUpdater
             get
             {
                 // The user-level TEMP variable is read from the registry and can differ from the
-                // TEMP of the running process. It is null when unset.
-                return Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.User);
+                // TEMP of the running process. Where no user-level value can be read (unset, or a
+                // system without user environment variables) the process temp folder is used.
+                return Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.User) ?? global::System.IO.Path.GetTempPath();
             }
         }
 

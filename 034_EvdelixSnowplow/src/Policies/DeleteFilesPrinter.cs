@@ -9,7 +9,8 @@ using Evdelix.Utilities;
 using Evdelix.Snowplow;
 using Evdelix.Snowplow.Data;
 using Evdelix.Snowplow.Exceptions;
-using Evdelix.Snowplow.HelperFuncs;
+using File = System.IO.File;
+using Registry = Microsoft.Win32.Registry;
 
 namespace Evdelix.Snowplow.Policies
 {

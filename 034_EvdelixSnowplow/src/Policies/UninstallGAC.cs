@@ -6,6 +6,7 @@ using Evdelix.Runtime;
 using Evdelix.Snowplow.Data;
 using Evdelix.Snowplow.Exceptions;
 using Evdelix.Utilities;
+using Process = System.Diagnostics.Process;
 
 namespace Evdelix.Snowplow.Policies
 {

@@ -1,0 +1,12 @@
+namespace Evdelix.Utilities
+{
+    /// <summary>
+    /// State of a time estimater.
+    /// </summary>
+    public enum EsStatus
+    {
+        Stop,
+        Estimating,
+        Pause
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Evdelix.Utilities
+{
+    /// <summary>
+    /// dwFlags of MoveFileEx.
+    /// </summary>
+    [Flags]
+    public enum MoveFileFlag
+    {
+        DelayUntilReboot = 0x00000004
+    }
+}

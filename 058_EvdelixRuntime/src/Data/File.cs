@@ -1,0 +1,10 @@
+namespace Evdelix.Runtime.Data
+{
+    /// <summary>
+    /// A file of a component.
+    /// </summary>
+    public class File
+    {
+        public string Path { get; set; }
+    }
+}
