@@ -1,7 +1,13 @@
 // Stand-in for the Windows Script Host object model interop (IWshRuntimeLibrary, WScript.Shell):
 // the shortcut part the installer actions use. A shortcut is saved as a small text file
 // ([Shortcut] section, one Name=Value line per property) at the .lnk path, and read back by Load.
+// CreateShortcut hands out the shortcut through a proxy that, like a COM object answering
+// QueryInterface, can be cast to any interface with the IWshShortcut IID (callers declare their own).
 using System;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -49,7 +55,50 @@ namespace IWshRuntimeLibrary
             {
                 shortcut.Load(PathLink);
             }
-            return shortcut;
+            return new ComInterfaceProxy(shortcut, typeof(IWshShortcut)).GetTransparentProxy();
+        }
+    }
+
+    /// <summary>
+    /// Passes calls through any interface that has the IID of <c>iid</c> to the same-named
+    /// members of the target.
+    /// </summary>
+    internal class ComInterfaceProxy : RealProxy, IRemotingTypeInfo
+    {
+        private readonly object m_Target;
+        private readonly Guid m_Iid;
+
+        public ComInterfaceProxy(object target, Type iid)
+            : base(iid)
+        {
+            m_Target = target;
+            m_Iid = iid.GUID;
+        }
+
+        public string TypeName
+        {
+            get { return m_Target.GetType().FullName; }
+            set { }
+        }
+
+        public bool CanCastTo(Type fromType, object o)
+        {
+            return fromType.IsInstanceOfType(m_Target) || (fromType.IsInterface && fromType.GUID == m_Iid);
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            IMethodCallMessage call = (IMethodCallMessage)msg;
+            try
+            {
+                MethodInfo method = m_Target.GetType().GetMethod(call.MethodName, (Type[])call.MethodSignature);
+                object result = method.Invoke(m_Target, call.Args);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+            catch (TargetInvocationException ex)
+            {
+                return new ReturnMessage(ex.InnerException, call);
+            }
         }
     }
 
