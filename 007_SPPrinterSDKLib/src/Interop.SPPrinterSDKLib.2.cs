@@ -712,7 +712,7 @@ namespace SPPrinterSDKLib
 
     [DispId(169)]
     [MethodImpl(MethodImplOptions.InternalCall)]
-    void GetGCPConfigured(out bool outFlag, [In] uint inTimeout);
+    void GetGCPConfigured(ref bool outFlag, [In] uint inTimeout);
 
     [DispId(170)]
     [MethodImpl(MethodImplOptions.InternalCall)]

@@ -878,6 +878,14 @@ namespace SPPrinterSDKLib
         ekCO_ScalePercentage,
         
         ekCO_PhotoLayouts,
+        
+        INTERNAL_COPY = ekCO_SameSize,
+        
+        FIT_TO_PAGE = ekCO_FitToPage,
+        
+        CUSTOM_SIZE = ekCO_ScalePercentage,
+        
+        BLANK_AREA = ekCO_PhotoLayouts,
     }
     
     [GuidAttribute("681B086A-0110-478F-BDC6-D99F4179A088")]
@@ -888,6 +896,12 @@ namespace SPPrinterSDKLib
         ekCQ_Normal,
         
         ekCQ_Presentation,
+        
+        COPY_QUALITY_DRAFT = ekCQ_Draft,
+        
+        COPY_QUALITY_NORMAL = ekCQ_Normal,
+        
+        COPY_QUALITY_BEST = ekCQ_Presentation,
     }
     
     [GuidAttribute("C4025A8A-0159-42BB-916A-D822691308D8")]
@@ -896,6 +910,10 @@ namespace SPPrinterSDKLib
         ekCR_Mono,
         
         ekCR_Color,
+        
+        GrayScale = ekCR_Mono,
+        
+        Color = ekCR_Color,
     }
     
     [GuidAttribute("916924D8-D0FA-4EC7-8004-17B5B2709485")]
@@ -979,5 +997,23 @@ namespace SPPrinterSDKLib
         ekIM_Static,
         
         ekIM_DHCP,
+        
+        IPMethodTypeEnumAuto = ekIM_AutoIP,
+        
+        IPMethodTypeEnumStatic = ekIM_Static,
+        
+        IPMethodTypeEnumDHCP = ekIM_DHCP,
+        
+        eAutoIP = ekIM_AutoIP,
+        
+        eStaticIP = ekIM_Static,
+        
+        eDHCP = ekIM_DHCP,
+        
+        kIPMethodTypeAuto = ekIM_AutoIP,
+        
+        kIPMethodTypeStatic = ekIM_Static,
+        
+        kIPMethodTypeDHCP = ekIM_DHCP,
     }
 }

@@ -15,6 +15,7 @@ namespace SPPrinterSDKLib {
 		ekPL_9,
 		ekPL_2x2Poster,
 		ekPL_3x3Poster,
-		ekPL_4x4Poster
+		ekPL_4x4Poster,
+		ONE_UP = ekPL_1
 	}
 }

@@ -8,7 +8,7 @@ namespace SPPrinterSDKLib {
 	/// the double NUL ends the list of source interfaces.
 	/// </summary>
 	[ComImport, ClassInterface(ClassInterfaceType.None), Guid("DCE9E4F4-6801-4BC8-9450-3002FA63ED2F"), ComSourceInterfaces("SPPrinterSDKLib._IMonitorDataEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class MonitorDataClass : IMonitorData, MonitorData, _IMonitorDataEvents_Event {
+	public partial class MonitorDataClass : IMonitorData, MonitorData, _IMonitorDataEvents_Event {
 		[DispId(1), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void Start([In, MarshalAs(UnmanagedType.BStr)] string inChannelName);
 

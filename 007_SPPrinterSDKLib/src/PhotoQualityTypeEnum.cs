@@ -10,6 +10,9 @@ namespace SPPrinterSDKLib {
 	public enum PhotoQualityTypeEnum {
 		ekPQ_Draft,
 		ekPQ_Normal,
-		ekPQ_Presentation
+		ekPQ_Presentation,
+		PHOTO_QUALITY_DRAFT = ekPQ_Draft,
+		PHOTO_QUALITY_NORMAL = ekPQ_Normal,
+		PHOTO_QUALITY_BEST = ekPQ_Presentation
 	}
 }

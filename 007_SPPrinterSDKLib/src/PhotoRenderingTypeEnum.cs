@@ -8,6 +8,8 @@ namespace SPPrinterSDKLib {
 	[Guid("9BF6DC76-DD10-4915-BA0F-501AD9FA1EBE")]
 	public enum PhotoRenderingTypeEnum {
 		ekPR_Color,
-		ekPR_Grayscale
+		ekPR_Grayscale,
+		Color = ekPR_Color,
+		GrayScale = ekPR_Grayscale
 	}
 }

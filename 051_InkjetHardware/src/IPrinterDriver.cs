@@ -6,7 +6,7 @@ using SPPrinterSDKLib;
 using Inkjet.Utilities;
 using Inkjet.Diagnostics;
 using Inkjet.Configuration;
-using WIALib;
+
 
 
 namespace Inkjet.Hardware

@@ -14,7 +14,7 @@ namespace Inkjet.Hardware
 
         public PhoenixPrinterDriver()
         {
-            var sdkInstallDirectory = new System.IO.DirectoryInfo(Inkjet.Utilities.Util.GetInstallDirectory());
+            var sdkInstallDirectory = new System.IO.DirectoryInfo(Util.GetInstallDirectory());
             var installDirectory = string.Empty;
             // Installer, INF and 64-bit files are resolved against the SDK folder's parent; with
             // no parent they stay relative.

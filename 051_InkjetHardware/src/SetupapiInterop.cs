@@ -15,6 +15,8 @@ namespace Inkjet.Hardware
         /// </summary>
         public const int INVALID_HANDLE_VALUE = -1;
 
+        public const int ERROR_SUCCESS = 0;
+
         /// <summary>
         /// DIGCF_ values are bit flags for SetupDiGetClassDevs and may be OR-ed, for example
         /// DIGCF_PRESENT | DIGCF_ALLCLASSES = 0x6 lists present devices of every class.

@@ -32,7 +32,7 @@ namespace Inkjet.Hardware
                 m_InfFile = m_InfFileNonXPS;
                 m_AMD64DriverFile = m_AMD64DriverFileNonXPS;
             }
-            var sdkInstallDirectory = new System.IO.DirectoryInfo(Inkjet.Utilities.Util.GetInstallDirectory());
+            var sdkInstallDirectory = new System.IO.DirectoryInfo(Util.GetInstallDirectory());
             var installDirectory = string.Empty;
             // Driver-installer, INF and 64-bit files sit one level above the SDK folder; with no
             // parent the paths stay relative.

@@ -1,0 +1,28 @@
+namespace Inkjet.Hardware
+{
+    /// <summary>
+    /// How a printer is attached to this computer.
+    /// </summary>
+    public enum ConnectionType
+    {
+        USB = 0,
+        Usb = USB,
+        Network = 1,
+        Wireless = 2,
+        Serial = 3
+    }
+
+    /// <summary>
+    /// Whether a printer answers; OnlineStable is an idle printer that answers.
+    /// </summary>
+    public enum ConnectionStatus
+    {
+        NotAvailable = 0,
+        Offline = 1,
+        Online = 2,
+        Connected = Online,
+        CONNECTED = Online,
+        StatusOK = Online,
+        OnlineStable = 3
+    }
+}
