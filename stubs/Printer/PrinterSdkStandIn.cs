@@ -1,0 +1,336 @@
+// Stand-in for: the printer behind the vendor COM SDK (the in-process COM server whose
+// PrinterSDK, PrinterStatus and StatusMonitorNotify objects 051 ComSDK drives through the
+// SPPrinterSDKLib interfaces). Mono has no COM activation, so Install() registers it in
+// Inkjet.Hardware.SDKService's SDK registry under "Tron": each ComSDK it hands out holds these
+// objects where the COM ones would be. The printer's state lives in one key=value file
+// (AIO_PRINTER_DIR, default ~/.aio-standin/printer/printer.txt): status fields, every setting
+// set through Set*, firmware version; UpgradeFW reads the version from the firmware file.
+namespace Stubs.Printer
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Linq.Expressions;
+    using System.Reflection;
+    using System.Runtime.Remoting;
+    using System.Runtime.Remoting.Messaging;
+    using System.Runtime.Remoting.Proxies;
+    using System.Text;
+
+    public static class PrinterSdkStandIn
+    {
+        private static readonly object s_Lock = new object();
+
+        public static string StateFile
+        {
+            get
+            {
+                string dir = Environment.GetEnvironmentVariable("AIO_PRINTER_DIR");
+                if (string.IsNullOrEmpty(dir))
+                {
+                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".aio-standin", "printer");
+                }
+                Directory.CreateDirectory(dir);
+                return Path.Combine(dir, "printer.txt");
+            }
+        }
+
+        /// <summary>The printer as it starts: idle, USB, inks half full.</summary>
+        private static readonly string[] s_Defaults =
+        {
+            "state=1", "errNum=0", "printerName=AiO Printer", "driverName=AiO Printer Series", "errSeverity=0",
+            "photoTrayInsertedFlag=0", "duplexerInstalledFlag=0", "docFeederInstalledFlag=1", "manualDuplexActiveFlag=0",
+            "usbFlag=1", "blackInkLevel=60", "colorInkLevel=45", "lastKnownMediaWidthMm=216", "warningNum=0",
+            "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=AiO Printer", "deviceSerialNumStr=SN0001",
+            "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
+            "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
+        };
+
+        public static Dictionary<string, string> Load()
+        {
+            lock (s_Lock)
+            {
+                Dictionary<string, string> state = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (string line in s_Defaults.Concat(File.Exists(StateFile) ? File.ReadAllLines(StateFile) : new string[0]))
+                {
+                    int eq = line.IndexOf('=');
+                    if (eq > 0)
+                    {
+                        state[line.Substring(0, eq)] = line.Substring(eq + 1);
+                    }
+                }
+                return state;
+            }
+        }
+
+        public static void Save(string key, string value)
+        {
+            lock (s_Lock)
+            {
+                Dictionary<string, string> state = Load();
+                state[key] = value;
+                File.WriteAllLines(StateFile, state.Select(kv => kv.Key + "=" + kv.Value).ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Puts the stand-in behind SDKService's "Tron" entry.
+        /// </summary>
+        public static void Install()
+        {
+            Assembly aio = Assembly.Load("AiO");
+            Type sdkService = aio.GetType("Inkjet.Hardware.SDKService", true);
+            IDictionary registry = (IDictionary)sdkService.GetField("m_GetSdkDelegates", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Type delegateType = sdkService.GetNestedType("GetSdkDelegate", BindingFlags.NonPublic);
+            Type sdkInterface = aio.GetType("Inkjet.Hardware.IAiOSDK", true);
+            MethodInfo create = typeof(PrinterSdkStandIn).GetMethod("CreateSdk", BindingFlags.NonPublic | BindingFlags.Static);
+            registry["Tron"] = Expression.Lambda(delegateType, Expression.Convert(Expression.Call(create), sdkInterface)).Compile();
+        }
+
+        [ThreadStatic]
+        private static object t_Sdk;
+
+        /// <summary>
+        /// One ComSDK per thread, as SDKService keeps them, wired the way its constructor wires
+        /// the COM objects.
+        /// </summary>
+        private static object CreateSdk()
+        {
+            if (t_Sdk != null)
+            {
+                return t_Sdk;
+            }
+
+            Assembly aio = Assembly.Load("AiO");
+            Type comSdk = aio.GetType("Inkjet.Hardware.ComSDK", true);
+            object sdk = Activator.CreateInstance(comSdk);
+            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            object status = new SdkProxy(aio.GetType("SPPrinterSDKLib.IPrinterStatus", true)).GetTransparentProxy();
+            comSdk.GetField("m_IPrinterStatus", field).SetValue(sdk, status);
+            comSdk.GetField("m_Icp", field).SetValue(sdk, new SdkProxy(typeof(System.Runtime.InteropServices.UCOMIConnectionPoint)).GetTransparentProxy());
+            comSdk.GetMethod("RegisterConnection", field).Invoke(sdk, null);
+            comSdk.GetField("m_StatusMonitorNotify", field).SetValue(sdk, new SdkProxy(aio.GetType("SPPrinterSDKLib.IStatusMonitorNotify", true)).GetTransparentProxy());
+            comSdk.GetField("m_IPrinterCommand", field).SetValue(sdk, new SdkProxy(aio.GetType("SPPrinterSDKLib.IPrinterCommand", true)).GetTransparentProxy());
+            comSdk.GetField("m_IUtilities", field).SetValue(sdk, new SdkProxy(aio.GetType("SPPrinterSDKLib.IUtilities", true)).GetTransparentProxy());
+            t_Sdk = sdk;
+            return sdk;
+        }
+
+        private static readonly string[] s_StatusFields =
+        {
+            "state", "errNum", "printerName", "driverName", "errSeverity", "photoTrayInsertedFlag", "duplexerInstalledFlag",
+            "docFeederInstalledFlag", "manualDuplexActiveFlag", "usbFlag", "blackInkLevel", "colorInkLevel",
+            "lastKnownMediaWidthMm", "warningNum", "firmwareVer", "lastBtnPressTimeStamp", "modelName",
+            "deviceSerialNumStr", "blackInkVerStr", "colorInkVerStr",
+        };
+
+        public static string StatusXml()
+        {
+            Dictionary<string, string> state = Load();
+            StringBuilder xml = new StringBuilder("<PRNSDK><printerStatus>");
+            foreach (string name in s_StatusFields)
+            {
+                xml.AppendFormat("<{0}>{1}</{0}>", name, System.Security.SecurityElement.Escape(state[name]));
+            }
+            return xml.Append("</printerStatus></PRNSDK>").ToString();
+        }
+
+        /// <summary>
+        /// Answers every interface call by name: the named calls below, then Get*/Set* on the
+        /// state file.
+        /// </summary>
+        private sealed class SdkProxy : RealProxy, IRemotingTypeInfo
+        {
+            private static int s_Cookie;
+
+            public SdkProxy(Type type) : base(type)
+            {
+            }
+
+            public string TypeName { get; set; }
+
+            public bool CanCastTo(Type fromType, object o)
+            {
+                return fromType.IsInterface;
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)msg;
+                MethodInfo method = (MethodInfo)call.MethodBase;
+                ParameterInfo[] parameters = method.GetParameters();
+                object[] args = call.Args.ToArray();
+                object result = null;
+                try
+                {
+                    result = Answer(method.Name, parameters, args);
+                }
+                catch (Exception ex)
+                {
+                    return new ReturnMessage(ex, call);
+                }
+                return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+            }
+
+            private static object Answer(string name, ParameterInfo[] parameters, object[] args)
+            {
+                Dictionary<string, string> state = Load();
+                switch (name)
+                {
+                    case "FindConnectionPoint":
+                        args[1] = new SdkProxy(typeof(System.Runtime.InteropServices.UCOMIConnectionPoint)).GetTransparentProxy();
+                        return null;
+                    case "Advise":
+                        args[1] = System.Threading.Interlocked.Increment(ref s_Cookie);
+                        return null;
+                    case "SelectPrinter":
+                        string printer = (string)args[0];
+                        if (!string.Equals(printer, state["printerName"], StringComparison.OrdinalIgnoreCase))
+                        {
+                            throw new System.Runtime.InteropServices.COMException("Not a printer of this SDK: " + printer);
+                        }
+                        return null;
+                    case "GetStatus":
+                        args[0] = StatusXml();
+                        return null;
+                    case "GetStatusMonitorExe":
+                        args[0] = string.Empty;
+                        return null;
+                    case "AddNetPort":
+                        args[2] = "IP_" + args[0];
+                        Save("Port." + args[2], (string)args[0]);
+                        return null;
+                    case "AddDriverInstance":
+                        Save("Queue." + args[0], args[3] + "|" + args[2]);
+                        return null;
+                    case "GetFWVersion":
+                        args[0] = uint.Parse(state["FWMajor"]);
+                        args[1] = uint.Parse(state["FWMinor"]);
+                        args[2] = state["FWVerStr"];
+                        return null;
+                    case "UpgradeFW":
+                        // The firmware file names its version on its first line, "major.minor".
+                        string version = File.ReadAllLines((string)args[0])[0].Trim();
+                        string[] parts = version.Split('.');
+                        Save("FWMajor", parts[0]);
+                        Save("FWMinor", parts.Length > 1 ? parts[1] : "0");
+                        Save("FWVerStr", version);
+                        return null;
+                    case "GetCapFWUpgrade":
+                        args[0] = true;
+                        return null;
+                    case "SendCmd":
+                        args[1] = Diagnostics(Encoding.ASCII.GetString((byte[])args[0]), state);
+                        return null;
+                    case "SetPing":
+                        int executed = Convert.ToInt32(args[1]);
+                        Save("PingExecuted", executed.ToString());
+                        Save("PingSuccess", Ping(args[0]) ? executed.ToString() : "0");
+                        return null;
+                    case "GetNumOfPingExecuted":
+                        args[0] = uint.Parse(Value(state, "PingExecuted", "0"));
+                        return null;
+                    case "GetNumOfPingSuccess":
+                        args[0] = uint.Parse(Value(state, "PingSuccess", "0"));
+                        return null;
+                    case "GetAutoIPAddress":
+                    case "GetDHCPIPAddress":
+                    case "GetStaticIPAddress":
+                        args[0] = System.Net.IPAddress.Parse(state["IPAddress"]).GetAddressBytes();
+                        return null;
+                    case "GetAutoIPSubnetMask":
+                    case "GetDHCPSubnetMask":
+                    case "GetStaticSubnetMask":
+                        args[0] = System.Net.IPAddress.Parse(state["SubnetMask"]).GetAddressBytes();
+                        return null;
+                    case "SetDeviceTime":
+                        Save("DeviceTime", string.Join(" ", args.Take(5)));
+                        return null;
+                }
+
+                if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].IsOut)
+                {
+                    Type type = parameters[0].ParameterType.GetElementType();
+                    string key = name.Substring(3);
+                    string text;
+                    if (!state.TryGetValue(key, out text))
+                    {
+                        args[0] = type == typeof(string) ? string.Empty : (type.IsValueType ? Activator.CreateInstance(type) : null);
+                    }
+                    else
+                    {
+                        args[0] = type.IsEnum ? Enum.ToObject(type, long.Parse(text)) : (type == typeof(object) ? (object)Convert.FromBase64String(text) : Convert.ChangeType(text, type));
+                    }
+                    return null;
+                }
+
+                if (name.StartsWith("Set") && args.Length > 0)
+                {
+                    object value = args[0];
+                    string text = value is byte[] ? Convert.ToBase64String((byte[])value) : (value is Enum ? Convert.ToInt64(value).ToString() : Convert.ToString(value));
+                    Save(name.Substring(3), text);
+                    return null;
+                }
+
+                // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
+                Save("LastCall", name);
+                return null;
+            }
+
+            private static string Value(Dictionary<string, string> state, string key, string fallback)
+            {
+                string text;
+                return state.TryGetValue(key, out text) ? text : fallback;
+            }
+
+            private static bool Ping(object address)
+            {
+                try
+                {
+                    Type type = address.GetType();
+                    byte[] bytes = new[] { "n1", "n2", "n3", "n4" }.Select(n => (byte)type.GetField(n).GetValue(address)).ToArray();
+                    return new System.Net.NetworkInformation.Ping().Send(new System.Net.IPAddress(bytes), 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+
+            /// <summary>
+            /// "SmartAgentData?": the 20-byte header (command echo, data length as four decimal
+            /// digit bytes), the 16-byte record header, then fields: 2-byte field id, 2-byte
+            /// length including those 4 bytes, the value.
+            /// </summary>
+            private static byte[] Diagnostics(string command, Dictionary<string, string> state)
+            {
+                if (!command.StartsWith("SmartAgentData?"))
+                {
+                    throw new System.Runtime.InteropServices.COMException("Unsupported command " + command);
+                }
+                MemoryStream data = new MemoryStream();
+                data.Write(new byte[16], 0, 16);
+                WriteField(data, 2, Encoding.ASCII.GetBytes(state["deviceSerialNumStr"]));
+                WriteField(data, 3, Encoding.ASCII.GetBytes(state["modelName"]));
+                byte[] body = data.ToArray();
+                byte[] header = new byte[20];
+                Encoding.ASCII.GetBytes(command.PadRight(16).Substring(0, 16)).CopyTo(header, 0);
+                string length = body.Length.ToString("0000");
+                for (int i = 0; i < 4; i++)
+                {
+                    header[16 + i] = (byte)(length[i] - '0');
+                }
+                return header.Concat(body).ToArray();
+            }
+
+            private static void WriteField(Stream stream, ushort id, byte[] value)
+            {
+                stream.Write(BitConverter.GetBytes(id), 0, 2);
+                stream.Write(BitConverter.GetBytes((ushort)(value.Length + 4)), 0, 2);
+                stream.Write(value, 0, value.Length);
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Threading;
+using Inkjet.Configuration.AiO;
+using Inkjet.Hardware;
+using Stubs.Printer;
+using Xunit;
+
+namespace AiO.Tests
+{
+    public class HardwareTests : IDisposable
+    {
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "aio-hw-" + Guid.NewGuid().ToString("N"));
+
+        public HardwareTests()
+        {
+            Directory.CreateDirectory(m_Dir);
+            Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", m_Dir);
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Dir);
+            File.WriteAllLines(Path.Combine(m_Dir, "spooler.txt"), new[]
+            {
+                "printer|AiO Printer|AiO Printer Series|USB001|SN0001",
+                "port|USB001|0|||",
+                "default|AiO Printer",
+            });
+            ModelMapElement model = new ModelMapElement();
+            model.Name = "AiO Printer";
+            model.DriverName = "AiO Printer Series";
+            model.SDKName = "Tron";
+            ModelConfigurationService.Instance.Register(model);
+            PrinterSdkStandIn.Install();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_Dir, true);
+        }
+
+        [Fact]
+        public void StatusXmlIsParsedIntoThePrintersState()
+        {
+            PrinterSdkStandIn.Save("blackInkLevel", "17");
+            PrinterSdkStandIn.Save("state", "14");
+            IAiOSDK sdk = SDKService.SelectUsingSdkName("Tron");
+
+            Assert.True(sdk.SelectPrinter("AiO Printer"));
+            IPrinterStatus status;
+            Assert.True(sdk.GetStatus(out status, ComSDK.TimeOut));
+
+            Assert.Equal(17, status.BlackInkLevel);
+            Assert.Equal(45, status.ColorInkLevel);
+            Assert.Equal("SN0001", status.DeviceSerialNumStr);
+            Assert.Equal(ConnectionStatus.Offline, Win32.GetConnectionStatus(status));
+        }
+
+        [Fact]
+        public void APrinterOfAnotherMakerIsNotSelected()
+        {
+            IAiOSDK sdk = SDKService.SelectUsingSdkName("Tron");
+            Assert.False(sdk.SelectPrinter("Other Printer"));
+        }
+    }
+}
