@@ -193,6 +193,8 @@ namespace SPPrinterSDKLib
     }
 
     public enum RestoreDefaultsTypeEnum {
+        All = 0,
+        Network = 1,
     }
 
     public enum ScanWhatTypeEnum {

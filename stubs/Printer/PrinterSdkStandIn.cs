@@ -75,6 +75,15 @@ namespace Stubs.Printer
             }
         }
 
+        private static void Remove(Func<string, bool> which)
+        {
+            lock (s_Lock)
+            {
+                Dictionary<string, string> state = Load();
+                File.WriteAllLines(StateFile, state.Where(kv => !which(kv.Key)).Select(kv => kv.Key + "=" + kv.Value).ToArray());
+            }
+        }
+
         /// <summary>
         /// Puts the stand-in behind SDKService's "Tron" entry.
         /// </summary>
@@ -245,6 +254,11 @@ namespace Stubs.Printer
                     case "GetStaticSubnetMask":
                         args[0] = System.Net.IPAddress.Parse(state["SubnetMask"]).GetAddressBytes();
                         return null;
+                    case "RestoreDefaults":
+                        // 0 restores every setting, 1 only the network (wireless and IP) ones.
+                        bool networkOnly = Convert.ToInt32(args[0]) == 1;
+                        Remove(key => key.StartsWith("Setting.") && (!networkOnly || key.StartsWith("Setting.Wireless") || key.Contains("IP")));
+                        return null;
                     case "SetDeviceTime":
                         Save("DeviceTime", string.Join(" ", args.Take(5)));
                         return null;
@@ -253,7 +267,7 @@ namespace Stubs.Printer
                 if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].IsOut)
                 {
                     Type type = parameters[0].ParameterType.GetElementType();
-                    string key = name.Substring(3);
+                    string key = "Setting." + name.Substring(3);
                     string text;
                     if (!state.TryGetValue(key, out text))
                     {
@@ -270,12 +284,11 @@ namespace Stubs.Printer
                 {
                     object value = args[0];
                     string text = value is byte[] ? Convert.ToBase64String((byte[])value) : (value is Enum ? Convert.ToInt64(value).ToString() : Convert.ToString(value));
-                    Save(name.Substring(3), text);
+                    Save("Setting." + name.Substring(3), text);
                     return null;
                 }
 
                 // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
-                Save("LastCall", name);
                 return null;
             }
 

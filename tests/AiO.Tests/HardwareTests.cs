@@ -54,6 +54,34 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void CopySettingsStayOnThePrinterUntilDefaultsAreRestored()
+        {
+            AiOSettings.AiOPrinterSettings settings = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            settings.CopyQuality = SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST;
+            settings.CopyQuantity = 3;
+            settings.CopyGrayscale = false;
+            AiOSettings.SetAiOCopyingSettings("AiO Printer", settings);
+
+            AiOSettings.AiOPrinterSettings read = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST, read.CopyQuality);
+            Assert.Equal(3, read.CopyQuantity);
+            Assert.False(read.CopyGrayscale);
+
+            AiOSettings.RestoreDefaults("AiO Printer", SPPrinterSDKLib.RestoreDefaultsTypeEnum.All);
+            read = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_DRAFT, read.CopyQuality);
+            Assert.True(read.CopyGrayscale);
+        }
+
+        [Fact]
+        public void PrinterTimeIsSynchronizedWithTheComputer()
+        {
+            Assert.True(AiOSettings.SynchronizePrinterTime("AiO Printer"));
+            DateTime now = DateTime.Now;
+            Assert.StartsWith(now.Year + " " + now.Month + " " + now.Day, PrinterSdkStandIn.Load()["DeviceTime"]);
+        }
+
+        [Fact]
         public void APrinterOfAnotherMakerIsNotSelected()
         {
             IAiOSDK sdk = SDKService.SelectUsingSdkName("Tron");
