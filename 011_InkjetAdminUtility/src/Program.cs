@@ -127,7 +127,7 @@ namespace Inkjet.AdminUtility
 
             try
             {
-                FirewallManager FW = new FirewallManager();
+                Evdelix.Utilities.FwManager FW = new Evdelix.Utilities.FwManager();
 
                 switch (ActionParam)
                 {
