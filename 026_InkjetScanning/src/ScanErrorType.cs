@@ -34,6 +34,8 @@ namespace Inkjet.Scanning
 
         WIAScannerJamPaper = 12,
 
-        WIALowMemory = 13
+        WIALowMemory = 13,
+
+        NotInstalled = 14
     }
 }

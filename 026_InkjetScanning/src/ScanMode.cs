@@ -7,6 +7,8 @@ namespace Inkjet.Scanning
     {
         Picture = 0,
 
-        Document = 1
+        Document = 1,
+
+        Photo = Picture
     }
 }

@@ -11,6 +11,12 @@ namespace Inkjet.Scanning
 
         ADFSingleSided = 2,
 
-        ADFDoubleSided = 3
+        ADFDoubleSided = 3,
+
+        Auto = Automatic,
+
+        AutomaticDocumentFeeder = ADFSingleSided,
+
+        Duplex = ADFDoubleSided
     }
 }

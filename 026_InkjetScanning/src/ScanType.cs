@@ -9,6 +9,14 @@ namespace Inkjet.Scanning
 
         Gray = 1,
 
-        Color = 2
+        Color = 2,
+
+        BlackWhite = BlackAndWhite,
+
+        Grayscale = Gray,
+
+        Colored = Color,
+
+        ColorDetails = BlackAndWhite
     }
 }

@@ -86,7 +86,12 @@ namespace HighResolutionInterplate
 			Png,
 			Tiff,
 			Wmf,
-			RAW //for KIntp.dll 
+			RAW, //for KIntp.dll 
+			imgRAWBMP = Bmp,
+			imgRAWJPG = Jpeg,
+			imgRAWPNG = Png,
+			imgRAWTIF = Tiff,
+			imgRAWKDC = RAW
 		}
 
 		///Most ImageFormat use non-loose mode.
@@ -109,7 +114,8 @@ namespace HighResolutionInterplate
 			Quadratic, // 1.5 radius non-loose (a < 0 u 3/4-u^2 -0.5 < u < 0.5 ,0.5*(u+1.5)^2,-1.5 < u <= -0.5,0.5*(u-1.5)^2,0.5 <= u < 1.5)
 			QuadraticBSpline, // 1.5 radius non-loose (a < 0 u 0.75 - u * u 	-0.5 <= u <= 0.5 ,0.5 * u^2 - 1.5 * u + 1.125  0.5 <= u < 1.5  -0.5 * u^2 - 1.5 * u + 1.125  -1.5 <= u < -0.5)
 			CubicConvolution, // 2 radius non-loose (a < 0 (a + 2)|x|^3 - (a + 3)|x|^2 + 1 0 < |x| <= 1   a|x|^3 - 5a|x|^2 +8a|x| -4a 1 < |x| <= 2)
-			Lanczos8 // 8 radius non-loose
+			Lanczos8, // 8 radius non-loose
+			Bicubic = CubicConvolution
 		}
 
 		#region constant
@@ -347,7 +353,7 @@ namespace HighResolutionInterplate
 					// 36,000,000 becomes 7,200,000.
 					neededTargetSpace = (long)(neededTargetSpace * 0.2);
 				}
-				Logging.LoggerManager.Write(string.Format("Interpolation require disk space for cache:{0}, for target:{1}.(width{2} height{3} sample{4})",
+				LoggerManager.Write(string.Format("Interpolation require disk space for cache:{0}, for target:{1}.(width{2} height{3} sample{4})",
 					neededCacheSpace,
 					neededTargetSpace,
 					nOutWidth,
@@ -493,7 +499,7 @@ namespace HighResolutionInterplate
 				{
 					neededTargetSpace = (long)(neededTargetSpace * 0.2);
 				}
-				Logging.LoggerManager.Write(
+				LoggerManager.Write(
 					string.Format("Interpolation require disk space for target:{0}.(width{1} height{2} sample{3})",
 					neededTargetSpace,
 					nOutWidth,

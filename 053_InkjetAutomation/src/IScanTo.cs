@@ -145,7 +145,10 @@ namespace Inkjet.Automation
         Automatic = 0,
         Platen = 1,
         ADFSingleSided = 2,
-        ADFDoubleSided = 3
+        ADFDoubleSided = 3,
+        Auto = Automatic,
+        ADF = ADFSingleSided,
+        AdfDuplex = ADFDoubleSided
     }
 
     [Guid("5DB7537A-0F75-4661-8558-8F4039797EA0")]
@@ -159,6 +162,7 @@ namespace Inkjet.Automation
         HomeCenter = 4,
         MemoryCard = 5,
         Printer = 6,
+        OtherProgram = Application,
         /// <summary>
         /// 99 is outside the 0-6 run of the other values. Do not treat this enum as a contiguous
         /// range.
@@ -172,7 +176,11 @@ namespace Inkjet.Automation
     {
         BlackAndWhite = 0,
         Gray = 1,
-        Color = 2
+        Color = 2,
+        Automatic = 3,
+        BlackWhite = BlackAndWhite,
+        Grayscale = Gray,
+        Colored = Color
     }
 
     [Guid("F208A8F7-5830-41e6-8AE2-F973B0D8C0E6")]
@@ -189,7 +197,12 @@ namespace Inkjet.Automation
         BrowsePrint,
         Transfer,
         Both,
-        None
+        None,
+        PrintTransfer,
+        PhotoTransfer,
+        SaveTransfer,
+        WiaTransfer,
+        PrintTransferAuto
     }
 
     /// <summary>

@@ -1,0 +1,228 @@
+/*
+ * Stand-in for KIntp.dll, the native raw-scan conversion and upscaling library of 033
+ * (HighResolutionInterplate): takes the raw BGR/gray rows of a .norderix scan, resizes them with
+ * GDI+ (libgdiplus, the System.Drawing backend of Mono) and saves BMP, GIF, JPEG, PNG or TIFF at
+ * the resolution and quality asked, reporting progress through the caller's callback.
+ */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef void (*progress_cb)(int);
+typedef struct { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } guid_t;
+typedef struct { uint32_t version; void *debug; int suppressThread; int suppressCodecs; } startup_input_t;
+typedef struct { guid_t guid; uint32_t count; uint32_t type; void *value; } encoder_param_t;
+typedef struct { uint32_t count; encoder_param_t param[1]; } encoder_params_t;
+
+extern int GdiplusStartup(uintptr_t *token, const startup_input_t *input, void *output);
+extern int GdipCreateBitmapFromScan0(int w, int h, int stride, int format, uint8_t *scan0, void **bitmap);
+extern int GdipGetImageGraphicsContext(void *image, void **graphics);
+extern int GdipSetInterpolationMode(void *graphics, int mode);
+extern int GdipDrawImageRectI(void *graphics, void *image, int x, int y, int w, int h);
+extern int GdipDeleteGraphics(void *graphics);
+extern int GdipBitmapSetResolution(void *bitmap, float x, float y);
+extern int GdipSaveImageToFile(void *image, const uint16_t *file, const guid_t *encoder, const encoder_params_t *params);
+extern int GdipDisposeImage(void *image);
+
+#define FORMAT_24BPP_RGB 0x00021808
+enum { FMT_BMP = 0, FMT_GIF = 3, FMT_JPEG = 5, FMT_PNG = 6, FMT_TIFF = 7, FMT_RAW = 9 };
+
+static uintptr_t gdiplus_token;
+
+static void start_gdiplus(void)
+{
+    if (!gdiplus_token) {
+        startup_input_t input = { 1, NULL, 0, 0 };
+        GdiplusStartup(&gdiplus_token, &input, NULL);
+    }
+}
+
+static void report(progress_cb progress, int value)
+{
+    if (progress)
+        progress(value);
+}
+
+/* UTF-8 file name to the UTF-16 string GDI+ takes. */
+static uint16_t *to_utf16(const char *s)
+{
+    size_t n = strlen(s);
+    uint16_t *w = calloc(n + 1, sizeof *w);
+    size_t j = 0;
+    for (size_t i = 0; i < n;) {
+        unsigned c = (unsigned char)s[i];
+        unsigned cp;
+        if (c < 0x80) { cp = c; i += 1; }
+        else if ((c & 0xe0) == 0xc0 && i + 1 < n) { cp = ((c & 0x1f) << 6) | (s[i + 1] & 0x3f); i += 2; }
+        else if ((c & 0xf0) == 0xe0 && i + 2 < n) { cp = ((c & 0x0f) << 12) | ((s[i + 1] & 0x3f) << 6) | (s[i + 2] & 0x3f); i += 3; }
+        else { cp = '?'; i += 1; }
+        w[j++] = (uint16_t)cp;
+    }
+    return w;
+}
+
+static int encoder_for(int format, guid_t *clsid)
+{
+    static const guid_t base = { 0x557cf400, 0x1a04, 0x11d3, { 0x9a, 0x73, 0x00, 0x00, 0xf8, 0x1e, 0xf3, 0x2e } };
+    *clsid = base;
+    switch (format) {
+    case FMT_BMP: clsid->d1 = 0x557cf400; return 1;
+    case FMT_JPEG: clsid->d1 = 0x557cf401; return 1;
+    case FMT_GIF: clsid->d1 = 0x557cf402; return 1;
+    case FMT_TIFF: clsid->d1 = 0x557cf405; return 1;
+    case FMT_PNG: clsid->d1 = 0x557cf406; return 1;
+    default: return 0;
+    }
+}
+
+/* Copies rows of 1 (gray) or 3 (BGR) samples into a 4-byte aligned 24-bit buffer. */
+static uint8_t *to_bgr24(const uint8_t *src, int w, int h, int srcStride, int channels, int *stride)
+{
+    *stride = (w * 3 + 3) & ~3;
+    uint8_t *dst = malloc((size_t)*stride * h);
+    if (!dst)
+        return NULL;
+    for (int y = 0; y < h; y++) {
+        const uint8_t *s = src + (size_t)srcStride * y;
+        uint8_t *d = dst + (size_t)*stride * y;
+        if (channels == 3) {
+            memcpy(d, s, (size_t)w * 3);
+        } else {
+            for (int x = 0; x < w; x++)
+                d[3 * x] = d[3 * x + 1] = d[3 * x + 2] = s[x];
+        }
+    }
+    return dst;
+}
+
+static int write_raw(const uint8_t *bgr, int stride, int h, const char *target)
+{
+    FILE *f = fopen(target, "wb");
+    if (!f)
+        return 0;
+    size_t n = fwrite(bgr, 1, (size_t)stride * h, f);
+    fclose(f);
+    return n == (size_t)stride * h;
+}
+
+/* Resizes (when the size changes) and saves; returns 1 on success. */
+static int resize_and_save(const uint8_t *src, int w, int h, int srcStride, int channels,
+                           float xres, float yres, int method, int outW, int outH,
+                           const char *target, int format, int quality, progress_cb progress)
+{
+    int stride;
+    report(progress, 0);
+    uint8_t *bgr = to_bgr24(src, w, h, srcStride, channels, &stride);
+    if (!bgr)
+        return 0;
+    report(progress, 20);
+    if (format == FMT_RAW && outW == w && outH == h) {
+        int ok = write_raw(bgr, stride, h, target);
+        free(bgr);
+        report(progress, 100);
+        return ok;
+    }
+
+    start_gdiplus();
+    void *source = NULL, *output = NULL, *graphics = NULL;
+    int ok = 0;
+    if (GdipCreateBitmapFromScan0(w, h, stride, FORMAT_24BPP_RGB, bgr, &source) != 0)
+        goto done;
+    if (outW == w && outH == h) {
+        output = source;
+        source = NULL;
+    } else {
+        if (GdipCreateBitmapFromScan0(outW, outH, 0, FORMAT_24BPP_RGB, NULL, &output) != 0)
+            goto done;
+        GdipGetImageGraphicsContext(output, &graphics);
+        /* Box/Triangle-like methods draw bilinear, every cubic or windowed one bicubic. */
+        GdipSetInterpolationMode(graphics, method <= 1 ? 6 : 7);
+        if (GdipDrawImageRectI(graphics, source, 0, 0, outW, outH) != 0)
+            goto done;
+    }
+    report(progress, 70);
+    GdipBitmapSetResolution(output, xres * outW / w, yres * outH / h);
+
+    guid_t clsid;
+    if (!encoder_for(format, &clsid))
+        encoder_for(FMT_TIFF, &clsid);
+    encoder_params_t params;
+    uint32_t q = (uint32_t)(quality < 0 ? 0 : quality > 100 ? 100 : quality);
+    params.count = 1;
+    params.param[0].guid = (guid_t){ 0x1d5be4b5, 0xfa4a, 0x452d, { 0x9c, 0xdd, 0x5d, 0xb3, 0x51, 0x05, 0xe7, 0xeb } };
+    params.param[0].count = 1;
+    params.param[0].type = 4; /* long */
+    params.param[0].value = &q;
+    uint16_t *file = to_utf16(target);
+    ok = GdipSaveImageToFile(output, file, &clsid, format == FMT_JPEG ? &params : NULL) == 0;
+    free(file);
+    report(progress, 100);
+done:
+    if (graphics) GdipDeleteGraphics(graphics);
+    if (output) GdipDisposeImage(output);
+    if (source) GdipDisposeImage(source);
+    free(bgr);
+    return ok;
+}
+
+int ImageInpter(uint8_t *data, int w, int h, int channels, float xres, float yres, int method,
+                int outW, int outH, const char *cachePath, const char *target, int format,
+                int quality, progress_cb progress)
+{
+    int srcStride = (w * channels + 3) & ~3;
+    return resize_and_save(data, w, h, srcStride, channels, xres, yres, method, outW, outH,
+                           target, format, quality, progress);
+}
+
+/* Marshalled as a one-byte bool by the caller. */
+uint8_t ImageInpter2(uint8_t *data, int w, int h, int channels, float xres, float yres, int method,
+                     int outW, int outH, const char *target, int format, int quality,
+                     progress_cb progress)
+{
+    int srcStride = (w * channels + 3) & ~3;
+    return (uint8_t)resize_and_save(data, w, h, srcStride, channels, xres, yres, method, outW,
+                                    outH, target, format, quality, progress);
+}
+
+static uint8_t *read_rows(const char *path, int stride, int h)
+{
+    FILE *f = fopen(path, "rb");
+    if (!f)
+        return NULL;
+    uint8_t *rows = malloc((size_t)stride * h);
+    if (rows && fread(rows, 1, (size_t)stride * h, f) != (size_t)stride * h) {
+        free(rows);
+        rows = NULL;
+    }
+    fclose(f);
+    return rows;
+}
+
+int SaveToTarget(const char *rawPath, const char *target, int w, int h, int stride, int depth,
+                 float xres, float yres, int format, int quality, progress_cb progress)
+{
+    uint8_t *rows = read_rows(rawPath, stride, h);
+    if (!rows)
+        return 0;
+    int ok = resize_and_save(rows, w, h, stride, depth / 8, xres, yres, 11, w, h, target, format,
+                             quality, progress);
+    free(rows);
+    return ok;
+}
+
+int SaveToScaleTiff(const char *rawPath, const char *target, int w, int h, int stride, int depth,
+                    float xOriginal, float yOriginal, float xres, float yres, int format,
+                    int quality, progress_cb progress)
+{
+    uint8_t *rows = read_rows(rawPath, stride, h);
+    if (!rows)
+        return 0;
+    int outW = xOriginal > 0 ? (int)(w * xres / xOriginal + 0.5f) : w;
+    int outH = yOriginal > 0 ? (int)(h * yres / yOriginal + 0.5f) : h;
+    int ok = resize_and_save(rows, w, h, stride, depth / 8, xOriginal, yOriginal, 11,
+                             outW > 0 ? outW : 1, outH > 0 ? outH : 1, target, format, quality,
+                             progress);
+    free(rows);
+    return ok;
+}
