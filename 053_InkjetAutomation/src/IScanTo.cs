@@ -188,7 +188,9 @@ namespace Inkjet.Automation
     public enum ScanMode
     {
         Picture = 0,
-        Document = 1
+        Document = 1,
+        SCAN_PICTURE = Picture,
+        SCAN_DOCUMENT = Document
     }
 
     [Guid("B092C234-33C9-4600-9757-3D1821BAACCA")]
