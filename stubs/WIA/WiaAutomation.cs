@@ -3,7 +3,8 @@
 // from a local folder: every sub-folder of the root is one connected camera device, its files and
 // sub-folders are the device's items. The root is $WIA_STUB_ROOT, else <program folder>/WIA. A
 // file "description.txt" in a device folder gives the device's Description (else the folder name).
-// Creating or deleting a device folder raises the connect / disconnect events.
+// Creating or deleting a device folder raises the connect / disconnect events. Only the device
+// manager is a COM object (callers release it); the other objects are plain classes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +12,19 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Lets the compiler emit a module initializer (net48 has no such attribute).</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
 
 namespace WIA
 {
@@ -117,7 +130,7 @@ namespace WIA
 
         public int Count { get { return m_Bytes.Length; } }
 
-        public new object get_BinaryData() { return m_Bytes; }
+        public object get_BinaryData() { return m_Bytes; }
 
         /// <summary>The bytes read as an image file (the thumbnail data holds a PNG).</summary>
         public ImageFile get_ImageFile(int Width, int Height) { return new ImageFile(m_Bytes, "png"); }
@@ -332,6 +345,7 @@ namespace WIA
         }
     }
 
+    [ComVisible(true)]
     public class DeviceInfos : IEnumerable
     {
         private readonly List<DeviceInfo> m_List;
@@ -343,9 +357,60 @@ namespace WIA
         public IEnumerator GetEnumerator() { return m_List.GetEnumerator(); }
     }
 
-    public delegate void _IDeviceManagerEvents_OnEventEventHandler(string EventID, string DeviceID, string ItemID);
+    public delegate void _IDeviceManagerEvents_OnEventEventHandler(
+        [MarshalAs(UnmanagedType.BStr)] string EventID, [MarshalAs(UnmanagedType.BStr)] string DeviceID, [MarshalAs(UnmanagedType.BStr)] string ItemID);
 
-    public class DeviceManagerClass
+    [ComImport, Guid("73856D9A-2720-487A-A584-21D5774E9D0F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IDeviceManager
+    {
+        DeviceInfos DeviceInfos { [return: MarshalAs(UnmanagedType.IUnknown)] get; }
+        void RegisterEvent([MarshalAs(UnmanagedType.BStr)] string EventID, [MarshalAs(UnmanagedType.BStr)] string DeviceID = "*");
+        void UnregisterEvent([MarshalAs(UnmanagedType.BStr)] string EventID, [MarshalAs(UnmanagedType.BStr)] string DeviceID = "*");
+        event _IDeviceManagerEvents_OnEventEventHandler OnEvent;
+    }
+
+    /// <summary>
+    /// The device manager is a COM object, as callers release it with Marshal.ReleaseComObject:
+    /// creating it gives a runtime-callable wrapper over DeviceManager (see WiaModule).
+    /// </summary>
+    [ComImport, Guid("E1C5D730-7E97-4D8A-9E42-BBAE87C2059F"), ClassInterface(ClassInterfaceType.None)]
+    public class DeviceManagerClass : IDeviceManager
+    {
+        public virtual extern DeviceInfos DeviceInfos
+        {
+            [return: MarshalAs(UnmanagedType.IUnknown)]
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+            get;
+        }
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        public virtual extern void RegisterEvent([MarshalAs(UnmanagedType.BStr)] string EventID, [MarshalAs(UnmanagedType.BStr)] string DeviceID = "*");
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        public virtual extern void UnregisterEvent([MarshalAs(UnmanagedType.BStr)] string EventID, [MarshalAs(UnmanagedType.BStr)] string DeviceID = "*");
+
+        [method: MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        public virtual extern event _IDeviceManagerEvents_OnEventEventHandler OnEvent;
+    }
+
+    /// <summary>Creates DeviceManagerClass objects over a DeviceManager, as the COM class
+    /// factory would; registered when Stubs.dll loads.</summary>
+    internal static class WiaModule
+    {
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            FieldInfo field = typeof(ExtensibleClassFactory).GetField("hashtable", BindingFlags.NonPublic | BindingFlags.Static);
+            if (field != null)
+            {
+                ((Hashtable)field.GetValue(null))[typeof(DeviceManagerClass)] = (ObjectCreationDelegate)(outer =>
+                    Marshal.GetComInterfaceForObject(new DeviceManager(), typeof(IDeviceManager)));
+            }
+        }
+    }
+
+    [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
+    public class DeviceManager : IDeviceManager
     {
         internal const string ConnectedEventId = "{A28BBADE-64B6-11D2-A231-00C04FA31809}";
         internal const string DisconnectedEventId = "{143E4E83-6497-11D2-A231-00C04FA31809}";
@@ -383,6 +448,7 @@ namespace WIA
             {
                 m_Watcher = new FileSystemWatcher(RootFolder) { IncludeSubdirectories = false };
                 m_Watcher.Created += (s, e) => Raise(ConnectedEventId, e.FullPath);
+                m_Watcher.Renamed += (s, e) => Raise(ConnectedEventId, e.FullPath);
                 m_Watcher.Deleted += (s, e) => Raise(DisconnectedEventId, e.FullPath);
                 m_Watcher.EnableRaisingEvents = true;
             }

@@ -723,6 +723,11 @@ namespace Inkjet.Utilities.WIA
             if( IsValidImageItem(item) )
             {
                 itemCount++;
+                // The list is filled (and WiaItemFoundEvent raised) unless only counting.
+                if (!m_GetWiaItemCountOnly)
+                {
+                    AddWiaItem(item, true);
+                }
             }
 
             // Enumerate through the Items collection of the Item,

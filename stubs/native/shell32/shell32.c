@@ -1,6 +1,6 @@
 /*
- * Stand-in for the Windows shell namespace (shell32.dll, shlwapi.dll) and the few gdi32,
- * user32 and kernel32 entry points ShellLib (030) and Inkjet.Utilities (054) reach. Mono loads it
+ * Stand-in for the Windows shell namespace (shell32.dll and shlwapi.dll StrRetToBufW), as
+ * ShellLib (030) and Inkjet.Utilities (054 IconReader, PathOperator) call it. Mono loads it
  * through the <dllmap> entries in AiO.dll.config. It answers the shell calls from the file system:
  *
  *   Desktop (empty id list)
@@ -12,7 +12,8 @@
  *
  * An item id holds one name (UTF-8, NUL-terminated). IShellFolder, IEnumIDList and IExtractImage
  * are COM objects with their vtables in the Windows order; thumbnails and icons are libgdiplus
- * bitmaps, which is what Mono's System.Drawing takes for an HBITMAP or HICON.
+ * bitmaps, which is what Mono's System.Drawing takes for an HBITMAP or HICON (gdi32 DeleteObject
+ * and user32 DestroyIcon, in their own stand-ins, free them).
  */
 #include <dirent.h>
 #include <dlfcn.h>
@@ -737,26 +738,4 @@ int ILRemoveLastID(ITEMIDLIST *pidl)
     if (!pidl || pidl_count(pidl) == 0) return 0;
     memset((ITEMIDLIST *)pidl_last(pidl), 0, 2);
     return 1;
-}
-
-/* ---------------------------------------------------------------- gdi32 / user32 / kernel32 */
-
-int DeleteObject(void *h) { if (!h || !gdip("GdipDisposeImage")) return 0; ((int (*)(void *))gdip("GdipDisposeImage"))(h); return 1; }
-
-int DestroyIcon(void *h) { return DeleteObject(h); }
-
-/* CompareStringW for single characters as FilenameComparer asks: case-insensitive letters first,
- * then lower case before upper case; 1 less, 2 equal, 3 greater. */
-int CompareStringW(uint32_t locale, uint32_t flags, const WCHAR *s1, int n1, const WCHAR *s2, int n2)
-{
-    if (n1 < 0) n1 = (int)wlen(s1);
-    if (n2 < 0) n2 = (int)wlen(s2);
-    for (int i = 0; i < n1 && i < n2; i++) {
-        WCHAR a = s1[i], b = s2[i];
-        WCHAR la = (a >= 'A' && a <= 'Z') ? a + 32 : a, lb = (b >= 'A' && b <= 'Z') ? b + 32 : b;
-        if (la != lb) return la < lb ? 1 : 3;
-    }
-    if (n1 != n2) return n1 < n2 ? 1 : 3;
-    for (int i = 0; i < n1; i++) if (s1[i] != s2[i]) return s1[i] > s2[i] ? 1 : 3;
-    return 2;
 }
