@@ -182,6 +182,47 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void HiPerfTimerMeasuresTheElapsedTime()
+        {
+            var timer = new HiPerfTimer();
+            timer.Start();
+            Thread.Sleep(120);
+            timer.Stop();
+            Assert.InRange(timer.Duration, 0.1, 5.0);
+        }
+
+        [Fact]
+        public void PowerManagerRefusesSuspendWhileAttached()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var power = new SystemPowerManager();
+                var prevented = new ManualResetEvent(false);
+                power.StandingByPrevented += (s, e) => prevented.Set();
+                power.DisableStandingBy(form.Handle);
+                SendPowerBroadcast(form.Handle);
+                Assert.True(prevented.WaitOne(5000));
+
+                prevented.Reset();
+                power.EnableStandingBy();
+                SendPowerBroadcast(form.Handle);
+                Assert.False(prevented.WaitOne(500));
+            }
+        }
+
+        /// <summary>Delivers WM_POWERBROADCAST / PBT_APMQUERYSUSPEND as the system does (through
+        /// Mono's window system layer).</summary>
+        private static void SendPowerBroadcast(IntPtr handle)
+        {
+            System.Reflection.Assembly forms = typeof(System.Windows.Forms.Control).Assembly;
+            Type msg = forms.GetType("System.Windows.Forms.Msg");
+            System.Reflection.MethodInfo send = forms.GetType("System.Windows.Forms.XplatUI").GetMethod("SendMessage",
+                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public,
+                null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            send.Invoke(null, new object[] { handle, Enum.ToObject(msg, 0x0218), IntPtr.Zero, IntPtr.Zero });
+        }
+
+        [Fact]
         public void OperationTimeIsStoredReadAndDeleted()
         {
             UtilitiesTestConfig.Ensure();
