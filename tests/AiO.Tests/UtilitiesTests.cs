@@ -223,6 +223,30 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ProgramIsStartedForTheSignedInUser()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "util-launch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string program = Path.Combine(dir, "tool.sh");
+            string output = Path.Combine(dir, "out.txt");
+            File.WriteAllText(program, "#!/bin/sh\nprintf '%s|' \"$@\" \"$HOME\" > '" + output + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+            try
+            {
+                // The path is quoted by ProcessUtils; the arguments are split as Windows does.
+                ProcessUtils.LaunchProcessAsCurrentUser(program, "-a \"two words\"");
+                for (int i = 0; i < 100 && !File.Exists(output); i++) Thread.Sleep(100);
+                Thread.Sleep(100);
+                string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                Assert.Equal("-a|two words|" + home + "|", File.ReadAllText(output));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void OperationTimeIsStoredReadAndDeleted()
         {
             UtilitiesTestConfig.Ensure();
