@@ -88,7 +88,10 @@ namespace Inkjet.Core.Packages
                         var types = assembly.GetExportedTypes();
                         foreach (Type type in types)
                         {
-                            if (type != PackageInterfaceType && !type.IsAbstract && PackageInterfaceType.IsAssignableFrom(type))
+                            // Only the configured type's attribute counts, since one assembly may hold
+                            // several packages.
+                            if (type != PackageInterfaceType && !type.IsAbstract && PackageInterfaceType.IsAssignableFrom(type)
+                                && (packageElement.Type == null || packageElement.Type.Split(',')[0].Trim() == type.FullName))
                             {
                                 var customAttributes = CustomAttributeData.GetCustomAttributes(type);
                                 foreach (CustomAttributeData attributeData in customAttributes)
