@@ -15,6 +15,11 @@ namespace Inkjet.Core.Events
         {
             IntPtr handle = Process.GetCurrentProcess().MainWindowHandle;
             Form form = Control.FromHandle(handle) as Form;
+            // Mono reports no main window handle; the first open form is the main one there.
+            if (form == null && Application.OpenForms.Count > 0)
+            {
+                form = Application.OpenForms[0];
+            }
             if (form != null)
             {
                 form.BeginInvoke(method, new object[] { arg });

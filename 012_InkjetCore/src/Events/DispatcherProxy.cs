@@ -50,6 +50,11 @@ namespace Inkjet.Core.Events
             {
                 IntPtr mainWindowHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
                 Form mainForm = Form.FromHandle(mainWindowHandle) as Form;
+                // Mono reports no main window handle; the first open form is the main one there.
+                if (mainForm == null && Application.OpenForms.Count > 0)
+                {
+                    mainForm = Application.OpenForms[0];
+                }
 
                 m_Dispatcher = new DispatcherProxy(mainForm);
             }

@@ -15,6 +15,7 @@ namespace Inkjet.Core.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsSerializeAsAttribute(global::System.Configuration.SettingsSerializeAs.Binary)]
         public global::System.Collections.Specialized.StringDictionary DefaultBrowsePath {
             get {
                 return ((global::System.Collections.Specialized.StringDictionary)(this["DefaultBrowsePath"]));

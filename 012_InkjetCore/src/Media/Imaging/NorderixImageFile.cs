@@ -6,7 +6,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
-using HighResolutionInterplate;
+using Inkjet.Scanning;
 using Inkjet.Diagnostics.Logging;
 
 namespace Inkjet.Core.Media.Imaging
