@@ -99,6 +99,10 @@ namespace CommonControls.Scroll
             get { return m_Minimum; }
             set
             {
+                if (m_Minimum == value)
+                {
+                    return;
+                }
                 m_Minimum = value;
                 m_Value = FitValueWithinLimitation(m_Value);
                 Invalidate();
@@ -114,6 +118,10 @@ namespace CommonControls.Scroll
             get { return m_Maximum; }
             set
             {
+                if (m_Maximum == value)
+                {
+                    return;
+                }
                 m_Maximum = value;
                 m_Value = FitValueWithinLimitation(m_Value);
                 Invalidate();
@@ -139,6 +147,10 @@ namespace CommonControls.Scroll
             get { return m_LargeChange; }
             set
             {
+                if (m_LargeChange == value)
+                {
+                    return;
+                }
                 m_LargeChange = value;
                 m_Value = FitValueWithinLimitation(m_Value);
                 Invalidate();
