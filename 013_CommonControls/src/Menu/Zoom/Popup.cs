@@ -6,15 +6,17 @@ using System.Windows.Forms;
 namespace CommonControls.Menu.Zoom
 {
     /// <summary>
-    /// A drop-down window that shows a content control just below its owner control and closes
-    /// when the user clicks elsewhere.
+    /// A borderless window that shows a content control just below its owner control and hides
+    /// when it loses the focus (a click elsewhere).
     /// </summary>
     [ToolboxItem(false)]
-    public class Popup : ToolStripDropDown
+    public class Popup : Form
     {
+        private const int CS_DROPSHADOW = 0x00020000;
+
         private readonly Control m_Content;
         private readonly Control m_Owner;
-        private readonly ToolStripControlHost m_Host;
+        private bool m_ShowShadow;
 
         /// <summary>
         /// Creates a popup showing <paramref name="content"/> below <paramref name="owner"/>.
@@ -27,16 +29,13 @@ namespace CommonControls.Menu.Zoom
             }
             m_Content = content;
             m_Owner = owner;
-            AutoSize = false;
-            Padding = Padding.Empty;
-            Margin = Padding.Empty;
-            DropShadowEnabled = false;
-
-            m_Host = new ToolStripControlHost(content);
-            m_Host.AutoSize = false;
-            m_Host.Padding = Padding.Empty;
-            m_Host.Margin = Padding.Empty;
-            Items.Add(m_Host);
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
+            ShowInTaskbar = false;
+            BackColor = Color.FromArgb(38, 38, 38);
+            content.Location = Point.Empty;
+            content.Visible = true;
+            Controls.Add(content);
         }
 
         /// <summary>
@@ -45,8 +44,26 @@ namespace CommonControls.Menu.Zoom
         [DefaultValue(false)]
         public bool ShowShadow
         {
-            get { return DropShadowEnabled; }
-            set { DropShadowEnabled = value; }
+            get { return m_ShowShadow; }
+            set { m_ShowShadow = value; }
+        }
+
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                if (m_ShowShadow)
+                {
+                    cp.ClassStyle |= CS_DROPSHADOW;
+                }
+                return cp;
+            }
+        }
+
+        protected override bool ShowWithoutActivation
+        {
+            get { return false; }
         }
 
         /// <summary>
@@ -54,26 +71,52 @@ namespace CommonControls.Menu.Zoom
         /// </summary>
         public new void Show()
         {
-            Size size = m_Content.Size;
-            m_Host.Size = size;
-            Size = size;
+            ClientSize = m_Content.Size;
             if (m_Owner != null)
             {
-                Show(m_Owner, new Point(0, m_Owner.Height));
+                Location = m_Owner.PointToScreen(new Point(0, m_Owner.Height));
+                Form ownerForm = m_Owner.FindForm();
+                if (ownerForm != null && !Visible)
+                {
+                    base.Show(ownerForm);
+                }
+                else
+                {
+                    base.Show();
+                }
             }
             else
             {
-                base.Show(Cursor.Position);
+                Location = Cursor.Position;
+                base.Show();
             }
+            Activate();
             m_Content.Focus();
         }
 
         /// <summary>
-        /// Closes the popup.
+        /// Closes (hides) the popup; it can be shown again.
         /// </summary>
         public void DoColose()
         {
-            Close(ToolStripDropDownCloseReason.CloseCalled);
+            Hide();
+        }
+
+        protected override void OnDeactivate(EventArgs e)
+        {
+            base.OnDeactivate(e);
+            Hide();
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            // The popup is reused: closing by the user only hides it.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+            base.OnFormClosing(e);
         }
     }
 }

@@ -1,0 +1,36 @@
+/* Stands in for the user32.dll and comctl32.dll entry points that 013 CommonControls calls:
+   the message boxes' owner lookup (GetActiveWindow), the Close item of a form's system menu
+   (GetSystemMenu, EnableMenuItem) and the drag image of the thumbnail views
+   (ImageList_DragShowNolock). Mono has no native Windows desktop: there is no active native
+   window, no system menu and no image-list drag image, so each answers as Windows does when
+   the thing asked for is absent. Mapped in AiO.dll.config. */
+
+/* No active native window: the message box then looks for an owner among its own forms. */
+void *GetActiveWindow(void)
+{
+    return 0;
+}
+
+/* No system menu. */
+void *GetSystemMenu(void *hwnd, int revert)
+{
+    (void)hwnd;
+    (void)revert;
+    return 0;
+}
+
+/* The menu item does not exist: -1, as Windows answers for a missing item. */
+int EnableMenuItem(void *menu, unsigned int item, unsigned int enable)
+{
+    (void)menu;
+    (void)item;
+    (void)enable;
+    return -1;
+}
+
+/* No drag image to show or hide; reports success so the drag goes on. */
+int ImageList_DragShowNolock(int show)
+{
+    (void)show;
+    return 1;
+}
