@@ -1,0 +1,134 @@
+// These tests drive 013's drawn controls (DrawerFactory, scroll bars, text box, thumbnail views).
+// Those files build once the logging names 013 calls with are in 038 (LoggingFlags, LogMask,
+// Categories, Log_Type, LoggerSeverity, Logging.Category, Inkjet.Diagnostics.LogLevel); until
+// then the build leaves them out and these tests are off. Define COMMONCONTROLS_DRAWING (or
+// delete this #if) when 013_CommonControls/src/DrawerFactory.cs is no longer in Exclusions.props.
+#if COMMONCONTROLS_DRAWING
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using CommonControls;
+using CommonControls.ThumbnailViewer;
+using Xunit;
+
+namespace AiO.Tests
+{
+    public class CommonControlsDrawingTests
+    {
+        private sealed class ColourItem : ThumbnailItem
+        {
+            public ColourItem(string name) : base(name, name) { ThumbnailLoaded = true; }
+            private ColourItem(ColourItem item) : base(item) { }
+            private static Image Make(Size size) { return new Bitmap(Math.Max(1, size.Width), Math.Max(1, size.Height)); }
+            public override Image GetThumbnail(Size thumbnailSize) { return Make(thumbnailSize); }
+            public override Image GetImage(Size bitmapSize) { return Make(bitmapSize); }
+            public override Image LoadThumbnail(Size thumbnailSize) { return Make(thumbnailSize); }
+            public override object Clone() { return new ColourItem(this); }
+            public override ThumbnailItem CloneItem() { return new ColourItem(this); }
+        }
+
+        private static void Call(object target, string method, params object[] args)
+        {
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(target, args);
+        }
+
+        [Fact]
+        public void DrawerFactoryFallsBackToStyleZero()
+        {
+            DrawerFactory factory = new DrawerFactory();
+
+            Assert.IsType<CommonControls.RadioButton.RedFadeRadioButtonDrawer>(
+                factory.GetDrawer(typeof(CommonControls.RadioButton.CustomRadioButton), 1));
+            Assert.IsType<CommonControls.RadioButton.BlackFadeRadioButtonDrawer>(
+                factory.GetDrawer(typeof(CommonControls.RadioButton.CustomRadioButton), 7));
+            // The list view has styles 1 and 3 only, so there is nothing to fall back to.
+            Assert.Null(factory.GetDrawer(typeof(CommonControls.ListView.CustomListView), 2));
+        }
+
+        [Fact]
+        public void ScrollBoxDragMovesByPixelsPerValue()
+        {
+            CommonControls.Scroll.VScrollBar bar = new CommonControls.Scroll.VScrollBar { Height = 200, Maximum = 100, LargeChange = 10 };
+            using (Bitmap bitmap = new Bitmap(bar.Width, bar.Height))
+            {
+                // Painting lets the drawer store the box rectangle and 2 pixels per value.
+                bar.DrawToBitmap(bitmap, new Rectangle(0, 0, bar.Width, bar.Height));
+            }
+
+            Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 3, 5, 0));
+            Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 3, 45, 0));
+            Assert.Equal(20, bar.Value);
+
+            // Far past the end the value stops at Maximum - LargeChange.
+            Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 3, 900, 0));
+            Assert.Equal(90, bar.Value);
+        }
+
+        [Fact]
+        public void TextBoxRefusesCharactersOutsideItsSet()
+        {
+            CommonControls.TextBox.CustomTextBox textBox = new CommonControls.TextBox.CustomTextBox
+            {
+                CharactersToUse = CommonControls.TextBox.CharacterSet.AllowableCharacters,
+                AllowedCharacters = new List<char>("0123456789")
+            };
+            int refused = 0;
+            textBox.RestrictInput += (s, e) => refused++;
+            object inner = typeof(CommonControls.TextBox.CustomTextBox)
+                .GetField("m_TextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(textBox);
+
+            KeyPressEventArgs letter = new KeyPressEventArgs('a');
+            Call(inner, "OnKeyPress", letter);
+            KeyPressEventArgs digit = new KeyPressEventArgs('7');
+            Call(inner, "OnKeyPress", digit);
+
+            Assert.True(letter.Handled);
+            Assert.False(digit.Handled);
+            Assert.Equal(1, refused);
+        }
+
+        [Fact]
+        public void HomeCenterSelectorClickTogglesButKeepsTheLastWhenRequired()
+        {
+            ThumbnailView view = new ThumbnailView();
+            ColourItem item = new ColourItem("a");
+            view.Items.Add(item);
+            HomeCenterStyleThumbnailSelector selector = new HomeCenterStyleThumbnailSelector();
+
+            selector.OnMouseDownHit(view, MouseButtons.Left, item);
+            selector.OnMouseUpHit(view, MouseButtons.Left, item);
+            Assert.True(item.Selected);
+            Assert.Single(view.SelectedItems);
+
+            view.AtLeastOneSelectedItem = true;
+            selector.OnMouseDownHit(view, MouseButtons.Left, item);
+            selector.OnMouseUpHit(view, MouseButtons.Left, item);
+            Assert.True(item.Selected);
+
+            view.AtLeastOneSelectedItem = false;
+            selector.OnMouseDownHit(view, MouseButtons.Left, item);
+            selector.OnMouseUpHit(view, MouseButtons.Left, item);
+            Assert.False(item.Selected);
+            Assert.Empty(view.SelectedItems);
+        }
+
+        [Fact]
+        public void RegionSelectionOverTheLimitSelectsNothing()
+        {
+            ThumbnailView view = new ThumbnailView { MaxSelectedNumber = 2 };
+            List<ThumbnailItem> items = new List<ThumbnailItem> { new ColourItem("a"), new ColourItem("b"), new ColourItem("c") };
+            view.Items.AddRange(items);
+            int refused = 0;
+            view.OverMaxSelectedNumber += (s, e) => refused++;
+
+            new HomeCenterStyleThumbnailSelector().OnRegionSelection(view, items);
+
+            Assert.Empty(view.SelectedItems);
+            Assert.Equal(1, refused);
+        }
+    }
+}
+#endif
