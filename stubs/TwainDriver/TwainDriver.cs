@@ -43,6 +43,7 @@ namespace Stubs.TwainDriver
         long m_nextId = 1;
         int m_nextWindow = 1, m_pages;
         volatile bool m_cancel, m_done;
+        bool m_deviceAsked;
         public string UIMode = "scan";
         public List<string> Log = new List<string>();
 
@@ -125,10 +126,6 @@ namespace Stubs.TwainDriver
                     else if (listener == m_taskIn) m_sockTaskIn = socket;
                     else m_sockData = socket;
                 }
-            }
-            if (Setting("deviceselection") != null && m_settings.SelectNodes("/driver/device").Count > 1)
-            {
-                Push(Cmd("dialogshow", "dialogtype", "deviceselection", "messagetype", "none", "buttons", "ok", "messagetimeout", "0", "text", ""));
             }
             Push(Cmd("uicreate", "uimode", UIMode, "modal", "false"));
             try
@@ -446,8 +443,17 @@ namespace Stubs.TwainDriver
                         Push(Cmd("uidestroy") + Cmd("uiexit"));
                         m_done = true;
                         break;
+                    case "uivisible":
+                        Reply(id, Status("success"));
+                        // With several scanners connected the user picks one once the window is up.
+                        if (m_settings.SelectNodes("/driver/device").Count > 1 && !m_deviceAsked)
+                        {
+                            m_deviceAsked = true;
+                            Push(Cmd("dialogshow", "dialogtype", "deviceselection", "messagetype", "none", "buttons", "ok", "messagetimeout", "0", "text", ""));
+                        }
+                        break;
                     default:
-                        // querysupport, requestpreviewnext/back/cancel, uivisible, uiready,
+                        // querysupport, requestpreviewnext/back/cancel, uiready,
                         // dialogcleared, messagecleared: nothing to do but confirm.
                         Reply(id, Status("success"));
                         break;
@@ -515,7 +521,8 @@ namespace Stubs.TwainDriver
             catch (Exception exception)
             {
                 Push(Cmd("dialogshow", "dialogtype", "message", "messagetype", "error", "buttons", "ok", "messagetimeout", "0",
-                    "text", "No document: " + m_pictureFile + " (" + exception.Message + ")"));
+                    "text", "No document on the glass."));
+                Console.WriteLine("TwainDriver: can't read " + m_pictureFile + ": " + exception.Message);
                 Reply(a_id, Status("fail"));
                 return false;
             }
