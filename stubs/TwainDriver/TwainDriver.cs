@@ -370,7 +370,7 @@ namespace Stubs.TwainDriver
             long id = TaskId(a_task);
             foreach (XmlElement command in Parse(a_task).ChildNodes.OfType<XmlElement>())
             {
-                Log.Add(command.Name);
+                lock (Log) Log.Add(command.Name);
                 Console.WriteLine("<- " + command.Name + " " + string.Join(" ", command.ChildNodes.OfType<XmlElement>().Select(e => e.Name + "=" + e.InnerText)));
                 switch (command.Name)
                 {
