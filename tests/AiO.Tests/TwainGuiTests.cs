@@ -73,6 +73,7 @@ namespace AiO.Tests
         public void Dispose()
         {
             Form.BeginInvoke((Action)Application.ExitThread);
+            try { Directory.Delete(OutDir, true); } catch (IOException) { }
         }
     }
 
