@@ -58,12 +58,22 @@ namespace AiO.Tests
             return (T)on.GetType().GetField(a_field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(on);
         }
 
-        /// <summary>Runs a control's click handler on the window's thread, as a click does.</summary>
-        public void Click(string a_handler, object a_on = null)
+        /// <summary>
+        /// Runs a control's click handler on the window's thread, as a click does, then waits
+        /// until the driver has answered every task the window sent.
+        /// </summary>
+        public void Click(string a_handler, object a_on = null, bool a_settle = true)
         {
             object on = a_on ?? Form;
             MethodInfo method = on.GetType().GetMethod(a_handler, BindingFlags.NonPublic | BindingFlags.Instance);
             Form.Invoke((Action)(() => method.Invoke(on, new object[] { this, EventArgs.Empty })));
+            if (a_settle) Settle(on);
+        }
+
+        public void Settle(object a_on = null)
+        {
+            FieldInfo pending = typeof(DriverFormBase).GetField("m_arraylistTaskEnableUser", BindingFlags.NonPublic | BindingFlags.Instance);
+            Wait(() => (int)Form.Invoke((Func<int>)(() => ((ArrayList)pending.GetValue(Form)).Count + ((ArrayList)pending.GetValue(a_on ?? Form)).Count)) == 0, "the driver's answers");
         }
 
         public string Stage { get { return (string)Form.Invoke((Func<string>)(() => Get<object>("m_stageCurrent").ToString())); } }
@@ -101,9 +111,11 @@ namespace AiO.Tests
         {
             ToStage("Basic");
             s.Form.Invoke((Action)(() => s.Get<RadioButton>("m_driverimageradiobuttonPhoto").PerformClick()));
-            TwainSession.Wait(() => s.Driver.Value("documenttype") == "photo", "documenttype photo");
+            s.Settle();
+            Assert.Equal("photo", s.Driver.Value("documenttype"));
             s.Form.Invoke((Action)(() => s.Get<RadioButton>("m_driverimageradiobuttonDocument").PerformClick()));
-            TwainSession.Wait(() => s.Driver.Value("documenttype") == "textwithgraphics", "documenttype back to document");
+            s.Settle();
+            Assert.Equal("textwithgraphics", s.Driver.Value("documenttype"));
         }
 
         [Fact]
@@ -122,12 +134,12 @@ namespace AiO.Tests
         {
             ToStage("Preview");
             s.Click("m_imagedriverbuttonWindowAdd_Click");
-            TwainSession.Wait(() => s.Driver.Windows.Count() == 2, "a second window");
+            Assert.Equal(2, s.Driver.Windows.Count());
             Assert.Equal("4800x7200", s.Driver.Value("imagewidth") + "x" + s.Driver.Value("imageheight"));
             s.Click("m_driverimagebuttonRotateSelection_Click");
-            TwainSession.Wait(() => s.Driver.Value("imagewidth") == "7200" && s.Driver.Value("imageheight") == "4800", "the window turned");
+            Assert.Equal("7200x4800", s.Driver.Value("imagewidth") + "x" + s.Driver.Value("imageheight"));
             s.Click("m_driverimagebuttonWindowDelete_Click");
-            TwainSession.Wait(() => s.Driver.Windows.Count() == 1, "the window deleted");
+            Assert.Single(s.Driver.Windows);
         }
 
         [Fact]
@@ -137,7 +149,6 @@ namespace AiO.Tests
             Assert.Single(s.Driver.Windows);
             int before = s.Count("setvalue");
             s.Click("m_driverimagebuttonRotateSelection_Click");
-            Thread.Sleep(1000);
             // Turned, 14040 wide would leave the 10200-wide bed.
             Assert.Equal(before, s.Count("setvalue"));
             Assert.Equal("10200", s.Driver.Value("imagewidth"));
@@ -148,7 +159,8 @@ namespace AiO.Tests
         {
             int pages = s.Driver.Pages;
             s.Click("m_driverbuttonScan_Click");
-            TwainSession.Wait(() => s.Driver.Pages == pages + 1 && s.Stage == "Basic", "the page");
+            Assert.Equal(pages + 1, s.Driver.Pages);
+            Assert.Equal("Basic", s.Stage);
             using (Image page = Image.FromFile(Path.Combine(s.OutDir, "scan_" + (pages + 1).ToString("D3") + ".png")))
             {
                 Assert.Equal(new Size(1700, 2340), page.Size);   // 8.5 x 11.7 in at 200 dpi
@@ -160,13 +172,39 @@ namespace AiO.Tests
         {
             int pages = s.Driver.Pages;
             int clears = s.Count("requestscancancel");
-            s.Click("m_driverbuttonScan_Click");
-            ScanningForm progress = s.Get<ScanningForm>("m_scanningform");
-            TwainSession.Wait(() => (bool)s.Form.Invoke((Func<bool>)(() => progress.Visible)), "the progress window");
+            s.Click("m_driverbuttonScan_Click", null, false);
+            ScanningForm progress = null;
+            TwainSession.Wait(() => (bool)s.Form.Invoke((Func<bool>)(() => (progress = s.Get<ScanningForm>("m_scanningform")).Visible)), "the progress window");
             s.Click("btnCancel_Click", progress);
-            TwainSession.Wait(() => s.Count("requestscancancel") == clears + 1, "the cancel");
+            Assert.Equal(clears + 1, s.Count("requestscancancel"));
             TwainSession.Wait(() => !(bool)s.Form.Invoke((Func<bool>)(() => progress.Visible)), "the progress window to close");
+            s.Settle();
             Assert.Equal(pages, s.Driver.Pages);
+        }
+
+        [Fact]
+        public void DeviceSelection_AskedByTheDriver_SetsTheChosenDevice()
+        {
+            int cleared = s.Count("dialogcleared");
+            s.Driver.Push(Driver.Cmd("dialogshow", "dialogtype", "deviceselection", "messagetype", "none", "buttons", "ok", "messagetimeout", "0", "text", ""));
+            DeviceSelectionForm form = s.Get<DeviceSelectionForm>("m_deviceselectionform");
+            TwainSession.Wait(() => s.Driver.Log.Contains("getdeviceselection")
+                && (int)s.Form.Invoke((Func<int>)(() => s.Get<ListView>("m_listview", form).Items.Count)) == 1, "the device list");
+            s.Click("m_buttonOk_Click", form);
+            TwainSession.Wait(() => s.Count("dialogcleared") == cleared + 1, "the dialog cleared");
+            Assert.Equal("0", s.Driver.Value("deviceselection"));
+        }
+
+        [Fact]
+        public void DriverMessage_ShownThenClearedByTheDriver()
+        {
+            FieldInfo shown = typeof(DriverFormBase).GetField("ms_messageshowform", BindingFlags.NonPublic | BindingFlags.Static);
+            int cleared = s.Count("messagecleared");
+            s.Driver.Push(Driver.Cmd("messageshow", "messagetype", "busy", "buttons", "ok", "messagetimeout", "0", "text", "Warming up", "clearbuttontext", "Close"));
+            TwainSession.Wait(() => (bool)s.Form.Invoke((Func<bool>)(() => shown.GetValue(null) is Form f && f.Visible)), "the message");
+            s.Driver.Push(Driver.Cmd("messageclear", "messagetype", "busy"));
+            TwainSession.Wait(() => s.Count("messagecleared") == cleared + 1, "the message cleared");
+            Assert.Null(shown.GetValue(null));
         }
 
         [Fact]
