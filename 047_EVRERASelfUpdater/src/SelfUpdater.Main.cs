@@ -502,8 +502,8 @@ namespace EVRERASelfUpdater
                     // Copy files
                     File.Copy(source, dest, true);
 
-                    // Save files to stack
-                    Backup.Push(file);
+                    // Save files to stack, under the installed name the backup uses
+                    Backup.Push(relativeName);
                 }
             }
             catch (Exception ex)
@@ -520,8 +520,8 @@ namespace EVRERASelfUpdater
 
                     if (!File.Exists(source)) continue;
 
-                    // The restore path uses the file name as pushed, without the EvdelixMaster.exe to
-                    // SetupExe mapping used on copy.
+                    // The name was pushed as installed (EvdelixMaster.exe as SetupExe), the name the
+                    // backup holds.
                     string dest = ProductFiles.Contains(file) ? Path.Combine(ProductFolder, file) : Path.Combine(DestFolder, file);
                     try
                     {
