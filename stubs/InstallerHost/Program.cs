@@ -5,6 +5,10 @@
 //
 //   mono InstallerHost.exe <property file> <Action> [<Action> ...]
 //
+// Besides Extension's actions it runs the engine's two library calls:
+//   Snowplow[:<manifest>]   the cleanup manifest in MANIFESTDIR (Snowfox.xml by default)
+//   Download:<list file>    a download through DownloadManager, then the MD5 check (Download.cs)
+//
 // Property file, one entry a line ('#' starts a comment):
 //   Name=text                 a string property
 //   Name=bool:true | int:5    a typed property (also SourceType:DataCD, event:, for a wait handle)
@@ -19,7 +23,7 @@ using System.Threading;
 using Evdelix.Runtime;
 using Evdelix.Runtime.Data;
 
-static class Program
+static partial class Program
 {
     static int Main(string[] args)
     {
@@ -34,6 +38,16 @@ static class Program
         Assembly actions = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AiO.dll"));
         for (int i = 1; i < args.Length; i++)
         {
+            if (args[i].StartsWith("Snowplow"))
+            {
+                RunSnowplow(args[i].Length > 9 ? args[i].Substring(9) : null);
+                continue;
+            }
+            if (args[i].StartsWith("Download:"))
+            {
+                RunDownload(args[i].Substring(9));
+                continue;
+            }
             Type type = actions.GetType("Extension." + args[i], true);
             object action = Activator.CreateInstance(type, true);
             PropertyInfo bag = type.GetProperty("Properties");
@@ -68,6 +82,25 @@ static class Program
             }
         }
         return 0;
+    }
+
+    // In Download.cs (left out of the build while DownloadManager is; see InstallerHost.csproj).
+    static partial void RunDownload(string listFile);
+
+    static void RunSnowplow(string manifest)
+    {
+        Evdelix.Snowplow.SnowplowManager snowplow = new Evdelix.Snowplow.SnowplowManager();
+        snowplow.SnowplowStarted += (s, e) => Console.WriteLine("== Snowplow started");
+        snowplow.SnowplowProgress += (s, e) => Console.WriteLine("   {0} {1}/{2}", e.Type, e.Current, e.Total);
+        snowplow.SnowplowFinished += (s, e) => Console.WriteLine("== Snowplow finished: {0}", e == null ? "failed" : e.RetCode.ToString());
+        if (manifest == null)
+        {
+            snowplow.BeginSnowplow();
+        }
+        else
+        {
+            snowplow.BeginSnowplow(manifest);
+        }
     }
 
     static void Load(string path)
