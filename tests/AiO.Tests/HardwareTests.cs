@@ -33,7 +33,14 @@ namespace AiO.Tests
 
         public void Dispose()
         {
-            Directory.Delete(m_Dir, true);
+            try
+            {
+                Directory.Delete(m_Dir, true);
+            }
+            catch (IOException)
+            {
+                // a status refresh still running writes there
+            }
         }
 
         [Fact]
@@ -51,6 +58,31 @@ namespace AiO.Tests
             Assert.Equal(45, status.ColorInkLevel);
             Assert.Equal("SN0001", status.DeviceSerialNumStr);
             Assert.Equal(ConnectionStatus.Offline, Win32.GetConnectionStatus(status));
+        }
+
+        [Fact]
+        public void PrintersSeeTheInstalledPrinterAndFollowItsState()
+        {
+            using (AiOPrinters printers = new AiOPrinters())
+            {
+                ManualResetEvent initialized = new ManualResetEvent(false);
+                printers.Initialized += (s, e) => initialized.Set();
+                printers.Initialize(string.Empty);
+                Assert.True(initialized.WaitOne(20000));
+
+                AiOPrinter printer = printers.CurrentPrinter;
+                Assert.Equal("AiO Printer", printer.PrinterName);
+                Assert.Equal("AiO Printer", printer.ModelName);
+                Assert.Equal(ConnectionType.USB, printer.ConnectionType);
+                Assert.Equal(ConnectionStatus.OnlineStable, printer.ConnectionStatus);
+                Assert.True(printer.IsDefault);
+
+                ManualResetEvent changed = new ManualResetEvent(false);
+                printers.PrinterStatusChanged += (s, e) => changed.Set();
+                PrinterSdkStandIn.Save("state", "14");
+                Assert.True(changed.WaitOne(10000));
+                Assert.Equal(ConnectionStatus.Offline, printers.CurrentPrinter.ConnectionStatus);
+            }
         }
 
         [Fact]
