@@ -276,7 +276,7 @@ namespace Inkjet.Scanning
                     using (Image image = Image.FromStream(stream, false, false))
                     {
                         // Create a new empty Bitmap
-                        using (Bitmap bitmap = new Bitmap(image.Width, image.Height))
+                        using (Bitmap bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb))
                         {
                             // Draw the image into a wider bitmap
                             Graphics gph = Graphics.FromImage(bitmap);

@@ -23,6 +23,11 @@ namespace Inkjet.Scanning.Hippo
         private const int m_BackgroundLevel = 235;
         private const int m_GridStep = 8;
 
+        /// <summary>
+        /// A page that carries no resolution is taken at the preview resolution of the scan jobs.
+        /// </summary>
+        private const float m_DefaultResolution = 150f;
+
         #endregion
 
         #region Properties
@@ -64,7 +69,7 @@ namespace Inkjet.Scanning.Hippo
                     }
                 }
 
-                double unitsPerPixel = m_RegionUnitsPerInch / page.HorizontalResolution;
+                double unitsPerPixel = m_RegionUnitsPerInch / (page.HorizontalResolution > 0 ? page.HorizontalResolution : m_DefaultResolution);
                 bool[,] visited = new bool[columns, rows];
                 for (int y = 0; y < rows; y++)
                 {
@@ -79,8 +84,8 @@ namespace Inkjet.Scanning.Hippo
                         {
                             continue;
                         }
-                        Rectangle pixels = Rectangle.Intersect(new Rectangle(cells.X * m_GridStep, cells.Y * m_GridStep,
-                            cells.Width * m_GridStep, cells.Height * m_GridStep), new Rectangle(Point.Empty, page.Size));
+                        Rectangle pixels = TrimBackground(page, Rectangle.Intersect(new Rectangle((cells.X - 1) * m_GridStep, (cells.Y - 1) * m_GridStep,
+                            (cells.Width + 2) * m_GridStep, (cells.Height + 2) * m_GridStep), new Rectangle(Point.Empty, page.Size)));
                         regions.Add(new HippoRegion(pixels.X * unitsPerPixel, pixels.Y * unitsPerPixel,
                             pixels.Width * unitsPerPixel, pixels.Height * unitsPerPixel, 0));
                     }
@@ -175,13 +180,37 @@ namespace Inkjet.Scanning.Hippo
             using (Image image = Image.FromStream(stream))
             {
                 Bitmap bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb);
-                bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                {
+                    bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                }
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
                     graphics.DrawImage(image, new Rectangle(0, 0, image.Width, image.Height));
                 }
                 return bitmap;
             }
+        }
+
+        private static bool IsBackground(Bitmap page, int x, int y)
+        {
+            Color pixel = page.GetPixel(x, y);
+            return (pixel.R + pixel.G + pixel.B) / 3 >= m_BackgroundLevel;
+        }
+
+        /// <summary>
+        /// Moves each edge of the box inwards past rows and columns of background.
+        /// </summary>
+        private static Rectangle TrimBackground(Bitmap page, Rectangle box)
+        {
+            int left = box.Left, top = box.Top, right = box.Right - 1, bottom = box.Bottom - 1;
+            Func<int, bool> emptyColumn = x => { for (int y = top; y <= bottom; y += 2) { if (!IsBackground(page, x, y)) return false; } return true; };
+            Func<int, bool> emptyRow = y => { for (int x = left; x <= right; x += 2) { if (!IsBackground(page, x, y)) return false; } return true; };
+            while (left < right && emptyColumn(left)) left++;
+            while (right > left && emptyColumn(right)) right--;
+            while (top < bottom && emptyRow(top)) top++;
+            while (bottom > top && emptyRow(bottom)) bottom--;
+            return Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
         }
 
         /// <summary>

@@ -25,7 +25,8 @@ extern int GdipBitmapSetResolution(void *bitmap, float x, float y);
 extern int GdipSaveImageToFile(void *image, const uint16_t *file, const guid_t *encoder, const encoder_params_t *params);
 extern int GdipDisposeImage(void *image);
 
-#define FORMAT_24BPP_RGB 0x00021808
+/* 32-bit buffers: libgdiplus reads caller-owned 24-bit rows as 4-byte pixels. */
+#define FORMAT_32BPP_RGB 0x00022009
 enum { FMT_BMP = 0, FMT_GIF = 3, FMT_JPEG = 5, FMT_PNG = 6, FMT_TIFF = 7, FMT_RAW = 9 };
 
 static uintptr_t gdiplus_token;
@@ -76,21 +77,25 @@ static int encoder_for(int format, guid_t *clsid)
     }
 }
 
-/* Copies rows of 1 (gray) or 3 (BGR) samples into a 4-byte aligned 24-bit buffer. */
-static uint8_t *to_bgr24(const uint8_t *src, int w, int h, int srcStride, int channels, int *stride)
+/* Copies rows of 1 (gray) or 3 (BGR) samples into a 32-bit BGRX buffer. */
+static uint8_t *to_bgr32(const uint8_t *src, int w, int h, int srcStride, int channels, int *stride)
 {
-    *stride = (w * 3 + 3) & ~3;
+    *stride = w * 4;
     uint8_t *dst = malloc((size_t)*stride * h);
     if (!dst)
         return NULL;
     for (int y = 0; y < h; y++) {
         const uint8_t *s = src + (size_t)srcStride * y;
         uint8_t *d = dst + (size_t)*stride * y;
-        if (channels == 3) {
-            memcpy(d, s, (size_t)w * 3);
-        } else {
-            for (int x = 0; x < w; x++)
-                d[3 * x] = d[3 * x + 1] = d[3 * x + 2] = s[x];
+        for (int x = 0; x < w; x++) {
+            if (channels == 3) {
+                d[4 * x] = s[3 * x];
+                d[4 * x + 1] = s[3 * x + 1];
+                d[4 * x + 2] = s[3 * x + 2];
+            } else {
+                d[4 * x] = d[4 * x + 1] = d[4 * x + 2] = s[x];
+            }
+            d[4 * x + 3] = 0xff;
         }
     }
     return dst;
@@ -106,6 +111,27 @@ static int write_raw(const uint8_t *bgr, int stride, int h, const char *target)
     return n == (size_t)stride * h;
 }
 
+/* libgdiplus writes no resolution; put it into the JPEG (JFIF density) or BMP header. */
+static void set_file_dpi(const char *target, int format, float xdpi, float ydpi)
+{
+    FILE *f = fopen(target, "r+b");
+    if (!f)
+        return;
+    unsigned char header[18];
+    size_t n = fread(header, 1, sizeof header, f);
+    if (format == FMT_JPEG && n == 18 && header[0] == 0xff && header[1] == 0xd8 && header[2] == 0xff && header[3] == 0xe0 && memcmp(header + 6, "JFIF", 4) == 0) {
+        int x = (int)(xdpi + 0.5f), y = (int)(ydpi + 0.5f);
+        unsigned char density[5] = { 1, (unsigned char)(x >> 8), (unsigned char)x, (unsigned char)(y >> 8), (unsigned char)y };
+        fseek(f, 13, SEEK_SET);
+        fwrite(density, 1, sizeof density, f);
+    } else if (format == FMT_BMP && n >= 2 && header[0] == 'B' && header[1] == 'M') {
+        int32_t perMeter[2] = { (int32_t)(xdpi / 0.0254f + 0.5f), (int32_t)(ydpi / 0.0254f + 0.5f) };
+        fseek(f, 38, SEEK_SET);
+        fwrite(perMeter, sizeof perMeter[0], 2, f);
+    }
+    fclose(f);
+}
+
 /* Resizes (when the size changes) and saves; returns 1 on success. */
 static int resize_and_save(const uint8_t *src, int w, int h, int srcStride, int channels,
                            float xres, float yres, int method, int outW, int outH,
@@ -113,12 +139,12 @@ static int resize_and_save(const uint8_t *src, int w, int h, int srcStride, int 
 {
     int stride;
     report(progress, 0);
-    uint8_t *bgr = to_bgr24(src, w, h, srcStride, channels, &stride);
+    uint8_t *bgr = to_bgr32(src, w, h, srcStride, channels, &stride);
     if (!bgr)
         return 0;
     report(progress, 20);
     if (format == FMT_RAW && outW == w && outH == h) {
-        int ok = write_raw(bgr, stride, h, target);
+        int ok = write_raw(src, srcStride, h, target);
         free(bgr);
         report(progress, 100);
         return ok;
@@ -127,13 +153,13 @@ static int resize_and_save(const uint8_t *src, int w, int h, int srcStride, int 
     start_gdiplus();
     void *source = NULL, *output = NULL, *graphics = NULL;
     int ok = 0;
-    if (GdipCreateBitmapFromScan0(w, h, stride, FORMAT_24BPP_RGB, bgr, &source) != 0)
+    if (GdipCreateBitmapFromScan0(w, h, stride, FORMAT_32BPP_RGB, bgr, &source) != 0)
         goto done;
     if (outW == w && outH == h) {
         output = source;
         source = NULL;
     } else {
-        if (GdipCreateBitmapFromScan0(outW, outH, 0, FORMAT_24BPP_RGB, NULL, &output) != 0)
+        if (GdipCreateBitmapFromScan0(outW, outH, 0, FORMAT_32BPP_RGB, NULL, &output) != 0)
             goto done;
         GdipGetImageGraphicsContext(output, &graphics);
         /* Box/Triangle-like methods draw bilinear, every cubic or windowed one bicubic. */
@@ -157,6 +183,8 @@ static int resize_and_save(const uint8_t *src, int w, int h, int srcStride, int 
     uint16_t *file = to_utf16(target);
     ok = GdipSaveImageToFile(output, file, &clsid, format == FMT_JPEG ? &params : NULL) == 0;
     free(file);
+    if (ok)
+        set_file_dpi(target, format, xres * outW / w, yres * outH / h);
     report(progress, 100);
 done:
     if (graphics) GdipDeleteGraphics(graphics);
