@@ -209,3 +209,26 @@ int FreeLibrary(void *library)
 }
 
 void *GetProcAddress(void *library, const char *name) { return dlsym(library, name); }
+
+/* Address-space reservation (MEM_RESERVE) and release (MEM_RELEASE), as the helper process
+   reserves a large block to see how much contiguous space it has. */
+void *VirtualAlloc(void *address, size_t size, uint32_t type, uint32_t protect)
+{
+    int prot = (type & 0x1000 /* MEM_COMMIT */) ? PROT_READ | PROT_WRITE : PROT_NONE;
+    void *block = mmap(address, size, prot, MAP_PRIVATE | MAP_ANONYMOUS | MAP_NORESERVE, -1, 0);
+    if (block == MAP_FAILED) {
+        last_error = 8;
+        return NULL;
+    }
+    view_t *v = malloc(sizeof *v);
+    v->address = block;
+    v->length = size;
+    v->next = views;
+    views = v;
+    return block;
+}
+
+int VirtualFree(void *address, size_t size, uint32_t type)
+{
+    return UnmapViewOfFile(address);
+}
