@@ -32,7 +32,6 @@ namespace Inkjet.HomeCenter
     using Inkjet.HomeCenter.Properties;
     using Inkjet.HomeCenter.Winform;
     using Inkjet.HomeCenter.Workflow;
-    using Inkjet.Interfaces;
     using Inkjet.Localization;
     using Inkjet.Tools;
     using Inkjet.Utilities;

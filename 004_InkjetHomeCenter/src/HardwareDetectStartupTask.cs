@@ -1,5 +1,4 @@
 using Inkjet.Core;
-using Inkjet.Content;
 using Inkjet.Diagnostics;
 
 namespace Inkjet.HomeCenter

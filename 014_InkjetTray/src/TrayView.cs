@@ -16,6 +16,8 @@ using Inkjet.Core.MediaPreview;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Tray.Properties;
+using System.Collections.Specialized;
+using ThumbnailViewContextMenuController = Inkjet.Browse.ThumbnailViewContextMenuController;
 
 namespace Inkjet.Tray
 {

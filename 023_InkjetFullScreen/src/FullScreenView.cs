@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using CommonControls.BackManager;
 using CommonControls.Forms;
 using CommonControls.Picture;
 using CommonControls.Properties;

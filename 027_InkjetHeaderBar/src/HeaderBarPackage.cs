@@ -2,6 +2,7 @@ using Inkjet.Core;
 using Inkjet.Core.Navigation;
 using Inkjet.Core.Packages;
 using Inkjet.Core.Regions;
+using IHelpFileManager = AiOPrinterTools.IHelpFileManager;
 
 namespace Inkjet.HeaderBar
 {

@@ -12,6 +12,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
 using Inkjet.Localization;
 using Inkjet.Utilities;
+using IHelpFileManager = AiOPrinterTools.IHelpFileManager;
 
 
 namespace Inkjet.HeaderBar

@@ -1,6 +1,5 @@
 using System.Drawing;
 using Inkjet.Diagnostics.Logging;
-using Ijs.PC;
 
 namespace Inkjet.HomeCenter.Winform
 {

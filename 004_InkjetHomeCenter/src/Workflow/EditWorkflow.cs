@@ -4,13 +4,9 @@ using Inkjet.HomeCenter.Properties;
 using Inkjet.Core;
 using Inkjet.Core.Navigation;
 using Inkjet.Utilities;
-using Inkjet.Shell.Desktop;
 using Inkjet.Core.Workflow;
 using Inkjet.Core.Tray;
 using Inkjet.Core.Packages;
-using Inkjet.Editor;
-using Inkjet.Core.Media.Specifications;
-using Inkjet.Core.Specifications; 
 namespace Inkjet.HomeCenter.Workflow
 {
     /// <summary>

@@ -4,7 +4,6 @@ using Inkjet.Core;
 using Inkjet.Core.Navigation;
 using Inkjet.Core.Workflow;
 using Inkjet.Core.Packages;
-using Inkjet.Common.Controls.Workflow;
 using Inkjet.Core.Tray;
 namespace Inkjet.HomeCenter.Workflow
 {

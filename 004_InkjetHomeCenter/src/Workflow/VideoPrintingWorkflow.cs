@@ -4,12 +4,10 @@ using Inkjet.Core.Media;
 using Inkjet.Core.Workflow;
 using Inkjet.HomeCenter.Properties;
 using Inkjet.HomeCenter.Winform;
-using Inkjet.HomeCenter.Tray;
 using Inkjet.Core.Tray;
 using GUIResources = Inkjet.HomeCenter.Properties.Resources;
 using System.Windows.Forms;
 using Inkjet.Core.Navigation;
-using Inkjet.Common;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 

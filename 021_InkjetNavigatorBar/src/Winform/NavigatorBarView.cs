@@ -14,6 +14,7 @@ using Inkjet.Core.Tray;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media.Imaging;
 using Inkjet.Scan.Properties;
+using System.Collections.Specialized;
 
 namespace Inkjet.NavigatorBar.Winform
 {

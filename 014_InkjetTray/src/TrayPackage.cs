@@ -1,0 +1,27 @@
+using Inkjet.Core;
+using Inkjet.Core.Media;
+using Inkjet.Core.Packages;
+using Inkjet.Core.Tray;
+
+namespace Inkjet.Tray
+{
+    /// <summary>
+    /// The picture tray at the bottom of the main window: one view for the picture tray (the
+    /// default IMediaElementTray) and one for the "VideoTray", the picture tray shown first.
+    /// </summary>
+    [Package(Name = "TrayPackage", LoadingMode = LoadingMode.OnStart)]
+    public class TrayPackage : IPackage
+    {
+        public void SetUp(IAiOContainer container)
+        {
+            TrayPresenter videoPresenter = new TrayPresenter(container,
+                container.Resolve<IMediaElementTray>("VideoTray"), SourceMediaType.VideoSource);
+            TrayPresenter picturePresenter = new TrayPresenter(container,
+                container.Resolve<IMediaElementTray>(), SourceMediaType.ImageSource);
+
+            container.Register<ITrayViewPresenter>(picturePresenter);
+            container.Register<ITrayViewPresenter>("VideoTrayView", videoPresenter);
+            picturePresenter.Show();
+        }
+    }
+}
