@@ -164,7 +164,7 @@ namespace Evdelix.Utilities
 
                 void* pMap = hSafeViewOfFile.DangerousGetHandle().ToPointer();
                 byte* pDest = (byte*)pMap;
-                Win32Native.CopyMemory((int)pDest, (int)pb, (int)(stream.Length + 0));
+                Win32Native.CopyMemory((IntPtr)pDest, (IntPtr)pb, (int)(stream.Length + 0));
             }
         }
 
@@ -182,7 +182,7 @@ namespace Evdelix.Utilities
 
             fixed (byte* pb = byteArray)
             {
-                Win32Native.CopyMemory((int)pb, (int)p1, (int)(l + 0));
+                Win32Native.CopyMemory((IntPtr)pb, (IntPtr)p1, (int)(l + 0));
             }
 
             BinaryWriter binWriter = new BinaryWriter(stream);

@@ -48,11 +48,11 @@ namespace Evdelix.Utilities
             READ = 0x0004
         }
 
-        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        [DllImport("kernel32.dll", EntryPoint = "CreateFileMappingW", ExactSpelling = true, SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern SafeFileMappingHandle CreateFileMapping(IntPtr hFile, IntPtr lpAttributes, uint flProtect,
             uint dwMaximumSizeHigh, int dwMaximumSizeLow, string lpName);
 
-        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        [DllImport("kernel32.dll", EntryPoint = "OpenFileMappingW", ExactSpelling = true, SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern SafeFileMappingHandle OpenFileMapping(uint dwDesiredAccess, bool bInheritHandle, string lpName);
 
         [DllImport("kernel32.dll", SetLastError = true)]
@@ -72,6 +72,6 @@ namespace Evdelix.Utilities
     public static class Win32Native
     {
         [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
-        public static extern void CopyMemory(int destination, int source, int length);
+        public static extern void CopyMemory(IntPtr destination, IntPtr source, int length);
     }
 }

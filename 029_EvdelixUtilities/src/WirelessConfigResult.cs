@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace Evdelix.Utilities
@@ -18,6 +19,7 @@ namespace Evdelix.Utilities
     /// Result the Wi-Fi setup utility leaves in shared memory (ProcessCommunication.MemoryMappedID)
     /// for the installer.
     /// </summary>
+    [Serializable]
     [DataContract]
     public class WirelessConfigResult
     {
