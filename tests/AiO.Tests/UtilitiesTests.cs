@@ -66,7 +66,7 @@ namespace AiO.Tests
                 Assert.True(listener.WaitFor(2, TimeSpan.FromSeconds(10)));
                 Assert.Equal(new[] { DiscoveryCommand.RestartService, DiscoveryCommand.UpdateAppList }, listener.Received);
             }
-            Registry.Users.DeleteSubKeyTree(keyPath, false);
+            ClearPort(keyPath);
         }
 
         [Fact]
@@ -74,14 +74,22 @@ namespace AiO.Tests
         {
             UtilitiesTestConfig.Ensure();
             string keyPath = ProductConfigService.Instance.GetStringValue("SoftwareCommonRegKeyPath", string.Empty);
-            Registry.Users.DeleteSubKeyTree(keyPath, false);
+            ClearPort(keyPath);
             Assert.Equal(-1, DallaTroUtility.ScanTargetPort);
             using (RegistryKey key = Registry.Users.CreateSubKey(keyPath))
             {
                 key.SetValue("ScanTargetPort", "not-a-port");
             }
             Assert.Equal(-1, DallaTroUtility.ScanTargetPort);
-            Registry.Users.DeleteSubKeyTree(keyPath, false);
+            ClearPort(keyPath);
+        }
+
+        private static void ClearPort(string keyPath)
+        {
+            using (RegistryKey key = Registry.Users.OpenSubKey(keyPath, true))
+            {
+                if (key != null) key.DeleteValue("ScanTargetPort", false);
+            }
         }
 
         private const string UsbDeviceId =
