@@ -206,6 +206,24 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void WiFiSetupResultCrossesTheSharedMemory()
+        {
+            // InstallPrinterAction creates the mapping, the Wi-Fi utility writes, the action reads.
+            string id = "InstallerTests" + Guid.NewGuid().ToString("N");
+            using (var mapping = Evdelix.Utilities.ProcessCommunication.CreateMappedFile(id, 2048))
+            {
+                Assert.False(mapping.IsInvalid);
+                Evdelix.Utilities.ProcessCommunication.WriteToMemoryMappedFile(id,
+                    new Evdelix.Utilities.WirelessConfigResult { Cancelled = true, Reason = Evdelix.Utilities.ConfigReason.CancelButtonClicked });
+
+                var result = (Evdelix.Utilities.WirelessConfigResult)Evdelix.Utilities.ProcessCommunication.ReadObjectFromMemoryMappedFile(id, typeof(Evdelix.Utilities.WirelessConfigResult));
+
+                Assert.True(result.Cancelled);
+                Assert.Equal(Evdelix.Utilities.ConfigReason.CancelButtonClicked, result.Reason);
+            }
+        }
+
+        [Fact]
         public void DownloadedFileMustMatchItsMD5()
         {
             InstallData.Default.Properties["DownloadTempFolder"] = "InstallerTestsDownload";
