@@ -24,6 +24,7 @@ namespace Inkjet.Core.Media.Imaging
         public ImageRepository()
         {
             CacheDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Sollavo\Print Manager\Data");
+            Directory.CreateDirectory(CacheDirectory);
         }
 
         /// <summary>
@@ -153,10 +154,11 @@ namespace Inkjet.Core.Media.Imaging
                 if (File.Exists(item.Path) && File.GetCreationTime(item.Path) == item.CreationTime)
                 {
                     Bitmap origin = BitmapFromFile(item.Path);
-                    image.Bitmap = origin;
                     // Unregistered only after the bitmap has loaded, so a failed load leaves the
-                    // cache file and entry in place.
+                    // cache file and entry in place, and before the bitmap is handed back, since
+                    // the image's setter asks for its bitmap again.
                     UnRegister(image, item);
+                    image.Bitmap = origin;
                 }
             }
         }

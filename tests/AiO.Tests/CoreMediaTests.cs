@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Inkjet.Core;
+using Inkjet.Core.Media;
+using Inkjet.Core.Media.Imaging;
+using Xunit;
+using Image = Inkjet.Core.Media.Image;
+
+namespace AiO.Tests
+{
+    [Collection("Inkjet.Core")]
+    public class CoreMediaTests : IDisposable
+    {
+        private readonly string m_Home = Path.Combine(Path.GetTempPath(), "core-home-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_OldHome = Environment.GetEnvironmentVariable("HOME");
+
+        public CoreMediaTests()
+        {
+            Directory.CreateDirectory(Path.Combine(m_Home, "Desktop", "Pictures"));
+            Environment.SetEnvironmentVariable("HOME", m_Home);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("HOME", m_OldHome);
+            Directory.Delete(m_Home, true);
+        }
+
+        private string Picture(string name, Color color)
+        {
+            string path = Path.Combine(m_Home, "Desktop", "Pictures", name);
+            using (var bitmap = new Bitmap(40, 30))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap)) { g.Clear(color); }
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void BrowsesTheDesktopAndRendersAnEditedPhoto()
+        {
+            Picture("red.png", Color.Red);
+            File.WriteAllText(Path.Combine(m_Home, "Desktop", "Pictures", "notes.txt"), "not a picture");
+            var shell = new CoreShell();
+            shell.Run();
+            MediaCenter center = ServiceLocator.Current.GetService<MediaCenter>();
+
+            MediaFolder desktop = center.GetSources().Single();
+            Assert.True(desktop.RefreshSubFolders());
+            MediaFolder pictures = desktop.SubFolders.Single(f => f.Name == "Pictures");
+            var done = new ManualResetEvent(false);
+            pictures.BrowseCompleted += (s, e) => done.Set();
+            pictures.BeginBrowseMedias();
+            Assert.True(done.WaitOne(10000));
+            MediaFile file = pictures.MediaFiles.Single();
+            Assert.Equal("red.png", file.Name);
+            double zoom;
+            Assert.NotNull(file.CreateThumbnail(new Size(20, 20), out zoom));
+
+            center.SourceMedia = SourceMediaType.Video;
+            Assert.Single(center.GetSources());
+
+            // The photo comes from its file; a text box drawn on it shows in the rendered bitmap.
+            var image = (Image)file.CreateMediaElement();
+            Assert.Equal(Color.Red.ToArgb(), image.Bitmap.GetPixel(5, 5).ToArgb());
+            var text = new TextBoxInfo { TextContent = "HH", TextColor = Color.Blue, FontSize = 14, TextFontFamily = FontFamily.GenericSansSerif };
+            text.TextBounds.CurrentBounds = new RectangleF(0, 0, 40, 30);
+            text.TextBounds.OperationRatio = 1;
+            image.Children.Add(text);
+            Bitmap rendered = new BitmapElementRenderer().Render(image);
+            Assert.Contains(Enumerable.Range(0, 40).SelectMany(x => Enumerable.Range(0, 30).Select(y => rendered.GetPixel(x, y))),
+                c => c.B > 128 && c.R < 128);
+            Assert.Equal(Color.Red.ToArgb(), image.Bitmap.GetPixel(5, 5).ToArgb());
+
+            // The repository spills the bitmap to its disk cache and brings it back on request.
+            IImageRepository repository = ServiceLocator.Current.GetService<IImageRepository>();
+            repository.Save(image);
+            Assert.True(repository.Contains(image));
+            Assert.Equal(Color.Red.ToArgb(), image.Bitmap.GetPixel(5, 5).ToArgb());
+            Assert.False(repository.Contains(image));
+            shell.Form.Dispose();
+        }
+    }
+}
