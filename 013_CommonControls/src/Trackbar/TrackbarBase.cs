@@ -36,8 +36,7 @@ namespace CommonControls.Trackbar
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint |
                      ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw |
-                     ControlStyles.SupportsTransparentBackColor | ControlStyles.Selectable, true);
-            BackColor = Color.Transparent;
+                     ControlStyles.Selectable, true);
         }
 
         #endregion
