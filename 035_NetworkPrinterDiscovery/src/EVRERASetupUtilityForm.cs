@@ -5,6 +5,7 @@ namespace NetworkPrinterDiscovery
     using Inkjet.Localization;
     using Inkjet.Utilities;
     using Inkjet.Windows;
+    using TorraTo.TORTAZAForm;
     using System;
     using System.ComponentModel;
     using System.Drawing;

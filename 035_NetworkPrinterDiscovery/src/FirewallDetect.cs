@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Collections;
+using Evdelix.Utilities;
 
 namespace NetworkPrinterDiscovery
 {

@@ -16,7 +16,6 @@ using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
 using Inkjet.Windows.Workflow;
-using Inkjet.Windows.Workflow.Events;
 
 namespace NetworkPrinterDiscovery
 {

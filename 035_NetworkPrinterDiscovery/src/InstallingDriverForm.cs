@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Inkjet.Configuration;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
-using Inkjet.Stage;
 using Inkjet.Windows;
 using NetworkPrinterDiscovery.Utility;
 using NetworkPrinterDiscovery.Workflow;

@@ -1,5 +1,4 @@
 using System;
-using Inkjet.Utilities.Collections;
 
 namespace NetworkPrinterDiscovery
 {

@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
-using CancelButton = Inkjet.Windows.Action.CancelButton;
 using NextButton = Inkjet.Windows.Action.LocateAction;
 using Logg = Inkjet.Diagnostics.Logging;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Windows;
 using NetworkPrinterDiscovery.PNFActions;
 using NetworkPrinterDiscovery.Properties;
-using NetworkPrinterDiscovery.UtilityForm;
 using NetworkPrinterDiscovery.Utility;
 using NetworkPrinterDiscovery.Workflow;
-using NavigateAction = Inkjet.Windows.Action.PreviousAction;
 using CommonControls.Button;
 
 namespace NetworkPrinterDiscovery

@@ -9,7 +9,6 @@ using Inkjet.Utilities;
 using Inkjet.Diagnostics.Logging;
 using NetworkPrinterDiscovery.Properties;
 using System.Drawing;
-using Inkjet.Windows.Resources;
 using Inkjet.Core;
 using System.ServiceProcess;
 using Inkjet.Core.Tasks.Actions;

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.IO;
 using Inkjet.Configuration;
 using Inkjet.Utilities;
-using Inkjet.InkjetCoreCLR;
 using Microsoft.Win32;
 
 namespace NetworkPrinterDiscovery

@@ -1,17 +1,12 @@
 using Inkjet.Configuration.AiO;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
-using Inkjet.Hardware.Win32;
-using Inkjet.Utilities.Infra;
-using Inkjet.Window.Plugin;
-using Inkjet.Window.Plugin.Driver;
 using Inkjet.Windows;
 using Inkjet.Windows.Action;
 using NetworkPrinterDiscovery.PNFActions;
 using NetworkPrinterDiscovery.PNFForms;
 using NetworkPrinterDiscovery.PNFForms.KBIPNFForms;
 using NetworkPrinterDiscovery.Properties;
-using NetworkPrinterDiscovery.Utilities;
 using NetworkPrinterDiscovery.Utility;
 using NetworkPrinterDiscovery.Workflow;
 using System;

@@ -8,7 +8,6 @@ using NetworkPrinterDiscovery.Workflow;
 using Inkjet.Windows;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
-using Inkjet.Windows.Workflow.Events;
 
 namespace NetworkPrinterDiscovery
 {

@@ -5,13 +5,9 @@ using System.Windows.Forms;
 using System.IO;
 
 using Inkjet.Configuration;
-using Inkjet.Configuration.Configuration;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Gui;
 using Inkjet.Hardware;
 using Inkjet.Localization;
-using Inkjet.Media;
-using Inkjet.UILibrary.Services.UIService;
 using Inkjet.Utilities;
 using Inkjet.Windows;
 

@@ -9,7 +9,6 @@ using NetworkPrinterDiscovery.Utility;
 using Inkjet.Localization;
 using Inkjet.Windows.Action;
 using System.Windows.Forms;
-using NetworkPrinterDiscovery.PNFCommon;
 using Inkjet.Diagnostics;
 
 namespace NetworkPrinterDiscovery.PNFActions

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Inkjet.Windows;
+using Inkjet.Core;
 using Inkjet.Windows.Action;
 using Inkjet.Diagnostics.Logging;
 using NetworkPrinterDiscovery.Utility;

@@ -1,19 +1,15 @@
 using Inkjet.Windows.Workflow;
 using Inkjet.Windows;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Windows.Dialog;
 using Inkjet.Configuration;
 using Inkjet.Windows.Action;
-using Inkjet.Windows.Resources;
 using Microsoft.Win32;
 using Inkjet.Utilities;
 using NetworkPrinterDiscovery.Utility;
 using CommonControls.Utility;
-using Inkjet.Validation;
 using Inkjet.Hardware;
 using System.Windows.Forms;
 using System.Net.Sockets;
-using Inkjet.FileUtilities;
 namespace NetworkPrinterDiscovery.Workflow
 {
     public abstract class AbstractWorkflow : WorkflowBase

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using NetworkPrinterDiscovery.Workflow;
 using Inkjet.Windows.Action;
 using NetworkPrinterDiscovery.Properties;
-using NetworkPrinterDiscovery.DeviceAction;
-using Inkjet.Utilities.Network;
 using NetworkPrinterDiscovery.PNFActions;
 using Inkjet.Windows;
 

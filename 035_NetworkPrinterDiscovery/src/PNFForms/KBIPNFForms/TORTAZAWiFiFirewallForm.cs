@@ -8,9 +8,7 @@ using NetworkPrinterDiscovery.Utility;
 using NetworkPrinterDiscovery.PNFActions;
 using Inkjet.Windows.Action;
 using NetworkPrinterDiscovery.Workflow;
-using NetworkPrinterDiscovery.Step;
 using Inkjet.Windows;
-using NetworkPrinterDiscovery.PNFActions.Encapsulation;
 
 namespace NetworkPrinterDiscovery.PNFForms.KBIPNFForms
 {
