@@ -13,6 +13,11 @@ namespace NetworkPrinterDiscovery
     /// </summary>
     public class WorkflowForm : UserControl, IWorkflowForm
     {
+        /// <summary>
+        /// The id the pages store their parameters under in the workflow context.
+        /// </summary>
+        protected const int WorkflowID = 0;
+
         private readonly List<INavigateAction> m_NavigateActions = new List<INavigateAction>();
         private INavigateAction m_AcceptAction = null;
         private INavigateAction m_CancelAction = null;
