@@ -13,6 +13,8 @@ namespace Inkjet.Windows
 
         T GetParameter<T>(int id) where T : IWorkflowParameter;
 
+        T GetParameter<T>() where T : IWorkflowParameter;
+
         /// <summary>
         /// Returns null when nothing is stored under that type and id.
         /// </summary>

@@ -11,5 +11,7 @@ namespace NetworkPrinterDiscovery
         e4102 = 3,
         e4103 = 4,
         e4104 = 5,
+        NONE = None,
+        NoErr = None,
     }
 }

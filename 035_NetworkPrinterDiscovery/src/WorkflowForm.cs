@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Inkjet.Windows;
+using Inkjet.Windows.Workflow;
 using Inkjet.Diagnostics.Logging;
 
 namespace NetworkPrinterDiscovery
@@ -70,7 +71,7 @@ namespace NetworkPrinterDiscovery
 
         public IWorkflow Workflow { get; set; }
 
-        protected IWorkflowContext WorkflowContext
+        protected WorkflowContext WorkflowContext
         {
             get
             {
@@ -78,7 +79,7 @@ namespace NetworkPrinterDiscovery
                 {
                     return null;
                 }
-                return Workflow.Context;
+                return Workflow.Context as WorkflowContext;
             }
         }
 

@@ -50,9 +50,19 @@ namespace Inkjet.Windows.Workflow
             }
         }
 
+        /// <summary>
+        /// The id a parameter has when the workflow keeps one parameter of its type.
+        /// </summary>
+        public const int Current = 0;
+
         public T GetParameter<T>(int id) where T : IWorkflowParameter
         {
             return (T)GetParameter(typeof(T), id);
+        }
+
+        public T GetParameter<T>() where T : IWorkflowParameter
+        {
+            return GetParameter<T>(Current);
         }
 
         public IWorkflowParameter GetParameter(Type parameterType, int id)

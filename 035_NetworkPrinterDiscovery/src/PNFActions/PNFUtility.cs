@@ -689,8 +689,8 @@ namespace NetworkPrinterDiscovery.PNFActions
 
             try
             {
-                BRADERIA5000IPAddrType tempPrinterIPAddress = new BRADERIA5000IPAddrType();
-                BRADERIA5000IPAddrType tempPrinterSubnetMask = new BRADERIA5000IPAddrType();
+                object tempPrinterIPAddress = new BRADERIA5000IPAddrType();
+                object tempPrinterSubnetMask = new BRADERIA5000IPAddrType();
                 switch (ipMethod)
                 {
                     case SPPrinterSDKLib.IPMethodTypeEnum.IPMethodTypeEnumAuto:
@@ -705,8 +705,8 @@ namespace NetworkPrinterDiscovery.PNFActions
                 }
                 // Assigned only after both calls succeed, so a failure never leaves an address
                 // paired with a mismatched mask.
-                printerIpAddress = tempPrinterIPAddress;
-                printerSubnetMask = tempPrinterSubnetMask;
+                printerIpAddress = (BRADERIA5000IPAddrType)tempPrinterIPAddress;
+                printerSubnetMask = (BRADERIA5000IPAddrType)tempPrinterSubnetMask;
             }
             catch (Exception ex)
             {

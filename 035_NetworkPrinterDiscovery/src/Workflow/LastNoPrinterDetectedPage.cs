@@ -16,5 +16,6 @@ namespace NetworkPrinterDiscovery.Workflow
         ChoosePrinter4PNF,
         PrinterPcSameNetwork,
         PrinterNotSupportTool,
+        None = Fist,
     }
 }

@@ -94,9 +94,9 @@ namespace NetworkPrinterDiscovery
     /// </summary>
     public class ApplicationManager
     {
-        private static System.IServiceProvider m_ServiceProvider;
+        private static Inkjet.Windows.ServiceProvider m_ServiceProvider;
 
-        public static System.IServiceProvider ServiceProvider
+        public static Inkjet.Windows.ServiceProvider ServiceProvider
         {
             get { return m_ServiceProvider; }
             set { m_ServiceProvider = value; }

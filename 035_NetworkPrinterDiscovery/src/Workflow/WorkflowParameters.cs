@@ -300,3 +300,47 @@ namespace NetworkPrinterDiscovery.Workflow
         public bool NeedRescan { get; private set; }
     }
 }
+
+namespace NetworkPrinterDiscovery
+{
+    using System.Collections.Generic;
+    using Inkjet.Windows.Workflow;
+
+    /// <summary>
+    /// The result of the VEP check of a network printer: the error found and the port it
+    /// concerns.
+    /// </summary>
+    public class VEPInfo
+    {
+        public VEPError ErrorCode { get; set; }
+
+        public string ErrorPort { get; set; }
+    }
+
+    /// <summary>
+    /// The VEP error of the printer being set up, for the VEP pages.
+    /// </summary>
+    public class VEPParameter : AbstractWorkflowParameter
+    {
+        public string PrinterName { get; set; }
+
+        public VEPError VEPError { get; set; }
+
+        public string ErrorPort { get; set; }
+    }
+
+    /// <summary>
+    /// A model in the model list: the name shown and the model it stands for.
+    /// </summary>
+    public class PrinterModelItem
+    {
+        public string DisplayName { get; set; }
+
+        public string ModelName { get; set; }
+
+        public override string ToString()
+        {
+            return DisplayName;
+        }
+    }
+}

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 
 using Inkjet.Windows;
+using Inkjet.Windows.Workflow;
 using Inkjet.Hardware;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
