@@ -30,7 +30,6 @@ using Inkjet.Hardware;
 using Inkjet.Automation;
 
 using AiOHostService.Scan;
-using AiOHostService.Transfer;
 using AiOHostService.Statistics;
 
 

@@ -6,8 +6,6 @@ using System.Reflection;
 
 using Inkjet.Automation;
 using Inkjet.DeviceSettings;
-using Inkjet.DeviceSettings.Util;
-using Inkjet.DeviceSettings.SettingsProvider;
 using Inkjet.Scanning;
 using Inkjet.Utilities;
 using Inkjet.Printing;
@@ -15,15 +13,13 @@ using AiOHostService.Properties;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using System.Diagnostics;
-using Inkjet.Scanning.Imaging;
 using System.Collections;
-using Inkjet.Printing.Plotter.Interface;
-using Inkjet.Printing.UI.View;
 using Inkjet.Configuration.AiO;
 using Inkjet.Hardware;
-using ImagingUtil = Inkjet.Scanning.Imaging.ImagingUtil;
-using Exceptions = AiOHostService.Diagnostics.Exceptions;
-using SettingsFileGeneratorForPhotoReprint = Inkjet.DeviceSettings.IO.v3.SettingsFileGeneratorToBundleFile;
+using ScanTo = Inkjet.Automation.ScanTo;
+using ScanType = Inkjet.Automation.ScanType;
+using ScanMode = Inkjet.Automation.ScanMode;
+using ScanSource = Inkjet.Automation.ScanSource;
 
 namespace AiOHostService.Scan
 {

@@ -12,7 +12,6 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
 using Inkjet.Configuration.AiO;
 using Inkjet.DeviceSettings;
-using ImagingSolution.Twain;
 
 
 using Inkjet.Scanning;

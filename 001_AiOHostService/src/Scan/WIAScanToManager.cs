@@ -10,7 +10,6 @@ using Inkjet.Scanning;
 using Inkjet.Utilities;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using Inkjet.Hardware.Scanner;
 using ScanTo = Inkjet.Automation.ScanTo;
 using ScanType = Inkjet.Automation.ScanType;
 using ScanMode = Inkjet.Automation.ScanMode;

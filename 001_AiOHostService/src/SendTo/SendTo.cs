@@ -10,7 +10,7 @@ using Inkjet.DeviceSettings;
 
 using Error = Inkjet.Diagnostics.ErrorManager;
 
-using AiOHostService.Diagnostics;
+using Inkjet.Destination.IO;
 using AiOHostService.Properties;
 using Inkjet.Diagnostics;
 using Inkjet.Utilities;

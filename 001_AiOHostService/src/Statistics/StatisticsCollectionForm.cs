@@ -8,7 +8,7 @@ using CommonControls.Forms;
 using CommonControls.RadioButton;
 using CommonControls.Button;
 
-using AiOHostService.Diagnostics;
+using Inkjet.Destination.IO;
 using AiOHostService.Properties;
 
 using Inkjet.Diagnostics.Logging;
