@@ -91,11 +91,11 @@ namespace Inkjet.Home
             Commands.Add(printCommand);
 
             HomeCommand videoCommand = new HomeCommand(OnVideoCommand);
-            printCommand.Image = Properties.Resources.PrintfromVideo;
+            videoCommand.Image = Properties.Resources.PrintfromVideo;
             Commands.Add(videoCommand);
 
             HomeCommand threeDCommand = new HomeCommand(On3DPrintingCommand);
-            printCommand.Image = Properties.Resources.PrintfromVideo;
+            threeDCommand.Image = Properties.Resources.Create3DPictures;
             Commands.Add(threeDCommand);
 
             HomeCommand scanCommand = new HomeCommand(OnScanCommand);
