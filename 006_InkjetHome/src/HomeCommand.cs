@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using Inkjet.Core;
+using Action = Inkjet.Core.Action;
 
 
 namespace Inkjet.Home

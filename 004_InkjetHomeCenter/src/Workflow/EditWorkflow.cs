@@ -6,6 +6,7 @@ using Inkjet.Core.Navigation;
 using Inkjet.Utilities;
 using Inkjet.Core.Workflow;
 using Inkjet.Core.Tray;
+using Inkjet.Core.Media;
 using Inkjet.Core.Packages;
 namespace Inkjet.HomeCenter.Workflow
 {

@@ -9,6 +9,7 @@ using Inkjet.Core.Navigation;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media._3DPrinting;
 using Inkjet.Core.Tray;
+using Inkjet.Core.Packages;
 #endregion
 
 namespace Inkjet.HomeCenter.Workflow

@@ -5,6 +5,7 @@ using Inkjet.Core.Workflow;
 using Inkjet.HomeCenter.Properties;
 using Inkjet.HomeCenter.Winform;
 using Inkjet.Core.Tray;
+using Inkjet.Core.Packages;
 using GUIResources = Inkjet.HomeCenter.Properties.Resources;
 using System.Windows.Forms;
 using Inkjet.Core.Navigation;
