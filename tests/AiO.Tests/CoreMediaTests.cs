@@ -12,27 +12,27 @@ using Image = Inkjet.Core.Media.Image;
 
 namespace AiO.Tests
 {
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreMediaTests : IDisposable
     {
-        private readonly string m_Home = Path.Combine(Path.GetTempPath(), "core-home-" + Guid.NewGuid().ToString("N"));
-        private readonly string m_OldHome = Environment.GetEnvironmentVariable("HOME");
+        private readonly string m_Desktop = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Desktop");
+        private readonly string m_Folder = "core-pictures-" + Guid.NewGuid().ToString("N");
+        private readonly bool m_DesktopMade;
 
         public CoreMediaTests()
         {
-            Directory.CreateDirectory(Path.Combine(m_Home, "Desktop", "Pictures"));
-            Environment.SetEnvironmentVariable("HOME", m_Home);
+            m_DesktopMade = !Directory.Exists(m_Desktop);
+            Directory.CreateDirectory(Path.Combine(m_Desktop, m_Folder));
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("HOME", m_OldHome);
-            Directory.Delete(m_Home, true);
+            Directory.Delete(m_DesktopMade ? m_Desktop : Path.Combine(m_Desktop, m_Folder), true);
         }
 
         private string Picture(string name, Color color)
         {
-            string path = Path.Combine(m_Home, "Desktop", "Pictures", name);
+            string path = Path.Combine(m_Desktop, m_Folder, name);
             using (var bitmap = new Bitmap(40, 30))
             {
                 using (Graphics g = Graphics.FromImage(bitmap)) { g.Clear(color); }
@@ -45,14 +45,14 @@ namespace AiO.Tests
         public void BrowsesTheDesktopAndRendersAnEditedPhoto()
         {
             Picture("red.png", Color.Red);
-            File.WriteAllText(Path.Combine(m_Home, "Desktop", "Pictures", "notes.txt"), "not a picture");
+            File.WriteAllText(Path.Combine(m_Desktop, m_Folder, "notes.txt"), "not a picture");
             var shell = new CoreShell();
             shell.Run();
             MediaCenter center = ServiceLocator.Current.GetService<MediaCenter>();
 
             MediaFolder desktop = center.GetSources().Single();
             Assert.True(desktop.RefreshSubFolders());
-            MediaFolder pictures = desktop.SubFolders.Single(f => f.Name == "Pictures");
+            MediaFolder pictures = desktop.SubFolders.Single(f => f.Name == m_Folder);
             var done = new ManualResetEvent(false);
             pictures.BrowseCompleted += (s, e) => done.Set();
             pictures.BeginBrowseMedias();

@@ -33,7 +33,7 @@ namespace AiO.Tests
         }
     }
 
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreWorkflowTests
     {
         private static WorkflowPage Page(WorkflowBase workflow, string name, bool needTray)
