@@ -8,7 +8,7 @@ namespace AiO.Tests
     public interface ICoreService { }
     public class CoreService : ICoreService { }
 
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreContainerTests
     {
         [Fact]

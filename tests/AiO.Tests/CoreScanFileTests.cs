@@ -36,7 +36,7 @@ namespace AiO.Tests
         public bool Support(string videoURL) { return true; }
     }
 
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreScanFileTests : IDisposable
     {
         private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "core-scan-" + Guid.NewGuid().ToString("N"));
