@@ -1017,7 +1017,7 @@ namespace CommonControls
             {
                 // Exceptions from drawing are logged as warnings rather than rethrown, so a failed
                 // paint does not bring down the message loop.
-                LoggerManager.Write(ex, Inkjet.Diagnostics.LogLevel.Warning, this);
+                LoggerManager.Write(ex, Inkjet.Diagnostics.Logging.LogLevel.Warning, this);
             }
 
             base.OnPaint(e);

@@ -1,5 +1,6 @@
 namespace CommonControls.Picture
 {
+    using Image = System.Drawing.Image;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

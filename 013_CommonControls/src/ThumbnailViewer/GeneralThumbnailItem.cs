@@ -8,6 +8,7 @@ using Inkjet.Utilities;
 
 namespace CommonControls.ThumbnailViewer
 {
+    using Image = System.Drawing.Image;
   /// <summary>
   /// Thumbnail item backed by an IVisibleItem. The bitmap is created lazily on first request and
   /// cached on the visible item, and change events from that item are forwarded unless this class

@@ -6,6 +6,7 @@ using Inkjet.Core.Media;
 
 namespace CommonControls.ThumbnailViewer
 {
+    using Image = System.Drawing.Image;
     /// <summary>
     /// Represents thumbnail image item of video file.
     /// </summary>
