@@ -3484,7 +3484,7 @@ namespace Inkjet.Hardware
             }
         }
 
-        public void GetWirelessState(out SPPrinterSDKLib.WirelessStateTypeEnum outVal)
+        public void GetWirelessState(ref SPPrinterSDKLib.WirelessStateTypeEnum outVal)
         {
             try
             {

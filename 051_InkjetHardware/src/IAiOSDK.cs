@@ -228,7 +228,7 @@ namespace Inkjet.Hardware
         void UpgradeFW(string inFirmwareFileName);
         void GetVendorProductIDs(out uint outVID, out uint outPID);
         void RefreshFWCapabilities();
-        void GetWirelessState(out WirelessStateTypeEnum outVal);
+        void GetWirelessState(ref WirelessStateTypeEnum outVal);
         void GetMDNSHostList(out BRADERIA5000HostNameStr[] hostList);
         /// <summary>
         /// Starts numOfPing pings; GetNumOfPingExecuted and GetNumOfPingSuccess report progress and

@@ -2629,7 +2629,7 @@ namespace Inkjet.Hardware
 		/// Gets the state whether a wireless network is associated or errored. 
 		/// </summary>
 		/// <param name="outVal">outVal should be one of the WirelessStateTypeEnum parameters.</param>
-		public void GetWirelessState(out WirelessStateTypeEnum outVal)
+		public void GetWirelessState(ref WirelessStateTypeEnum outVal)
 		{
 			if(!PhoenixSDK.GetWirelessState(out outVal, TimeOut))
 			{

@@ -564,7 +564,7 @@ namespace NetworkPrinterDiscovery.PNFActions
                 string strProgramName = "Velneto.AiO.SetupUtility";
                 if (WindowsSecurity.IsAdmin)
                 {
-                    FwManager fm = new FwManager();
+                    Evdelix.Utilities.FwManager fm = new Evdelix.Utilities.FwManager();
                     fm.AddApplication(strProgramName, strPath);
                 }
                 else
