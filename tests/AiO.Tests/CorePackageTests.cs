@@ -43,7 +43,7 @@ namespace AiO.Tests
         public void SetUp(IAiOContainer container) { CorePackageLog.SetUps.Add("CoreNamedPackage"); }
     }
 
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CorePackageTests : IDisposable
     {
         private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "core-packages-" + Guid.NewGuid().ToString("N"));

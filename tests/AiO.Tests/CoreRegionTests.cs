@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AiO.Tests
 {
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreRegionTests
     {
         [Fact]

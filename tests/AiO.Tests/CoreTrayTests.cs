@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AiO.Tests
 {
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreTrayTests
     {
         private static MediaElement Element(string name)
