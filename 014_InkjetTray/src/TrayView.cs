@@ -18,6 +18,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Tray.Properties;
 using System.Collections.Specialized;
 using ThumbnailViewContextMenuController = Inkjet.Browse.ThumbnailViewContextMenuController;
+using Logging = Inkjet.Diagnostics.Logging;
 
 namespace Inkjet.Tray
 {

@@ -4,6 +4,7 @@ using Inkjet.Core.Configuration;
 using Inkjet.Core.Navigation;
 using Inkjet.Core.Workflow;
 using Inkjet.Diagnostics.Logging;
+using IHelpFileManager = AiOPrinterTools.IHelpFileManager;
 
 namespace Inkjet.HeaderBar
 {

@@ -126,4 +126,31 @@ namespace Inkjet.Diagnostics.Logging
 		Unclassified = 0,
 		UploadingData = 1,
 	}
+
+	public enum LoggingFlags
+	{
+		UserInterface = 2,
+	}
+
+	public enum LogMask
+	{
+		Error = 4,
+	}
+
+	public enum Log_Type
+	{
+		Error = 4,
+	}
+
+	public enum LoggerSeverity
+	{
+		Error = 4,
+	}
+
+	public enum Category
+	{
+		Basic = 2, Information = 2,
+		Warning = 3,
+		Error = 4, Exception = 4,
+	}
 }
