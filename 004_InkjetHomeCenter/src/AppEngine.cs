@@ -36,6 +36,7 @@ namespace Inkjet.HomeCenter
     using Inkjet.Tools;
     using Inkjet.Utilities;
     using Inkjet.Utilities.WIA;
+    using CommonControls.Forms;
 
     public class AppEngine : ApplicationEngine, IApplication
     {
