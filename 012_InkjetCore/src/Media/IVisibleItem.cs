@@ -7,7 +7,7 @@ namespace Inkjet.Core.Media
     /// <summary>
     /// An item shown as a thumbnail.
     /// </summary>
-    public interface IVisibleItem
+    public interface IVisibleItem : IDisposable
     {
         string Name { get; }
 
@@ -19,6 +19,6 @@ namespace Inkjet.Core.Media
 
         IDictionary<string, object> Properties { get; }
 
-        bool Available { get; }
+        bool Available { get; set; }
     }
 }

@@ -624,7 +624,7 @@ namespace CommonControls.Crop
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, Categories.Errors, this);
+                LoggerManager.Write(ex, LogCategory.Error, this);
             }
             base.OnPaint(e);
         }

@@ -132,11 +132,11 @@ namespace CommonControls.ThumbnailViewer
             // High resolution scans always render at 1024x1024, whatever size was requested.
             if (scanData != null && scanData.IsHighResolution)
             {
-              bmp = m_VisibleItem.CreateThumbnail(new Size(1024, 1024), ref m_dZoomRation);
+              bmp = m_VisibleItem.CreateThumbnail(new Size(1024, 1024), out m_dZoomRation);
             }
             else
             {
-              bmp = m_VisibleItem.CreateThumbnail(thumbnailSize, ref m_dZoomRation);
+              bmp = m_VisibleItem.CreateThumbnail(thumbnailSize, out m_dZoomRation);
             }
 
             //dispose old thumbnail

@@ -91,7 +91,35 @@ namespace Inkjet.Diagnostics.Logging
 		DEFAULT = 2,
 	}
 
+	public enum LogMask
+	{
+		Error = 4,
+	}
+
+	public enum Log_Type
+	{
+		Error = 4,
+	}
+
+	public enum LoggerSeverity
+	{
+		Error = 4,
+	}
+
 	// Category names: their values are LogCategory values.
+
+	public enum Category
+	{
+		Basic = LogCategory.INFO, Information = LogCategory.INFO,
+		Warning = LogCategory.WARNING,
+		Exception = LogCategory.EXCEPTION,
+		Error = LogCategory.ERROR,
+	}
+
+	public enum LoggingFlags
+	{
+		UserInterface = LogCategory.INFO,
+	}
 
 	public enum LoggingCategory
 	{

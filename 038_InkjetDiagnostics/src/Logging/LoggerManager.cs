@@ -289,7 +289,8 @@ namespace Inkjet.Diagnostics.Logging
 		private static bool IsCategory(Type type)
 		{
 			return type == typeof(LogCategory) || type == typeof(LoggingCategory)
-				|| type == typeof(LogCategories) || type == typeof(LogSource);
+				|| type == typeof(LogCategories) || type == typeof(LogSource)
+				|| type == typeof(Category) || type == typeof(LoggingFlags);
 		}
 
 		private static bool IsLevel(Type type)

@@ -23,7 +23,7 @@ namespace Inkjet.Core.Media.Imaging
 
         public ImageRepository()
         {
-            CacheDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Sollavo\Print Manager\Data");
+            CacheDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Sollavo", "Print Manager", "Data");
             Directory.CreateDirectory(CacheDirectory);
         }
 
