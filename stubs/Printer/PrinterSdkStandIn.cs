@@ -37,13 +37,13 @@ namespace Stubs.Printer
             }
         }
 
-        /// <summary>The printer as it starts: idle, USB, inks half full.</summary>
+        /// <summary>The printer as it starts: the model of ProductSkuConfiguration.config, idle, on USB.</summary>
         private static readonly string[] s_Defaults =
         {
-            "state=1", "errNum=0", "printerName=AiO Printer", "driverName=AiO Printer Series", "errSeverity=0",
+            "state=1", "errNum=0", "printerName=Velneto AiO 5250", "driverName=Velneto AiO 5250", "errSeverity=0",
             "photoTrayInsertedFlag=0", "duplexerInstalledFlag=0", "docFeederInstalledFlag=1", "manualDuplexActiveFlag=0",
             "usbFlag=1", "blackInkLevel=60", "colorInkLevel=45", "lastKnownMediaWidthMm=216", "warningNum=0",
-            "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=AiO Printer", "deviceSerialNumStr=SN0001",
+            "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=Velneto AiO 5250", "deviceSerialNumStr=SN0001",
             "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
             "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
         };

@@ -10,6 +10,8 @@ namespace AiO.Tests
 {
     public class HardwareTests : IDisposable
     {
+        private const string Printer = "Velneto AiO 5250";
+
         private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "aio-hw-" + Guid.NewGuid().ToString("N"));
 
         public HardwareTests()
@@ -19,13 +21,13 @@ namespace AiO.Tests
             Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Dir);
             File.WriteAllLines(Path.Combine(m_Dir, "spooler.txt"), new[]
             {
-                "printer|AiO Printer|AiO Printer Series|USB001|SN0001",
+                "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001",
                 "port|USB001|0|||",
-                "default|AiO Printer",
+                "default|Velneto AiO 5250",
             });
             ModelMapElement model = new ModelMapElement();
-            model.Name = "AiO Printer";
-            model.DriverName = "AiO Printer Series";
+            model.Name = "Velneto AiO 5250";
+            model.DriverName = "Velneto AiO 5250";
             model.SDKName = "Tron";
             ModelConfigurationService.Instance.Register(model);
             PrinterSdkStandIn.Install();
@@ -50,7 +52,7 @@ namespace AiO.Tests
             PrinterSdkStandIn.Save("state", "14");
             IAiOSDK sdk = SDKService.SelectUsingSdkName("Tron");
 
-            Assert.True(sdk.SelectPrinter("AiO Printer"));
+            Assert.True(sdk.SelectPrinter(Printer));
             IPrinterStatus status;
             Assert.True(sdk.GetStatus(out status, ComSDK.TimeOut));
 
@@ -71,8 +73,8 @@ namespace AiO.Tests
                 Assert.True(initialized.WaitOne(20000));
 
                 AiOPrinter printer = printers.CurrentPrinter;
-                Assert.Equal("AiO Printer", printer.PrinterName);
-                Assert.Equal("AiO Printer", printer.ModelName);
+                Assert.Equal(Printer, printer.PrinterName);
+                Assert.Equal(Printer, printer.ModelName);
                 Assert.Equal(ConnectionType.USB, printer.ConnectionType);
                 Assert.Equal(ConnectionStatus.OnlineStable, printer.ConnectionStatus);
                 Assert.True(printer.IsDefault);
@@ -88,19 +90,19 @@ namespace AiO.Tests
         [Fact]
         public void CopySettingsStayOnThePrinterUntilDefaultsAreRestored()
         {
-            AiOSettings.AiOPrinterSettings settings = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            AiOSettings.AiOPrinterSettings settings = AiOSettings.GetAiOPrinterSettings(Printer, true, false);
             settings.CopyQuality = SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST;
             settings.CopyQuantity = 3;
             settings.CopyGrayscale = false;
-            AiOSettings.SetAiOCopyingSettings("AiO Printer", settings);
+            AiOSettings.SetAiOCopyingSettings(Printer, settings);
 
-            AiOSettings.AiOPrinterSettings read = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            AiOSettings.AiOPrinterSettings read = AiOSettings.GetAiOPrinterSettings(Printer, true, false);
             Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST, read.CopyQuality);
             Assert.Equal(3, read.CopyQuantity);
             Assert.False(read.CopyGrayscale);
 
-            AiOSettings.RestoreDefaults("AiO Printer", SPPrinterSDKLib.RestoreDefaultsTypeEnum.All);
-            read = AiOSettings.GetAiOPrinterSettings("AiO Printer", true, false);
+            AiOSettings.RestoreDefaults(Printer, SPPrinterSDKLib.RestoreDefaultsTypeEnum.All);
+            read = AiOSettings.GetAiOPrinterSettings(Printer, true, false);
             Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_DRAFT, read.CopyQuality);
             Assert.True(read.CopyGrayscale);
         }
@@ -108,7 +110,7 @@ namespace AiO.Tests
         [Fact]
         public void PrinterTimeIsSynchronizedWithTheComputer()
         {
-            Assert.True(AiOSettings.SynchronizePrinterTime("AiO Printer"));
+            Assert.True(AiOSettings.SynchronizePrinterTime(Printer));
             DateTime now = DateTime.Now;
             Assert.StartsWith(now.Year + " " + now.Month + " " + now.Day, PrinterSdkStandIn.Load()["DeviceTime"]);
         }

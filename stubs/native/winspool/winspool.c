@@ -5,6 +5,8 @@
  *   port|<name>|<port type flags, 8 = network>|<host name>|<ip address>|<port number>
  *   default|<printer name>
  *   wiadriver|<hardware id>|<inf>        (written by UpdateDriverForPlugAndPlayDevicesW)
+ * With no file the spooler holds the printer of ProductSkuConfiguration.config on USB001, as
+ * the default printer.
  * Strings cross as UTF-16 (CharSet.Unicode); the file is ASCII/UTF-8. */
 #include <stdint.h>
 #include <stdio.h>
@@ -42,7 +44,16 @@ static void load(void) {
     path(p, sizeof p);
     nlines = 0;
     FILE *f = fopen(p, "r");
-    if (!f) return;
+    if (!f) {
+        const char *seed[][FIELDS] = {
+            { "printer", "Velneto AiO 5250", "Velneto AiO 5250", "USB001", "SN0001", "" },
+            { "port", "USB001", "0", "", "", "" },
+            { "default", "Velneto AiO 5250", "", "", "", "" },
+        };
+        for (int i = 0; i < 3; i++, nlines++)
+            for (int j = 0; j < FIELDS; j++) snprintf(lines[nlines][j], 256, "%s", seed[i][j]);
+        return;
+    }
     while (nlines < MAXLINES && fgets(buf, sizeof buf, f)) {
         buf[strcspn(buf, "\r\n")] = 0;
         if (!*buf) continue;
