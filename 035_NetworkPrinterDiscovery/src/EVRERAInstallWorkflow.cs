@@ -4,6 +4,7 @@ using System.ServiceProcess;
 using SPPrinterSDKLib;
 
 using Inkjet.Windows;
+using Inkjet.Core;
 using Inkjet.Windows.Action;
 using Inkjet.Configuration;
 using Inkjet.Localization;

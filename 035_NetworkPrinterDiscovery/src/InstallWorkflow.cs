@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using NetworkPrinterDiscovery.Workflow;
 using Inkjet.Windows;
+using Inkjet.Core;
 using Inkjet.Windows.Action;
 using NetworkPrinterDiscovery.PNFForms;
 using NetworkPrinterDiscovery.PNFActions;

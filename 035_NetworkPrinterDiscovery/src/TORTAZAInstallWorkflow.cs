@@ -2,6 +2,7 @@ using Inkjet.Configuration.AiO;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
 using Inkjet.Windows;
+using Inkjet.Core;
 using Inkjet.Windows.Action;
 using NetworkPrinterDiscovery.PNFActions;
 using NetworkPrinterDiscovery.PNFForms;
