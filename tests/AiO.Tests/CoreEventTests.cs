@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AiO.Tests
 {
-    [Collection("Inkjet.Core")]
+    [Collection("ProductConfig")]
     public class CoreEventTests
     {
         [Fact]
