@@ -1036,6 +1036,33 @@ namespace Inkjet.Utilities
     /// <returns>
     /// true if it succeeds, false if it fails.
     /// </returns>
+    /// <summary>
+    /// Whether the user logged on to the active session is an administrator.
+    /// </summary>
+    public static bool IsLoggedOnUserAdmin()
+    {
+      IntPtr token;
+      if (!GetCurrentUserToken(out token))
+      {
+        return false;
+      }
+
+      try
+      {
+        return new WindowsPrincipal(new WindowsIdentity(token))
+          .IsInRole(WindowsBuiltInRole.Administrator);
+      }
+      catch (Exception ex)
+      {
+        Logger.Log(typeof(ProcessUtils), ex);
+        return false;
+      }
+      finally
+      {
+        CloseHandle(token);
+      }
+    }
+
     public static bool EnterCurrentUserContext()
     {
       // Impersonates the console user on the calling thread until QuitCurrentUserContext runs on
