@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
@@ -6,28 +7,21 @@ using CommonControls;
 using Inkjet.Core;
 using Inkjet.Core.Media;
 using Inkjet.Core.Navigation;
-using Inkjet.Core.ProductLayouts;
 using Inkjet.Core.Regions;
 using Inkjet.Core.Settings;
-using Inkjet.Core.Thumbnails;
 using Inkjet.Core.Tray;
 using Inkjet.Core.Workflow;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Editing.UI;
 using Inkjet.Printing;
-using Inkjet.Printing.UI;
 using Inkjet.Utilities;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Inkjet.Editing.Winform.Properties;
 using Inkjet.Editing.Winform;
-using Inkjet.Core.ServiceAgents;
 using Inkjet.Editing.Filters.FacialRetouch;
 using Inkjet.Editing.Filters.Rotation;
-using Inkjet.Core.Media.Filters;
-using Inkjet.Core.Utility;
-using Inkjet.Printing.PrintConfiguration;
 
 namespace Inkjet.Editing
 {

@@ -5,7 +5,6 @@ using Inkjet.Core.Media;
 
 using Inkjet.Diagnostics;
 using Inkjet.Localization;
-using Inkjet.Utilities.DebugHelpers;
 namespace Inkjet.Editing
 {
     /// <summary>

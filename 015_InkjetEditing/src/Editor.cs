@@ -92,7 +92,7 @@ namespace Inkjet.Editing
 
             if ( originalBitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb )
             {
-                bitmap = ImageHelper.Convert24bpp( originalBitmap );
+                bitmap = Inkjet.Editing.Filters.ImageHelper.Convert24bpp( originalBitmap );
                 // The original is released only when a converted copy replaces it; the 24bpp
                 // non-NorderixImage path edits the original itself.
                 image.ReleaseOriginalBitmap();
@@ -125,8 +125,12 @@ namespace Inkjet.Editing
             }
             // Only the horizontal dpi is saved, so both axes come back equal even if they differed
             // before.
-            saveBitmap.SetResolution( dpi, dpi );
-            bitmap.SetResolution( dpi, dpi );
+            // Under Mono a bitmap made in memory reports 0 dpi, which SetResolution refuses.
+            if ( dpi > 0 )
+            {
+                saveBitmap.SetResolution( dpi, dpi );
+                bitmap.SetResolution( dpi, dpi );
+            }
         }
 
         private void PackUp( List<IEditFilter> filterList )
@@ -190,7 +194,7 @@ namespace Inkjet.Editing
                 filterList.Remove( colorRestoration );
 
             SharpeningFilter sharpening = RemoveRangeLeaveLastOne( filterList, 0, filterList.Count - 1, typeof( SharpeningFilter ) ) as SharpeningFilter;
-            if ( sharpening != null && sharpening.SharpeningLevel == SharpeningLevel.None )
+            if ( sharpening != null && sharpening.SharpeningLevel == SharpeningLevels.None )
                 filterList.Remove( sharpening );
 
             RedEyeFilter redEyeSuppression = RemoveRangeLeaveLastOne( filterList, 0, filterList.Count - 1, typeof( RedEyeFilter ) ) as RedEyeFilter;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using Inkjet.Core.Media;
-using Inkjet.Core.Media.Plugins;
 
 namespace Inkjet.Editing
 {
@@ -18,6 +17,6 @@ namespace Inkjet.Editing
         /// <param name="editJournal">A journal of edits that needs to be applied
         /// on the image.</param>
         /// <returns></returns>
-        Bitmap Edit(Image image, IEditJournal editJournal);
+        Bitmap Edit(Inkjet.Core.Media.Image image, IEditJournal editJournal);
     }
 }

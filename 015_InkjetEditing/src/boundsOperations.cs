@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Inkjet.Core.Utility;
 using Inkjet.Core.Media;
 using CommonControls.Utility;
 using Inkjet.Diagnostics.Logging;
@@ -17,6 +16,16 @@ namespace Inkjet.Editing
     /// </summary>
     public class BoundsOperations
     {
+        /// <summary>
+        /// The edges a resize moves (the direction bits Resize tests); a corner combines two.
+        /// </summary>
+        [Flags]
+        public enum ResizeDirection
+        {
+            VerticalDown = 1,
+            HorizonRight = 2,
+        }
+
         private PointF m_LeftTop = new PointF();
         private PointF m_LeftBottom = new PointF();
         private PointF m_RightTop = new PointF();
@@ -826,7 +835,7 @@ namespace Inkjet.Editing
             }
             catch (DivideByZeroException ex)
             {
-                LoggerManager.Write(ex, Category.Exception, this);
+                LoggerManager.Write(ex, LogCategory.Exception, this);
             }
             m_LeftTop = new PointF(originalPoint.X, originalPoint.Y);
             m_LeftBottom = new PointF(leftBottom.X, leftBottom.Y);

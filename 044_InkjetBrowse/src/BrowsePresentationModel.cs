@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Threading;
 using System.ComponentModel;
 using System.Collections.Generic;

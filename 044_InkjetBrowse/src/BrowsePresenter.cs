@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Windows.Forms;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;

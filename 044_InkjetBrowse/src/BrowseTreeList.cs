@@ -106,7 +106,7 @@ namespace Inkjet.Browse
         /// </summary>
         /// <param name="treeViewItemModelList">The tree view item model list.</param>
         /// <param name="root">The root.</param>
-        private void LoadTreeView(Core.ObservableCollection<TreeViewItemModel> treeViewItemModelList, TreeNode root)
+        private void LoadTreeView(System.Collections.ObjectModel.ObservableCollection<TreeViewItemModel> treeViewItemModelList, TreeNode root)
         {
             //Remove current exist nodes if any.
             root.ChildNodes.Clear();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Inkjet.Core.Media;
 using Inkjet.Core;

@@ -1,6 +1,7 @@
 namespace Inkjet.Browse
 {
     using System;
+    using System.Collections.ObjectModel;
     using Inkjet.Core;
     using Inkjet.Diagnostics;
 

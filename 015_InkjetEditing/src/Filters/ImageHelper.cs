@@ -164,7 +164,9 @@ namespace Inkjet.Editing.Filters
             else
             {
                 result = new Bitmap( bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb );
-                result.SetResolution( bitmap.HorizontalResolution, bitmap.VerticalResolution );
+                // Under Mono a bitmap made in memory reports 0 dpi, which SetResolution refuses.
+                if ( bitmap.HorizontalResolution > 0 )
+                    result.SetResolution( bitmap.HorizontalResolution, bitmap.VerticalResolution );
 
                 // 8bpp indexed sources are not drawn, so the result stays a blank 24bpp bitmap.
                 if ( ( bitmap.PixelFormat != PixelFormat.Format8bppIndexed ) && ( bitmap.PixelFormat != PixelFormat.Format1bppIndexed ) )

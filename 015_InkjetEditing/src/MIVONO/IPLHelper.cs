@@ -431,10 +431,10 @@ namespace Inkjet.Editing.MIVONO
         public static unsafe int ApplySunset(ref Bitmap image, int warmcool, int sat)
         {
             if (image.PixelFormat != PixelFormat.Format24bppRgb)
-                image = image.Convert24bpp();
+                image = ImageHelper.Convert24bpp(image);
             float res = image.HorizontalResolution;
             SetResolution(image);
-            int channel = image.ComponentsPerPixel();
+            int channel = ImageHelper.ComponentsPerPixel(image);
 
             #region Convert the image from interleave to planar
             int size = image.Size.Width * image.Size.Height * channel;
@@ -493,7 +493,7 @@ namespace Inkjet.Editing.MIVONO
         public static unsafe void ImageToInterleaved(Bitmap image)
         {
             
-            int channels = image.ComponentsPerPixel();
+            int channels = ImageHelper.ComponentsPerPixel(image);
             int size, pos;
             size = image.Size.Width * image.Size.Height * channels;
             Planar = new byte[size];
@@ -571,7 +571,7 @@ namespace Inkjet.Editing.MIVONO
             }
             catch (Exception ex)
             {
-                LoggerManager.Default.WriteException(ex, Diagnostics.LogLevel.Error, typeof(IPLHelper));
+                LoggerManager.Default.WriteException(ex, LogLevel.Error, typeof(IPLHelper));
             }
         }
 

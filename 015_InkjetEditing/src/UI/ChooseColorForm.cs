@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonControls.Design;
 using CommonControls.RadioButton;
 using CommonControls.Button;
 using CommonControls.Forms;

@@ -45,6 +45,7 @@ namespace Inkjet.Editing.UI
 			{
 				None = -1,
 				NewOperation,
+				Create = NewOperation,
 				Move,
 				Rotate,
 				Resize,

@@ -1,6 +1,4 @@
 using System.Drawing.Printing;
-using Inkjet.Printing.General.Templates;
-using Inkjet.Printing.Authoring.Layout;
 
 namespace Inkjet.Editing.UI
 {

@@ -900,8 +900,8 @@ namespace Inkjet.Editing.UI
                 // The crop centre is in preview units and is scaled by OperationRatio into bitmap
                 // pixels. For example, a box at Left 10 with Width 100 and a ratio of 2 gives a
                 // centre x of (10 + 50) * 2 = 120.
-                var cropCenterTemp = new PointF((boundsInfo.CurrentBounds.Left + boundsInfo.CurrentBounds.Width * 0.5f) * boundsInfo.OperationRatio,
-                                          (boundsInfo.CurrentBounds.Top + boundsInfo.CurrentBounds.Height * 0.5f) * boundsInfo.OperationRatio);
+                var cropCenterTemp = new PointF((float)((boundsInfo.CurrentBounds.Left + boundsInfo.CurrentBounds.Width * 0.5f) * boundsInfo.OperationRatio),
+                                          (float)((boundsInfo.CurrentBounds.Top + boundsInfo.CurrentBounds.Height * 0.5f) * boundsInfo.OperationRatio));
                 // cropWidth and cropHeight may not be int, because we need to rotate it, if the value if int, after rotate it, it will be less. ex: before (1.1)0 * (1.1)90, after 1 * 1
                 CropFilter cropFilter = new CropFilter(cropCenterTemp, (float)boundsInfo.RotateAngle,
                                 (float)(boundsInfo.CurrentBounds.Width * boundsInfo.OperationRatio), (float)(boundsInfo.CurrentBounds.Height * boundsInfo.OperationRatio));

@@ -5,9 +5,6 @@ using System.Drawing;
 using Microsoft.Win32;
 using Inkjet.Core;
 using Inkjet.Core.Media;
-using Inkjet.Core.Media.Dialogs;
-using Inkjet.Core.ObjectExtents;
-using Inkjet.Editing.Filters.PRO;
 
 namespace Inkjet.Editing.UI
 {

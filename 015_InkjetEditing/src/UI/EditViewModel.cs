@@ -9,40 +9,19 @@ using CommonControls;
 using Inkjet.Core;
 using System.Drawing.Drawing2D;
 using Inkjet.Core.Media;
-using Inkjet.Core.Scanning;
 using Inkjet.Core.Settings;
-using Inkjet.Editing.Diagnostics;
 using Inkjet.Editing.Filters;
 using Inkjet.Editing.Filters.Rotation;
-using Inkjet.Editing.Filters.Cropping;
 using Inkjet.Editing.Filters.Sharpening;
-using Inkjet.Editing.Filters.Adjustments;
-using Inkjet.Editing.Filters.Emotion;
 using Inkjet.Editing.Filters.RedEye;
-using Inkjet.Editing.Filters.BlackAndWhite;
-using Inkjet.Editing.Filters.Sepia;
-using Inkjet.Editing.Filters.LomoFilter;
-using Inkjet.Editing.Filters.NoiseRemoval;
-using Inkjet.Editing.Filters.PhotoAlbum;
-using Inkjet.Editing.Filters.Sketch;
-using Inkjet.Editing.Filters.SoftFocus;
-using Inkjet.Editing.Filters.Oilpaint;
-using Inkjet.Editing.Filters.Canvas;
-using Inkjet.Editing.Filters.FourSeasons;
-using Inkjet.Editing.Filters.Antique;
-using Inkjet.Editing.Filters.OldPhoto;
-using Inkjet.Editing.Filters.Vintage;
 using Inkjet.Editing.Filters.FacialRetouch;
-using Inkjet.Editing.Filters.Spots;
 using Inkjet.Utilities;
 using Inkjet.Core.Tray;
-using Inkjet.Core.ServiceAgents;
 using Inkjet.Localization;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Diagnostics;
 using Inkjet.Editing.Winform.Properties;
 using Inkjet.Editing.Winform;
-using Inkjet.Core.Media.Filters;
 
 namespace Inkjet.Editing.UI
 {
@@ -672,7 +651,7 @@ namespace Inkjet.Editing.UI
                         if (m_PreviewBitmap != null && Image.IsEdited)
                         {
                             double correction = 0;
-                            Image.Thumbnail = Core.Media.Image.CreateThumbnail(new Size(128, 128), ref correction, m_PreviewBitmap);
+                            Image.Thumbnail = Core.Media.Image.CreateThumbnail(new Size(128, 128), out correction, m_PreviewBitmap);
                         }
 
                     }
@@ -690,7 +669,7 @@ namespace Inkjet.Editing.UI
                         {
                             m_PreviewBitmap = Image.Bitmap.Clone() as Bitmap;
                             double correction = 0;
-                            Image.Thumbnail = Core.Media.Image.CreateThumbnail(new Size(128, 128), ref correction, Image.GetEditedBitmap());
+                            Image.Thumbnail = Core.Media.Image.CreateThumbnail(new Size(128, 128), out correction, Image.GetEditedBitmap());
                         }
                         else
                         {

@@ -21,7 +21,7 @@ namespace Inkjet.Editing.UI
 
         private bool m_EnableCrop;
         private bool m_EnableText;
-        private Image m_Image;
+        private System.Drawing.Image m_Image;
         private Size m_UnZoomedDisplaySize;
         private Size m_ZoomedDisplaySize;
         private Rectangle m_ImageDisplayRectangleBeforeMove;
@@ -172,7 +172,7 @@ namespace Inkjet.Editing.UI
         [Category("Appearance")]
         [DefaultValue(null)]
         [Description("Represents the image displayed in the picture box.")]
-        public Image Image
+        public System.Drawing.Image Image
         {
             get
             {

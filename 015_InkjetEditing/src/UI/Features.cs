@@ -34,6 +34,17 @@ namespace Inkjet.Editing.UI
         ColorEffect = 0x00008000,
         ExposurePanel = 0x00010000,
         VelnetoPerfectTouch = 0x00020000,
+        RemoveRedeye = 0x00040000,
+        Deskew = 0x00080000,
+        SepiaPlus = 0x00100000,
+        ChangeColor40 = 0x00200000,
+        ChangeColor = 0x00400000,
+
+        // Other names of the same features
+        RedEye = RemoveRedeye,
+        Sharpen = SharpeningPanel,
+        AutoLevel = VelnetoPerfectTouch,
+        NoiseRemoval = NoisePanel,
 
         // Use this to set everything on
         MAX = 0x7FFFFFFF

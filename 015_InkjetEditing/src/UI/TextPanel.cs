@@ -4,10 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Inkjet.Core.Media;
-using Inkjet.Core.Scanning;
-using Inkjet.Core.Printing;
-using Inkjet.Core.Utilities;
-using Inkjet.Core.Localization;
 using CommonControls;
 using Inkjet.Diagnostics.Logging;
 

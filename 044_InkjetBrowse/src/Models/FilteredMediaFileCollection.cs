@@ -1,6 +1,7 @@
 namespace Inkjet.Browse.Models
 {
     using System;
+    using System.Collections.Specialized;
     using System.ComponentModel;
     using System.Collections.Generic;
     using Inkjet.Core;

@@ -7,6 +7,8 @@ namespace Inkjet.Editing.Filters.Adjustment
     {
         None,
         Apply,
-        Revert
+        Revert,
+
+        AutoColorCorrection = Apply
     };
 }

@@ -9,7 +9,6 @@ using Inkjet.Core.Media;
 
 namespace Inkjet.Editing.Filters.Crop
 {
-    using Inkjet.Utilities.DebugHelpers;
 
     public class CropFilter : IEditFilter
     {

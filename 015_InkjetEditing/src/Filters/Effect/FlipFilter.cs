@@ -9,7 +9,6 @@ using Inkjet.Core.Media;
 
 namespace Inkjet.Editing.Filters.Effect
 {
-    using Inkjet.Utilities.DebugHelpers;
 
     /// <summary>
     /// Flips the bitmap only when NeedToApply was set at construction.

@@ -8,6 +8,9 @@ namespace Inkjet.Editing.Filters.FacialRetouch
         None,
         Low,
         Medium,
-        High
+        High,
+
+        // the level an automatic retouch gives every face
+        kDefaultLevel = Medium
     };
 }

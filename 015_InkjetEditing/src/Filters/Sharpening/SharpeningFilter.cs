@@ -9,7 +9,6 @@ using Inkjet.Core.Media;
 
 namespace Inkjet.Editing.Filters.Sharpening
 {
-    using Inkjet.Utilities.DebugHelpers;
 
     /// <summary>
     /// Sharpens a bitmap at a fixed level. A level of zero or below leaves the image untouched.

@@ -1,0 +1,121 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using Inkjet.Core;
+using Inkjet.Core.Media;
+using Inkjet.Core.Tray;
+using Inkjet.Editing;
+using Inkjet.Editing.Filters.Adjustment;
+using Inkjet.Editing.Filters.Crop;
+using Inkjet.Editing.Filters.Effect;
+using Xunit;
+using Image = Inkjet.Core.Media.Image;
+
+namespace AiO.Tests
+{
+    /// <summary>
+    /// The Edit page's document model: filters applied through EditDocument on a tray picture,
+    /// undone, and the journal replayed by Editor over the original pixels (the filters run in
+    /// the KImagePL stand-in).
+    /// </summary>
+    [Collection("Inkjet.Core")]
+    public class EditingTests : IDisposable
+    {
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-editing-" + Guid.NewGuid().ToString("N"));
+        private readonly IMediaElementTray m_Tray = new MediaElementTray();
+
+        public EditingTests()
+        {
+            Directory.CreateDirectory(m_Folder);
+            var container = new AiOContainer();
+            ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
+            container.Register<IServiceLocator>(new ServiceLocator(container));
+            container.Register<IMediaElementTray>(m_Tray);
+        }
+
+        public void Dispose()
+        {
+            ServiceLocator.SetLocatorProvider(null);
+            Directory.Delete(m_Folder, true);
+        }
+
+        /// <summary>A 60x40 grey picture (PNG, 96 dpi) with a red pixel at its top-left corner, in the tray.</summary>
+        private Image TrayPicture()
+        {
+            string path = Path.Combine(m_Folder, "picture.png");
+            using (var bitmap = new Bitmap(60, 40, PixelFormat.Format24bppRgb))
+            {
+                bitmap.SetResolution(96, 96);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.FromArgb(100, 100, 100));
+                }
+                bitmap.SetPixel(0, 0, Color.FromArgb(255, 0, 0));
+                bitmap.Save(path, ImageFormat.Png);
+            }
+            var image = (Image)new ImageMediaFile("picture.png", path).CreateMediaElement();
+            m_Tray.Add(image);
+            return image;
+        }
+
+        [Fact]
+        public void CropAppliedThroughEditDocumentAndUndone()
+        {
+            Image image = TrayPicture();
+            IEditDocument document = new EditWorkspace().GetEditDocument(image);
+
+            document.Apply(new CropFilter(new PointF(15, 10), 0, 30, 20));
+
+            Assert.Equal(new Size(30, 20), image.Bitmap.Size);
+            Assert.True(image.IsEdited);
+            Assert.Contains(image, m_Tray.DirtyMediaElements.Cast<MediaElement>());
+            Assert.True(document.Undoable);
+
+            document.Undo();
+
+            Assert.Equal(new Size(60, 40), image.Bitmap.Size);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), image.Bitmap.GetPixel(0, 0).ToArgb());
+            Assert.False(document.Undoable);
+        }
+
+        [Fact]
+        public void FilterJournalReplayedOverTheOriginalPicture()
+        {
+            Image image = TrayPicture();
+            IEditDocument document = new EditWorkspace().GetEditDocument(image);
+
+            document.Apply(new MirrorFilter(true));
+            document.Apply(new AdjustBrightnessFilter(50));
+
+            // The journal holds both edits and the editor replays them from the original:
+            // the red corner moved to the right edge and the grey got lighter.
+            Assert.Equal(2, document.EditJournal.Count);
+            Bitmap edited = new Editor().Edit(image, document.EditJournal);
+            Color corner = edited.GetPixel(59, 0);
+            Assert.True(corner.R > 200 && corner.G < 100, "mirrored red corner: " + corner);
+            Assert.True(edited.GetPixel(30, 20).R > 100, "brightened grey: " + edited.GetPixel(30, 20));
+            Assert.Equal(100, image.GetOriginBitmap().GetPixel(30, 20).R);
+
+            // Turning the mirror off again is one more record; the replay undoes the move.
+            document.Apply(new MirrorFilter(false));
+            Assert.True(image.Bitmap.GetPixel(0, 0).R > 200);
+        }
+
+        [Fact]
+        public void SepiaAndBlackAndWhiteChangeThePicture()
+        {
+            Image image = TrayPicture();
+            IEditDocument document = new EditWorkspace().GetEditDocument(image);
+
+            document.Apply(new ColorEffectFilter(ColorEffect.BlackAndWhite));
+            Color grey = image.Bitmap.GetPixel(0, 0);
+            Assert.True(grey.R == grey.G && grey.G == grey.B, "black and white: " + grey);
+
+            document.Apply(new ColorEffectFilter(ColorEffect.Sepia));
+            Color sepia = image.Bitmap.GetPixel(30, 20);
+            Assert.True(sepia.R > sepia.B, "sepia: " + sepia);
+        }
+    }
+}
