@@ -170,7 +170,7 @@ namespace Inkjet.Editing.Winform
             m_ToolBar.Height = 36;
 
             Button[] buttons = { m_RotateLeftButton, m_RotateRightButton, m_ZoomOutButton, m_ZoomInButton };
-            Image[] images = { Resources.RotateLeft, Resources.RotateRight, Resources.ZoomOut, Resources.ZoomIn };
+            System.Drawing.Image[] images = { Resources.RotateLeft, Resources.RotateRight, Resources.ZoomOut, Resources.ZoomIn };
             string[] names = { "Rotate left", "Rotate right", "Zoom out", "Zoom in" };
             EventHandler[] clicks = {
                 delegate { Execute(m_EditViewModel.RotateLeftCommand); },
