@@ -10,6 +10,8 @@ using Inkjet.Editing;
 using Inkjet.Editing.Filters.Adjustment;
 using Inkjet.Editing.Filters.Crop;
 using Inkjet.Editing.Filters.Effect;
+using Inkjet.Editing.UI;
+using Inkjet.Diagnostics;
 using Xunit;
 using Image = Inkjet.Core.Media.Image;
 
@@ -25,6 +27,13 @@ namespace AiO.Tests
     {
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-editing-" + Guid.NewGuid().ToString("N"));
         private readonly IMediaElementTray m_Tray = new MediaElementTray();
+        private readonly ErrorLog m_Errors = new ErrorLog();
+
+        private class ErrorLog : IErrorHandler
+        {
+            public readonly System.Collections.Generic.List<ErrorCode> Codes = new System.Collections.Generic.List<ErrorCode>();
+            public void HandleError(object sender, ErrorCode errorCode, string errorMessage) { Codes.Add(errorCode); }
+        }
 
         public EditingTests()
         {
@@ -33,6 +42,8 @@ namespace AiO.Tests
             ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
             container.Register<IServiceLocator>(new ServiceLocator(container));
             container.Register<IMediaElementTray>(m_Tray);
+            container.Register<IEditWorkspace>(new EditWorkspace());
+            container.Register<IErrorHandler>(m_Errors);
         }
 
         public void Dispose()
@@ -116,6 +127,24 @@ namespace AiO.Tests
             document.Apply(new ColorEffectFilter(ColorEffect.Sepia));
             Color sepia = image.Bitmap.GetPixel(30, 20);
             Assert.True(sepia.R > sepia.B, "sepia: " + sepia);
+        }
+
+        [Fact]
+        public void PictureWithoutBitmapReportedAndRemovedFromTray()
+        {
+            Image image = TrayPicture();
+            var missing = (Image)new ImageMediaFile("gone.png", Path.Combine(m_Folder, "gone.png")).CreateMediaElement();
+            m_Tray.Add(missing);
+            var viewModel = new EditViewModel(new EditOperationViewModel(), new EditPreviewViewModel());
+
+            viewModel.Image = image;
+            Assert.NotNull(viewModel.PreviewViewModel.Bitmap);
+            Assert.Empty(m_Errors.Codes);
+
+            viewModel.Image = missing;
+            Assert.Equal(ErrorCode.LoadPictureGenericFailed, Assert.Single(m_Errors.Codes));
+            Assert.DoesNotContain(missing, m_Tray.MediaElements.Cast<MediaElement>());
+            Assert.Contains(image, m_Tray.MediaElements.Cast<MediaElement>());
         }
     }
 }
