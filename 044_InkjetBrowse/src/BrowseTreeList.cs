@@ -462,7 +462,7 @@ namespace Inkjet.Browse
         /// <param name="e">The <see cref="TreeNodeEventArgs"/> instance containing the event data.</param>
         private void TreeList_NodeExpandedChanged(object sender, TreeNodeEventArgs e)
         {
-            TreeNode currentNode = e.TreeNode;
+            TreeNode currentNode = e.Node;
             if (currentNode == null)
             {
                 return;

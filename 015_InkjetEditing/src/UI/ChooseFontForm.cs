@@ -153,7 +153,7 @@ namespace Inkjet.Editing.UI
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.Write(ex.ToString(), LogEntryType.Trace, LogCategory.Editing, this);
+                    LoggerManager.Write(ex.ToString(), LogLevel.Trace, LogCategory.Editing, this);
                 }
             }
 
@@ -283,7 +283,7 @@ namespace Inkjet.Editing.UI
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, LogEntryType.Error, this);
+                LoggerManager.Write(ex, LogLevel.Error, this);
                 this.m_SelectedFont = new Font(this.Font.FontFamily, selectedSize, selectedStyle);
             }
         }
@@ -317,7 +317,7 @@ namespace Inkjet.Editing.UI
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex.ToString(), LogEntryType.Trace, LogCategory.Editing, this);
+                LoggerManager.Write(ex.ToString(), LogLevel.Trace, LogCategory.Editing, this);
                 this.m_FontTextBox.Font = new Font(this.Font.FontFamily, listBoxFont.Size, listBoxFont.Unit);
             }
         }
