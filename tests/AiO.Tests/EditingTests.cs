@@ -99,19 +99,21 @@ namespace AiO.Tests
 
             document.Apply(new MirrorFilter(true));
             document.Apply(new AdjustBrightnessFilter(50));
+            document.Apply(new Inkjet.Editing.Filters.Rotation.RotationFilter(180));
 
-            // The journal holds both edits and the editor replays them from the original:
-            // the red corner moved to the right edge and the grey got lighter.
-            Assert.Equal(2, document.EditJournal.Count);
+            // The journal holds the three edits and the editor replays them from the original:
+            // the red corner moved to the right edge, then by the half turn to the bottom left,
+            // and the grey got lighter.
+            Assert.Equal(3, document.EditJournal.Count);
             Bitmap edited = new Editor().Edit(image, document.EditJournal);
-            Color corner = edited.GetPixel(59, 0);
+            Color corner = edited.GetPixel(0, 39);
             Assert.True(corner.R > 200 && corner.G < 100, "mirrored red corner: " + corner);
             Assert.True(edited.GetPixel(30, 20).R > 100, "brightened grey: " + edited.GetPixel(30, 20));
             Assert.Equal(100, image.GetOriginBitmap().GetPixel(30, 20).R);
 
             // Turning the mirror off again is one more record; the replay undoes the move.
             document.Apply(new MirrorFilter(false));
-            Assert.True(image.Bitmap.GetPixel(0, 0).R > 200);
+            Assert.True(image.Bitmap.GetPixel(59, 39).R > 200);
         }
 
         [Fact]

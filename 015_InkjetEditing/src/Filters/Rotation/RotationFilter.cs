@@ -19,6 +19,10 @@ namespace Inkjet.Editing.Filters.Rotation
         {
             if ( Angle != 0 )
             {
+                // Under Mono, libgdiplus frees the pixels twice when RotateFlip runs on a bitmap a
+                // Graphics has drawn on (as the 24 bpp conversion does); a clone has no surface.
+                image = ( Bitmap )image.Clone();
+
                 // Reduces any angle to a quarter-turn count; the C# remainder keeps the sign, so
                 // -90 gives -1 and becomes 3 below.
                 int num = ( Angle % 360 ) / 90;
