@@ -10,10 +10,11 @@ using System.Windows.Forms;
 using System.Xml;
 using Inkjet.Configuration;
 using Inkjet.Diagnostics;
-using Inkjet.Diagnostics.EventLog;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
 using Inkjet.Utilities;
+using Velneto.LorsaTix.OS;
+using Unit = Velneto.LorsaTix.OS.Units.Unit;
 
 namespace Inkjet.Printing
 {
@@ -354,7 +355,7 @@ namespace Inkjet.Printing
         {
             var printAssembly = Assembly.GetExecutingAssembly();
             string printAssemblyPath = printAssembly.Location;
-            printAssemblyPath = printAssemblyPath.Remove(printAssemblyPath.LastIndexOf("\\"));
+            printAssemblyPath = Path.GetDirectoryName(printAssemblyPath);
             string printAssemblyXMLFilePath = System.IO.Path.Combine(printAssemblyPath, "data\\PrintTemplates.xml");
 
             if (System.IO.File.Exists(printAssemblyXMLFilePath))

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using Inkjet.DeviceSettings;
 using Inkjet.Utilities;
 using System.Drawing;
-using Inkjet.Core.Storage;
 using Inkjet.Diagnostics.Logging;
 using System.Linq;
 using Inkjet.Destination.IO;

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using Inkjet.Destination.IO;
+using Inkjet.Printing;
+using Xunit;
+using Image = Inkjet.Core.Media.Image;
+
+namespace AiO.Tests
+{
+    /// <summary>The Finish page's print action on the stand-in printer (spooler and printer DC stand-ins).</summary>
+    public class PrintingTests : IDisposable
+    {
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-print-" + Guid.NewGuid().ToString("N"));
+
+        public PrintingTests()
+        {
+            Directory.CreateDirectory(m_Folder);
+            File.WriteAllText(Path.Combine(m_Folder, "spooler.txt"), "printer|AiO Photo|AiO Printer Series|USB001|SN1\ndefault|AiO Photo\n");
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Folder);
+            Document.EventRequestImageBitmap += LoadBitmap;
+        }
+
+        public void Dispose()
+        {
+            Document.EventRequestImageBitmap -= LoadBitmap;
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", null);
+            try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+        }
+
+        // What the Finish page's print model hands the document: the picture's bitmap by path.
+        private static Bitmap LoadBitmap(string path, RequestImageBitmapType type)
+        {
+            return new Bitmap(path);
+        }
+
+        private Image Picture(string name, Color color)
+        {
+            string path = Path.Combine(m_Folder, name + ".png");
+            using (Bitmap bitmap = new Bitmap(200, 300))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(color);
+                }
+                bitmap.Save(path, ImageFormat.Png);
+            }
+            return new Image(name, path);
+        }
+
+        [Fact]
+        public void ThreePicturesAt2x3OnBorderless4x6PrintOnePageWithEachPictureInItsSlot()
+        {
+            PrintToVelnetoPrinterAction action = new PrintToVelnetoPrinterAction();
+            action.PrinterName = "AiO Photo";
+            action.PaperSize = new SizeF(4, 6);
+            action.PrintSize = new SizeF(2, 3);
+            action.NumberOfCopies = 1;
+            action.AddBorder = false;
+            action.Execute(new List<Image> { Picture("red", Color.Red), Picture("green", Color.Lime), Picture("blue", Color.Blue) });
+
+            string[] pages = Directory.GetFiles(Path.Combine(m_Folder, "printed"));
+            Assert.Equal(new[] { "job1-page1.png" }, Array.ConvertAll(pages, Path.GetFileName));
+            using (Bitmap page = new Bitmap(pages[0]))
+            {
+                // The borderless 4x6 paper at 100 dpi, the document centred on it (5 px over-spray).
+                Assert.Equal(new Size(410, 610), page.Size);
+                Assert.Equal(Color.Red.ToArgb(), page.GetPixel(105, 155).ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), page.GetPixel(305, 155).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), page.GetPixel(105, 455).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), page.GetPixel(305, 455).ToArgb());
+            }
+        }
+    }
+}
