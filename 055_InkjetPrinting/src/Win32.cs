@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
@@ -259,7 +260,7 @@ namespace Inkjet.Printing
             Inkjet.Hardware.Win32.PRINTER_DEFAULTS defaults = new Inkjet.Hardware.Win32.PRINTER_DEFAULTS();
             if (!OpenPrinter(printerName, out hPrinter, ref defaults))
             {
-                throw new InvalidPrinterException(new PrinterSettings { PrinterName = printerName });
+                throw new Win32Exception(GetLastError(), "OpenPrinter " + printerName);
             }
             try
             {

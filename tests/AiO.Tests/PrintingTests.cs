@@ -11,6 +11,7 @@ using Image = Inkjet.Core.Media.Image;
 namespace AiO.Tests
 {
     /// <summary>The Finish page's print action on the stand-in printer (spooler and printer DC stand-ins).</summary>
+    [Collection("ProductConfig")] // not beside the other tests that point AIO_SPOOLER_DIR elsewhere
     public class PrintingTests : IDisposable
     {
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-print-" + Guid.NewGuid().ToString("N"));
@@ -71,6 +72,26 @@ namespace AiO.Tests
                 Assert.Equal(Color.Lime.ToArgb(), page.GetPixel(305, 155).ToArgb());
                 Assert.Equal(Color.Blue.ToArgb(), page.GetPixel(105, 455).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), page.GetPixel(305, 455).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void WithBorderThePrinterTakesThePaperWithMarginsAndLeavesTheEdgeWhite()
+        {
+            PrintToVelnetoPrinterAction action = new PrintToVelnetoPrinterAction();
+            action.PrinterName = "AiO Photo";
+            action.PaperSize = new SizeF(4, 6);
+            action.PrintSize = new SizeF(4, 6);
+            action.NumberOfCopies = 1;
+            action.AddBorder = true;
+            action.Execute(new List<Image> { Picture("red", Color.Red) });
+
+            using (Bitmap page = new Bitmap(Path.Combine(m_Folder, "printed", "job1-page1.png")))
+            {
+                // The plain 4x6 paper, not the larger borderless one; the picture inside the border.
+                Assert.Equal(new Size(400, 600), page.Size);
+                Assert.Equal(Color.White.ToArgb(), page.GetPixel(3, 3).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), page.GetPixel(200, 300).ToArgb());
             }
         }
     }

@@ -1,8 +1,9 @@
 /* Stand-in for: a printer device context of gdi32.dll (CreateDCW on a spooler printer, StartDocW,
  * StartPage, EndPage, EndDoc, ResetDCW, DeleteDC, GetDeviceCaps) and the printer behind it.
  * Under Mono an HDC that Graphics.FromHdc accepts is a libgdiplus graphics, so the DC is the
- * graphics of one page bitmap at 100 dpi, the paper size the DEVMODE names (papers.h). EndPage
- * writes the page as PNG to AIO_SPOOLER_DIR/printed/job<N>-page<M>.png (default
+ * graphics of one bitmap at 100 dpi covering the printable area of the paper the DEVMODE names
+ * (papers.h), its origin at the area's corner as on a printer. EndPage puts it on a white sheet
+ * of the whole paper and writes that as PNG to AIO_SPOOLER_DIR/printed/job<N>-page<M>.png (default
  * ~/.aio-standin/spooler/printed), which is the stand-in printer's output. */
 #include <dirent.h>
 #include <stdint.h>
@@ -21,6 +22,7 @@ extern int GdipBitmapSetResolution(void *bitmap, float x, float y);
 extern int GdipGetImageGraphicsContext(void *image, void **graphics);
 extern int GdipGraphicsClear(void *graphics, uint32_t color);
 extern int GdipSaveImageToFile(void *image, const wchar *file, const GUID *encoder, const void *params);
+extern int GdipDrawImageRectI(void *graphics, void *image, int x, int y, int w, int h);
 extern int GdipDeleteGraphics(void *graphics);
 extern int GdipDisposeImage(void *image);
 
@@ -57,7 +59,16 @@ static void page_size(const AIO_DEVMODE *dm, int *w, int *h, int *margin) {
 }
 
 static int new_page(PRINTDC *dc) {
-    if (GdipCreateBitmapFromScan0(dc->width, dc->height, 0, 0x26200A /* 32bpp ARGB */, NULL, &dc->bitmap)) return 0;
+    int w = dc->width - 2 * dc->margin, h = dc->height - 2 * dc->margin;
+    int status = GdipCreateBitmapFromScan0(w, h, 0, 0x26200A /* 32bpp ARGB */, NULL, &dc->bitmap);
+    if (status == 18) {
+        /* GdiplusNotInitialized: no System.Drawing call has started GDI+ in this process yet. */
+        uintptr_t token;
+        StartupInput in = { 1, NULL, 0, 0 };
+        GdiplusStartup(&token, &in, NULL);
+        status = GdipCreateBitmapFromScan0(w, h, 0, 0x26200A, NULL, &dc->bitmap);
+    }
+    if (status) return 0;
     GdipBitmapSetResolution(dc->bitmap, DPI, DPI);
     if (GdipGetImageGraphicsContext(dc->bitmap, &dc->graphics)) return 0;
     GdipGraphicsClear(dc->graphics, 0xFFFFFFFF);
@@ -66,8 +77,6 @@ static int new_page(PRINTDC *dc) {
 
 void *CreateDCW(wchar *driver, wchar *device, wchar *output, AIO_DEVMODE *dm) {
     (void)driver; (void)device; (void)output;
-    static uintptr_t token;
-    if (!token) { StartupInput in = { 1, NULL, 0, 0 }; GdiplusStartup(&token, &in, NULL); }
     PRINTDC *dc = dc_of(NULL);
     for (int i = 0; i < MAXDC && !dc; i++) if (!dcs[i].graphics) dc = &dcs[i];
     if (!dc) return NULL;
@@ -117,7 +126,20 @@ int EndPage(void *hdc) {
     size_t i = 0;
     for (; file[i] && i + 1 < sizeof wfile / sizeof wfile[0]; i++) wfile[i] = (unsigned char)file[i];
     wfile[i] = 0;
-    return GdipSaveImageToFile(dc->bitmap, wfile, &png, NULL) == 0 ? 1 : -1;
+    void *sheet = NULL, *g = NULL;
+    int status = GdipCreateBitmapFromScan0(dc->width, dc->height, 0, 0x26200A, NULL, &sheet);
+    if (!status) status = GdipGetImageGraphicsContext(sheet, &g);
+    if (!status) {
+        GdipGraphicsClear(g, 0xFFFFFFFF);
+        status = GdipDrawImageRectI(g, dc->bitmap, dc->margin, dc->margin, dc->width - 2 * dc->margin, dc->height - 2 * dc->margin);
+        GdipDeleteGraphics(g);
+    }
+    if (!status) {
+        GdipBitmapSetResolution(sheet, DPI, DPI);
+        status = GdipSaveImageToFile(sheet, wfile, &png, NULL);
+    }
+    if (sheet) GdipDisposeImage(sheet);
+    return status == 0 ? 1 : -1;
 }
 
 int EndDoc(void *hdc) { return dc_of(hdc) ? 1 : -1; }

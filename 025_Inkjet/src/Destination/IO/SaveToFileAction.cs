@@ -25,7 +25,6 @@ using Inkjet.Diagnostics;
 using Inkjet.HelperProcess;
 using Inkjet.Utilities;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Core.Destination;
 using Inkjet.IO.UI;
 
 using Inkjet.IO.Destination;

@@ -4,13 +4,9 @@ using Inkjet.Core.Media;
 using Inkjet.DeviceSettings;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Diagnostics.Services;
 using Inkjet.HelperProcess;
-using HRIntp.Interop.WindowsLive;
 using Inkjet.Localization;
-using Inkjet.Localization.Steps;
 using Inkjet.Printing;
-using Inkjet.Utilities.ImageIo;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -280,7 +276,7 @@ namespace Inkjet.Destination.IO
                         // Paths are separated by ';'. Entries that are empty or do not exist are
                         // skipped silently, so a mail with no attachments can still be offered.
                         string[] paths = imagePaths.Split(';');
-                        Mapi2 mapi = new Mapi2();
+                        Mapi mapi = new Mapi();
                         foreach (string path in paths)
                         {
                             if (File.Exists(path))
@@ -334,7 +330,7 @@ namespace Inkjet.Destination.IO
             try
             {
                 string[] paths = imagePaths.Split(';');
-                Mapi2 mapi = new Mapi2();
+                Mapi mapi = new Mapi();
                 foreach (string path in paths)
                 {
                     if (File.Exists(path))

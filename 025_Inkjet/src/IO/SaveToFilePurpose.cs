@@ -1,0 +1,10 @@
+namespace Inkjet.IO
+{
+    /// <summary>
+    /// What a save location is validated for.
+    /// </summary>
+    public enum SaveToFilePurpose
+    {
+        SaveOutputFile,
+    }
+}
