@@ -2,11 +2,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using Inkjet.ApplicationFramework.Localization;
-using Inkjet.ApplicationFramework.Diagnostics;
-using Inkjet.ApplicationFramework.Configuration;
-using Inkjet.ApplicationFramework.Utilities;
-using Inkjet.ApplicationFramework.Configuration.Model;
 
 namespace Inkjet.DeviceSettings
 {

@@ -159,7 +159,7 @@ namespace Inkjet.DeviceSettings
                 String acid = null;
                 String location = null;
 
-                if (Installed.HomeCenter(out location, out acid))
+                if (Installed.HomeCenter(ref location, ref acid))
                 {
                     Application application = new Application();
 
@@ -1442,7 +1442,7 @@ namespace Inkjet.DeviceSettings
             String hcPath = null;
             String hcVersion = null;
 
-            Boolean isInstallHC = Installed.HomeCenter(out hcPath, out hcVersion);
+            Boolean isInstallHC = Installed.HomeCenter(ref hcPath, ref hcVersion);
 
             // An explicit list is left alone unless the Home Center install state differs from the
             // state at the time the list was saved.
@@ -1605,10 +1605,10 @@ namespace Inkjet.DeviceSettings
 
                 XmlNode scanToApplicationsNode = document.CreateNode(XmlNodeType.Element, "ScanToApplications", "");
                 
-                String hcPath;
-                String hcVersion;
+                String hcPath = null;
+                String hcVersion = null;
                                 
-                Boolean isHCInstall = Installed.HomeCenter(out hcPath, out hcVersion);
+                Boolean isHCInstall = Installed.HomeCenter(ref hcPath, ref hcVersion);
 
                 XmlNode isHCInstallNode = document.CreateNode(XmlNodeType.Element, "IsHCInstalled", "");
 

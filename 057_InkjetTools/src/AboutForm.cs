@@ -14,7 +14,6 @@ using Inkjet.Configuration;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Tools.Properties;
 using Inkjet.Utilities;
-using Inkjet.Core.Controls;
 
 namespace Inkjet.Tools
 {

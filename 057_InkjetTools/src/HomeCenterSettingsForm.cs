@@ -122,7 +122,7 @@ namespace Inkjet.Tools
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                LoggerManager.Write(ex, LogPriority.HIGH_PRIORITY, this);
                 MessageForm.Show(this, Properties.Resources.ErrorInApplicationListForm, Properties.Resources.ProductName, MessageBoxButtons.OK);
             }
         }
@@ -144,7 +144,7 @@ namespace Inkjet.Tools
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                LoggerManager.Write(ex, LogPriority.HIGH_PRIORITY, this);
                 MessageForm.Show(this, Properties.Resources.ErrorInApplicationListForm, Properties.Resources.ProductName, MessageBoxButtons.OK);
             }
         }

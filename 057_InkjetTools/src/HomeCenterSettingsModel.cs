@@ -1,7 +1,5 @@
 using System;
 using Inkjet.Core;
-using Inkjet.Core.Controls;
-using Inkjet.Core.Messaging;
 using Inkjet.Core.Regions;
 using Inkjet.Core.Settings;
 using Inkjet.Diagnostics.Logging;

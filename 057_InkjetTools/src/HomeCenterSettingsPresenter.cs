@@ -71,7 +71,7 @@ namespace Inkjet.Tools
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                LoggerManager.Write(ex, LogPriority.HIGH_PRIORITY, this);
             }
 
             // If View.Initialize threw, the tools region is still fetched, so the page can be
@@ -112,7 +112,7 @@ namespace Inkjet.Tools
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, "Error occurs when saving Home Center Settings.", CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                LoggerManager.Write(ex, "Error occurs when saving Home Center Settings.", LogPriority.HIGH_PRIORITY, this);
             }
 
             return true;
@@ -252,7 +252,7 @@ namespace Inkjet.Tools
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.Write(ex, CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                    LoggerManager.Write(ex, LogPriority.HIGH_PRIORITY, this);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using Inkjet.Core.Controls;
 using Inkjet.Core.Workflow;
 using Inkjet.Tools.Properties;
 using Inkjet.Diagnostics.Logging;

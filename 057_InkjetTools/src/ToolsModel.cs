@@ -1,5 +1,4 @@
 using Inkjet.Core;
-using Inkjet.Core.Messaging;
 using Inkjet.Hardware;
 
 namespace Inkjet.Tools

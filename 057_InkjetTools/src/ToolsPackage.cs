@@ -1,6 +1,4 @@
 using Inkjet.Core;
-using Inkjet.Core.Controls;
-using Inkjet.Core.Controls.Menu;
 using Inkjet.Core.Packages;
 using Inkjet.Utilities;
 using Inkjet.Diagnostics.Logging;

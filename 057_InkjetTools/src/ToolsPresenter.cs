@@ -68,7 +68,7 @@ namespace Inkjet.Tools
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex, CommonControls.Logging.LogPriority.HIGH_PRIORITY, this);
+                LoggerManager.Write(ex, LogPriority.HIGH_PRIORITY, this);
             }
 
             // A failure in View.Initialize is logged and the region is still fetched, so the page

@@ -79,7 +79,7 @@ namespace Inkjet.Tools
                 // Installed means the printer list is not empty. With an empty list the label
                 // shows the not-installed text and no model name is looked up.
                 bool   bInstalled = (m_AiOPrinters.InstalledPrinters.Count==0?false:true);
-                int    nStatus = (m_AiOPrinters.CurrentPrinter == null ? 0 : m_AiOPrinters.CurrentPrinter.ConnectionStatus);
+                int    nStatus = (m_AiOPrinters.CurrentPrinter == null ? 0 : (int)m_AiOPrinters.CurrentPrinter.ConnectionStatus);
 
                 if (!bInstalled )
                 {                    

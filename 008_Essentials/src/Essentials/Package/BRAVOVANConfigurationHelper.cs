@@ -15,7 +15,7 @@ namespace Essentials.Package
 
             // Case-sensitive comparison using the current culture, so "cjx-1000" does not match
             // "CJX-1000".
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.CJX1000, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.CJX1000, false) == 0;
         }
 
         internal static bool IsC115(string modelName)
@@ -23,7 +23,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.C115, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.C115, false) == 0;
         }
 
         internal static bool IsC310(string modelName)
@@ -31,7 +31,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.C310, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.C310, false) == 0;
         }
 
         internal static bool IsC315(string modelName)
@@ -40,7 +40,7 @@ namespace Essentials.Package
                 return false;
 
             // Compares against the CJX1050W setting, not a C315 setting.
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.CJX1050W, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.CJX1050W, false) == 0;
         }
 
         internal static bool Is2150(string modelName)
@@ -49,7 +49,7 @@ namespace Essentials.Package
                 return false;
 
             // Compares against the CJX2000FW setting.
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.CJX2000FW, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.CJX2000FW, false) == 0;
         }
 
         internal static bool Is2170(string modelName)
@@ -57,7 +57,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.ESP2170, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.ESP2170, false) == 0;
         }
 
         internal static bool Is6_1(string modelName)
@@ -65,7 +65,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.HERO6_1, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.HERO6_1, false) == 0;
         }
 
         internal static bool Is5_1(string modelName)
@@ -73,7 +73,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.HERO5_1, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.HERO5_1, false) == 0;
         }
 
         internal static bool Is7_1(string modelName)
@@ -81,7 +81,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.HERO7_1, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.HERO7_1, false) == 0;
         }
 
         internal static bool Is9_1(string modelName)
@@ -89,7 +89,7 @@ namespace Essentials.Package
             if (string.IsNullOrEmpty(modelName))
                 return false;
 
-            return string.Compare(modelName, TalnoTra.Properties.Settings.Default.HERO9_1, false) == 0;
+            return string.Compare(modelName, global::TalnoTra.Properties.Settings.Default.HERO9_1, false) == 0;
         }
     }
 }

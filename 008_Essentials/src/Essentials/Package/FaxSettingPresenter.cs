@@ -85,5 +85,28 @@ namespace Essentials.Package
                 }
             }
         }
+
+        public override bool OnShowing()
+        {
+            return true;
+        }
+
+        public override bool OnHiding()
+        {
+            return true;
+        }
+
+        public override void Hide()
+        {
+            if (m_FaxSettingsRegion != null && m_FaxSettingsForm != null)
+            {
+                m_FaxSettingsRegion.Deactivate(m_FaxSettingsForm);
+            }
+        }
+
+        private static bool IsNonNull(object value)
+        {
+            return value != null;
+        }
     }
 }

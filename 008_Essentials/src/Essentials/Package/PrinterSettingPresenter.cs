@@ -71,5 +71,23 @@ namespace Essentials.Package
                 m_PrinterSettingsRegion.Activate(m_PrinterSettingsForm);
             }
         }
+
+        public override bool OnShowing()
+        {
+            return true;
+        }
+
+        public override bool OnHiding()
+        {
+            return true;
+        }
+
+        public override void Hide()
+        {
+            if (m_PrinterSettingsRegion != null && m_PrinterSettingsForm != null)
+            {
+                m_PrinterSettingsRegion.Deactivate(m_PrinterSettingsForm);
+            }
+        }
     }
 }

@@ -82,5 +82,28 @@ namespace Essentials.Package
                 }
             }
         }
+
+        public override bool OnShowing()
+        {
+            return true;
+        }
+
+        public override bool OnHiding()
+        {
+            return true;
+        }
+
+        public override void Hide()
+        {
+            if (m_ScanSettingsRegion != null && m_ScanSettingsForm != null)
+            {
+                m_ScanSettingsRegion.Deactivate(m_ScanSettingsForm);
+            }
+        }
+
+        private static bool IsNonNull(object value)
+        {
+            return value != null;
+        }
     }
 }

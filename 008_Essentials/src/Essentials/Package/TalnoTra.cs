@@ -4,7 +4,6 @@ using System.Configuration;
 
 using Inkjet.Core;
 using Inkjet.Core.Packages;
-using Inkjet.Core.Utility;
 using Inkjet.Core.Workflow;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Configuration.AiO;
