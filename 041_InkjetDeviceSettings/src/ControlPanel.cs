@@ -40,14 +40,35 @@ namespace Inkjet.DeviceSettings
 		JPEG,
 		TIFF,
 		PDF,
-		RTF
+		RTF,
+
+		// Other names callers use for the same formats.
+		FORMAT_JPG = JPEG,
+		FORMAT_TIF = TIFF,
+		FORMAT_PDF = PDF,
+		FORMAT_RTF = RTF,
+		fformatJpeg = JPEG,
+		fformatTiff = TIFF,
+		SearchablePdf = PDF,
+		Text = RTF,
+		// With no OCR the document format falls back to JPEG (see DeviceSettings.GetScanSettings).
+		Auto = JPEG
 	}
 
 	public enum FileFormatPicEnum
 	{
 		JPEG,
 		BMP,
-		TIFF
+		TIFF,
+
+		// Other names callers use for the same formats.
+		FORMAT_JPG = JPEG,
+		FORMAT_BMP = BMP,
+		FORMAT_TIF = TIFF,
+		Jpg = JPEG,
+		pformatJpeg = JPEG,
+		pformatBmp = BMP,
+		pformatTiff = TIFF
 	}
 
 	#endregion
@@ -60,7 +81,11 @@ namespace Inkjet.DeviceSettings
 		BlackAndWhitePicture,
 		ColorDocument,
 		GrayscaleDocument,
-		BlackAndWhiteDocument
+		BlackAndWhiteDocument,
+
+		// Other names callers use.
+		Picture = ColorPicture,
+		Document = ColorDocument
 	}
 
 	public enum ScanDocQualityEnum
@@ -68,7 +93,13 @@ namespace Inkjet.DeviceSettings
 		Low,
 		Normal,
 		High,
-		Maximum
+		Maximum,
+
+		// Other names callers use.
+		docQualityLowestFileSize = Low,
+		docQualityGoodCompression = Normal,
+		docQualityBestImageQualitySmallestFileSize = High,
+		docQualityBestImageQuality = Maximum
 	}
 
 	public enum ScanPictureQualityEnum
@@ -76,7 +107,13 @@ namespace Inkjet.DeviceSettings
 		Low,
 		Normal,
 		High,
-		Maximum
+		Maximum,
+
+		// Other names callers use.
+		picQualityLow = Low,
+		picQualityMedium = Normal,
+		picQualityHigh = High,
+		picQualityMaximum = Maximum
 	}
 
 	public enum SharpenLevelEnum
@@ -95,6 +132,22 @@ namespace Inkjet.DeviceSettings
 		PDF,
 		RTF,
 		NONE,
+
+		// Other names callers use: searchable PDF, editable text, and no OCR (an image file).
+		OCR_PDF = PDF,
+		Pdf = PDF,
+		Searchable = PDF,
+		TextWithPicture = PDF,
+		OCR_RTF = RTF,
+		MicrosoftWord = RTF,
+		Word = RTF,
+		TextOnly = RTF,
+		OCR_JPG = NONE,
+		NoOCR = NONE,
+		None = NONE,
+		NoUse = NONE,
+		OCR_Type_No = NONE,
+		Picture = NONE,
 	}
 
 	public enum SendToAppEnum
@@ -133,13 +186,13 @@ namespace Inkjet.DeviceSettings
 	}
 
 	/// <summary>
-	/// As a struct, a default instance has Initialized false, all strings null and each enum at its
-	/// first member, such as JPEG or Low. Copies are made by value.
+	/// A new instance has Initialized false, all strings null and each enum at its first member,
+	/// such as JPEG or Low. Callers that pass it on share the one instance.
 	/// </summary>
-	public struct ScanSettingsToFile
+	public class ScanSettingsToFile
 	{
 		/// <summary>
-		/// Stays false until set explicitly, so a default(ScanSettingsToFile) reads as not yet
+		/// Stays false until set explicitly, so a new ScanSettingsToFile reads as not yet
 		/// filled in.
 		/// </summary>
 		public bool Initialized;
