@@ -1285,7 +1285,7 @@ namespace Inkjet.DeviceSettings
         /// </summary>
         /// <param name="exePath">exception application list.</param>
         /// <returns>scan to application setting list.</returns>
-        public static Collection<Application> GetScanToApplicationsExceptThese(String[] exePath)
+        public static Collection<Application> GetScanToApplicationsExceptThese(params String[] exePath)
         {
             // This reads the default settings file, so icons are loaded unless a WIA read set the
             // flag earlier.
