@@ -11,7 +11,6 @@ using CommonControls.Button;
 using CommonControls.List;
 using CommonControls.ListBox;
 using CommonControls.Forms;
-using CommonControls.Tools;
 using CommonControls.TextBox;
 using CommonControls.GroupBox;
 using Inkjet.DeviceSettings;

@@ -30,7 +30,12 @@ namespace Inkjet.DeviceSettings
         /// </summary>
         public enum QuickDialValue
         {
-            A = 0, B, C, D, E, F, G, H, I, J, None
+            A = 0, B, C, D, E, F, G, H, I, J, None,
+
+            // Other names callers use for the same slots.
+            Location_0 = A, Location_1 = B, Location_2 = C, Location_3 = D, Location_4 = E,
+            Location_5 = F, Location_6 = G, Location_7 = H, Location_8 = I, Location_9 = J,
+            Location_None = None, Unset = None
         };
         public string Name
         {

@@ -6,7 +6,6 @@ using CommonControls;
 using CommonControls.Button;
 using CommonControls.CheckBox;
 using CommonControls.ComboBox;
-using CommonControls.TabControl;
 using CommonControls.TextBox;
 using CommonControls.ListView;
 using CommonControls.Forms;
