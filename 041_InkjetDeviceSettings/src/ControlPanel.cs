@@ -82,6 +82,10 @@ namespace Inkjet.DeviceSettings
 		ColorDocument,
 		GrayscaleDocument,
 		BlackAndWhiteDocument,
+		// The scan settings page's own choices: the user picks at scan time, and a document
+		// scanned as set on the printer's panel.
+		UserSelect,
+		DocumentSU,
 
 		// Other names callers use.
 		Picture = ColorPicture,
