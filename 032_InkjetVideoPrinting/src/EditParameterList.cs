@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Inkjet.VideoPrinting.Editing;
 
 namespace Inkjet.VideoPrinting
 {
@@ -142,6 +143,15 @@ namespace Inkjet.VideoPrinting
             // The key uses typeof(TEditParameter), not the runtime type of the parameter, so
             // lookups must use the same interface.
             this.Set(typeof(TEditParameter), parameter, typeAppliesTo, idAppliesTo);
+        }
+
+        /// <summary>
+        /// Sets a parameter that applies to every control (read back with Get&lt;T&gt;(null, null)).
+        /// </summary>
+        public void Set<TEditParameter>(TEditParameter parameter)
+            where TEditParameter : IEditParameter
+        {
+            this.Set(typeof(TEditParameter), parameter, null, null);
         }
 
         /// <summary>

@@ -11,5 +11,6 @@ namespace Inkjet.VideoPrinting
         /// </summary>
         STILL_FRAME = 0,
         DYNAMIC_VIDEO = 1,
+        STATIC_IMAGE = STILL_FRAME,
     }
 }

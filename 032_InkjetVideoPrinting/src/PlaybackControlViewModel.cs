@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using vs_VideoPlayback;
 using System.ComponentModel;
 using Inkjet.Diagnostics.Logging;
 using VideoOperation = Inkjet.Core.Media.VideoOperation;
@@ -14,7 +13,6 @@ using Inkjet.Core.Media;
 using Inkjet.Core.Media.VideoOperation;
 using System.Runtime.CompilerServices;
 using Inkjet.VideoPrinting.VideoPlayback;
-using Inkjet.VideoPrinting.Utilities;
 
 namespace Inkjet.VideoPrinting
 {

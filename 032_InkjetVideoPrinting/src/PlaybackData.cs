@@ -5,6 +5,7 @@ namespace Inkjet.VideoPrinting
     using System.Drawing;
     using Inkjet.Core;
     using Inkjet.Core.Media;
+    using VideoOperation = Inkjet.Core.Media.VideoOperation;
     using Inkjet.VideoPrinting.Filters;
     using Inkjet.VideoPrinting.VideoPlayback;
 

@@ -9,7 +9,6 @@ using Inkjet.Core.Media;
 using Inkjet.Core.Media.VideoOperation;
 using Inkjet.VideoPrinting.Interfaces;
 using Inkjet.VideoPrinting.VideoPlayback;
-using Inkjet.Core.Diagnostics;
 
 namespace Inkjet.VideoPrinting
 {

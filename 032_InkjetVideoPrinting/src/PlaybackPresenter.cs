@@ -3,6 +3,7 @@ namespace Inkjet.VideoPrinting
     #region Using directives
     using System;
     using System.Collections.Generic;
+    using System.Collections.Specialized;
     using System.Reflection;
     using System.Windows.Forms;
 
@@ -13,9 +14,6 @@ namespace Inkjet.VideoPrinting
     using Inkjet.Core.Regions;
     using Inkjet.Core.Tray;
     using Inkjet.Core.Workflow;
-    using Inkjet.Core.Resource.Extensions;
-    using Inkjet.Core.Workflow.Task;
-    using Inkjet.VideoPrinting.Configurations;
     using Inkjet.VideoPrinting.Filters;
     using Inkjet.Utilities;
     using Inkjet.VideoPrinting.Views;

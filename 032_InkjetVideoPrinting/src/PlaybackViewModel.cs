@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using Inkjet.Core.Media;
@@ -1105,7 +1106,7 @@ namespace Inkjet.VideoPrinting
         public void AttachMediaElementTray()
         {
             InitializeTray();
-            m_VideoTray.SelectedMediaElements.CollectionChanged += new Inkjet.Core.NotifyCollectionChangedEventHandler(SelectedMediaElements_CollectionChanged);
+            m_VideoTray.SelectedMediaElements.CollectionChanged += new NotifyCollectionChangedEventHandler(SelectedMediaElements_CollectionChanged);
             Video = m_VideoTray.SelectedMediaElement as Video;
             VideoLength = m_PlaybackControlViewModel.VideoDuration;
         }

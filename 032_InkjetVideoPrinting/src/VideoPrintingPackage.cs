@@ -1,11 +1,7 @@
 using Inkjet.Core;
-using Inkjet.Core.Commands;
-using Inkjet.Core.Input;
 using Inkjet.Core.Media;
+using Inkjet.Core.Media.VideoOperation;
 using Inkjet.Core.Packages;
-using Inkjet.Core.Storages;
-using Inkjet.Core.Storages.Persistent;
-using Inkjet.Core.ViewModels;
 using Inkjet.Core.Workflow;
 using Inkjet.VideoPrinting.VideoPlayback;
 

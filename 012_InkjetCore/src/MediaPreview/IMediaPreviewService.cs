@@ -14,6 +14,6 @@ namespace Inkjet.Core.MediaPreview
 
         void Preview(ISimplePlaybackControl simplePlaybackControl, List<MediaElement> elements, int currentIndex);
 
-        bool IsPreviewing { get; }
+        bool IsPreviewing { get; set; }
     }
 }

@@ -72,5 +72,6 @@ namespace Inkjet.Core.Statistics
         VideoCopiesA4 = 51,
         VideoCopiesOther = 52,
         VideoFrameCaptured = 53,
+        VideoGrabTimes = VideoFrameCaptured,
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Inkjet.VideoPrinting.Editing;
 using Inkjet.Core.Media;
 
 namespace Inkjet.VideoPrinting.Filters

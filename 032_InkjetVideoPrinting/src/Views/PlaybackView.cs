@@ -6,6 +6,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Core.Media;
 using Inkjet.Core;
 using Inkjet.Core.MediaPreview;
+using VideoOperation = Inkjet.Core.Media.VideoOperation;
 using System.Timers;
 using CommonControls.ThumbnailViewer;
 using Timer = System.Timers.Timer;

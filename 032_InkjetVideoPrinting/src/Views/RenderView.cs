@@ -1,4 +1,3 @@
-using Inkjet.Core.Diagnostics;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -19,7 +19,6 @@ using CommonControls;
 using CommonControls.Crop;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Configuration.AiO;
-using CommonControls.Localization;
 using Inkjet.Localization;
 
 namespace Inkjet._3DPrinting

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using CommonControls.Forms;
 using Inkjet.Core.Statistics;
 using Inkjet.Utilities;
-using Inkjet.Utilities.RegistryHelper;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Configuration;
 using System.Collections.Generic;
