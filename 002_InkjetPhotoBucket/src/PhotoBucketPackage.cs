@@ -1,5 +1,4 @@
 using Inkjet.Core;
-using Inkjet.Core.Index;
 using Inkjet.Core.Media;
 using Inkjet.Core.Packages;
 using Inkjet.Core.Regions;

@@ -6,7 +6,6 @@ using System.Net;
 using System.Reflection;
 using Inkjet.Core.Media;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Utilities.Extensions;
 using Image = Inkjet.Core.Media.Image;
 
 namespace Inkjet.Facebook

@@ -5,7 +5,6 @@ using System.Drawing;
 using Google.GData.Photos;
 using Google.GData.Extensions.MediaRss;
 using Google.GData.Client;
-using Google.GData.Extensions;
 using Inkjet.Configuration;
 
 namespace Inkjet.Picasa

@@ -2,7 +2,6 @@ using Inkjet.Core;
 using Inkjet.Core.Packages;
 
 using Inkjet.Core.Regions;
-using Inkjet.Core.MenuOptions;
 using Inkjet.Core.Media;
 
 namespace Inkjet.Flickr

@@ -137,6 +137,11 @@ namespace Inkjet.Diagnostics.Logging
 		Application = LogCategory.INFO,
 	}
 
+	public enum LogArea
+	{
+		Media = LogCategory.INFO,
+	}
+
 	/// <summary>
 	/// Passed as a priority ("(int)CoreLogCategory.Media"), so its value is one.
 	/// </summary>
