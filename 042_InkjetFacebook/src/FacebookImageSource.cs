@@ -134,7 +134,7 @@ namespace Inkjet.Facebook
         {
 
             var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
-            if (!m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
+            if (m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
                 return;
             var webclient = new WebClient();
             webclient.DownloadProgressChanged += WebClient_DownloadProgressChanged;
