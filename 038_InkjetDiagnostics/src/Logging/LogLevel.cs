@@ -137,6 +137,11 @@ namespace Inkjet.Diagnostics.Logging
 		Application = LogCategory.INFO,
 	}
 
+	public enum LogArea
+	{
+		Media = LogCategory.INFO,
+	}
+
 	/// <summary>
 	/// Passed as a priority ("(int)CoreLogCategory.Media"), so its value is one.
 	/// </summary>
@@ -153,32 +158,5 @@ namespace Inkjet.Diagnostics.Logging
 	{
 		Unclassified = 0,
 		UploadingData = 1,
-	}
-
-	public enum LoggingFlags
-	{
-		UserInterface = 2,
-	}
-
-	public enum LogMask
-	{
-		Error = 4,
-	}
-
-	public enum Log_Type
-	{
-		Error = 4,
-	}
-
-	public enum LoggerSeverity
-	{
-		Error = 4,
-	}
-
-	public enum Category
-	{
-		Basic = 2, Information = 2,
-		Warning = 3,
-		Error = 4, Exception = 4,
 	}
 }
