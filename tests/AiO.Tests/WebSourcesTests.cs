@@ -137,5 +137,22 @@ namespace AiO.Tests
 
             BrowseAndDownload(source, "pb-user");
         }
+
+        [Fact]
+        public void PicasaSignInAsksForTheCaptchaThenAcceptsItsAnswer()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "Picasa"));
+            File.WriteAllText(Path.Combine(Root, "Picasa", "captcha.txt"), "xq7k");
+            var picasa = Inkjet.Picasa.PicasaApplication.Default;
+
+            var challenge = Assert.Throws<Inkjet.Picasa.CaptchaRequiredException>(() => picasa.Login("ann@example.org", "pw"));
+            Assert.EndsWith("captcha.png", challenge.CaptchaUrl);
+            Assert.Throws<Inkjet.Picasa.CaptchaRequiredException>(() => picasa.Login("ann@example.org", "pw", challenge.CaptchaToken, "wrong"));
+            Assert.Throws<Inkjet.Picasa.InvalidCredentialsException>(() => picasa.Login("ann@example.org", ""));
+
+            picasa.Login("ann@example.org", "pw", challenge.CaptchaToken, "xq7k");
+            Assert.Equal("ann@example.org", picasa.CurrentSession.Username);
+            Assert.True(picasa.ResumeSession("ann@example.org", picasa.CurrentSession.AuthenticationToken));
+        }
     }
 }
