@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using CommonControls.Forms;
 using Inkjet.Core;
@@ -12,7 +13,6 @@ using Inkjet.Destination.Properties;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Bitmap = System.Drawing.Bitmap;
-using Region = Inkjet.Core.Regions.Region;
 using Inkjet.Core.Media._3DPrinting;
 
 namespace Inkjet.Destination {

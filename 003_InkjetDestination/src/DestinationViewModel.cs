@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -20,7 +21,6 @@ using EventWaitHandle = System.Threading.EventWaitHandle;
 using Image = Inkjet.Core.Media.Image;
 using ImageFormat = System.Drawing.Imaging.ImageFormat;
 using Inkjet.Localization;
-using Inkjet.Scan.IO;
 using Bitmap = System.Drawing.Bitmap;
 
 namespace Inkjet.Destination {

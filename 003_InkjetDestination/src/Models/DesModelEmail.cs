@@ -7,7 +7,6 @@ using Inkjet.Core;
 using Inkjet.Core.Media;
 using Inkjet.Core.Statistics;
 using Inkjet.Core.Tray;
-using Inkjet.Core.Utilities;
 using Inkjet.Destination.IO;
 using Inkjet.Destination.Properties;
 using Inkjet.Diagnostics;
@@ -15,7 +14,6 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.DeviceSettings;
 using Inkjet.EasyShare;
 using Inkjet.IO;
-using Inkjet.Printing.Printer;
 
 using Cursors = System.Windows.Forms.Cursors;
 

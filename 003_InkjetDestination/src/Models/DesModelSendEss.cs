@@ -10,7 +10,6 @@ namespace Inkjet.Destination.Models
     using Inkjet.Diagnostics;
     using Inkjet.Destination.Properties;
     using Inkjet.Diagnostics.Logging;
-    using Inkjet.Core.Extensions;
     using Inkjet.Core.Media;
     using Inkjet.Localization;
     using Inkjet.Utilities;
@@ -19,7 +18,6 @@ namespace Inkjet.Destination.Models
     using Inkjet.Configuration;
     using ZenviTro.EasyShare;
     using Inkjet.EasyShare;
-    using Inkjet.Core.Media.Transforms;
     using System.Linq;
 
     /// <summary>

@@ -1,10 +1,10 @@
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Drawing;
 
 using Inkjet.Core;
 using Inkjet.Core.Media;
-using Inkjet.Core.PrintJob;
 using Inkjet.Core.Tray;
 using Inkjet.Localization;
 

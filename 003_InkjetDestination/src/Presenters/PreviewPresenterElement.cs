@@ -1,7 +1,6 @@
 namespace Inkjet.Destination.Presenters
 {
     using Inkjet.Core;
-    using Inkjet.Core.Media.Transforms;
     using Inkjet.Destination.Models;
     using Inkjet.Destination.Properties;
 

@@ -9,8 +9,6 @@ using CommonControls.Button;
 using CommonControls.Forms;
 using CommonControls.GroupBox;
 using CommonControls.List;
-using CommonControls.Localization;
-using CommonControls.Pager;
 using Inkjet.Configuration;
 using Inkjet.Destination.IO;
 using Inkjet.Destination.Properties;
