@@ -64,6 +64,20 @@ namespace AiO.Tests
 
             public string[] Names { get { return Files.Select(f => f.Name).ToArray(); } }
 
+            /// <summary>The names once the model's list holds them in this order (it is filled and
+            /// sorted on worker threads), else the last order seen after five seconds.</summary>
+            public string[] NamesWhen(params string[] expected)
+            {
+                string[] names = null;
+                for (int i = 0; i < 100; i++)
+                {
+                    try { names = Names; } catch (ArgumentOutOfRangeException) { }
+                    if (names != null && names.SequenceEqual(expected)) break;
+                    Thread.Sleep(50);
+                }
+                return names;
+            }
+
             public void Sort(string method) { m_Model.GetType().GetProperty("SortMethod").SetValue(m_Model, method, null); }
 
             public void Browse(MediaFolder folder, EventWaitHandle completed)
@@ -90,10 +104,10 @@ namespace AiO.Tests
             model.Browse(folder, done);
 
             Assert.True(done.WaitOne(10000));
-            Assert.Equal(new[] { "b.png", "img9.png", "img10.png" }, model.Names);
+            Assert.Equal(new[] { "b.png", "img9.png", "img10.png" }, model.NamesWhen("b.png", "img9.png", "img10.png"));
 
             model.Sort("namedesc");
-            Assert.Equal(new[] { "img10.png", "img9.png", "b.png" }, model.Names);
+            Assert.Equal(new[] { "img10.png", "img9.png", "b.png" }, model.NamesWhen("img10.png", "img9.png", "b.png"));
 
             MediaFile b = model.Files.Single(f => f.Name == "b.png");
             b.DateTaken = new DateTime(2020, 1, 1);
@@ -102,9 +116,9 @@ namespace AiO.Tests
 
             model.Sort("datedesc");
             // Equal dates keep name order A-Z in both directions.
-            Assert.Equal(new[] { "img9.png", "b.png", "img10.png" }, model.Names);
+            Assert.Equal(new[] { "img9.png", "b.png", "img10.png" }, model.NamesWhen("img9.png", "b.png", "img10.png"));
             model.Sort("dateasc");
-            Assert.Equal(new[] { "b.png", "img10.png", "img9.png" }, model.Names);
+            Assert.Equal(new[] { "b.png", "img10.png", "img9.png" }, model.NamesWhen("b.png", "img10.png", "img9.png"));
         }
     }
 }
