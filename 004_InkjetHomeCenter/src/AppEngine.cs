@@ -32,11 +32,11 @@ namespace Inkjet.HomeCenter
     using Inkjet.HomeCenter.Properties;
     using Inkjet.HomeCenter.Winform;
     using Inkjet.HomeCenter.Workflow;
-    using Inkjet.Interfaces;
     using Inkjet.Localization;
     using Inkjet.Tools;
     using Inkjet.Utilities;
     using Inkjet.Utilities.WIA;
+    using CommonControls.Forms;
 
     public class AppEngine : ApplicationEngine, IApplication
     {

@@ -6,7 +6,6 @@ using System.Net;
 using System.Reflection;
 using Inkjet.Core.Media;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Utilities.Extensions;
 using Image = Inkjet.Core.Media.Image;
 
 namespace Inkjet.Facebook
@@ -135,7 +134,7 @@ namespace Inkjet.Facebook
         {
 
             var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
-            if (!m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
+            if (m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
                 return;
             var webclient = new WebClient();
             webclient.DownloadProgressChanged += WebClient_DownloadProgressChanged;

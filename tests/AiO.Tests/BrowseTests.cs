@@ -1,0 +1,110 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Inkjet.Core;
+using Inkjet.Core.Events;
+using Inkjet.Core.Media;
+using Xunit;
+
+namespace AiO.Tests
+{
+    /// <summary>
+    /// The Browse page's presentation model on a desktop folder of pictures: the folder's files
+    /// listed, then sorted by name (numbers in names by value) and by date taken.
+    /// </summary>
+    [Collection("Inkjet.Core")]
+    public class BrowseTests : IDisposable
+    {
+        private readonly string m_Desktop = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Desktop");
+        private readonly string m_Folder = "browse-pictures-" + Guid.NewGuid().ToString("N");
+        private readonly bool m_DesktopMade;
+
+        public BrowseTests()
+        {
+            m_DesktopMade = !Directory.Exists(m_Desktop);
+            Directory.CreateDirectory(Path.Combine(m_Desktop, m_Folder));
+            var container = new AiOContainer();
+            ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
+            container.Register<IServiceLocator>(new ServiceLocator(container));
+            container.Register<IEventAggregator>(new EventAggregator());
+        }
+
+        public void Dispose()
+        {
+            ServiceLocator.SetLocatorProvider(null);
+            Directory.Delete(m_DesktopMade ? m_Desktop : Path.Combine(m_Desktop, m_Folder), true);
+        }
+
+        private void Picture(string name)
+        {
+            using (var bitmap = new Bitmap(20, 20))
+            {
+                bitmap.Save(Path.Combine(m_Desktop, m_Folder, name), System.Drawing.Imaging.ImageFormat.Png);
+            }
+        }
+
+        /// <summary>The page's presentation model (internal to the Browse part), reached by reflection.</summary>
+        private class Model
+        {
+            private readonly object m_Model;
+
+            public Model(MediaCenter center)
+            {
+                Type type = typeof(MediaCenter).Assembly.GetType("Inkjet.Browse.BrowsePresentationModel");
+                m_Model = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { center }, null);
+            }
+
+            public ObservableObjectCollection<MediaFile> Files
+            {
+                get { return (ObservableObjectCollection<MediaFile>)m_Model.GetType().GetProperty("MediaFileCollection").GetValue(m_Model, null); }
+            }
+
+            public string[] Names { get { return Files.Select(f => f.Name).ToArray(); } }
+
+            public void Sort(string method) { m_Model.GetType().GetProperty("SortMethod").SetValue(m_Model, method, null); }
+
+            public void Browse(MediaFolder folder, EventWaitHandle completed)
+            {
+                EventInfo browseCompleted = m_Model.GetType().GetEvent("BrowseCompleted", BindingFlags.Instance | BindingFlags.NonPublic);
+                browseCompleted.GetAddMethod(true).Invoke(m_Model, new object[] { new EventHandler((s, e) => completed.Set()) });
+                m_Model.GetType().GetMethod("BrowseFolder").Invoke(m_Model, new object[] { folder });
+            }
+        }
+
+        [Fact]
+        public void FolderListedAndSortedByNameAndDateTaken()
+        {
+            Picture("img10.png");
+            Picture("img9.png");
+            Picture("b.png");
+            var center = new MediaCenter();
+            var model = new Model(center);
+            MediaFolder desktop = center.GetSources().Single();
+            Assert.True(desktop.RefreshSubFolders());
+            MediaFolder folder = desktop.SubFolders.Single(f => f.Name == m_Folder);
+            var done = new ManualResetEvent(false);
+
+            model.Browse(folder, done);
+
+            Assert.True(done.WaitOne(10000));
+            Assert.Equal(new[] { "b.png", "img9.png", "img10.png" }, model.Names);
+
+            model.Sort("namedesc");
+            Assert.Equal(new[] { "img10.png", "img9.png", "b.png" }, model.Names);
+
+            MediaFile b = model.Files.Single(f => f.Name == "b.png");
+            b.DateTaken = new DateTime(2020, 1, 1);
+            model.Files.Single(f => f.Name == "img9.png").DateTaken = new DateTime(2021, 1, 1);
+            model.Files.Single(f => f.Name == "img10.png").DateTaken = new DateTime(2020, 1, 1);
+
+            model.Sort("datedesc");
+            // Equal dates keep name order A-Z in both directions.
+            Assert.Equal(new[] { "img9.png", "b.png", "img10.png" }, model.Names);
+            model.Sort("dateasc");
+            Assert.Equal(new[] { "b.png", "img10.png", "img9.png" }, model.Names);
+        }
+    }
+}
