@@ -7,11 +7,9 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using CommonControls.Button;
-using GuiWinForms;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
 using Inkjet.Utilities;
-using Inkjet.Windows.Controls.WinForms;
 using Inkjet.Windows;
 using CommonControls.Splash;
 

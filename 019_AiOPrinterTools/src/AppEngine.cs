@@ -19,7 +19,7 @@ namespace AiOPrinterTools
 {
     public class AppEngine : IApplicationEngine, IDisposable
     {
-        static readonly string ServiceChannelName = "SamsungService_5F360D7971EA";
+        static readonly string ServiceChannelName = "QuavilorService_5F360D7971EA";
 
         IAiOContainer           m_Container;
         string[]                m_Args;

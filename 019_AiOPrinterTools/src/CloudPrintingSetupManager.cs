@@ -623,16 +623,16 @@ namespace AiOPrinterTools
                     switch (ipType)
                     {
                         case SPPrinterSDKLib.IPMethodTypeEnum.eAutoIP:
-                            sdk.GetAutoIPAddress(ref ipAddress);
-                            sdk.GetAutoIPSubnetMask(ref subMask);
+                            sdk.GetAutoIPAddress(out ipAddress);
+                            sdk.GetAutoIPSubnetMask(out subMask);
                             break;
                         case SPPrinterSDKLib.IPMethodTypeEnum.eDHCP:
-                            sdk.GetDHCPIPAddress(ref ipAddress);
-                            sdk.GetDHCPSubnetMask(ref subMask);
+                            sdk.GetDHCPIPAddress(out ipAddress);
+                            sdk.GetDHCPSubnetMask(out subMask);
                             break;
                         case SPPrinterSDKLib.IPMethodTypeEnum.eStaticIP:
-                            sdk.GetStaticIPAddress(ref ipAddress);
-                            sdk.GetStaticSubnetMask(ref subMask);
+                            sdk.GetStaticIPAddress(out ipAddress);
+                            sdk.GetStaticSubnetMask(out subMask);
                             break;
                     }
                     printerIpAddress = (BRADERIA5000IPAddrType)ipAddress;

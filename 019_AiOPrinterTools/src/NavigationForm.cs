@@ -8,7 +8,6 @@ using CommonControls.Button;
 using Inkjet.Core;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Hardware;
-using Inkjet.Statistics.Message;
 using Inkjet.Utilities;
 using Inkjet.Windows;
 using Inkjet.Windows.Action;

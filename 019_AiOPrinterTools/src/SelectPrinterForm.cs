@@ -9,6 +9,7 @@ using Inkjet.Hardware;
 using Inkjet.Utilities;
 using System.Diagnostics;
 using System.ComponentModel;
+using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using System.IO;
 using Inkjet.Configuration;
 using System.Reflection;

@@ -13,6 +13,7 @@ namespace AiOPrinterTools
     using Inkjet.Diagnostics.Logging;
     using Inkjet.Hardware;
     using Inkjet.Utilities;
+    using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 
     /// <summary>
     /// The form that is used to upload the Diagnostics Statistics.

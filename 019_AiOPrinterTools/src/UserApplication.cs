@@ -26,7 +26,7 @@ namespace AiOPrinterTools
         {
             // Called when another instance already holds the per-user mutex. The entry is logged
             // at error level on purpose so it shows up in startup logs.
-            LoggerManager.Write("A Printer Tools is aleardy running, try to take it to front.", LogLevel.Error, LogCategory.Startup, typeof(Program));
+            LoggerManager.Write("A Printer Tools is aleardy running, try to take it to front.", LogLevel.Error, LogCategory.Startup, typeof(UserApplication));
 
             System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
             System.Diagnostics.Process curProcess = System.Diagnostics.Process.GetCurrentProcess();

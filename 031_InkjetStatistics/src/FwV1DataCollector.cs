@@ -74,7 +74,7 @@ namespace Inkjet.Statistics {
                         Object outObject = null;
                         try {
                             sdk.SendCmd(Command,
-                                        ref outObject,
+                                        out outObject,
                                         TimeOut,
                                         (uint) outBuffer.Length);
                             ((byte[]) outObject).CopyTo(outBuffer, 0);

@@ -98,7 +98,7 @@ namespace Inkjet.Statistics
                             // 64 KB buffer means the parser always sees a full-size buffer with
                             // zeroed bytes after the reply; a reply longer than 64 KB makes CopyTo
                             // throw, and that counts as a failed attempt.
-                            sDk.SendCmd(Command, ref receiveBuffer, TimeOut, (uint)dataBuffer.Length);
+                            sDk.SendCmd(Command, out receiveBuffer, TimeOut, (uint)dataBuffer.Length);
                             ((byte[])receiveBuffer).CopyTo(dataBuffer, 0);
                             return dataBuffer;
                         }
@@ -298,68 +298,68 @@ namespace Inkjet.Statistics
                     // values.
                     switch ((FieldIDs)hdrfld.uiFieldNum)   //  Read the data
                     {
-                        case FieldIDs.KSN:
-                        case FieldIDs.MODEL_NUMBER:
-                        case FieldIDs.PRODUCT_ID:
-                        case FieldIDs.PRODUCT_NAME:
-                        case FieldIDs.ROUTER_MANUF:
-                        case FieldIDs.ROUTER_MODEL:
+                        case FieldIDs.FIELD_ID_KSN:
+                        case FieldIDs.FIELD_ID_ModelNumber:
+                        case FieldIDs.FIELD_ID_ProductId:
+                        case FieldIDs.FIELD_ID_ProductName:
+                        case FieldIDs.FIELD_ID_ROUTER_MANUF:
+                        case FieldIDs.FIELD_ID_ROUTER_MODEL:
                             wVal = GetSmartAgentValueString(buf1, hdrfld.uiLenNum - 4);
                             break;
 
-                        case FieldIDs.TANK_MATERIAL_NBR:
+                        case FieldIDs.FIELD_ID_MaterialNbr:
                             wVal = GetSmartAgentValueMaterialNbrString(buf1, hdrfld.uiLenNum - 4);
                             break;
 
-                        case FieldIDs.TANK_MATERIAL_REV:
+                        case FieldIDs.FIELD_ID_MaterialRev:
                             wVal = GetSmartAgentValueMaterialRevString(buf1, hdrfld.uiLenNum - 4);
                             break;
 
-                        case FieldIDs.NUM_INK_TANK_BLACK_ID:
-                        case FieldIDs.NUM_INK_TANK_COLOR_ID:
+                        case FieldIDs.FIELD_ID_NumInkTankBlack:
+                        case FieldIDs.FIELD_ID_NumInkTankColor:
                             wVal = GetSmartAgentValueIntegerArray(buf1, 2, (hdrfld.uiLenNum - 4) / 2);
                             break;
 
-                        case FieldIDs.FIRMWARE_VER:
+                        case FieldIDs.FIELD_ID_FirmwareVer:
                             wVal = GetSmartAgentFwVersionString(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
-                        case FieldIDs.TANK_ASSM_DTETM_ARRAY:
-                        case FieldIDs.TANK_ID:
-                        case FieldIDs.INK_TANK_OEM_CD:
-                        case FieldIDs.INK_TANK_INSTALL_DATE_ARRAY:
-                        case FieldIDs.INK_TANK_TYP_TGT_CD:
-                        case FieldIDs.PRODN_FACILITY_CD:
-                        case FieldIDs.PRODN_LN_CD:
-                        case FieldIDs.INK_DEV_MINOR_REV_NBR:
-                        case FieldIDs.INK_DEV_MAJOR_REV_NBR:
-                        case FieldIDs.INK_TANK_PAGE_COUNT:
-                        case FieldIDs.INK_TANK_FACTORY_WRITE_COUNT:
-                        case FieldIDs.PRINTHEAD_INSTALL_TIMESTAMP:
-                        case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_1:
-                        case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_2:
-                        case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_3:
-                        case FieldIDs.PRINTHEAD_INSTALL_PAGE_COUNT:
+                        case FieldIDs.FIELD_ID_InkTankManfTime:
+                        case FieldIDs.FIELD_ID_InkTankPartNumber:
+                        case FieldIDs.FIELD_ID_InkTankOemCode:
+                        case FieldIDs.FIELD_ID_InkTankInstallTime:
+                        case FieldIDs.FIELD_ID_InkTankTypTgtCd:
+                        case FieldIDs.FIELD_ID_ProductionFacilityCd:
+                        case FieldIDs.FIELD_ID_ProductionLineCd:
+                        case FieldIDs.FIELD_ID_InkDevMinorRevNbr:
+                        case FieldIDs.FIELD_ID_InkDevMajorRevNbr:
+                        case FieldIDs.FIELD_ID_INK_TANK_PAGE_COUNT:
+                        case FieldIDs.FIELD_ID_INK_TANK_FACTORY_WRITE_COUNT:
+                        case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_TIMESTAMP:
+                        case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE1:
+                        case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE2:
+                        case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE3:
+                        case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_PAGE_COUNT:
                             wVal = GetSmartAgentValueIntegerArray(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
-                        case FieldIDs.TANK_BPM_START:
-                        case FieldIDs.TANK_BPM_END:
-                        case FieldIDs.TANK_BPM_DC:
+                        case FieldIDs.FIELD_ID_INK_TANK_BPM_START:
+                        case FieldIDs.FIELD_ID_INK_TANK_BPM_END:
+                        case FieldIDs.FIELD_ID_INK_TANK_BPM_DC:
                             wVal = GetSmartAgentValueIntegerArray(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
-                        case FieldIDs.TANK_NON_BPM_PAGES:
+                        case FieldIDs.FIELD_ID_INK_TANK_NUM_NON_BPM_PAGES:
                             wVal = GetSmartAgentValueIntegerArray(buf1, 2, (hdrfld.uiLenNum - 4) / 2);
                             break;
 
-                        case FieldIDs.TANK_BPM_COLOR:
-                        case FieldIDs.TANK_BPM_PAGES:
-                        case FieldIDs.TANK_BPM_EXIT:
+                        case FieldIDs.FIELD_ID_INK_TANK_BPM_COLOR:
+                        case FieldIDs.FIELD_ID_INK_TANK_NUM_BPM_PAGES:
+                        case FieldIDs.FIELD_ID_INK_TANK_BPM_EXIT:
                             wVal = GetSmartAgentValueIntegerArray(buf1, 1, (hdrfld.uiLenNum - 4) / 1);
                             break;
 
-                        case FieldIDs.NUM_ERRORS:
+                        case FieldIDs.FIELD_ID_ErrorArray:
                             // Each error record is 8 bytes. Codes go to ERROR_ARRAY, and their
                             // timestamps go to ERROR_TIME_ARRAY as a separate entry in the same
                             // order.
@@ -368,7 +368,7 @@ namespace Inkjet.Statistics
                             retValue["ERROR_TIME_ARRAY"] = errorCodes[1];
                             break;
 
-                        case FieldIDs.TANK_SERIAL_NUM:
+                        case FieldIDs.FIELD_ID_INK_TANK_SERIAL_NUM:
                             // Serial numbers are 8-byte values shown in hexadecimal without
                             // leading zeros.
                             wVal = GetSmartAgentValueIntegerArray(buf1, 8, (hdrfld.uiLenNum - 4) / 8, true);
@@ -443,256 +443,256 @@ namespace Inkjet.Statistics
         {
             switch ((FieldIDs)fieldId)
             {
-                case FieldIDs.VERSION:
+                case FieldIDs.FIELD_ID_VersionNumber:
                     return "VERSION";
-                case FieldIDs.KSN:
+                case FieldIDs.FIELD_ID_KSN:
                     return "KSN";
-                case FieldIDs.MODEL_NUMBER:
+                case FieldIDs.FIELD_ID_ModelNumber:
                     return "MODEL_NUMBER";
-                case FieldIDs.LOC_COUNTRY:
+                case FieldIDs.FIELD_ID_LocCountry:
                     return "LOC_COUNTRY";
-                case FieldIDs.LOC_LANG:
+                case FieldIDs.FIELD_ID_LocLang:
                     return "LOC_LANG";
-                case FieldIDs.FIRMWARE_VER:
+                case FieldIDs.FIELD_ID_FirmwareVer:
                     return "FIRMWARE_VER";
-                case FieldIDs.DIAG_OUT_DATE:
+                case FieldIDs.FIELD_ID_DiagOutDate:
                     return "DIAG_OUT_DATE";
-                case FieldIDs.PRODUCT_ID:
+                case FieldIDs.FIELD_ID_ProductId:
                     return "PRODUCT_ID";
-                case FieldIDs.PRODUCT_NAME:
+                case FieldIDs.FIELD_ID_ProductName:
                     return "PRODUCT_NAME";
-                case FieldIDs.NUM_KT_DRP:
+                case FieldIDs.FIELD_ID_Numkt_Drp:
                     return "NUM_KT_DRP";
-                case FieldIDs.NUM_KP_DRP:
+                case FieldIDs.FIELD_ID_Numkp_Drp:
                     return "NUM_KP_DRP";
-                case FieldIDs.NUM_C_DRP:
+                case FieldIDs.FIELD_ID_NumC_Drp:
                     return "NUM_C_DRP";
-                case FieldIDs.NUM_M_DRP:
+                case FieldIDs.FIELD_ID_NumM_Drp:
                     return "NUM_M_DRP";
-                case FieldIDs.NUM_Y_DRP:
+                case FieldIDs.FIELD_ID_NumY_Drp:
                     return "NUM_Y_DRP";
-                case FieldIDs.NUM_P_DRP:
+                case FieldIDs.FIELD_ID_NumP_Drp:
                     return "NUM_P_DRP";
-                case FieldIDs.NUM_KT_STRAND:
+                case FieldIDs.FIELD_ID_Numkt_Strand:
                     return "NUM_KT_STRAND";
-                case FieldIDs.NUM_KP_STRAND:
+                case FieldIDs.FIELD_ID_Numkp_Strand:
                     return "NUM_KP_STRAND";
-                case FieldIDs.NUM_C_STRAND:
+                case FieldIDs.FIELD_ID_NumC_Strand:
                     return "NUM_C_STRAND";
-                case FieldIDs.NUM_M_STRAND:
+                case FieldIDs.FIELD_ID_NumM_Strand:
                     return "NUM_M_STRAND";
-                case FieldIDs.NUM_Y_STRAND:
+                case FieldIDs.FIELD_ID_NumY_Strand:
                     return "NUM_Y_STRAND";
-                case FieldIDs.NUM_P_STRAND:
+                case FieldIDs.FIELD_ID_NumP_Strand:
                     return "NUM_P_STRAND";
-                case FieldIDs.NUM_PAGE:
+                case FieldIDs.FIELD_ID_NumPrnts:
                     return "NUM_PAGE";
-                case FieldIDs.NUM_ND_PAGE:
+                case FieldIDs.FIELD_ID_NumNonDriverPrnts:
                     return "NUM_ND_PAGE";
-                case FieldIDs.NUM_DR_PAGE_4_6:
+                case FieldIDs.FIELD_ID_4x6Prints:
                     return "NUM_DR_PAGE_4_6";
-                case FieldIDs.NUM_ND_PAGE_4_6:
+                case FieldIDs.FIELD_ID_4x6NonDriver:
                     return "NUM_ND_PAGE_4_6";
-                case FieldIDs.NUM_DR_PAGE_5_7:
+                case FieldIDs.FIELD_ID_5x7Prints:
                     return "NUM_DR_PAGE_5_7";
-                case FieldIDs.NUM_ND_PAGE_5_7:
+                case FieldIDs.FIELD_ID_5x7NonDriver:
                     return "NUM_ND_PAGE_5_7";
-                case FieldIDs.NUM_LTR_A4_PRNTS:
+                case FieldIDs.FIELD_ID_LtrA4Prints:
                     return "NUM_LTR_A4_PRNTS";
-                case FieldIDs.NUM_ND_LTR_A4_PRNTS:
+                case FieldIDs.FIELD_ID_LtrA4NonDriver:
                     return "NUM_ND_LTR_A4_PRNTS";
-                case FieldIDs.NUM_CP_PHOTO:
+                case FieldIDs.FIELD_ID_PhotoCopies:
                     return "NUM_CP_PHOTO";
-                case FieldIDs.NUM_CP_PLAIN:
+                case FieldIDs.FIELD_ID_PlainCopies:
                     return "NUM_CP_PLAIN";
-                case FieldIDs.NUM_CP_ADF:
+                case FieldIDs.FIELD_ID_AdfCopies:
                     return "NUM_CP_ADF";
-                case FieldIDs.NUM_SCN:
+                case FieldIDs.FIELD_ID_Scans:
                     return "NUM_SCN";
-                case FieldIDs.NUM_SCN_ADF:
+                case FieldIDs.FIELD_ID_AdfScans:
                     return "NUM_SCN_ADF";
-                case FieldIDs.NUM_FAX_SNT:
+                case FieldIDs.FIELD_ID_FaxesSent:
                     return "NUM_FAX_SNT";
-                case FieldIDs.NUM_FAX_REC:
+                case FieldIDs.FIELD_ID_FaxesRcv:
                     return "NUM_FAX_REC";
-                case FieldIDs.NUM_TRNSP_PRNTS:
+                case FieldIDs.FIELD_ID_TransparentPrints:
                     return "NUM_TRNSP_PRNTS";
-                case FieldIDs.NUM_BDRLESS_PRNTS:
+                case FieldIDs.FIELD_ID_BorderlessPrints:
                     return "NUM_BDRLESS_PRNTS";
-                case FieldIDs.NUM_PAGE_CSTM_PRNTS:
+                case FieldIDs.FIELD_ID_CustomPrints:
                     return "NUM_PAGE_CSTM_PRNTS";
-                case FieldIDs.NUM_SHEET_CSTM_PRNTS:
+                case FieldIDs.FIELD_ID_PlainPrints:
                     // This shares its output name with NUM_PAGE_CSTM_PRNTS, so whichever of the
                     // two records comes later in the data overwrites the other.
                     return "NUM_PAGE_CSTM_PRNTS";
-                case FieldIDs.NUM_ND_BDRLESS_PRNTS:
+                case FieldIDs.FIELD_ID_NonDriverBorderlessPrints:
                     return "NUM_ND_BDRLESS_PRNTS";
-                case FieldIDs.NUM_ENV_PRNTS:
+                case FieldIDs.FIELD_ID_EnvelopePrints:
                     return "NUM_ENV_PRNTS";
-                case FieldIDs.NUM_4_6_CPS:
+                case FieldIDs.FIELD_ID_4x6Copies:
                     return "NUM_4_6_CPS";
-                case FieldIDs.NUM_LTR_A4_CPS:
+                case FieldIDs.FIELD_ID_LetterA4Copies:
                     return "NUM_LTR_A4_CPS";
-                case FieldIDs.NUM_BDRLESS_CPS:
+                case FieldIDs.FIELD_ID_BorderlessCopies:
                     return "NUM_BDRLESS_CPS";
-                case FieldIDs.NUM_ERRORS:
+                case FieldIDs.FIELD_ID_ErrorArray:
                     // The key differs from the field's enum name; callers see error codes under
                     // ERROR_ARRAY.
                     return "ERROR_ARRAY";
-                case FieldIDs.NUM_INK_TANK_BLACK_ID:
+                case FieldIDs.FIELD_ID_NumInkTankBlack:
                     return "NUM_INK_TANK_BLACK_ID";
-                case FieldIDs.NUM_INK_TANK_COLOR_ID:
+                case FieldIDs.FIELD_ID_NumInkTankColor:
                     return "NUM_INK_TANK_COLOR_ID";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_start:
+                case FieldIDs.FIELD_ID_NumJobs:
                     return "NUM_JOBS";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_0:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_LT_10MIN:
                     return "NUM_JOB_INTERVALS_LT_10MIN";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_1:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_10MIN_1DAY:
                     return "NUM_JOB_INTERVALS_10MIN_1DAY";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_2:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_1DAY_5DAYS:
                     return "NUM_JOB_INTERVALS_1DAY_5DAYS";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_3:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_5DAYS_7DAYS:
                     return "NUM_JOB_INTERVALS_5DAYS_7DAYS";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_4:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_7DAYS_14DAYS:
                     return "NUM_JOB_INTERVALS_7DAYS_14DAYS";
-                case FieldIDs.JobDataNumbersAtIntervalsStart_5:
+                case FieldIDs.FIELD_ID_NUM_JOB_INTERVALS_GT_14DAYS:
                     return "NUM_JOB_INTERVALS_GT_14DAYS";
-                case FieldIDs.NUM_GCP_JPG_JOBS:
+                case FieldIDs.FIELD_ID_NUM_GCP_JPG_JOBS:
                     return "NUM_GCP_JPG_JOBS";
-                case FieldIDs.NUM_GCP_CUPS_JOBS:
+                case FieldIDs.FIELD_ID_NUM_GCP_CUPS_JOBS:
                     return "NUM_GCP_CUPS_JOBS";
-                case FieldIDs.NUM_KEPS_JPG_JOBS:
+                case FieldIDs.FIELD_ID_NUM_KEPS_JPG_JOBS:
                     return "NUM_KEPS_JPG_JOBS";
-                case FieldIDs.NUM_KEPS_CUPS_JOBS:
+                case FieldIDs.FIELD_ID_NUM_KEPS_CUPS_JOBS:
                     return "NUM_KEPS_CUPS_JOBS";
-                case FieldIDs.NUM_UPNP_JOBS:
+                case FieldIDs.FIELD_ID_NUM_UPNP_JOBS:
                     return "NUM_UPNP_JOBS";
-                case FieldIDs.NUM_DOC_CUPS_JOBS:
+                case FieldIDs.FIELD_ID_NUM_DOC_CUPS_JOBS:
                     return "NUM_DOC_CUPS_JOBS";
-                case FieldIDs.NUM_GCP_JPG_4x6:
+                case FieldIDs.FIELD_ID_NUM_GCP_JPG_4x6:
                     return "NUM_GCP_JPG_4x6";
-                case FieldIDs.NUM_GCP_JPG_Other:
+                case FieldIDs.FIELD_ID_NUM_GCP_JPG_OTHER:
                     return "NUM_GCP_JPG_OTHER";
-                case FieldIDs.NUM_GCP_CUPS_Ltr_A4:
+                case FieldIDs.FIELD_ID_NUM_GCP_CUPS_LTR_A4:
                     return "NUM_GCP_CUPS_LTR_A4";
-                case FieldIDs.NUM_GCP_CUPS_Other:
+                case FieldIDs.FIELD_ID_NUM_GCP_CUPS_OTHER:
                     return "NUM_GCP_CUPS_OTHER";
-                case FieldIDs.NUM_KEPS_JPG_4x6:
+                case FieldIDs.FIELD_ID_NUM_KEPS_JPG_4x6:
                     return "NUM_KEPS_JPG_4x6";
-                case FieldIDs.NUM_KEPS_JPG_Other:
+                case FieldIDs.FIELD_ID_NUM_KEPS_JPG_OTHER:
                     return "NUM_KEPS_JPG_OTHER";
-                case FieldIDs.NUM_KEPS_CUPS_Ltr_A4:
+                case FieldIDs.FIELD_ID_NUM_KEPS_CUPS_LTR_A4:
                     return "NUM_KEPS_CUPS_LTR_A4";
-                case FieldIDs.NUM_KEPS_CUPS_Other:
+                case FieldIDs.FIELD_ID_NUM_KEPS_CUPS_OTHER:
                     return "NUM_KEPS_CUPS_OTHER";
-                case FieldIDs.NUM_UPNP_4x6:
+                case FieldIDs.FIELD_ID_NUM_UPNP_4x6:
                     return "NUM_UPNP_4x6";
-                case FieldIDs.NUM_UPNP_Ltr_A4:
+                case FieldIDs.FIELD_ID_NUM_UPNP_LTR_A4:
                     return "NUM_UPNP_LTR_A4";
-                case FieldIDs.NUM_UPNP_Other:
+                case FieldIDs.FIELD_ID_NUM_UPNP_OTHER:
                     return "NUM_UPNP_OTHER";
-                case FieldIDs.NUM_DOC_CUPS_Ltr_A4:
+                case FieldIDs.FIELD_ID_NUM_DOC_CUPS_LTR_A4:
                     return "NUM_DOC_CUPS_LTR_A4";
-                case FieldIDs.NUM_DOC_CUPS_Other:
+                case FieldIDs.FIELD_ID_NUM_DOC_CUPS_OTHER:
                     return "NUM_DOC_CUPS_OTHER";
-                case FieldIDs.NUM_GCP_JPG_5x7:
+                case FieldIDs.FIELD_ID_NUM_GCP_JPG_5x7:
                     return "NUM_GCP_JPG_5x7";
-                case FieldIDs.NUM_GCP_JPG_8x10_LTR_A4:
+                case FieldIDs.FIELD_ID_NUM_GCP_JPG_8x10_LTR_A4:
                     return "NUM_GCP_JPG_8x10_LTR_A4";
-                case FieldIDs.NUM_KEPS_JPG_5x7:
+                case FieldIDs.FIELD_ID_NUM_KEPS_JPG_5x7:
                     return "NUM_KEPS_JPG_5x7";
-                case FieldIDs.NUM_KEPS_JPG_8x10_LTR_A4:
+                case FieldIDs.FIELD_ID_NUM_KEPS_JPG_8x10_LTR_A4:
                     return "NUM_KEPS_JPG_8x10_LTR_A4";
-                case FieldIDs.NUM_PRNTHD_INSTALLS:
+                case FieldIDs.FIELD_ID_PrintheadInstall:
                     return "NUM_PRNTHD_INSTALLS";
-                case FieldIDs.NUM_MAINT_FW_TRIGGER:
+                case FieldIDs.FIELD_ID_FwTriggerMaint:
                     return "NUM_MAINT_FW_TRIGGER";
-                case FieldIDs.NUM_MAINT_USER_TRIGGER:
+                case FieldIDs.FIELD_ID_UserTriggerMaint:
                     return "NUM_MAINT_USER_TRIGGER";
 
-                case FieldIDs.TANK_ASSM_DTETM_ARRAY:
+                case FieldIDs.FIELD_ID_InkTankManfTime:
                     return "TANK_ASSM_DTETM_ARRAY";
-                case FieldIDs.TANK_ID:
+                case FieldIDs.FIELD_ID_InkTankPartNumber:
                     return "TANK_ID";
-                case FieldIDs.INK_TANK_OEM_CD:
+                case FieldIDs.FIELD_ID_InkTankOemCode:
                     return "INK_TANK_OEM_CD";
-                case FieldIDs.INK_TANK_INSTALL_DATE_ARRAY:
+                case FieldIDs.FIELD_ID_InkTankInstallTime:
                     return "INK_TANK_INSTALL_DATE_ARRAY";
-                case FieldIDs.INK_TANK_TYP_TGT_CD:
+                case FieldIDs.FIELD_ID_InkTankTypTgtCd:
                     return "INK_TANK_TYP_TGT_CD";
-                case FieldIDs.PRODN_FACILITY_CD:
+                case FieldIDs.FIELD_ID_ProductionFacilityCd:
                     return "PRODN_FACILITY_CD";
-                case FieldIDs.PRODN_LN_CD:
+                case FieldIDs.FIELD_ID_ProductionLineCd:
                     return "PRODN_LN_CD";
-                case FieldIDs.INK_DEV_MINOR_REV_NBR:
+                case FieldIDs.FIELD_ID_InkDevMinorRevNbr:
                     return "INK_DEV_MINOR_REV_NBR";
-                case FieldIDs.INK_DEV_MAJOR_REV_NBR:
+                case FieldIDs.FIELD_ID_InkDevMajorRevNbr:
                     return "INK_DEV_MAJOR_REV_NBR";
-                case FieldIDs.TANK_MATERIAL_NBR:
+                case FieldIDs.FIELD_ID_MaterialNbr:
                     return "MATERIAL_NBR";
-                case FieldIDs.TANK_MATERIAL_REV:
+                case FieldIDs.FIELD_ID_MaterialRev:
                     return "MATERIAL_REV";
-                case FieldIDs.TANK_SERIAL_NUM:
+                case FieldIDs.FIELD_ID_INK_TANK_SERIAL_NUM:
                     return "INK_TANK_SERIAL_NUM";
-                case FieldIDs.INK_TANK_PAGE_COUNT:
+                case FieldIDs.FIELD_ID_INK_TANK_PAGE_COUNT:
                     return "INK_TANK_PAGE_COUNT";
-                case FieldIDs.INK_TANK_FACTORY_WRITE_COUNT:
+                case FieldIDs.FIELD_ID_INK_TANK_FACTORY_WRITE_COUNT:
                     return "INK_TANK_FACTORY_WRITE_COUNT";
-                case FieldIDs.NUM_BL_TNK_CHANGE:
+                case FieldIDs.FIELD_ID_NUM_BL_TNK_CHANGE:
                     return "NUM_BL_TNK_CHANGE";
-                case FieldIDs.NUM_CL_TNK_CHANGE:
+                case FieldIDs.FIELD_ID_NUM_CL_TNK_CHANGE:
                     return "NUM_CL_TNK_CHANGE";
-                case FieldIDs.TANK_BPM_START:
+                case FieldIDs.FIELD_ID_INK_TANK_BPM_START:
                     return "INK_TANK_BPM_START";
-                case FieldIDs.TANK_BPM_END:
+                case FieldIDs.FIELD_ID_INK_TANK_BPM_END:
                     return "INK_TANK_BPM_END";
-                case FieldIDs.TANK_BPM_COLOR:
+                case FieldIDs.FIELD_ID_INK_TANK_BPM_COLOR:
                     return "INK_TANK_BPM_COLOR";
-                case FieldIDs.TANK_BPM_DC:
+                case FieldIDs.FIELD_ID_INK_TANK_BPM_DC:
                     return "INK_TANK_BPM_DC";
-                case FieldIDs.TANK_BPM_PAGES:
+                case FieldIDs.FIELD_ID_INK_TANK_NUM_BPM_PAGES:
                     return "INK_TANK_NUM_BPM_PAGES";
-                case FieldIDs.TANK_NON_BPM_PAGES:
+                case FieldIDs.FIELD_ID_INK_TANK_NUM_NON_BPM_PAGES:
                     return "INK_TANK_NUM_NON_BPM_PAGES";
-                case FieldIDs.ROUTER_MANUF:
+                case FieldIDs.FIELD_ID_ROUTER_MANUF:
                     return "ROUTER_MANUF";
-                case FieldIDs.ROUTER_MODEL:
+                case FieldIDs.FIELD_ID_ROUTER_MODEL:
                     return "ROUTER_MODEL";
-                case FieldIDs.TANK_BPM_EXIT:
+                case FieldIDs.FIELD_ID_INK_TANK_BPM_EXIT:
                     return "INK_TANK_BPM_EXIT";
-                case FieldIDs.PRINTHEAD_INSTALL_TIMESTAMP:
+                case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_TIMESTAMP:
                     return "PRINTHEAD_INSTALL_TIMESTAMP";
-                case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_1:
+                case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE1:
                     return "PRINTHEAD_INSTALL_ID_DIE1";
-                case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_2:
+                case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE2:
                     return "PRINTHEAD_INSTALL_ID_DIE2";
-                case FieldIDs.PRINTHEAD_INSTALL_ID_DIE_3:
+                case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE3:
                     return "PRINTHEAD_INSTALL_ID_DIE3";
-                case FieldIDs.PRINTHEAD_INSTALL_PAGE_COUNT:
+                case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_PAGE_COUNT:
                     return "PRINTHEAD_INSTALL_PAGE_COUNT";
-                case FieldIDs.NUM_EK_T1_46:
+                case FieldIDs.FIELD_ID_VelnetoTier1_4x6Sheets:
                     return "NUM_EK_T1_46";
-                case FieldIDs.NUM_EK_T1_LETTER:
+                case FieldIDs.FIELD_ID_VelnetoTier1_LtrSheets:
                     return "NUM_EK_T1_LETTER";
-                case FieldIDs.NUM_EK_T1_OTHER:
+                case FieldIDs.FIELD_ID_VelnetoTier1_OtherSizeSheets:
                     return "NUM_EK_T1_OTHER";
-                case FieldIDs.NUM_EK_T2_46:
+                case FieldIDs.FIELD_ID_VelnetoTier2_4x6Sheets:
                     return "NUM_EK_T2_46";
-                case FieldIDs.NUM_EK_T2_LETTER:
+                case FieldIDs.FIELD_ID_VelnetoTier2_LtrSheets:
                     return "NUM_EK_T2_LETTER";
-                case FieldIDs.NUM_EK_T2_OTHER:
+                case FieldIDs.FIELD_ID_VelnetoTier2_OtherSizeSheets:
                     return "NUM_EK_T2_OTHER";
-                case FieldIDs.NUM_EK_T3_4_6:
+                case FieldIDs.FIELD_ID_VelnetoTier3_4x6Sheets:
                     return "NUM_EK_T3_4_6";
-                case FieldIDs.NUM_EK_T3_LETTER:
+                case FieldIDs.FIELD_ID_VelnetoTier3_LtrSheets:
                     return "NUM_EK_T3_LETTER";
-                case FieldIDs.NUM_EK_T3_OTHER:
+                case FieldIDs.FIELD_ID_VelnetoTier3_OtherSizeSheets:
                     return "NUM_EK_T3_OTHER";
-                case FieldIDs.NUM_NON_EK_4_6_SHTS:
+                case FieldIDs.FIELD_ID_NonVelneto_4x6Sheets:
                     return "NUM_NON_EK_4_6_SHTS";
-                case FieldIDs.NUM_NON_EK_LTR_A4_PHOTO_SHTS:
+                case FieldIDs.FIELD_ID_NonVelneto_LtrSheets:
                     return "NUM_NON_EK_LTR_A4_PHOTO_SHTS";
-                case FieldIDs.NUM_NON_EK_OTH_PHOTO_SHTS:
+                case FieldIDs.FIELD_ID_NonVelneto_OtherSizeSheets:
                     return "NUM_NON_EK_OTH_PHOTO_SHTS";
                 default:
                     return null; //no tags

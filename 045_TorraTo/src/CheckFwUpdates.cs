@@ -202,7 +202,7 @@ namespace TorraTo
 
             try
             {
-                sdk.GetCapRBNVer(ref rbnVersion);
+                sdk.GetCapRBNVer(out rbnVersion);
             }
             catch
             {
@@ -236,7 +236,7 @@ namespace TorraTo
 
             try
             {
-                sdk.GetCapRBNVer(ref rbnVersion);
+                sdk.GetCapRBNVer(out rbnVersion);
             }
             catch
             {
@@ -349,7 +349,7 @@ namespace TorraTo
 
             try
             {
-                sdk.GetFWVersion(ref majorNumber, ref minorNumber, ref moduleId);
+                sdk.GetFWVersion(out majorNumber, out minorNumber, out moduleId);
                 devicefwVersion = GetPaddedFWVersion(modelName, majorNumber, minorNumber);
             }
             catch (Exception ex)

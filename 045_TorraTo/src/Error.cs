@@ -10,6 +10,7 @@ namespace TorraTo
     {
         APPLICATION = 0,
         DEVICE_MONITOR,
-        INFO
+        INFO,
+        VERIFY_FAILED
     }
 }

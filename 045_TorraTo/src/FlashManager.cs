@@ -434,7 +434,7 @@ namespace TorraTo
                             sdk.SelectPrinter(printer.PrinterName);
                             uint vmaj = 0, vmin = 0;
                             string ver = null;
-                            sdk.GetFWVersion(ref vmaj, ref vmin, ref ver);
+                            sdk.GetFWVersion(out vmaj, out vmin, out ver);
                             printerFWInfos.PrinterName = printer.PrinterName;
                             printerFWInfos.ModelName = printer.ModelName;
                             printerFWInfos.SerialNumber = printer.SerialNumber;
@@ -467,7 +467,7 @@ namespace TorraTo
                         try
                         {
                             uint rbnVersion = 0;
-                            sdk.GetCapRBNVer(ref rbnVersion);
+                            sdk.GetCapRBNVer(out rbnVersion);
                             printerFWInfos.RBN = rbnVersion;
                             printerFWInfos.HasRBN = true;
                         }
@@ -932,7 +932,7 @@ namespace TorraTo
             IAiOSDK sdk = SDKService.Select(printerFWInfos.ModelName);
             sdk.SelectPrinter(printerFWInfos.PrinterName);
             sdk.GetStatus(out pStatus, ComSDK.TimeOut);
-            if (pStatus.ErrNum != (uint)BRADERIA5000ErrorsEnum.SCODE_PRINTER_NO_ERROR)
+            if (pStatus.ErrNum != 0u)
             {
                 LoggerManager.Write(
                     "Printer has some error, status is: " + (BRADERIA5000ErrorsEnum)pStatus.ErrNum,
@@ -941,7 +941,7 @@ namespace TorraTo
                     ErrorType.APPLICATION, ErrorCode.PrinterNotReady);
                 return;
             }
-            if (pStatus.State != (uint)PrinterState.IOROFF)
+            if (pStatus.State != (uint)BRADERIA5000StatesEnum.kBRADERIA5000_StateIdle)
             {
                 LoggerManager.Write(
                     "Printer is now busy, status is: " + (BRADERIA5000ErrorsEnum)pStatus.ErrNum,

@@ -14,7 +14,6 @@ using Inkjet.Localization;
 using Inkjet.Windows;
 using CommonControls.Forms;
 using System.Drawing;
-using CommonControls.Dialogs;
 using Inkjet.Diagnostics;
 using Inkjet.Statistics;
 using Inkjet.Core;

@@ -747,7 +747,7 @@ namespace TorraTo
             }
         }
 
-        void m_FlashManager_TaskProgressChange(Inkjet.Automation.LaunchUpdator.TaskProgress taskprogress)
+        void m_FlashManager_TaskProgressChange(TorraTo.TaskProgress taskprogress)
         {
             MethodInvoker mi = null;
             if (this.InvokeRequired)
@@ -764,38 +764,38 @@ namespace TorraTo
             TaskProgressChange(taskprogress);
         }
 
-        void TaskProgressChange(Inkjet.Automation.LaunchUpdator.TaskProgress taskProgress)
+        void TaskProgressChange(TorraTo.TaskProgress taskProgress)
         {
             switch (taskProgress)
             {
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.INITIALIZED:
+                case TorraTo.TaskProgress.INITIALIZED:
                     StepToSelectPrinter();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_STARTED:
+                case TorraTo.TaskProgress.FLASH_STARTED:
                     StepToFlashing();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.DOWNLOAD_STARTED:
+                case TorraTo.TaskProgress.DOWNLOAD_STARTED:
                     DownloadStart();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.DOWNLOAD_FINISHED:
+                case TorraTo.TaskProgress.DOWNLOAD_FINISHED:
                     DownloadFinished();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_NEED_CONFIRM:
+                case TorraTo.TaskProgress.FLASH_NEED_CONFIRM:
                     ConfirmUpdate();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_COMPLETE:
+                case TorraTo.TaskProgress.FLASH_COMPLETE:
                     UpgradeComplete();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.UPDATE_NOTAVAILABLE:
+                case TorraTo.TaskProgress.UPDATE_NOTAVAILABLE:
                     StepToFirmwareNotAvailable();
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_CONFIRMED:
+                case TorraTo.TaskProgress.FLASH_CONFIRMED:
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_FLASHING:
+                case TorraTo.TaskProgress.FLASH_FLASHING:
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_RECONNECTING:
+                case TorraTo.TaskProgress.FLASH_RECONNECTING:
                     break;
-                case Inkjet.Automation.LaunchUpdator.TaskProgress.FLASH_CANCELED:
+                case TorraTo.TaskProgress.FLASH_CANCELED:
                     break;          
             }
         }

@@ -9,6 +9,7 @@ using Inkjet.Windows;
 using Inkjet.Hardware;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
+using Logging = Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
 using CommonControls;
 

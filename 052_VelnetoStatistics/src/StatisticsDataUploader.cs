@@ -184,7 +184,7 @@ namespace Velneto.Statistics
             }
             catch (Exception e)
             {
-                LoggerManager.Write(e, Inkjet.Diagnostics.Logging.LogCategory.Error, typeof(Program));
+                LoggerManager.Write(e, Inkjet.Diagnostics.Logging.LogCategory.Error, typeof(StatisticsDataUploader));
             }
             finally
             {
@@ -845,10 +845,10 @@ namespace Velneto.Statistics
                                     m_LastUploadValue = LastUploadEnum.True;
                                     break;
                                 case "uninstall":
-                                    m_LastUploadValue = LastUploadEnum.UNINSTALL;
+                                    m_LastUploadValue = LastUploadEnum.Uninstall;
                                     break;
                                 case "upgrade":
-                                    m_LastUploadValue = LastUploadEnum.UPGRADE;
+                                    m_LastUploadValue = LastUploadEnum.Upgrade;
                                     break;
                                 case "privacy":
                                     m_LastUploadValue = LastUploadEnum.Privacy;

@@ -59,7 +59,9 @@ namespace Inkjet.Core.Statistics
         
         DynamicLinkSupportCenterClicked = 39,
         UserInitDiagDataUploads = 40,
+        ManualUploadSubmissionsCount = UserInitDiagDataUploads,
         InkOrderButtonClicked = 41,
+        OrderConsumablesUsed = InkOrderButtonClicked,
         ScansSentToOtherApp = 42,
         ResourceCenterOpened = 43,
 		HC3DSamplePrint = 44,

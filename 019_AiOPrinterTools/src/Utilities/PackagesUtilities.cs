@@ -15,6 +15,7 @@ namespace AiOPrinterTools.Utilities
         public enum PackageCategory
         {
             Legacy,
+            LGCY = Legacy,
             BRAVOVAN,
             NotInPackages,
         }

@@ -58,6 +58,12 @@ namespace Inkjet.Diagnostics.Logging
 		Error = 4, Critical = 4,
 	}
 
+	public enum LogVerbosity
+	{
+		LV2 = 2,
+		LV3 = 3,
+	}
+
 	public enum Priority
 	{
 		High = 3,

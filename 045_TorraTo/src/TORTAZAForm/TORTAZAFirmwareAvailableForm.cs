@@ -6,6 +6,7 @@ using Inkjet.Diagnostics;
 using Inkjet.Windows;
 using Inkjet.Utilities;
 using Inkjet.Diagnostics.Logging;
+using Logging = Inkjet.Diagnostics.Logging;
 using Inkjet.Statistics;
 
 namespace TorraTo.TORTAZAForm

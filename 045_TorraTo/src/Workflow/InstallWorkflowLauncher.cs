@@ -111,7 +111,7 @@ namespace TorraTo.Workflow
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripManager);
             }
 
-            IWorkBench workbench = new WorkBench();
+            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
 
         }

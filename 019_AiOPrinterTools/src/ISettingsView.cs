@@ -1,0 +1,9 @@
+namespace AiOPrinterTools
+{
+    /// <summary>
+    /// The view an ISettingsPresenter shows.
+    /// </summary>
+    public interface ISettingsView
+    {
+    }
+}

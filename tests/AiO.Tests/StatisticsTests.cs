@@ -1,0 +1,114 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using Inkjet.Configuration.AiO;
+using Inkjet.Hardware;
+using Inkjet.Statistics;
+using Stubs.Printer;
+using Xunit;
+
+namespace AiO.Tests
+{
+    [Collection("ProductConfig")]
+    public class StatisticsTests : IDisposable
+    {
+        private const string Printer = "Velneto AiO 5250";
+
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "aio-stat-" + Guid.NewGuid().ToString("N"));
+
+        public StatisticsTests()
+        {
+            Directory.CreateDirectory(m_Dir);
+            Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", m_Dir);
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Dir);
+            File.WriteAllLines(Path.Combine(m_Dir, "spooler.txt"), new[]
+            {
+                "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001",
+                "port|USB001|0|||",
+                "default|Velneto AiO 5250",
+            });
+            ModelMapElement model = new ModelMapElement();
+            model.Name = Printer;
+            model.DriverName = Printer;
+            model.SDKName = "Tron";
+            ModelConfigurationService.Instance.Register(model);
+            PrinterSdkStandIn.Install();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(m_Dir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        [Fact]
+        public void GetFirmwareData_PrinterDiagnosticsRecords_WritesSerialNumber()
+        {
+            // The record carries no language, so the collector takes it from the culture.
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+            PrinterSdkStandIn.Save("deviceSerialNumStr", "KX4711");
+            string output = Path.Combine(m_Dir, "FirmwareData.xml");
+
+            Assert.True(new DataAggregator().GetFirmwareData(Printer, output, 0));
+
+            XmlDocument document = new XmlDocument();
+            document.Load(output);
+            Assert.Contains("KX4711", document.OuterXml);
+        }
+
+        /// <summary>A loopback server answering every POST with the given page.</summary>
+        private static string Serve(string reply, out HttpListener listener)
+        {
+            int port = new Random().Next(20000, 40000);
+            string prefix = "http://127.0.0.1:" + port + "/";
+            listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            HttpListener server = listener;
+            new Thread(() =>
+            {
+                try
+                {
+                    HttpListenerContext context = server.GetContext();
+                    new StreamReader(context.Request.InputStream).ReadToEnd();
+                    byte[] body = Encoding.UTF8.GetBytes(reply);
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (HttpListenerException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return prefix + "statistics/upload";
+        }
+
+        [Theory]
+        [InlineData("<a href=\"success.jsp\">ok</a>", true)]
+        [InlineData("<a href=\"error.jsp\">rejected</a>", false)]
+        public void Upload_ServerReply_SucceedsOnlyWithSuccessPage(string reply, bool expected)
+        {
+            string file = Path.Combine(m_Dir, "PrinterDataFile_SN0001.xml");
+            File.WriteAllText(file, "<transmissionDetails><KSN>SN0001</KSN></transmissionDetails>");
+            HttpListener listener;
+            string url = Serve(reply, out listener);
+            try
+            {
+                Assert.Equal(expected, new HttpDataUploader().Upload(url, file));
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+    }
+}
