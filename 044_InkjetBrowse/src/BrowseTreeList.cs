@@ -106,7 +106,7 @@ namespace Inkjet.Browse
         /// </summary>
         /// <param name="treeViewItemModelList">The tree view item model list.</param>
         /// <param name="root">The root.</param>
-        private void LoadTreeView(Core.ObservableCollection<TreeViewItemModel> treeViewItemModelList, TreeNode root)
+        private void LoadTreeView(System.Collections.ObjectModel.ObservableCollection<TreeViewItemModel> treeViewItemModelList, TreeNode root)
         {
             //Remove current exist nodes if any.
             root.ChildNodes.Clear();
@@ -462,7 +462,7 @@ namespace Inkjet.Browse
         /// <param name="e">The <see cref="TreeNodeEventArgs"/> instance containing the event data.</param>
         private void TreeList_NodeExpandedChanged(object sender, TreeNodeEventArgs e)
         {
-            TreeNode currentNode = e.TreeNode;
+            TreeNode currentNode = e.Node;
             if (currentNode == null)
             {
                 return;
