@@ -159,7 +159,8 @@ namespace Inkjet.DeviceSettings
 		File,
 		Email,
 		ESS,
-		Other
+		Other,
+		Save = File, SendToAppNoPreview = Other,
 	}
 
 	public enum ItemTypeEnum
@@ -181,12 +182,14 @@ namespace Inkjet.DeviceSettings
 		Copy,
 		ScanTo,
 		Video,
+		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video,
 	}
 
 	public enum PictureContentType
 	{
 		Picture,
-		Document
+		Document,
+		Photo = Picture,
 	}
 
 	/// <summary>

@@ -22,6 +22,8 @@ namespace Inkjet.Printing
         kPS_B5,
         kPS_Executive,
         kPS_Legal,
+        Size4x5,
+        Letter = kPS_Letter, A4 = kPS_A4, L = kPS_8x10, Size4x6 = kPS_4x6, Size5x7 = kPS_5x7,
     }
 
     /// <summary>
