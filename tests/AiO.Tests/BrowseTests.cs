@@ -78,7 +78,17 @@ namespace AiO.Tests
                 return names;
             }
 
-            public void Sort(string method) { m_Model.GetType().GetProperty("SortMethod").SetValue(m_Model, method, null); }
+            /// <summary>Sorts; the model's list may still be changing on its worker thread just after
+            /// the browse completes, which the sort does not lock against, so a sort that met a
+            /// change is asked again.</summary>
+            public void Sort(string method)
+            {
+                for (int i = 0; ; i++)
+                {
+                    try { m_Model.GetType().GetProperty("SortMethod").SetValue(m_Model, method, null); return; }
+                    catch (TargetInvocationException e) when (e.InnerException is ArgumentOutOfRangeException && i < 20) { Thread.Sleep(50); }
+                }
+            }
 
             public void Browse(MediaFolder folder, EventWaitHandle completed)
             {

@@ -16,7 +16,9 @@ namespace AiO.Tests
             Event<string> ev = aggregator.GetEvent<Event<string>>();
             Assert.Same(ev, aggregator.GetEvent<Event<string>>());
 
-            int mainThread = Thread.CurrentThread.ManagedThreadId;
+            // The UI thread is a fresh one, so no quit message another test left in a message
+            // queue ends its loop early.
+            int mainThread = 0;
             string onPublisher = null, filtered = null;
             int uiThread = 0, backgroundThread = 0;
             var background = new ManualResetEvent(false);
@@ -26,10 +28,17 @@ namespace AiO.Tests
             ev.Subscribe(s => { backgroundThread = Thread.CurrentThread.ManagedThreadId; background.Set(); },
                 ThreadOption.BackgroundThread, true);
 
-            var form = new Form();
-            ev.Subscribe(s => { uiThread = Thread.CurrentThread.ManagedThreadId; form.Close(); }, ThreadOption.UIThread, true);
-            form.Shown += (sender, e) => new Thread(() => ev.Publish("drop me")).Start();
-            Application.Run(form);
+            var ui = new Thread(() =>
+            {
+                mainThread = Thread.CurrentThread.ManagedThreadId;
+                var form = new Form();
+                ev.Subscribe(s => { uiThread = Thread.CurrentThread.ManagedThreadId; form.Close(); }, ThreadOption.UIThread, true);
+                form.Shown += (sender, e) => new Thread(() => ev.Publish("drop me")).Start();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(10000));
 
             Assert.Equal("drop me", onPublisher);
             Assert.Null(filtered);
