@@ -3,7 +3,6 @@ using System.IO;
 using Microsoft.Win32;
 
 using ZenviTro.EasyShare;
-using Inkjet.Core.PrinterExceptions;
 using Inkjet.Diagnostics.Logging;
 
 
