@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Inkjet.Core.Media;
-using Inkjet.Core.Tasks;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Destination.IO;
 using Inkjet.EasyShare.Properties;
+using Resources = Inkjet.EasyShare.Properties.Resources;
 
 
 namespace Inkjet.EasyShare

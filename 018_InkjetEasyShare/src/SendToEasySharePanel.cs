@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
@@ -14,6 +15,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.DeviceSettings;
 using Inkjet.Destination.IO;
 using Inkjet.EasyShare.Properties;
+using Resources = Inkjet.EasyShare.Properties.Resources;
 using Inkjet.Localization;
 using ShellLib;
 using CommonControls.Forms;

@@ -13,7 +13,6 @@ using System.Runtime.InteropServices;
 using Inkjet.Diagnostics;
 using System.Drawing;
 using System.Globalization;
-using Inkjet.ApiService.Internal;
 using ShellLib;
 
 namespace Inkjet.FenriRel

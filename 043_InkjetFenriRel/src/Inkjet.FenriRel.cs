@@ -250,7 +250,7 @@ namespace Inkjet.FenriRel
 
                 // Measured with the local clock against the session's own timeout; an expired
                 // session is reported dead but is not cleared here.
-                return (System.DateTime.Now - CurrentSession.LastAccessTime < CurrentSession.Timeout);
+                return (System.DateTime.Now - CurrentSession.LastAccessTime.SysDateTime < CurrentSession.Timeout);
             }
             finally
             {

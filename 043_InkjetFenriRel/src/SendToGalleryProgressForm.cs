@@ -6,12 +6,9 @@ using System.Drawing.Imaging;
 
 using Inkjet.Core;
 using Inkjet.Core.Media;
-using Inkjet.Core.Exchange;
-using Inkjet.Core.Localization;
 using Inkjet.Utilities;
 using CommonControls;
 using CommonControls.Forms;
-using CommonControls.Win32;
 
 namespace Inkjet.FenriRel
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -14,14 +15,13 @@ using Google.GData.Extensions;
 using Inkjet.Core;
 using Inkjet.Core.Media;
 using Inkjet.Core.OCR;
-using Inkjet.Core.PageElements;
 using Inkjet.Core.Tray;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.HelperProcess;
 using Inkjet.Localization;
 using Inkjet.Utilities;
+using InternetUtility = Inkjet.FenriRel.InternetUtility;
 using Entry = Google.GData.Client.Entry;
-using OperatingSystem = Inkjet.DeviceSettings.OperatingSystem;
 
 namespace Inkjet.GoogleDoc
 {

@@ -24,11 +24,11 @@ namespace Inkjet.GoogleDoc
 
         internal Core.Media.MediaSource SettingMediaSource { get; set; }
 
-        public void ChangeSettingsStates(Inkjet.Core.Settings.SettingsStates state)
+        public void ChangeSettingsStates(SettingsStates state)
         {
             switch (state)
             {
-                case Inkjet.Core.Settings.SettingsStates.HideRemoveAndChangePanel:
+                case SettingsStates.HideRemoveAndChangePanel:
                     PicasaLayoutPanel.SuspendLayout();
 
                     m_InconfiguredPanel.Visible = true;
@@ -40,7 +40,7 @@ namespace Inkjet.GoogleDoc
 
                     PicasaLayoutPanel.ResumeLayout(true);
                     break;
-                case Inkjet.Core.Settings.SettingsStates.HideSetupPanel:
+                case SettingsStates.HideSetupPanel:
                     PicasaLayoutPanel.SuspendLayout();
 
                     m_InconfiguredPanel.Visible = false;
@@ -50,7 +50,7 @@ namespace Inkjet.GoogleDoc
 
                     this.PicasaLayoutPanel.ResumeLayout(true);
                     break;
-                case Inkjet.Core.Settings.SettingsStates.ShowSetupAndRemovePanel:
+                case SettingsStates.ShowSetupAndRemovePanel:
                     PicasaLayoutPanel.SuspendLayout();
 
                     m_InconfiguredPanel.Visible = true;

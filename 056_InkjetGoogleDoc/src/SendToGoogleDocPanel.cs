@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
@@ -19,6 +20,7 @@ using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Core.Workflow;
 using Inkjet.Utilities;
+using InternetUtility = Inkjet.FenriRel.InternetUtility;
 
 namespace Inkjet.GoogleDoc
 {

@@ -41,13 +41,13 @@ namespace Google.GData.Client
         public string Token { get; private set; }
     }
 
-    public class GDataGAuthRequestFactory
+    public class GDataGAuthRequestFactory : GDataRequestFactory
     {
         public string CaptchaToken { get; set; }
         public string CaptchaAnswer { get; set; }
     }
 
-    public class AtomEntry
+    public partial class AtomEntry
     {
     }
 
