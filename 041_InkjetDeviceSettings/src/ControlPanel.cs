@@ -161,6 +161,7 @@ namespace Inkjet.DeviceSettings
 		ESS,
 		Other,
 		Save = File, SendToAppNoPreview = Other,
+		EasyShare = ESS,
 	}
 
 	public enum ItemTypeEnum
@@ -183,6 +184,7 @@ namespace Inkjet.DeviceSettings
 		ScanTo,
 		Video,
 		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video,
+		Printing = Print, ScanToApp = ScanTo,
 	}
 
 	public enum PictureContentType
