@@ -97,6 +97,11 @@ namespace Inkjet.Utilities
             BN = 37,
             BI = 38,
             CA = 39,
+
+            /// <summary>
+            /// CA
+            /// </summary>
+            CANADA = CA,
             KH = 40,
             TD = 41,
             LK = 42,
@@ -254,6 +259,11 @@ namespace Inkjet.Utilities
             UA = 241,
             GB = 242,
             US = 244,
+
+            /// <summary>
+            /// US
+            /// </summary>
+            UNITED_STATES = US,
             BF = 245,
             UY = 246,
             UZ = 247,
