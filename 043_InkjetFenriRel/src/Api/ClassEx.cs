@@ -81,7 +81,7 @@ namespace Inkjet.FenriRel.Api
     class RequestUrl
     {
         // Api Server
-        public const string Service = "http://locator.fenrirel.com/servlet/XMIDispatchServlet";
+        public static readonly string Service = Properties.Settings.Default.FenriRelLocatorUrl;
         private static readonly System.Collections.Generic.Dictionary<LocaleInfo, RequestUrl> Instances = new System.Collections.Generic.Dictionary<LocaleInfo, RequestUrl>();
         private string m_ConfigUrl;
         private string m_LoginUrl;

@@ -46,7 +46,7 @@ namespace Inkjet.FenriRel.Api {
         /// </summary>
         /// <returns>An instance of the ServiceResponse class.</returns>
         public new ServiceResponse SendRequest() {
-            return (ServiceResponse)(Object)SendRequest("http://locator.fenrirel.com/servlet/XMIDispatchServlet");
+            return (ServiceResponse)(Object)SendRequest(RequestUrl.Service);
         }
 
         /// <summary>

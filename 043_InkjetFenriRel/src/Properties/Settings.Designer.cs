@@ -15,6 +15,15 @@ namespace Inkjet.FenriRel.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8766/servlet/XMIDispatchServlet")]
+        public string FenriRelLocatorUrl {
+            get {
+                return ((string)(this["FenriRelLocatorUrl"]));
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("YOUR_US_SOURCE_ID")]
         public string FenriRelSourceIdUS {
             get {
