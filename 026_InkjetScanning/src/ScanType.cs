@@ -17,6 +17,8 @@ namespace Inkjet.Scanning
 
         Colored = Color,
 
-        ColorDetails = BlackAndWhite
+        ColorDetails = BlackAndWhite,
+
+        AutoDetection = Color
     }
 }
