@@ -24,6 +24,7 @@ namespace Inkjet.Printing
         kPS_Legal,
         Size4x5,
         Letter = kPS_Letter, A4 = kPS_A4, L = kPS_8x10, Size4x6 = kPS_4x6, Size5x7 = kPS_5x7,
+        PumaGallery8x10 = kPS_8x10,
     }
 
     /// <summary>
