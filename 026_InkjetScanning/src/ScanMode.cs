@@ -9,6 +9,12 @@ namespace Inkjet.Scanning
 
         Document = 1,
 
-        Photo = Picture
+        Photo = Picture,
+
+        Color = Picture,
+
+        BlackWhite = Document,
+
+        BackAndWhite = Document
     }
 }

@@ -19,6 +19,14 @@ namespace Inkjet.Scanning
 
         ColorDetails = BlackAndWhite,
 
-        AutoDetection = Color
+        AutoDetection = Color,
+
+        Photo_300dpi = Color,
+
+        Document_300dpi = Gray,
+
+        Text_300dpi = BlackAndWhite,
+
+        Lineart = BlackAndWhite
     }
 }

@@ -3,10 +3,7 @@ using System.Diagnostics;
 using System.Drawing.Imaging;
 
 using Inkjet.Core;
-using Inkjet.Core.Authentication;
-using Inkjet.Core.Hardware;
 using Inkjet.Core.Regions;
-using Inkjet.Core.Scanning;
 using Inkjet.Core.Workflow;
 
 using Inkjet.Diagnostics.Logging;
@@ -15,15 +12,7 @@ using Inkjet.Hardware;
 using Inkjet.Scan.UI;
 using Inkjet.Scan.PresentationModel;
 
-using Inkjet.Printing.Configuration;
-using Inkjet.Printing.Configuration.HardwareConfiguration;
-using Inkjet.Printing.Configuration.TaskConfiguration;
-using Inkjet.Printing.PresentationModel;
-using Inkjet.Printing.PresentationModel.LaserAligning;
-using Inkjet.Printing.UI.LaserAligning;
-using Inkjet.Printing.UI.ShowControls;
 
-using Inkjet.ControlsLibrary;
 
 namespace Inkjet.Scan
 {

@@ -14,6 +14,7 @@ using Inkjet.Hardware;
 using Inkjet.Scan.Retical;
 using Inkjet.Scanning;
 using Inkjet.Scan.Properties;
+using Frame = Inkjet.Scanning.Frame;
 
 namespace Inkjet.Scan.PresentationModel
 {
@@ -354,7 +355,7 @@ namespace Inkjet.Scan.PresentationModel
                         // Any failure here, including a device returning zero for the month or day
                         // (DateTime rejects these), falls back to the local clock instead of
                         // aborting the list.
-                        aiosdk.GetDeviceTime(ref year, ref month, ref day, ref hour, ref minute, out second);
+                        aiosdk.GetDeviceTime(out year, out month, out day, out hour, out minute);
 
                         createdImage.DateTaken = new DateTime((int)year, (int)month, (int)day, (int)hour, (int)minute, (int)second);
                     }

@@ -15,7 +15,6 @@ namespace Inkjet.Scan.UI
     using Inkjet.Printing;
     using Inkjet.Scan.PresentationModel;
     using Inkjet.Scan.Properties;
-    using Inkjet.Scan.UI.Difinition;
     using Inkjet.Scanning;
     using Inkjet.Utilities;
     using CommonControls.Forms;

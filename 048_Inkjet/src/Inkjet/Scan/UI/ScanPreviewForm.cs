@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Inkjet.Scan.PresentationModel;
 using Inkjet.Core;
-using Inkjet.Core.Hardware;
 using Inkjet.Core.Media;
 using Inkjet.Scanning;
 using Inkjet.Core.Tray;
@@ -449,7 +448,7 @@ namespace Inkjet.Scan.UI
             switch (e.PropertyName)
             {
                 case "CurrentPrinter":
-                    Printer printer = m_PresentationModel.ScanData.CurrentPrinter;
+                    Inkjet.Hardware.AiOPrinter printer = m_PresentationModel.ScanData.CurrentPrinter;
                     
                     break;
                 case "AiOPrinters":
