@@ -73,7 +73,7 @@ namespace Inkjet.Tools
             // Initialize controls.
             this.InitializeControls();
 
-            this.Icon = Resources.AiO;
+            this.Icon = CommonControls.Properties.Resources.AiO;
 
             //Init button status.
             SelectedStateChangeHandler(this, EventArgs.Empty);
