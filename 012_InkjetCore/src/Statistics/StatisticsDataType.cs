@@ -56,6 +56,7 @@ namespace Inkjet.Core.Statistics
         LowJpegSaved = 36,
         OtherFormatSaved = 37,
         OrderClickedInMain = 38,
+        OrderSupplies = OrderClickedInMain,
         
         DynamicLinkSupportCenterClicked = 39,
         UserInitDiagDataUploads = 40,
