@@ -19,6 +19,7 @@ using Inkjet.Printing;
 using CommonControls;
 using System.Threading;
 using System.IO;
+using IHelpFileManager = AiOPrinterTools.IHelpFileManager;
 namespace Inkjet.Tools
 {
     public class ToolsView : UserControl
