@@ -41,6 +41,9 @@ namespace Inkjet.DeviceSettings
 		TIFF,
 		PDF,
 		RTF,
+		// Two more TIFF variants the scan-to-file settings can name.
+		fformatTiff1,
+		fformatTiff2,
 
 		// Other names callers use for the same formats.
 		FORMAT_JPG = JPEG,
@@ -86,6 +89,11 @@ namespace Inkjet.DeviceSettings
 		// scanned as set on the printer's panel.
 		UserSelect,
 		DocumentSU,
+		// The scan-to managers' colour choices, each told apart from the others.
+		Auto,
+		Color,
+		Gray,
+		GrayscalePicture,
 
 		// Other names callers use.
 		Picture = ColorPicture,
@@ -129,13 +137,16 @@ namespace Inkjet.DeviceSettings
 	}
 
 	/// <summary>
-	/// NONE comes last (value 2), so a zeroed field means PDF, not NONE.
+	/// NONE is value 2, so a zeroed field means PDF, not NONE.
 	/// </summary>
 	public enum OCRType
 	{
 		PDF,
 		RTF,
 		NONE,
+		// OCR to a web page or to plain text.
+		HTML,
+		PlainText,
 
 		// Other names callers use: searchable PDF, editable text, and no OCR (an image file).
 		OCR_PDF = PDF,
@@ -152,6 +163,7 @@ namespace Inkjet.DeviceSettings
 		NoUse = NONE,
 		OCR_Type_No = NONE,
 		Picture = NONE,
+		TXT = PlainText,
 	}
 
 	public enum SendToAppEnum
