@@ -14,6 +14,7 @@ using Inkjet.DeviceSettings;
 using Inkjet.Destination.IO;
 using Inkjet.Destination.Models;
 using Inkjet.Destination.Properties;
+using Resources = Inkjet.Destination.Properties.Resources;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;
 using DialogResult = System.Windows.Forms.DialogResult;
@@ -244,6 +245,14 @@ namespace Inkjet.Destination {
 
         public void NotifyUser(string msg) {
             CommonControls.Forms.MessageForm.Show(msg, ResourceHelper.AppName);
+        }
+
+        public DialogResult GetUserChoice(string msg, string caption) {
+            return GetUserChoice(msg, caption, MessageBoxButtons.YesNo);
+        }
+
+        public static DialogResult GetUserChoice(string msg, string caption, MessageBoxButtons buttons) {
+            return CommonControls.Forms.MessageForm.Show(msg, caption, buttons);
         }
 
         public string BrowseFolder(string originalFolder) {

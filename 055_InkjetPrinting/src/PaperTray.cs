@@ -7,5 +7,6 @@ namespace Inkjet.Printing
     {
         Top,
         Bottom,
+        TopTray = Top, DefaultTray = Top,
     }
 }

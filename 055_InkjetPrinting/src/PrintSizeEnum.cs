@@ -25,6 +25,8 @@ namespace Inkjet.Printing
         Size4x5,
         Letter = kPS_Letter, A4 = kPS_A4, L = kPS_8x10, Size4x6 = kPS_4x6, Size5x7 = kPS_5x7,
         PumaGallery8x10 = kPS_8x10,
+        // Fitting the picture to the page: the page's own size (4x6 for pictures, Letter for documents).
+        PictureSize = kPS_4x6, PS_Fit_Image = kPS_4x6, PS_PRINT_AUTO_FIT_TO_PAGE = kPS_Letter,
     }
 
     /// <summary>
@@ -35,5 +37,6 @@ namespace Inkjet.Printing
         None,
         Hardware,
         Software,
+        Capable = Hardware,
     }
 }

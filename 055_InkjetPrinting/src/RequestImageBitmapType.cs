@@ -8,5 +8,6 @@ namespace Inkjet.Printing
         Thumbnail,
         Working,
         Original,        
+        Preview,
     }
 }

@@ -1001,7 +1001,7 @@ namespace Inkjet.Destination.Models
                     if (scanData != null)
                     {
                         contentType = scanData.ScanMode == ScanMode.Photo ? PictureContentType.Photo : PictureContentType.Document;
-                        colorType = scanData.ScanType;
+                        colorType = (PrintColorType)scanData.ScanType;
                         // combinedCopy is recorded as the inverse of the scan's combine option,
                         // and only for scanned sources. For any other source it stays false.
                         combinedCopy = !scanData.IsCombineChecked;

@@ -12,6 +12,7 @@ using Inkjet.DeviceSettings;
 using Inkjet.Diagnostics.Logging;
 using Inkjet.Destination.IO;
 using Inkjet.Destination.Properties;
+using Resources = Inkjet.Destination.Properties.Resources;
 
 namespace Inkjet.Destination.Models
 {

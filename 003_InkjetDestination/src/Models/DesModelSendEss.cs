@@ -9,6 +9,7 @@ namespace Inkjet.Destination.Models
     using Inkjet.Core;
     using Inkjet.Diagnostics;
     using Inkjet.Destination.Properties;
+    using Resources = Inkjet.Destination.Properties.Resources;
     using Inkjet.Diagnostics.Logging;
     using Inkjet.Core.Media;
     using Inkjet.Localization;

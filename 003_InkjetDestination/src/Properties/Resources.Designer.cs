@@ -710,6 +710,14 @@ namespace Inkjet.Destination.Properties
             }
         }
 
+        internal static string NextCommandName
+        {
+            get
+            {
+                return ResourceManager.GetString("NextCommandName", resourceCulture);
+            }
+        }
+
         internal static string WindowsPhotoGallery
         {
             get

@@ -12,6 +12,7 @@ using CommonControls.List;
 using Inkjet.Configuration;
 using Inkjet.Destination.IO;
 using Inkjet.Destination.Properties;
+using Resources = Inkjet.Destination.Properties.Resources;
 using Inkjet.DeviceSettings;
 using Inkjet.Diagnostics;
 using Inkjet.Diagnostics.Logging;

@@ -36,6 +36,7 @@ using Inkjet.Destination.UI;
 using Inkjet.EasyShare;
 using Inkjet.Localization;
 using Inkjet.Destination.Properties;
+using Resources = Inkjet.Destination.Properties.Resources;
 using Inkjet.Printing;
 using Inkjet.Scanning;
 using Inkjet.Utilities;
@@ -406,7 +407,7 @@ public void Initial()
 			}
 			catch (Exception ex)
 			{
-				Logging.LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this);
+				LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this);
 			}
 			
 			m_PrintButton.Click += m_PrintButton_Click;
@@ -957,7 +958,7 @@ public void Initial()
             }
             catch (Exception ex)
             {
-                Logging.LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this); 
+                LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this); 
             }
         }
 

@@ -99,7 +99,7 @@ namespace Inkjet.Destination.IO
 		private string SaveImage(Core.Media.Image image)
 		{
 			image.Sent = false;
-			string text = Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetExtension(this.ImageFormat);
+			string text = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(this.ImageFormat);
 			string result;
 			// With OCR enabled, pages are always saved as JPEG whatever ImageFormat is set.
 			if (this.OCRType != OCRType.NoUse)
@@ -131,7 +131,7 @@ namespace Inkjet.Destination.IO
 					arrayList.Add(current.Key);
 					this.RegisterTempFile(current.Key);
 				}
-				string text = Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
+				string text = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
 				// An unused file name is chosen so earlier OCR outputs are not overwritten.
 				text = FileOperator.GetAvailableFileName(text, null, false, 0);
 				SendTo.SendToOCR(arrayList, text, this.OCRType);
@@ -144,7 +144,7 @@ namespace Inkjet.Destination.IO
 					ArrayList arrayList2 = new ArrayList();
 					arrayList2.Add(current2.Key);
 					this.RegisterTempFile(current2.Key);
-					string text2 = Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
+					string text2 = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
 					text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
 					SendTo.SendToOCR(arrayList2, text2, this.OCRType);
 					List<Core.Media.Image> list = new List<Core.Media.Image>();

@@ -242,7 +242,7 @@ namespace Inkjet.Destination.IO
              // message.
              if (RemoteTimeout)
              {
-                 ThreadException = new Exceptions(null, Resources.ErrorMsgSaveToFileTimeout, ErrorCode.SaveToFileTimeout);
+                 ThreadException = new Exceptions(null, Inkjet.IO.Properties.Resources.ErrorMsgSaveToFileTimeout, ErrorCode.SaveToFileTimeout);
              }
 
 

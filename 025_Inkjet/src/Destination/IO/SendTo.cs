@@ -202,7 +202,7 @@ namespace Inkjet.Destination.IO
             { 
 
                 // Create named entry if does not exist
-                AccessRule accRule = new EventWaitHandleAccessRule(
+                EventWaitHandleAccessRule accRule = new EventWaitHandleAccessRule(
                     Localization.Localization.GetEveryoneValueForMachine(),
                     EventWaitHandleRights.Modify | EventWaitHandleRights.Synchronize,
                     AccessControlType.Allow
@@ -423,11 +423,12 @@ namespace Inkjet.Destination.IO
             // The event is opened or created only after the helper has started. Because the event
             // is auto-reset, a signal is kept until one waiter takes it.
             EventWaitHandle ewh = CreateEventWaitHandle(eventObjectName);
+            IAiOHelper objahelp = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + channelName + "/" + remoteObjectName);
             if (ewh != null)
             {
                 // Waits up to 150,000 ms (150 s) for the helper to report that it is ready. A
                 // timeout is reported with the same MAPI failure message as a failed send.
-                if (!ewh.WaitOne(150000, false))
+                if (!WaitHelperStarted(ewh, objahelp))
                 {
                     ewh.Close();
                     SaveToFileAction.ThreadException = new Exceptions(null, Inkjet.IO.Properties.Resources.ErrorMsgSendEmailMapiFail, ErrorCode.SendEmailFailed);
@@ -438,7 +439,6 @@ namespace Inkjet.Destination.IO
             
             // The URL must match the channel and object names given to the helper on its command
             // line.
-            IAiOHelper objahelp = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + channelName + "/" + remoteObjectName);
             int int32 = objahelp.SendEmail(data);
             SaveToFileAction.ChannelName = channelName;
             SaveToFileAction.RemoteObjectName = remoteObjectName;
@@ -459,6 +459,32 @@ namespace Inkjet.Destination.IO
         }
         #endregion
 
+        /// <summary>
+        /// Waits up to 150 s until the helper sets the start event or answers over IPC (a named
+        /// event is not shared between processes under Mono, so the answer is what ends the wait
+        /// there).
+        /// </summary>
+        internal static bool WaitHelperStarted(EventWaitHandle ewh, IAiOHelper helper)
+        {
+            for (int waited = 0; waited < 150000; waited += 250)
+            {
+                if (ewh != null && ewh.WaitOne(250, false))
+                {
+                    return true;
+                }
+                try
+                {
+                    helper.GetOCRProgress();
+                    return true;
+                }
+                catch (System.Runtime.Remoting.RemotingException)
+                {
+                    if (ewh == null) Thread.Sleep(250);
+                }
+            }
+            return false;
+        }
+
         #region Save OCR
         public static bool SaveOCR(ArrayList fileList, String saveFilePath, OCRType ocrType)
         {
@@ -478,14 +504,14 @@ namespace Inkjet.Destination.IO
 
             SaveToFileAction.ChannelName = channelName;
             SaveToFileAction.RemoteObjectName = remoteObjectName;
+            IAiOHelper objahelp = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + channelName + "/" + remoteObjectName);
             if (ewh != null)
             {
                 // The result of the wait is ignored. After 150 s the remote call is tried anyway,
                 // whether or not the helper is ready.
-                ewh.WaitOne(150000, false);
+                WaitHelperStarted(ewh, objahelp);
                 ewh.Close();
             }
-            AiOHelper objahelp = (AiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + channelName + "/" + remoteObjectName);
             if (ocrType == OCRType.PDF)
                 result = objahelp.CreatePDF(fileList, saveFilePath, OCRDefs.PdfQuality.HIGH);
             else if (ocrType == OCRType.RTF)

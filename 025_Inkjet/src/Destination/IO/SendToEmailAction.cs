@@ -80,7 +80,7 @@ namespace Inkjet.Destination.IO
 			{
 				// Each page is marked unsent until the mail call reports success.
 				images[i].Sent = false;
-				string time = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetExtension(ImageFormat);
+				string time = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(ImageFormat);
 				// Numbering is requested only when more than one page is saved; imageIndex starts
 				// at 1.
 				string savedFile = GetSavedFile(time, images[i], images.Count > 1, i + 1);
@@ -116,7 +116,7 @@ namespace Inkjet.Destination.IO
 				}
 				// One OCR document is built from all saved pages; the image files become temporary
 				// files.
-				text2 = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+				text2 = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
 				text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
 				SendTo.SendToOCR(arrayList, text2, OCRType);
 				text = text + text2 + ";";
@@ -129,7 +129,7 @@ namespace Inkjet.Destination.IO
 					arrayList = new ArrayList();
 					arrayList.Add(items3.Key);
 					RegisterTempFile(items3.Key);
-					text2 = System.IO.Path.GetTempPath() + Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+					text2 = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
 					// Each page gets its own OCR document, so the name is made unique on every
 					// pass.
 					text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
@@ -199,7 +199,7 @@ namespace Inkjet.Destination.IO
 						}
 						else
 						{
-							throw new Exceptions(null, Resources.ErrorMsgEmailFileTooLarge, Inkjet.Diagnostics.ErrorCode.EmailFileTooLarge);
+							throw new Exceptions(null, Inkjet.IO.Properties.Resources.ErrorMsgEmailFileTooLarge, Inkjet.Diagnostics.ErrorCode.EmailFileTooLarge);
 						}
 					}
 					else
