@@ -26,7 +26,7 @@ namespace Inkjet.IO.UI
         public ProgressBar(int _time, ClientAdapter _c)
         {
             InitializeComponent();
-            Icon = Resources.AiO;
+            Icon = Properties.Resources.AiO;
             m_time = _time;
             FinishImageCount = 0;
             IsOCR = false;
@@ -342,7 +342,7 @@ namespace Inkjet.IO.UI
         public CancelForm(ManualResetEvent _manualEvent)
         {
             InitializeComponent();
-            Icon = Resources.AiO;
+            Icon = Properties.Resources.AiO;
             m_ManualEvent = _manualEvent;
         }
 
