@@ -15,6 +15,10 @@ namespace Inkjet.Scanning
 
         BlackWhite = Document,
 
-        BackAndWhite = Document
+        BackAndWhite = Document,
+
+        SCAN_MODE_PICTURE = Picture,
+
+        SCAN_MODE_DOCUMENT = Document
     }
 }

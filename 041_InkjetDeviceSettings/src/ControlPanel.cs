@@ -172,7 +172,7 @@ namespace Inkjet.DeviceSettings
 		Email,
 		ESS,
 		Other,
-		Save = File, SendToAppNoPreview = Other,
+		Save = File, SendToAppNoPreview = Other, OpenApp = Other,
 	}
 
 	public enum ItemTypeEnum
@@ -194,7 +194,9 @@ namespace Inkjet.DeviceSettings
 		Copy,
 		ScanTo,
 		Video,
-		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video,
+		// A scan cropped on the fix-scan page.
+		ScanCrop,
+		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video, VideoPrinting = Video,
 	}
 
 	public enum PictureContentType

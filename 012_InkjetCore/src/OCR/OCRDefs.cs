@@ -36,7 +36,8 @@ namespace Inkjet.Core.OCR
             /// <summary>Better quality/size ratio (slow)</summary>
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
-            Best
+            Best,
+            HIGH = Best
         };
 
         #endregion

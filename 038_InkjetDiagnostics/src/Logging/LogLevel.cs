@@ -64,6 +64,16 @@ namespace Inkjet.Diagnostics.Logging
 		LV3 = 3,
 	}
 
+	public enum Verbosity
+	{
+		level3 = 3,
+	}
+
+	public enum DiagnosticsFlag
+	{
+		Exception = 4,
+	}
+
 	public enum Priority
 	{
 		High = 3,
