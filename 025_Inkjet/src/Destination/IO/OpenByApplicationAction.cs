@@ -76,7 +76,7 @@ namespace Inkjet.Destination.IO
 			}
 		}
 		public event EventHandler<CancelEventArgs> OnOpenTimeTooLong;
-		protected virtual void PrepareExecute(List<Core.Media.Image> images)
+		protected override void PrepareExecute(IList<Core.Media.Image> images)
 		{
 			base.PrepareExecute(images);
 			// Fails before any page is saved if the application file is missing.

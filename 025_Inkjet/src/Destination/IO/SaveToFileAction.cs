@@ -141,7 +141,7 @@ namespace Inkjet.Destination.IO
             set { m_DocumentGraphic = value; }
         }     
 
-        protected virtual void PrepareExecute(List<Image> images)
+        protected override void PrepareExecute(IList<Image> images)
         {
             base.PrepareExecute(images);
 
