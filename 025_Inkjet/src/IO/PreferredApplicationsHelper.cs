@@ -95,11 +95,8 @@ namespace Inkjet.IO
         /// </summary>
         private static Inkjet.DeviceSettings.Application GetDefaultApplication()
         {
-            //get default operating system path
-            DirectoryInfo windowsDirInfo = new DirectoryInfo(Environment.SystemDirectory);
-
-            //build expected Paint path
-            string appPath = Path.Combine(windowsDirInfo.FullName, "mspaint.exe");
+            //build expected Paint path in the system folder (none under Mono: then no Paint)
+            string appPath = Path.Combine(Environment.SystemDirectory, "mspaint.exe");
 
             //this means we have a Windows generated directory that  
             //doesn't have paint...but the key is there?       
