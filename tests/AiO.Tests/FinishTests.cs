@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using Inkjet.Core;
+using Inkjet.Core.Media;
+using Inkjet.Core.Navigation;
+using Inkjet.Core.Tray;
+using Inkjet.Core.Workflow;
+using Inkjet.Destination;
+using Inkjet.Destination.IO;
+using Inkjet.DeviceSettings;
+using Xunit;
+using Image = Inkjet.Core.Media.Image;
+
+namespace AiO.Tests
+{
+    /// <summary>The Finish page (003) and the destination actions (025) it runs.</summary>
+    [Collection("ProductConfig")]
+    public class FinishTests : IDisposable
+    {
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-finish-" + Guid.NewGuid().ToString("N"));
+
+        public FinishTests()
+        {
+            Directory.CreateDirectory(m_Folder);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+        }
+
+        private Image Picture(string name, Color color)
+        {
+            string path = Path.Combine(m_Folder, name + ".png");
+            using (Bitmap bitmap = new Bitmap(60, 40))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(color);
+                }
+                bitmap.Save(path, ImageFormat.Png);
+            }
+            return new Image(name, path);
+        }
+
+        [Fact]
+        public void DestinationPackageRegistersTheFinishPageWhichShowsItsViewWithTheTray()
+        {
+            var shell = new CoreShell();
+            shell.Run();
+            IAiOContainer container = ServiceLocator.Current.GetService<IAiOContainer>();
+            container.Register<INavigationService>(new Inkjet.NavigatorBar.NavigationService()); // as the navigator bar's package does
+            new DestinationPackage().SetUp(container);
+            IMediaElementTray tray = ServiceLocator.Current.GetService<IMediaElementTray>();
+            tray.AddRange(new MediaElement[] { Picture("red", Color.Red), Picture("blue", Color.Blue) });
+
+            var page = (DestinationPresenter)ServiceLocator.Current.GetService<IWorkflowPageContent>("FinishPageContain");
+            Assert.True(page.OnShowing());
+            page.Show();
+            Assert.Same(page.View, shell.Workspace.Controls[0]);
+            Assert.Equal(2, tray.SelectedMediaElements.Count);
+            Assert.Equal(2, page.ViewModel.GetSelectedImages().Count);
+            shell.Form.Dispose();
+        }
+
+        [Theory]
+        [InlineData("Jpeg", "jpg")]
+        [InlineData("Png", "png")]
+        [InlineData("Bmp", "bmp")]
+        [InlineData("Tiff", "tif")]
+        public void SaveWritesEachPictureInTheChosenFormatUnderAFreeName(string format, string extension)
+        {
+            ImageFormat imageFormat = (ImageFormat)typeof(ImageFormat).GetProperty(format).GetValue(null, null);
+            string folder = Path.Combine(m_Folder, "out");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "scan_1." + extension), "taken");
+            var save = new SaveToFileAction
+            {
+                Folder = folder, FileName = "scan", ImageFormat = imageFormat, OCRType = OCRType.None, Compression = 80,
+            };
+            var images = new List<Image> { Picture("red", Color.Red), Picture("blue", Color.Blue) };
+            save.Execute(images);
+
+            Assert.True(images.TrueForAll(image => image.Sent));
+            Assert.Equal("taken", File.ReadAllText(Path.Combine(folder, "scan_1." + extension)));
+            using (Bitmap first = new Bitmap(Path.Combine(folder, "scan_2." + extension)))
+            using (Bitmap second = new Bitmap(Path.Combine(folder, "scan_3." + extension)))
+            {
+                Assert.Equal(imageFormat.Guid, first.RawFormat.Guid);
+                Assert.Equal(new Size(60, 40), second.Size);
+                Assert.True(first.GetPixel(30, 20).R > 200 && second.GetPixel(30, 20).B > 200);
+            }
+        }
+
+        [Fact]
+        public void SaveRefusesAMissingFolderAndAnInvalidName()
+        {
+            var images = new List<Image> { Picture("red", Color.Red) };
+            var save = new SaveToFileAction { Folder = Path.Combine(m_Folder, "gone"), FileName = "scan", ImageFormat = ImageFormat.Png, OCRType = OCRType.None };
+            Assert.Throws<ExceptionInvalidFolderPath>(() => save.Execute(images));
+            save.Folder = m_Folder;
+            save.FileName = "a/b";
+            Assert.Throws<ExceptionInvalidFileName>(() => save.Execute(images));
+        }
+
+        [Fact]
+        public void OpenWithStartsTheChosenApplicationOnEachPicture()
+        {
+            string log = Path.Combine(m_Folder, "opened.txt");
+            string application = Path.Combine(m_Folder, "viewer.sh");
+            File.WriteAllText(application, "#!/bin/sh\necho \"$1\" >> '" + log + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + application).WaitForExit();
+            var open = new OpenByApplicationAction { ApplicationPath = application, ImageFormat = ImageFormat.Png, OCRType = OCRType.NoUse };
+            var images = new List<Image> { Picture("red", Color.Red), Picture("blue", Color.Blue) };
+            open.Execute(images);
+
+            for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            string[] opened = File.ReadAllLines(log);
+            Assert.Equal(2, opened.Length);
+            Assert.NotEqual(opened[0], opened[1]);
+            using (Bitmap copy = new Bitmap(opened[1]))
+            {
+                Assert.Equal(ImageFormat.Png.Guid, copy.RawFormat.Guid);
+            }
+            Assert.True(images.TrueForAll(image => image.Sent));
+        }
+    }
+}
