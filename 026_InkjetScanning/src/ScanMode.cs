@@ -9,6 +9,16 @@ namespace Inkjet.Scanning
 
         Document = 1,
 
-        Photo = Picture
+        Photo = Picture,
+
+        Color = Picture,
+
+        BlackWhite = Document,
+
+        BackAndWhite = Document,
+
+        SCAN_MODE_PICTURE = Picture,
+
+        SCAN_MODE_DOCUMENT = Document
     }
 }

@@ -37,6 +37,7 @@ namespace Inkjet.Core.OCR
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
             Best,
+            HIGH = Best,
             /// <summary>The default: good quality/size ratio (fast)</summary>
             Normal = Good
         };
