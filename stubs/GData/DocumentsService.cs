@@ -99,7 +99,7 @@ namespace Google.GData.Documents
 
     public class DocumentsService
     {
-        internal static readonly LocalPhotoStore Store = new LocalPhotoStore("GoogleDocs");
+        internal static LocalPhotoStore Store { get { return new LocalPhotoStore("GoogleDocs"); } }
         private string m_Username;
         private string m_Password;
         private string m_Token;
