@@ -79,6 +79,11 @@ namespace AiO.Tests
         {
             string root = Path.Combine(m_Folder, "gallery");
             Directory.CreateDirectory(Path.Combine(root, "ann", "Trips"));
+            using (Bitmap trip = new Bitmap(300, 200))
+            {
+                using (Graphics g = Graphics.FromImage(trip)) { g.Clear(Color.Green); }
+                trip.Save(Path.Combine(root, "ann", "Trips", "lake.jpg"), ImageFormat.Jpeg);
+            }
             using (var server = new Stubs.GalleryServer.GalleryServer("http://127.0.0.1:8766/", root))
             {
                 server.Start();
@@ -93,6 +98,16 @@ namespace AiO.Tests
                 MediaFolder albums = source.Libraries[0].Root;
                 Assert.True(albums.RefreshSubFolders());
                 Assert.Equal(new[] { "Trips" }, albums.SubFolders.Select(f => f.Name));
+                MediaFolder trips = albums.SubFolders[0];
+                trips.BrowseMedias();
+                MediaFile lake = trips.MediaFiles.Last();
+                double zoom;
+                lake.Thumbnail = lake.CreateThumbnail(MediaFile.ThumbnailSize, out zoom);
+                Assert.NotNull(lake.Thumbnail);
+                MediaElement download = lake.CreateMediaElement();
+                download.ElementSource.Transfer(download);
+                using (Bitmap photo = download.ElementSource.GetBitmap(download))
+                    Assert.Equal(new Size(300, 200), photo.Size);
 
                 var images = ServiceLocator.Current.GetService<IMediaElementTray>().SelectedMediaElements.OfType<Image>().ToList();
                 var send = new Inkjet.FenriRel.SendToFenriRelAction
