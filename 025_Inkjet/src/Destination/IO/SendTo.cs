@@ -220,8 +220,9 @@ namespace Inkjet.Destination.IO
                     );
 
                 // Applies the same rules to an existing object as well. When createdNew is false,
-                // the constructor's security argument has no effect.
-                ewh.SetAccessControl(secSettings);
+                // the constructor's security argument has no effect. (Mono keeps no access rules
+                // on events: there the event stays as created.)
+                try { ewh.SetAccessControl(secSettings); } catch (PlatformNotSupportedException) { }
             }
             return ewh;
         }
