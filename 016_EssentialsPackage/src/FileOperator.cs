@@ -70,8 +70,16 @@ namespace Essentials.Package
         private static bool HasWriteAccess(WindowsIdentity user, DirectoryInfo directory)
         {
             // Rules are read as SIDs so they can be compared directly with the current user's SID.
-            AuthorizationRuleCollection authRules =
-                directory.GetAccessControl().GetAccessRules(true, true, typeof(System.Security.Principal.SecurityIdentifier));
+            AuthorizationRuleCollection authRules;
+            try
+            {
+                authRules = directory.GetAccessControl().GetAccessRules(true, true, typeof(System.Security.Principal.SecurityIdentifier));
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // No access-control list on this platform (Mono), so no Deny rule either.
+                return true;
+            }
             bool allow = true;
             bool deny = false;
             for (int i = 0; i < authRules.Count; i++)
@@ -139,6 +147,11 @@ namespace Essentials.Package
             {
                 // we are trying to write to the 'root' of CF mobile emulator directory
                 return true;
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // No access-control list on this platform (Mono): its read-only attribute tells.
+                return (new DirectoryInfo(path).Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
             }
         }
 
