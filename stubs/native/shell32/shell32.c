@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows shell namespace (shell32.dll and shlwapi.dll StrRetToBufW), as
+ * Stand-in for the Windows shell namespace (shell32.dll and shlwapi.dll StrRetToBufW, AssocQueryString), as
  * ShellLib (030) and Inkjet.Utilities (054 IconReader, PathOperator) call it. Mono loads it
  * through the <dllmap> entries in AiO.dll.config. It answers the shell calls from the file system:
  *
@@ -738,4 +738,24 @@ int ILRemoveLastID(ITEMIDLIST *pidl)
     if (!pidl || pidl_count(pidl) == 0) return 0;
     memset((ITEMIDLIST *)pidl_last(pidl), 0, 2);
     return 1;
+}
+
+/* shlwapi AssocQueryString, as 041 GetApplications asks it (ASSOCSTR_FRIENDLYAPPNAME of a
+ * program named by its path, CharSet.Auto = UTF-8 under Mono): the program's file name without
+ * its extension. A null pszOut asks only for the length (with the terminating NUL). */
+HRESULT AssocQueryString(uint32_t flags, int32_t str, const char *assoc, const char *extra, char *out, uint32_t *cch)
+{
+    const char *base, *dot;
+    size_t n;
+    (void)flags; (void)str; (void)extra;
+    if (!assoc || !cch) return E_INVALIDARG;
+    base = assoc;
+    for (const char *p = assoc; *p; p++) if (*p == '/' || *p == '\\') base = p + 1;
+    dot = strrchr(base, '.');
+    n = dot && dot != base ? (size_t)(dot - base) : strlen(base);
+    if (!out) { *cch = (uint32_t)(n + 1); return S_FALSE; }
+    if (*cch < n + 1) { *cch = (uint32_t)(n + 1); return E_FAIL; }
+    memcpy(out, base, n); out[n] = 0;
+    *cch = (uint32_t)(n + 1);
+    return S_OK;
 }
