@@ -95,7 +95,11 @@ namespace Inkjet.IO
         /// </summary>
         private static Inkjet.DeviceSettings.Application GetDefaultApplication()
         {
-            //get default operating system path
+            //get default operating system path (none under Mono, so no Paint either)
+            if (Environment.SystemDirectory.Length == 0)
+            {
+                return null;
+            }
             DirectoryInfo windowsDirInfo = new DirectoryInfo(Environment.SystemDirectory);
 
             //build expected Paint path
