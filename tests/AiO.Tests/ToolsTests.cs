@@ -54,6 +54,10 @@ namespace AiO.Tests
             Assert.Equal(wanted, source.Enable);
             show.Checked = !wanted;
             panel.SaveSetting();
+
+            ServiceLocator.Current.GetService<IWorkBench>().StartWorkflow("HomeCenterSettingsWorkflow");
+            settings.Pages["HCSettings"].CancelCommand.Execute(settings);
+            Assert.False(settings.IsRunning);
             shell.Form.Dispose();
         }
 
