@@ -173,6 +173,7 @@ namespace Inkjet.DeviceSettings
 		ESS,
 		Other,
 		Save = File, SendToAppNoPreview = Other, OpenApp = Other,
+		EasyShare = ESS,
 	}
 
 	public enum ItemTypeEnum
@@ -197,6 +198,7 @@ namespace Inkjet.DeviceSettings
 		// A scan cropped on the fix-scan page.
 		ScanCrop,
 		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video, VideoPrinting = Video,
+		Printing = Print, ScanToApp = ScanTo,
 	}
 
 	public enum PictureContentType

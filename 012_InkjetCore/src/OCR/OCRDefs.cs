@@ -37,7 +37,9 @@ namespace Inkjet.Core.OCR
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
             Best,
-            HIGH = Best
+            HIGH = Best,
+            /// <summary>The default: good quality/size ratio (fast)</summary>
+            Normal = Good
         };
 
         #endregion
