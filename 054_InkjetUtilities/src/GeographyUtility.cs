@@ -319,6 +319,8 @@ namespace Inkjet.Utilities
             /// REGION=14
             /// </summary>
             REGION = 14,
+
+            GEOCLASS_NATION = NATION,
         }
 
         /// <summary>

@@ -36,7 +36,9 @@ namespace Inkjet.Core.OCR
             /// <summary>Better quality/size ratio (slow)</summary>
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
-            Best
+            Best,
+            Medium = Better,
+            High = Best
         };
 
         #endregion
