@@ -16,6 +16,7 @@ namespace Inkjet.Printing
         kPS_7x10,
         kPS_Letter,
         kPS_8x10,
+        PumaGallery8x10 = kPS_8x10,
         kPS_A4,
         kPS_A5,
         kPS_A6,
@@ -24,7 +25,6 @@ namespace Inkjet.Printing
         kPS_Legal,
         Size4x5,
         Letter = kPS_Letter, A4 = kPS_A4, L = kPS_8x10, Size4x6 = kPS_4x6, Size5x7 = kPS_5x7,
-        PumaGallery8x10 = kPS_8x10,
     }
 
     /// <summary>
