@@ -27,6 +27,12 @@ namespace Inkjet.Scanning
 
         Text_300dpi = BlackAndWhite,
 
-        Lineart = BlackAndWhite
+        Lineart = BlackAndWhite,
+
+        Faxing = BlackAndWhite,
+
+        VelnetoService = Gray,
+
+        Standard = Color
     }
 }

@@ -180,7 +180,10 @@ namespace Inkjet.Automation
         Automatic = 3,
         BlackWhite = BlackAndWhite,
         Grayscale = Gray,
-        Colored = Color
+        Colored = Color,
+        Faxing = BlackAndWhite,
+        VelnetoService = Gray,
+        Standard = Color
     }
 
     [Guid("F208A8F7-5830-41e6-8AE2-F973B0D8C0E6")]

@@ -78,6 +78,11 @@ namespace AiOHostService.Scan
         {
             Logger.Log(typeof(BaseScanIterface), "Standing by prevented while scanning");
         }
+
+        protected static void Log(string message, int succ)
+        {
+            Logger.Log(typeof(BaseScanIterface), message, succ);
+        }
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
+using Inkjet.Configuration;
 
 using Inkjet.Automation;
 using Inkjet.DeviceSettings;

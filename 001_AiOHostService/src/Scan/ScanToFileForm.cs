@@ -19,6 +19,14 @@ using Inkjet.IO.Destination;
 using Inkjet.Localization;
 using Inkjet.Utilities;
 using AiOHostService.SendTo;
+using ErrorHandler = Inkjet.Destination.ErrorHandler;
+using Exceptions = Inkjet.Destination.IO.Exceptions;
+using ExceptionInvalidFolderPath = Inkjet.Destination.IO.ExceptionInvalidFolderPath;
+using ExceptionFolderIsReadonly = Inkjet.Destination.IO.ExceptionFolderIsReadonly;
+using ExceptionNoWritePermission = Inkjet.Destination.IO.ExceptionNoWritePermission;
+using ExceptionInvalidFileName = Inkjet.Destination.IO.ExceptionInvalidFileName;
+using ExceptionFullPathTooLong = Inkjet.Destination.IO.ExceptionFullPathTooLong;
+using FileOperator = Inkjet.Destination.IO.FileOperator;
 
 namespace AiOHostService.Scan
 {
@@ -108,7 +116,7 @@ namespace AiOHostService.Scan
                 // caller is used instead.
                 if (!m_bSilent)
                 {
-                    return ((ImageFormatItem)m_ComboBoxFileFormat.SelectedItem.Value).ImageFormat;
+                    return ((ImageFormatItem)((Inkjet.Localization.Item)m_ComboBoxFileFormat.SelectedItem).Value).ImageFormat;
                 }
                 else
                 {
@@ -130,7 +138,7 @@ namespace AiOHostService.Scan
                 // selected item.
                 if (!m_bSilent)
                 {
-                    return ((ImageFormatItem)m_ComboBoxFileFormat.SelectedItem.Value).OCROutput;
+                    return ((ImageFormatItem)((Inkjet.Localization.Item)m_ComboBoxFileFormat.SelectedItem).Value).OCROutput;
                 }
                 else
                 {

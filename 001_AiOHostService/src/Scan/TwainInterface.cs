@@ -7,6 +7,7 @@ using AiOHostService.Properties;
 using Inkjet.Diagnostics;
 using Inkjet.Configuration.AiO;
 using Inkjet.Hardware;
+using Inkjet.Destination;
 
 namespace AiOHostService.Scan
 {

@@ -234,9 +234,9 @@ namespace AiOHostService.Scan
 
             // Both lookups run on the same id, and a USB driver id wins over a network IP when
             // both are found. If neither is found, the job gets neither field.
-            Inkjet.Utilities.DeviceIdUtility.GetDriverIdFromUSBPrinterDeviceId(deviceID, ref  driverId);
+            Inkjet.Utilities.DeviceIdUtility.GetDriverIdFromUSBPrinterDeviceId(deviceID, out driverId);
 
-            Inkjet.Utilities.DeviceIdUtility.GetDeviceIPFromNetworkPrinterDeviceId(deviceID, ref  deviceIp);
+            Inkjet.Utilities.DeviceIdUtility.GetDeviceIPFromNetworkPrinterDeviceId(deviceID, out deviceIp);
             if (driverId != "")
             {
                 Log(string.Format("Do Scan, driverId is({0})", driverId));

@@ -4,15 +4,13 @@ using System.IO;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media.Imaging;
 using System.Windows;
-using Inkjet.Core.Net;
 using Inkjet.Diagnostics.Logging;
 
 using System.Drawing.Imaging;
 using Inkjet.DeviceSettings;
 using Inkjet.Diagnostics;
 using System.Collections;
-using Inkjet.Appmon.CommonUtilities;
-using Inkjet.Core.CommonUI;
+using Inkjet.Destination.IO;
 
 namespace AiOHostService.SendTo
 {

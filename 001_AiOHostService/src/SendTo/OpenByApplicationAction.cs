@@ -5,6 +5,7 @@ using Inkjet.DeviceSettings;
 using System.Drawing.Imaging;
 using Inkjet.Core.Media;
 using System.IO;
+using Inkjet.Destination.IO;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -130,7 +131,7 @@ namespace AiOHostService.SendTo
                 string ocrFile = Path.GetTempPath() + global::AiOHostService.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
                 // The output name is passed through GetAvailableFileName, since every document
                 // starts from the same base name.
-                ocrFile = FileOperator.GetAvailableFileName(ocrFile);
+                ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
                 SendTo.SendToOCR(arrayImageFiles, ocrFile, OCRType);
                 ocrFiles.Add(ocrFile, new List<Image>(imageFiles.Values));
             }
@@ -142,7 +143,7 @@ namespace AiOHostService.SendTo
                     arrayImageFiles.Add(pairs.Key);
                     RegisterTempFile(pairs.Key);
                     string ocrFile = Path.GetTempPath() + global::AiOHostService.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
-                    ocrFile = FileOperator.GetAvailableFileName(ocrFile);
+                    ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
                     SendTo.SendToOCR(arrayImageFiles, ocrFile, OCRType);
                     List<Image> sentImages = new List<Image>();
                     sentImages.Add(pairs.Value);

@@ -1,18 +1,17 @@
 using System;
 using System.Collections;
 using System.IO;
+using Inkjet.Destination.IO;
 using System.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
-using Inkjet.Appmon.CommonUtilities;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media.Imaging;
 using Inkjet.Diagnostics;
 using Inkjet.DeviceSettings;
 using Inkjet.Diagnostics.Logging;
-using Inkjet.Core.CommonUI;
 using System.Collections.Generic;
 using Image = Inkjet.Core.Media.Image;
 

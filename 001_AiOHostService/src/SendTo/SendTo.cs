@@ -14,8 +14,6 @@ using Inkjet.Destination.IO;
 using AiOHostService.Properties;
 using Inkjet.Diagnostics;
 using Inkjet.Utilities;
-using Inkjet.DeviceSettings.IO;
-using Inkjet.DeviceSettings.IO.v3;
 using Inkjet.Core.OCR;
 
 
