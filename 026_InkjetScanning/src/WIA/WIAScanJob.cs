@@ -500,6 +500,11 @@ namespace Inkjet.Scanning.WIA
 
             info.XResolution = (float)Math.Round(structInfo.HorizontalResolution, 0);
             info.YResolution = (float)Math.Round(structInfo.VerticalResolution, 0);
+            // Mono's GDI+ writes TIFFs without resolution tags; the page was scanned at the asked one.
+            if (info.XResolution <= 0 || info.YResolution <= 0)
+            {
+                info.XResolution = info.YResolution = ScanSettings.Resolution;
+            }
             switch (structInfo.BitsPerPixel)
             {
                 case 1:

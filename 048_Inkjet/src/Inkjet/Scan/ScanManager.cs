@@ -115,7 +115,8 @@ namespace Inkjet.Scan
                 settings.PrinterName = printerName;
                 m_ScanJob.ScanSettings = settings;
                 m_ScanJob.TransferPath = TransferPath;
-                m_ScanJob.Frames = m_Frames;
+                // A scan crops the frames the preview found or the user set; a preview finds them anew.
+                m_ScanJob.Frames = m_IsPreview ? m_Frames : new List<Inkjet.Scanning.Frame>(scanData.Frames);
                 m_ScanJob.ScanEvent += new EventHandler<ScanEventArgs>(ScanJob_ScanEvent);
                 return true;
             }

@@ -1,0 +1,117 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using Inkjet.Core;
+using Inkjet.Core.Tray;
+using Inkjet.Core.Workflow;
+using Inkjet.Scan;
+using Inkjet.Scan.PresentationModel;
+using Xunit;
+
+namespace AiO.Tests
+{
+    /// <summary>
+    /// The scan workflow of the home center: the scan package's pages on the stand-in scanner,
+    /// in a shell with the Scan workflow laid out as 004's ScanWorkflow lays it out.
+    /// </summary>
+    [Collection("ProductConfig")]
+    public class ScanTests : IDisposable
+    {
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-scanwf-" + Guid.NewGuid().ToString("N"));
+        private readonly CoreShell m_Shell = new CoreShell();
+        private readonly WorkflowBase m_Scan = new WorkflowBase();
+        private IWorkBench m_WorkBench;
+
+        public ScanTests()
+        {
+            Directory.CreateDirectory(m_Folder);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("AIO_SCANNER_IMAGE", null);
+            if (m_Shell.Form != null)
+            {
+                m_Shell.Form.Dispose();
+            }
+            try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+        }
+
+        /// <summary>A white page at 100 dpi with two photos lying on it.</summary>
+        private void PutPhotosOnPlaten()
+        {
+            string page = Path.Combine(m_Folder, "platen.png");
+            using (Bitmap bitmap = new Bitmap(850, 1100, PixelFormat.Format24bppRgb))
+            {
+                bitmap.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.DarkBlue, 100, 100, 300, 200);
+                    g.FillRectangle(Brushes.DarkRed, 400, 600, 200, 300);
+                }
+                bitmap.Save(page, ImageFormat.Png);
+            }
+            Environment.SetEnvironmentVariable("AIO_SCANNER_IMAGE", page);
+        }
+
+        private WorkflowPage Page(string name, IWorkflowPageContent content, bool scanPage)
+        {
+            WorkflowPage page = new WorkflowPage(name) { Content = content, NeedTray = !scanPage };
+            NavigateCommand next = scanPage ? (NavigateCommand)new CustomCommand(null) : new NextCommand();
+            page.NavigateCommands.Add(next);
+            page.NextCommand = next;
+            page.CancelCommand = new CancelCommand();
+            m_Scan.Pages.Add(page);
+            return page;
+        }
+
+        /// <summary>The shell, the scan package's pages and the scan data, as the home center registers them.</summary>
+        private void StartScanWorkflow()
+        {
+            m_Shell.Workflows.Add("Scan", m_Scan);
+            m_Shell.Run();
+            IAiOContainer container = ServiceLocator.Current.GetService<IAiOContainer>();
+            container.Register<Control>("MainForm", m_Shell.Form);
+            container.Register<IScanData>(new ScanData());
+            new ScanPackage().SetUp(container);
+            Page("ScanNoImage", ServiceLocator.Current.GetService<IWorkflowPageContent>("ScanNoImagePageContain"), true);
+            Page("ScanPreview", ServiceLocator.Current.GetService<IWorkflowPageContent>("ScaPreviewPageContain"), true);
+            Page("FixScan", ServiceLocator.Current.GetService<IWorkflowPageContent>("ScanFixPageContain"), true);
+            Page("Edit", new CorePageContent(), false);
+            Page("Finish", new CorePageContent(), false);
+            m_WorkBench = ServiceLocator.Current.GetService<IWorkBench>();
+            m_WorkBench.StartWorkflow("Scan");
+            Assert.Equal("ScanNoImage", m_Scan.CurrentPage.Name);
+        }
+
+        [Fact]
+        public void Preview_then_scan_puts_each_photo_in_the_tray_and_goes_to_edit()
+        {
+            PutPhotosOnPlaten();
+            StartScanWorkflow();
+            ScanNoImagePresenter noImage = (ScanNoImagePresenter)m_Scan.Pages["ScanNoImage"].Content;
+            ScanData scanData = noImage.View.PresentationModel.ScanData;
+            Assert.Same(ServiceLocator.Current.GetService<IScanData>(), scanData);
+            scanData.CurrentResolution = "150";
+
+            // The page's Preview button.
+            noImage.View.PresentationModel.ExecutePreviewScanCommand();
+            Assert.Equal("ScanPreview", m_Scan.CurrentPage.Name);
+            Assert.Equal(2, scanData.Frames.Count);
+            Assert.True(m_Shell.Form.Enabled, "main form enabled");
+
+            // Next on the preview page scans the two frames.
+            Assert.True(m_Scan.CurrentPage.NextCommand.Execute(m_Scan), "next");
+            IMediaElementTray tray = ServiceLocator.Current.GetService<IMediaElementTray>();
+            Assert.Equal(2, tray.MediaElements.Count);
+            Assert.Equal("Edit", m_Scan.CurrentPage.Name);
+            foreach (Inkjet.Core.Media.MediaElement element in tray.MediaElements)
+            {
+                Assert.True(File.Exists(element.Path));
+            }
+        }
+    }
+}
