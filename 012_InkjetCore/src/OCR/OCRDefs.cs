@@ -37,6 +37,7 @@ namespace Inkjet.Core.OCR
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
             Best,
+            HIGH = Best,
             Medium = Better,
             High = Best
         };
