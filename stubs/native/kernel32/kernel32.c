@@ -8,6 +8,7 @@
 #include <errno.h>
 #include <fcntl.h>
 #include <stdint.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <sys/mman.h>
@@ -192,9 +193,34 @@ void *GlobalLock(void *handle) { return handle; }
 int GlobalUnlock(void *handle) { return 1; }
 void *GlobalFree(void *handle) { free(handle); return NULL; }
 
+static char dll_directory[4096];
+
+/* The folder LoadLibrary searches for a library named without a folder. */
+int SetDllDirectory(const char *path)
+{
+    struct stat st;
+    if (path == NULL || *path == 0) {
+        dll_directory[0] = 0;
+        return 1;
+    }
+    if (stat(path, &st) != 0 || !S_ISDIR(st.st_mode) || strlen(path) >= sizeof dll_directory) {
+        last_error = 3; /* ERROR_PATH_NOT_FOUND */
+        return 0;
+    }
+    strcpy(dll_directory, path);
+    return 1;
+}
+
 void *LoadLibrary(const char *path)
 {
-    void *library = dlopen(path, RTLD_NOW);
+    void *library = NULL;
+    if (dll_directory[0] && strchr(path, '/') == NULL) {
+        char full[8192];
+        snprintf(full, sizeof full, "%s/%s", dll_directory, path);
+        library = dlopen(full, RTLD_NOW);
+    }
+    if (library == NULL)
+        library = dlopen(path, RTLD_NOW);
     last_error = library ? 0 : 126; /* ERROR_MOD_NOT_FOUND */
     return library;
 }
