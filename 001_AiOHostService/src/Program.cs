@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using AiOHostService.Properties;
 
 using Inkjet.Localization;
-using Inkjet.Hardware.Periphery;
 using Inkjet.Utilities;
 using Inkjet.Hardware;
 using Inkjet.Diagnostics.Logging;

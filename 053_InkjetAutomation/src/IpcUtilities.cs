@@ -24,7 +24,8 @@ namespace Inkjet.Automation
 		public static readonly string SetupUtilityBaseMutexName = "Global\\" + ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
 			"" + ProductConfigService.Instance.GetStringValue("SetupUtilityProcessName", "NetworkPrinterDiscovery");
 		
-		public static readonly string UserApplicationIpcChannelName = "Global\\ChannelName" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") +
+		// IPC port names carry no backslash: the pipe name is the same on Windows, and Mono refuses one.
+		public static readonly string UserApplicationIpcChannelName = "Global_ChannelName" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") +
 			"" + ProductConfigService.Instance.GetStringValue("ProductName", "HomeCenter").Replace (" ","");
 		
 		public static readonly string UserApplicationAutomationObjectName = ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
@@ -39,10 +40,10 @@ namespace Inkjet.Automation
 		public static readonly string HostServiceApplicationBaseMutexName = "Global\\Juice" + ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
 			"" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") + "HostServiceApp";
 
-		public static readonly string ServiceApplicationIpcChannelName = "Global\\ChannelName" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") +
+		public static readonly string ServiceApplicationIpcChannelName = "Global_ChannelName" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") +
 			"" + ProductConfigService.Instance.GetStringValue("ProductName", "HomeCenter").Replace (" ","") + "Headless";
 
-		public static readonly string HostServiceApplicationIpcBaseChannelName = "Global\\ChannelName" + ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
+		public static readonly string HostServiceApplicationIpcBaseChannelName = "Global_ChannelName" + ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
 			"" + ProductConfigService.Instance.GetStringValue("AiO", "AiO") + "HostService";
 
 		public static readonly string ServiceApplicationAutomationObjectName = ProductConfigService.Instance.GetStringValue("BrandName", "Velneto") +
