@@ -7,5 +7,6 @@ namespace Inkjet.Printing
     {
         Top,
         Bottom,
+        Auto,
     }
 }
