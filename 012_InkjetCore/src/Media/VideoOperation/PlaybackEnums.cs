@@ -44,7 +44,6 @@ namespace Inkjet.Core.Media.VideoOperation
     /// </summary>
     public enum PlayStatus
     {
-        Unknown,
         Opened,
         Started,
         Paused,
@@ -61,5 +60,7 @@ namespace Inkjet.Core.Media.VideoOperation
         Stop = Stopped,
         End = Finished,
         Grabbing = Grab,
+        // Nothing opened yet: the playback page's name for the state the control starts in.
+        Unknown = Closed,
     }
 }
