@@ -70,6 +70,12 @@ namespace Inkjet.Diagnostics.Logging
 		Critical = 4,
 	}
 
+	public enum LoggerPriority
+	{
+		High = 3,
+		Highest = 4,
+	}
+
 	public enum LogLevels
 	{
 		Debug = 1,
