@@ -27,6 +27,11 @@ namespace NetworkPrinterDiscovery
         [DllImport("wlanapi.dll")]
         private static extern void WlanFreeMemory(IntPtr pMemory);
 
+        [DllImport("wlanapi.dll", CharSet = CharSet.Unicode)]
+        private static extern uint WlanGetProfile(IntPtr hClientHandle, ref Guid pInterfaceGuid, string strProfileName, IntPtr pReserved, out IntPtr pstrProfileXml, ref uint pdwFlags, out uint pdwGrantedAccess);
+
+        private const uint WLAN_PROFILE_GET_PLAINTEXT_KEY = 4;
+
         private IntPtr m_Handle;
 
         public HostWifiManager()
@@ -98,6 +103,30 @@ namespace NetworkPrinterDiscovery
             finally
             {
                 WlanFreeMemory(data);
+            }
+        }
+
+        /// <summary>
+        /// The stored profile of the interface's network, its key in plain text.
+        /// </summary>
+        public string GetProfileXml(Win32.WLAN_INTERFACE_INFO interfaceInfo, string profileName)
+        {
+            Guid interfaceGuid = interfaceInfo.InterfaceGuid;
+            uint flags = WLAN_PROFILE_GET_PLAINTEXT_KEY;
+            uint access;
+            IntPtr xml;
+            uint result = WlanGetProfile(m_Handle, ref interfaceGuid, profileName, IntPtr.Zero, out xml, ref flags, out access);
+            if (result != 0)
+            {
+                throw new System.ComponentModel.Win32Exception((int)result);
+            }
+            try
+            {
+                return Marshal.PtrToStringUni(xml);
+            }
+            finally
+            {
+                WlanFreeMemory(xml);
             }
         }
 

@@ -78,7 +78,7 @@ namespace NetworkPrinterDiscovery
 
             WorkflowRuntimeParameter wfRuntimeParam = new WorkflowRuntimeParameter();
             // The flag passed here is true only when the container is a ContainerForm.
-            wfRuntimeParam.Parameters.Add(new Workflow.LaunchFWUpdaterParameter(containerForm is ContainerForm));
+            wfRuntimeParam.Parameters.Add(new TorraTo.Workflow.LaunchFWUpdaterParameter(containerForm is ContainerForm));
 
             if (properties != null)
             {
@@ -230,7 +230,7 @@ namespace NetworkPrinterDiscovery
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripManager);
             }
             
-            IWorkBench workbench = new Workflow.WorkBench();
+            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
 
             USBDiscoveryManager usbDiscoveryManager = new USBDiscoveryManager();

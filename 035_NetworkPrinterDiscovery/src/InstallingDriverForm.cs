@@ -12,6 +12,7 @@ using Inkjet.Hardware;
 using Inkjet.Windows;
 using NetworkPrinterDiscovery.Utility;
 using NetworkPrinterDiscovery.Workflow;
+using LaunchFWUpdaterParameter = TorraTo.Workflow.LaunchFWUpdaterParameter;
 
 namespace NetworkPrinterDiscovery
 {

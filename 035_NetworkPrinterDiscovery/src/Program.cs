@@ -11,7 +11,6 @@ using NetworkPrinterDiscovery.Properties;
 using System.Drawing;
 using Inkjet.Core;
 using System.ServiceProcess;
-using Inkjet.Core.Tasks.Actions;
 using Inkjet.Configuration;
 
 namespace NetworkPrinterDiscovery

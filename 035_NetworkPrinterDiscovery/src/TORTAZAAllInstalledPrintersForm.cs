@@ -58,7 +58,7 @@ namespace NetworkPrinterDiscovery
 
             // The discovery manager is required here; without it the page cannot list network
             // printers, so loading fails at once instead of later in the binding step.
-            m_NetworkDiscoveryManager = base.ApplicationManager.ServiceProvider.GetService<NetworkPrinterDiscoveryManager>();
+            m_NetworkDiscoveryManager = ApplicationManager.ServiceProvider.GetService<NetworkPrinterDiscoveryManager>();
             if (m_NetworkDiscoveryManager == null)
             {
                 throw new ArgumentNullException("Show all installed printers Form: m_NetworkDiscoveryManager is null");

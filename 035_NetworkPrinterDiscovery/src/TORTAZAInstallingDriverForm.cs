@@ -209,7 +209,7 @@ namespace NetworkPrinterDiscovery
             TORTAZAConfirmDlg.HideDlg();
             ConfirmDlg.HideDlg();
             //----------------------------------------------------------------------------------
-            var launchFWUpdaterParam = WorkflowContext.GetParameter<Workflow.LaunchFWUpdaterParameter>(0);
+            var launchFWUpdaterParam = WorkflowContext.GetParameter<TorraTo.Workflow.LaunchFWUpdaterParameter>(0);
             // This assumes the firmware updater parameter is always in the context; a missing one
             // throws here.
             m_LaunchFirmwareUpdater = launchFWUpdaterParam.NeedLaunchFWUpdater;
@@ -232,7 +232,7 @@ namespace NetworkPrinterDiscovery
                     throw new ArgumentException("Installing form - usb printer device null");
                 }
 
-                m_USBManager = this.ApplicationManager.ServiceProvider.GetService<USBDiscoveryManager>();
+                m_USBManager = ApplicationManager.ServiceProvider.GetService<USBDiscoveryManager>();
                 m_USBManager.InstallationComplete += new USBDiscoveryManager.InstallationCompletedHandler(this.OnInstallationComplete);
                 // The timeout check runs on its own thread and polls once a second until the
                 // install finishes or the page is disposed.
@@ -241,7 +241,7 @@ namespace NetworkPrinterDiscovery
             }
             else
             {
-                m_NetworkDiscoveryManager = base.ApplicationManager.ServiceProvider.GetService<NetworkPrinterDiscoveryManager>() as NetworkPrinterDiscoveryManager;
+                m_NetworkDiscoveryManager = ApplicationManager.ServiceProvider.GetService<NetworkPrinterDiscoveryManager>() as NetworkPrinterDiscoveryManager;
                 if (param2 != null)
                 {
                     m_InstallingDriversFound.Text = string.Format(Properties.Resources.DetectedPrinter, param2.NetworkPrinter.FriendlyName);

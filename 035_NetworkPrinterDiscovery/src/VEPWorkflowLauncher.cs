@@ -7,6 +7,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
 using Inkjet.Windows;
 using NetworkPrinterDiscovery.Utility;
+using Window = Inkjet.Windows.Window;
 
 namespace NetworkPrinterDiscovery
 {
@@ -131,7 +132,7 @@ namespace NetworkPrinterDiscovery
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripMgr);
             }
 
-            IWorkBench workbench = new WorkBench();
+            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
         }
 

@@ -8,6 +8,7 @@ namespace NetworkPrinterDiscovery.PNFActions
         None,
         Ethernet,
         WiFi,
-        EthernetWiFi
+        EthernetWiFi,
+        NoConnection = None
     }
 }

@@ -10,6 +10,7 @@ using Inkjet.Localization;
 using Inkjet.Windows.Action;
 using System.Windows.Forms;
 using Inkjet.Diagnostics;
+using Logging = Inkjet.Diagnostics.Logging;
 
 namespace NetworkPrinterDiscovery.PNFActions
 {

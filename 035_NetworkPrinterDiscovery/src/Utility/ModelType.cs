@@ -8,6 +8,7 @@ namespace NetworkPrinterDiscovery.Utility
         USB_Only = 0,
         USB_WiFi,
         USB_WiFi_Ethernet,
-        USB_Ethernet
+        USB_Ethernet,
+        NotDefined = -1
     }
 }

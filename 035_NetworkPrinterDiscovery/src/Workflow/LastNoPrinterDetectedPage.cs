@@ -17,5 +17,6 @@ namespace NetworkPrinterDiscovery.Workflow
         PrinterPcSameNetwork,
         PrinterNotSupportTool,
         None = Fist,
+        USBPage = NoUSBConnectionDetected,
     }
 }

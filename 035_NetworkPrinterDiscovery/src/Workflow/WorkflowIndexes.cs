@@ -22,10 +22,7 @@ namespace NetworkPrinterDiscovery.Workflow
         public const int TroubleshootPrinter = 0;
         public const int VoltronVPN = 0;
     }
-}
 
-namespace NetworkPrinterDiscovery
-{
     /// <summary>
     /// The same parameter ids under the names the pages use (all 0, see Workflow.Parameters).
     /// </summary>
@@ -42,7 +39,10 @@ namespace NetworkPrinterDiscovery
         public const int TROUBLESHOOT_PRINTER_PARAM = 0;
         public const int UDPATED_PRINTER_MODEL_PARAM = 0;
     }
+}
 
+namespace NetworkPrinterDiscovery
+{
     /// <summary>
     /// The same parameter ids under the names the troubleshooting actions use.
     /// </summary>
