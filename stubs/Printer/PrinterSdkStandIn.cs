@@ -85,6 +85,27 @@ namespace Stubs.Printer
         }
 
         /// <summary>
+        /// A driver instance or port the SDK adds becomes a line of the spooler stand-in's file
+        /// (stubs/native/winspool: AIO_SPOOLER_DIR/spooler.txt, which holds its one default
+        /// printer until the file is first written).
+        /// </summary>
+        private static void AddToSpooler(string line)
+        {
+            string dir = Environment.GetEnvironmentVariable("AIO_SPOOLER_DIR");
+            if (string.IsNullOrEmpty(dir))
+            {
+                dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".aio-standin", "spooler");
+            }
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "spooler.txt");
+            if (!File.Exists(file))
+            {
+                File.WriteAllLines(file, new[] { "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001", "port|USB001|0", "default|Velneto AiO 5250" });
+            }
+            File.AppendAllText(file, line + Environment.NewLine);
+        }
+
+        /// <summary>
         /// Puts the stand-in behind SDKService's "Tron" entry.
         /// </summary>
         public static void Install()
@@ -196,7 +217,7 @@ namespace Stubs.Printer
                         return null;
                     case "SelectPrinter":
                         string printer = (string)args[0];
-                        if (!string.Equals(printer, state["printerName"], StringComparison.OrdinalIgnoreCase))
+                        if (!string.Equals(printer, state["printerName"], StringComparison.OrdinalIgnoreCase) && !state.ContainsKey("Queue." + printer))
                         {
                             throw new System.Runtime.InteropServices.COMException("Not a printer of this SDK: " + printer);
                         }
@@ -210,9 +231,15 @@ namespace Stubs.Printer
                     case "AddNetPort":
                         args[2] = "IP_" + args[0];
                         Save("Port." + args[2], (string)args[0]);
+                        AddToSpooler(string.Format("port|{0}|8|{1}||{2}", args[2], args[0], args[1]));
                         return null;
                     case "AddDriverInstance":
                         Save("Queue." + args[0], args[3] + "|" + args[2]);
+                        AddToSpooler(string.Format("printer|{0}|{1}|{2}|{3}", args[0], args[2], args[3], state["deviceSerialNumStr"]));
+                        if ((bool)args[4])
+                        {
+                            AddToSpooler("default|" + args[0]);
+                        }
                         return null;
                     case "GetFWVersion":
                         args[0] = uint.Parse(state["FWMajor"]);
@@ -319,6 +346,12 @@ namespace Stubs.Printer
             /// </summary>
             private static byte[] Diagnostics(string command, Dictionary<string, string> state)
             {
+                // VEP: the printer's check that it reaches the PC; its result code (4101 passed)
+                // and the blocked port, kept in the state file.
+                if (command.StartsWith("VEP?"))
+                {
+                    return Encoding.ASCII.GetBytes(Value(state, "VEPResult", "4101"));
+                }
                 if (!command.StartsWith("SmartAgentData?"))
                 {
                     throw new System.Runtime.InteropServices.COMException("Unsupported command " + command);

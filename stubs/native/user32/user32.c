@@ -56,3 +56,51 @@ int ImageList_DragShowNolock(int show)
     (void)show;
     return 1;
 }
+
+/* The scroll bars of 013's CustomListView: Mono draws a control's scroll bars itself, so no
+   native scroll bar exists for the window. GetScrollInfo fails as Windows does for a window
+   without one, GetScrollBarInfo reports the bar invisible (STATE_SYSTEM_INVISIBLE) and the
+   position is 0, so the list view keeps its own bars hidden. */
+typedef struct { int left, top, right, bottom; } rect_t;
+typedef struct { int cbSize; rect_t rcScrollBar; int dxyLineButton, xyThumbTop, xyThumbBottom, reserved; int rgstate[6]; } scrollbarinfo_t;
+
+int GetScrollInfo(void *hwnd, int bar, void *info)
+{
+    (void)hwnd;
+    (void)bar;
+    (void)info;
+    return 0;
+}
+
+int GetScrollBarInfo(void *hwnd, unsigned int object, scrollbarinfo_t *info)
+{
+    int i;
+    (void)hwnd;
+    (void)object;
+    for (i = 0; i < 6; i++) info->rgstate[i] = 0x8000;
+    return 1;
+}
+
+int GetScrollPos(void *hwnd, int bar)
+{
+    (void)hwnd;
+    (void)bar;
+    return 0;
+}
+
+/* Window messages sent to a control's own handle (CustomListView's header and column
+   messages): Mono's controls are not native windows and handle no Windows messages, so each
+   message goes unanswered (0, as for a message a window does not process). */
+long SendMessageW(void *hwnd, int msg, long wparam, long lparam)
+{
+    (void)hwnd;
+    (void)msg;
+    (void)wparam;
+    (void)lparam;
+    return 0;
+}
+
+long SendMessage(void *hwnd, int msg, long wparam, long lparam)
+{
+    return SendMessageW(hwnd, msg, wparam, lparam);
+}
