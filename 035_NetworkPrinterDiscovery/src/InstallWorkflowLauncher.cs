@@ -230,7 +230,7 @@ namespace NetworkPrinterDiscovery
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripManager);
             }
             
-            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
+            IWorkBench workbench = new Workflow.WorkBench();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
 
             USBDiscoveryManager usbDiscoveryManager = new USBDiscoveryManager();

@@ -132,7 +132,7 @@ namespace NetworkPrinterDiscovery
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripMgr);
             }
 
-            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
+            IWorkBench workbench = new WorkBench();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
         }
 
