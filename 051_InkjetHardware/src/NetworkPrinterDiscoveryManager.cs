@@ -87,22 +87,22 @@ namespace Inkjet.Hardware
         }
 
         /// <summary>
-        /// Compares the service name exactly, case included.
+        /// Asks the service control manager through ServiceUtility, as StartDiscoveryService
+        /// does (ServiceController.GetServices has no implementation under Mono).
         /// </summary>
         public bool IsDiscoveryServiceInstalled
         {
             get
             {
-                ServiceController[] controllers = ServiceController.GetServices();
-                foreach (ServiceController controller in controllers)
+                try
                 {
-                    if (controller.ServiceName == this.m_DiscoveryServiceName)
-                    {
-                        return true;
-                    }
+                    ServiceUtility.GetServiceStatus(this.m_DiscoveryServiceName);
+                    return true;
                 }
-
-                return false;
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
             }
         }
 
@@ -110,18 +110,9 @@ namespace Inkjet.Hardware
         {
             get
             {
-                ServiceController[] controllers = ServiceController.GetServices();
-                foreach (ServiceController controller in controllers)
-                {
-                    if (controller.ServiceName == this.m_DiscoveryServiceName)
-                    {
-                        // Any state other than Running, including StartPending, counts as not
-                        // running.
-                        return (controller.Status == ServiceControllerStatus.Running);
-                    }
-                }
-
-                return false;
+                // Any state other than Running, including StartPending, counts as not running.
+                return this.IsDiscoveryServiceInstalled
+                    && ServiceUtility.GetServiceStatus(this.m_DiscoveryServiceName) == ServiceControllerStatus.Running;
             }
         }
 

@@ -110,18 +110,16 @@ namespace NetworkPrinterDiscovery.Utility
         /// </summary>
         public static void StartService(string serviceName, int timeoutMilliseconds)
         {
-            ServiceController service = null;
+            // Through ServiceUtility, the service control manager calls the rest of the setup
+            // utility uses (ServiceController has no implementation under Mono).
             try
             {
-                service = new ServiceController(serviceName);
-                if (service.Status != ServiceControllerStatus.Running)
+                if (ServiceUtility.GetServiceStatus(serviceName) != ServiceControllerStatus.Running)
                 {
                     LoggerManager.Default.WriteLog($"{serviceName} is not running, try to start it.", LogLevel.Trace, LogCategory.Exception, typeof(DiscoveryUtility));
                     TimeSpan timeout = TimeSpan.FromMilliseconds(timeoutMilliseconds);
-                    service.Start();
-                    // WaitForStatus throws System.ServiceProcess.TimeoutException when the timeout
-                    // expires; the catch below handles it.
-                    service.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                    // Throws when the timeout expires; the catch below handles it.
+                    ServiceUtility.StartService(serviceName, timeout);
                 }
             }
             catch (Exception ex)
@@ -129,12 +127,6 @@ namespace NetworkPrinterDiscovery.Utility
                 ExceptionEntry oEE = new ExceptionEntry(ex, string.Empty);
                 string message = ExceptionFormatter.FormatMessage(oEE);
                 LoggerManager.Default.WriteLog(message, LogLevel.Trace, LogCategory.Exception, typeof(DiscoveryUtility));
-            }
-            finally
-            {
-                // Close releases the service handle even when Start or the wait threw.
-                if (service != null)
-                    service.Close();
             }
         }
 
