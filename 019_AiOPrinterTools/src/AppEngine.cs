@@ -282,7 +282,7 @@ namespace AiOPrinterTools
 
             BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
-            serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
+            serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
 
             try
             {
