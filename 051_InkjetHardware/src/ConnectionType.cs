@@ -13,7 +13,8 @@ namespace Inkjet.Hardware
     }
 
     /// <summary>
-    /// Whether a printer answers; OnlineStable is an idle printer that answers.
+    /// Whether a printer answers. The printer list's readers take Online as a printer that answers
+    /// and the firmware check takes OnlineStable the same way: one state under two names.
     /// </summary>
     public enum ConnectionStatus
     {
@@ -23,6 +24,6 @@ namespace Inkjet.Hardware
         Connected = Online,
         CONNECTED = Online,
         StatusOK = Online,
-        OnlineStable = 3
+        OnlineStable = Online
     }
 }
