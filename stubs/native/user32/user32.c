@@ -56,3 +56,25 @@ int ImageList_DragShowNolock(int show)
     (void)show;
     return 1;
 }
+
+/* CommonControls' CustomListView asks its list for the native header window (LVM_GETHEADER) to
+   draw it itself. Mono's list view is drawn by Mono and has no native child windows: no window
+   answers the message, which Windows reports as 0 (the list then skips its own header drawing). */
+void *SendMessage(void *hwnd, int msg, void *wparam, void *lparam)
+{
+    return 0;
+}
+
+/* Its scroll bars likewise: Mono's list view draws its own, none is a native scroll bar, so each
+   is reported as Windows reports a hidden bar (invisible, empty range, position 0). */
+struct scrollbarinfo { int cbSize; int rc[4]; int dxyLineButton, xyThumbTop, xyThumbBottom, reserved; int rgstate[6]; };
+
+int GetScrollInfo(void *hwnd, int bar, void *info) { return 0; }
+
+int GetScrollPos(void *hwnd, int bar) { return 0; }
+
+int GetScrollBarInfo(void *hwnd, unsigned int id, struct scrollbarinfo *info)
+{
+    if (info) info->rgstate[0] = 0x8000; /* STATE_SYSTEM_INVISIBLE */
+    return 1;
+}
