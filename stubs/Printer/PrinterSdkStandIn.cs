@@ -37,7 +37,8 @@ namespace Stubs.Printer
             }
         }
 
-        /// <summary>The printer as it starts: the model of ProductSkuConfiguration.config, idle, on USB.</summary>
+        /// <summary>The printer as it starts: the model of ProductSkuConfiguration.config, idle, on USB, firmware
+        /// 1.0 of RBN version 65 ("A", the RBN of the stand-in feed).</summary>
         private static readonly string[] s_Defaults =
         {
             "state=1", "errNum=0", "printerName=Velneto AiO 5250", "driverName=Velneto AiO 5250", "errSeverity=0",
@@ -46,6 +47,7 @@ namespace Stubs.Printer
             "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=Velneto AiO 5250", "deviceSerialNumStr=SN0001",
             "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
             "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
+            "Setting.CapRBNVer=65",
         };
 
         public static Dictionary<string, string> Load()
