@@ -56,7 +56,7 @@ static partial class Program
                 bag.SetValue(action, InstallData.Default.Properties, null);
             }
             Console.WriteLine("== " + action);
-            type.GetMethod("Execute").Invoke(action, null);
+            Execute(action); // ServiceManager.cs
 
             EventWaitHandle done = InstallData.Default.Properties["TortazaNewDialogSemaphore"] as EventWaitHandle;
             if (done != null)

@@ -244,5 +244,37 @@ namespace AiO.Tests
             Assert.False(DownloadChecker.ValidateFileMD5Value(job));
             File.Delete(file);
         }
+    
+        /// <summary>The engine runs the service actions; the services are the stand-in manager's files.</summary>
+        private string RunServiceActions(string properties, params string[] actions)
+        {
+            string services = Path.Combine(m_Dir, "services");
+            Directory.CreateDirectory(services);
+            File.WriteAllText(Path.Combine(services, "StiSvc"), "4");
+            File.WriteAllText(Path.Combine(services, "Quavilor AiO Network Discovery Service"), "1");
+            File.WriteAllText(Path.Combine(m_Dir, "props.txt"), properties);
+            string bin = Path.GetDirectoryName(typeof(InstallData).Assembly.Location);
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono",
+                "InstallerHost.exe \"" + Path.Combine(m_Dir, "props.txt") + "\" " + string.Join(" ", actions));
+            start.WorkingDirectory = bin;
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["AIO_SERVICES_DIR"] = services;
+            using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
+            {
+                Assert.True(host.WaitForExit(60000));
+            }
+            return services;
+        }
+
+        [Fact]
+        public void ServiceActionsStopWiaAndRestartTheDiscoveryServiceUnlessRemindedLater()
+        {
+            string services = RunServiceActions("ProductName=AiO\n", "WiaStopService", "RestartAiONetworkService");
+            Assert.Equal("1", File.ReadAllText(Path.Combine(services, "StiSvc")).Trim());
+            Assert.Equal("4", File.ReadAllText(Path.Combine(services, "Quavilor AiO Network Discovery Service")).Trim());
+
+            services = RunServiceActions("RegistrationLevel=int:2\n", "RestartAiONetworkService");
+            Assert.Equal("1", File.ReadAllText(Path.Combine(services, "Quavilor AiO Network Discovery Service")).Trim());
+        }
     }
 }

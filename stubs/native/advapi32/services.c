@@ -10,6 +10,8 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
+#include <dirent.h>
 #include <sys/stat.h>
 
 typedef uint16_t WCHAR;
@@ -84,6 +86,13 @@ void *OpenServiceW(void *manager, const WCHAR *name, uint32_t access)
     s = calloc(1, sizeof *s);
     s->magic = SERVICE_MAGIC;
     snprintf(s->path, sizeof s->path, "%s/%s", dir, utf8);
+    if (stat(s->path, &st) != 0) { /* service names are case-insensitive */
+        DIR *d = opendir(dir);
+        struct dirent *e;
+        while (d && (e = readdir(d)))
+            if (!strcasecmp(e->d_name, utf8)) { snprintf(s->path, sizeof s->path, "%s/%s", dir, e->d_name); break; }
+        if (d) closedir(d);
+    }
     if (!*utf8 || strchr(utf8, '/') || stat(s->path, &st) != 0 || !S_ISREG(st.st_mode)) {
         free(s);
         last_error = ERROR_SERVICE_DOES_NOT_EXIST;
@@ -123,5 +132,51 @@ int CloseServiceHandle(void *handle)
 {
     if (!handle) return 0;
     free(handle);
+    return 1;
+}
+
+/* The calls Mono's System.ServiceProcess.ServiceController makes on Windows (the installer's
+   service actions construct one): the name lookups, the status in its SERVICE_STATUS_PROCESS form
+   and the dependents a stop looks at. A service's display name is its name; no service depends
+   on another. Mono takes the error of a failed call from errno. */
+#define ERROR_INSUFFICIENT_BUFFER 122
+
+static int key_name(void *manager, const WCHAR *display, WCHAR *out, uint32_t *cch)
+{
+    size_t n = 0;
+    void *s = OpenServiceW(manager, display, 0);
+    if (!s) { errno = ERROR_SERVICE_DOES_NOT_EXIST; return 0; }
+    CloseServiceHandle(s);
+    while (display[n]) n++;
+    if (!out || *cch <= n) { *cch = (uint32_t)n; errno = ERROR_INSUFFICIENT_BUFFER; return 0; }
+    memcpy(out, display, (n + 1) * sizeof(WCHAR));
+    *cch = (uint32_t)n;
+    return 1;
+}
+
+int GetServiceKeyNameW(void *manager, const WCHAR *display, WCHAR *out, uint32_t *cch)
+{
+    return key_name(manager, display, out, cch);
+}
+
+int GetServiceDisplayNameW(void *manager, const WCHAR *name, WCHAR *out, uint32_t *cch)
+{
+    return key_name(manager, name, out, cch);
+}
+
+int QueryServiceStatusEx(void *handle, int level, uint8_t *buffer, uint32_t size, uint32_t *needed)
+{
+    const uint32_t full = sizeof(service_status_t) + 2 * sizeof(uint32_t); /* + process id, flags */
+    *needed = full;
+    if (!buffer || size < full) { errno = ERROR_INSUFFICIENT_BUFFER; return 0; }
+    memset(buffer, 0, full);
+    if (!QueryServiceStatus(handle, (service_status_t *)buffer)) { errno = ERROR_INVALID_HANDLE; return 0; }
+    return 1;
+}
+
+int EnumDependentServicesW(void *handle, uint32_t state, void *services, uint32_t size, uint32_t *needed, uint32_t *count)
+{
+    *needed = 0;
+    *count = 0;
     return 1;
 }
