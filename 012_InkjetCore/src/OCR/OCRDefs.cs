@@ -36,7 +36,10 @@ namespace Inkjet.Core.OCR
             /// <summary>Better quality/size ratio (slow)</summary>
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
-            Best
+            Best,
+            HIGH = Best,
+            /// <summary>The default: good quality/size ratio (fast)</summary>
+            Normal = Good
         };
 
         #endregion
