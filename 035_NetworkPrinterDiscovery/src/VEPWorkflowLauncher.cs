@@ -7,6 +7,7 @@ using Inkjet.Diagnostics.Logging;
 using Inkjet.Localization;
 using Inkjet.Windows;
 using NetworkPrinterDiscovery.Utility;
+using Window = Inkjet.Windows.Window;
 
 namespace NetworkPrinterDiscovery
 {

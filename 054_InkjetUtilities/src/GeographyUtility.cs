@@ -329,6 +329,8 @@ namespace Inkjet.Utilities
             /// REGION=14
             /// </summary>
             REGION = 14,
+
+            GEOCLASS_NATION = NATION,
         }
 
         /// <summary>

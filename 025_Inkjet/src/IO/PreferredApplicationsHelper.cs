@@ -95,8 +95,15 @@ namespace Inkjet.IO
         /// </summary>
         private static Inkjet.DeviceSettings.Application GetDefaultApplication()
         {
-            //build expected Paint path in the system folder (none under Mono: then no Paint)
-            string appPath = Path.Combine(Environment.SystemDirectory, "mspaint.exe");
+            //get default operating system path (none under Mono, so no Paint either)
+            if (Environment.SystemDirectory.Length == 0)
+            {
+                return null;
+            }
+            DirectoryInfo windowsDirInfo = new DirectoryInfo(Environment.SystemDirectory);
+
+            //build expected Paint path
+            string appPath = Path.Combine(windowsDirInfo.FullName, "mspaint.exe");
 
             //this means we have a Windows generated directory that  
             //doesn't have paint...but the key is there?       
