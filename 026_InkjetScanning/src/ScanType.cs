@@ -17,6 +17,16 @@ namespace Inkjet.Scanning
 
         Colored = Color,
 
-        ColorDetails = BlackAndWhite
+        ColorDetails = BlackAndWhite,
+
+        AutoDetection = Color,
+
+        Photo_300dpi = Color,
+
+        Document_300dpi = Gray,
+
+        Text_300dpi = BlackAndWhite,
+
+        Lineart = BlackAndWhite
     }
 }
