@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -11,8 +12,10 @@ namespace Lantevel.Windows.Forms
   /// </summary>
   public class CustomBorderForm : Form
   {
+    private const int WM_NCHITTEST = 0x84;
     private FormStyle _formStyle;
     private bool _enableClose = true;
+    private int _defaultHitTest;
 
     public CustomBorderForm()
     {
@@ -61,6 +64,25 @@ namespace Lantevel.Windows.Forms
         e.Cancel = true;
       }
       base.OnFormClosing(e);
+    }
+
+    /// <summary>
+    /// Where a point (screen coordinates) lies in the window: an HT* code. By default the system's answer.
+    /// </summary>
+    protected virtual int OnNonClientAreaHitTest(Point p)
+    {
+      return _defaultHitTest;
+    }
+
+    protected override void WndProc(ref Message m)
+    {
+      base.WndProc(ref m);
+      if (m.Msg == WM_NCHITTEST)
+      {
+        _defaultHitTest = m.Result.ToInt32();
+        int lParam = m.LParam.ToInt32();
+        m.Result = (IntPtr)OnNonClientAreaHitTest(new Point((short)(lParam & 0xFFFF), (short)(lParam >> 16)));
+      }
     }
 
     protected override void OnPaintBackground(PaintEventArgs e)
