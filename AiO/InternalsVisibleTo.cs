@@ -5,3 +5,4 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Quavilor.statistics")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TorraTo")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOPrinterTools")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOHomeCenter")]

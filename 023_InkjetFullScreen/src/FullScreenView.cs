@@ -15,6 +15,7 @@ using Inkjet.FullScreen.Models;
 using Inkjet.Core;
 using Inkjet.Core.Tray;
 using Inkjet.Core.Media._3DPrinting;
+using VideoOperation = Inkjet.Core.Media.VideoOperation;
 using Inkjet.Diagnostics.Logging;
 
 namespace Inkjet.FullScreen

@@ -144,9 +144,11 @@ int EndPage(void *hdc) {
 
 int EndDoc(void *hdc) { return dc_of(hdc) ? 1 : -1; }
 
+extern int memdc_delete(void *hdc); /* layered.c */
+
 int DeleteDC(void *hdc) {
     PRINTDC *dc = dc_of(hdc);
-    if (!dc) return 0;
+    if (!dc) return memdc_delete(hdc);
     GdipDeleteGraphics(dc->graphics);
     GdipDisposeImage(dc->bitmap);
     memset(dc, 0, sizeof *dc);
