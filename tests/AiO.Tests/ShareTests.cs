@@ -137,6 +137,7 @@ namespace AiO.Tests
         [Fact]
         public void DocumentsUploadTheTrayIntoANewFolderAndRefuseAFileOver2MB()
         {
+            string webPhotos = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
             Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", Path.Combine(m_Folder, "web"));
             CoreShell shell = Shell(Picture("red", Color.Red), Picture("blue", Color.Blue));
             var package = new Inkjet.GoogleDoc.GoogleDocPackage();
@@ -154,6 +155,7 @@ namespace AiO.Tests
             var refused = Assert.Throws<ArgumentOutOfRangeException>(() => manager.UploadFile(big, null, "image/jpeg", true));
             Assert.Equal("FileSize", refused.ParamName);
             shell.Form.Dispose();
+            Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", webPhotos);
         }
 
         [Fact]
@@ -161,6 +163,7 @@ namespace AiO.Tests
         {
             string albums = Path.Combine(m_Folder, "easyshare");
             Directory.CreateDirectory(Path.Combine(albums, "Family"));
+            string easyShareAlbums = Environment.GetEnvironmentVariable("AIO_EASYSHARE_ALBUMS");
             Environment.SetEnvironmentVariable("AIO_EASYSHARE_ALBUMS", albums);
             File.WriteAllText(Path.Combine(m_Folder, "EasyShare.exe"), string.Empty);
             const string key = @"SOFTWARE\Velneto\Velneto EasyShare software";
@@ -192,7 +195,8 @@ namespace AiO.Tests
             }
             finally
             {
-                Registry.LocalMachine.DeleteSubKeyTree(key, false);
+                try { Registry.LocalMachine.DeleteSubKey(key, false); } catch (IOException) { }
+                Environment.SetEnvironmentVariable("AIO_EASYSHARE_ALBUMS", easyShareAlbums);
             }
         }
     }
