@@ -30,6 +30,7 @@ namespace CommonControls
         private Rectangle m_PreviousScrollRegion;
         private Rectangle m_NextScrollRegion;
         private int m_DisplayedTabNumber;
+        private Rectangle m_PagesBounds;
         private EventHandler ChildTextChangeEventHandler;
         private TabControlStyle m_TabControlStyle = TabControlStyle.BlackFade;
         private TabStyle m_TabStyle;
@@ -1006,11 +1007,16 @@ namespace CommonControls
 
                 // Every page is given the same bounds that the presentation layer computed. The
                 // loop casts each child to TabPages, which works because ControlCollection.Add
-                // accepts only TabPages.
-                foreach(TabPages tabPage in Controls)
+                // accepts only TabPages. The fill-docked pages are laid out again at once, so this
+                // is done when the bounds change: under Mono each move repaints the panel.
+                if (tabPageBounds != m_PagesBounds)
                 {
-                    tabPage.Size = tabPageBounds.Size;
-                    tabPage.Location = tabPageBounds.Location;
+                    m_PagesBounds = tabPageBounds;
+                    foreach(TabPages tabPage in Controls)
+                    {
+                        tabPage.Size = tabPageBounds.Size;
+                        tabPage.Location = tabPageBounds.Location;
+                    }
                 }
             }
             catch(Exception ex)
