@@ -39,7 +39,9 @@ namespace Inkjet.Core.OCR
             Best,
             HIGH = Best,
             /// <summary>The default: good quality/size ratio (fast)</summary>
-            Normal = Good
+            Normal = Good,
+            Medium = Better,
+            High = Best
         };
 
         #endregion
