@@ -110,5 +110,22 @@ namespace AiO.Tests
                 listener.Close();
             }
         }
+    
+        [Fact]
+        public void StatisticsProgram_NamedPrinterNotInstalled_UploadsNothingAndExitsWithFailure()
+        {
+            string bin = Path.GetDirectoryName(typeof(DataAggregator).Assembly.Location);
+            ProcessStartInfo start = new ProcessStartInfo("mono", "Quavilor.statistics.exe -name \"No Such Printer\"");
+            start.WorkingDirectory = bin;
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["AIO_PRINTER_DIR"] = m_Dir;
+            start.EnvironmentVariables["AIO_SPOOLER_DIR"] = m_Dir;
+            start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
+            using (Process program = Process.Start(start))
+            {
+                Assert.True(program.WaitForExit(60000));
+                Assert.Equal(255, program.ExitCode); // -1: no printer's data was uploaded
+            }
+        }
     }
 }
