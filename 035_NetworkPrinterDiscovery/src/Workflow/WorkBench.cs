@@ -5,7 +5,8 @@ namespace NetworkPrinterDiscovery.Workflow
 {
     /// <summary>
     /// The setup utility's work bench: each page its workflow switches to is shown in the main
-    /// window, with its heading text and its navigate actions on the strips.
+    /// window, with its heading text and its navigate actions on the strips; when the last
+    /// workflow finishes (Done or Cancel) the window closes.
     /// </summary>
     public class WorkBench : WorkBenchBase
     {
@@ -41,6 +42,21 @@ namespace NetworkPrinterDiscovery.Workflow
             if (windowManager != null)
             {
                 windowManager.Show(form.Form);
+            }
+        }
+
+        protected override void OnWorkflowFinished(object sender, WorkflowFinishedEventArgs args)
+        {
+            base.OnWorkflowFinished(sender, args);
+            if (CurrentWorkflow != null)
+            {
+                return;
+            }
+
+            IWindowManager windowManager = ApplicationManager.ServiceProvider.GetService<IWindowManager>();
+            if (windowManager != null && windowManager.MainForm != null)
+            {
+                windowManager.MainForm.Close();
             }
         }
     }

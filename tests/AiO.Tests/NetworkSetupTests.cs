@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Inkjet.Configuration.AiO;
+using Inkjet.Hardware;
+using Microsoft.Win32;
+using NetworkPrinterDiscovery;
+using NetworkPrinterDiscovery.Utility;
+using Stubs.Printer;
+using Xunit;
+
+namespace AiO.Tests
+{
+    /// <summary>
+    /// The network printer setup against the stand-ins: the discovery service (a file in
+    /// $AIO_SERVICES_DIR and its device list), the printer behind the SDK and the spooler.
+    /// </summary>
+    [Collection("ProductConfig")]
+    public class NetworkSetupTests : IDisposable
+    {
+        private const string Model = "Velneto AiO 5260";
+        private const string InstallKey = @"SOFTWARE\Quavilor Inkjet\Quavilor AiO Software";
+
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "aio-netsetup-" + Guid.NewGuid().ToString("N"));
+        private readonly object m_InstallDir;
+        private readonly NetworkPrinterDiscoveryManager m_Manager;
+
+        public NetworkSetupTests()
+        {
+            ShippedConfig.Load();
+            m_Manager = new NetworkPrinterDiscoveryManager();
+            Directory.CreateDirectory(Path.Combine(m_Dir, "services"));
+            Directory.CreateDirectory(Path.Combine(m_Dir, "Software"));
+            Directory.CreateDirectory(Path.Combine(m_Dir, "PrinterDriver2"));
+            foreach (string driverFile in new[] { "spaio2.inf", "spaio2xps.inf", "DPINST.EXE" })
+            {
+                File.WriteAllText(Path.Combine(m_Dir, "PrinterDriver2", driverFile), string.Empty);
+            }
+            File.WriteAllText(Path.Combine(m_Dir, "services", m_Manager.DiscoveryServiceName), "4\n");
+            File.WriteAllText(Path.Combine(m_Dir, "spooler.txt"), string.Empty);
+            Environment.SetEnvironmentVariable("AIO_SERVICES_DIR", Path.Combine(m_Dir, "services"));
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Dir);
+            Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", m_Dir);
+
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                m_InstallDir = key.GetValue("InstallDir");
+                key.SetValue("InstallDir", Path.Combine(m_Dir, "Software") + "/");
+            }
+
+            ModelMapElement model = new ModelMapElement();
+            model.Name = Model;
+            model.DriverName = Model;
+            model.ProductName = Model;
+            model.Vid = "0x1A2B";
+            model.Pid = "0x5260";
+            model.SDKName = "Tron";
+            ModelConfigurationService.Instance.Register(model);
+            PrinterSdkStandIn.Install();
+
+            m_Manager.DevicesXmlFile = Path.Combine(m_Dir, "Devices.xml");
+            File.WriteAllText(m_Manager.DevicesXmlFile,
+                "<devicelist><device><friendlyname>Office printer</friendlyname>" +
+                "<service><class>printer</class><hostname>VELNETO5260</hostname><ipv4address>127.0.0.1</ipv4address>" +
+                "<pid>0x5260</pid><port>9100</port><product>" + Model + "</product><usb_MDL>" + Model + "</usb_MDL>" +
+                "<usb_MFG>Velneto</usb_MFG><usb_SN>SN0260</usb_SN><vid>0x1A2B</vid><service_name>printer</service_name></service>" +
+                "<service><class>scanner</class><hostname>VELNETO5260</hostname><ipv4address>127.0.0.1</ipv4address>" +
+                "<pid>0x5260</pid><usb_SN>SN0260</usb_SN><vid>0x1A2B</vid><service_name>scanner</service_name></service>" +
+                "</device></devicelist>");
+        }
+
+        public void Dispose()
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                if (m_InstallDir != null)
+                {
+                    key.SetValue("InstallDir", m_InstallDir);
+                }
+                else
+                {
+                    key.DeleteValue("InstallDir", false);
+                }
+            }
+            Environment.SetEnvironmentVariable("AIO_SERVICES_DIR", null);
+            Directory.Delete(m_Dir, true);
+        }
+
+        [Fact]
+        public void ANetworkPrinterOfTheDeviceListIsInstalledIntoTheSpooler()
+        {
+            List<NetworkPrinter> printers = m_Manager.GetNotConfiguredNetworkPrinters(true);
+            NetworkPrinter printer = Assert.Single(printers);
+            Assert.Equal("Office printer", printer.FriendlyName);
+            Assert.Equal("VELNETO5260.local", printer.HostName);
+
+            m_Manager.InstallPrinter(printer);
+
+            Assert.Contains("printer|Office printer|" + Model + "|IP_VELNETO5260.local|SN0001", File.ReadAllLines(Path.Combine(m_Dir, "spooler.txt")));
+            Assert.True(NetworkPrinterDiscoveryManager.IsPrinterInstalled(printer));
+            Assert.Empty(m_Manager.GetNotConfiguredNetworkPrinters(true));
+        }
+
+        [Fact]
+        public void WithoutTheDiscoveryServiceThePrintersAreRefused()
+        {
+            File.Delete(Path.Combine(m_Dir, "services", m_Manager.DiscoveryServiceName));
+
+            Assert.False(m_Manager.IsDiscoveryServiceInstalled);
+            Assert.Throws<DiscoveryServiceException>(() => m_Manager.GetNetworkPrinters());
+        }
+
+        [Fact]
+        public void VepReportsThePrintersResultAndBlockedPort()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "spooler.txt"), "printer|" + Model + "|" + Model + "|USB001|SN0001\n");
+            PrinterSdkStandIn.Save("printerName", Model);
+            PrinterSdkStandIn.Save("VEPResult", "4103,5357");
+            VEPInfo info = new VEPInfo();
+
+            Assert.True(VEPUtility.DoVEP(Model, ref info));
+
+            Assert.Equal(VEPError.e4103, info.ErrorCode);
+            Assert.Equal("5357", info.ErrorPort);
+        }
+    }
+}
