@@ -36,7 +36,12 @@ namespace Inkjet.Core.OCR
             /// <summary>Better quality/size ratio (slow)</summary>
             Better,
             /// <summary>Best quality/size ratio (slow)</summary>
-            Best
+            Best,
+            HIGH = Best,
+            /// <summary>The default: good quality/size ratio (fast)</summary>
+            Normal = Good,
+            Medium = Better,
+            High = Best
         };
 
         #endregion
