@@ -111,6 +111,19 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void AStoppedDiscoveryServiceIsStartedBeforeTheSearch()
+        {
+            string service = Path.Combine(m_Dir, "services", m_Manager.DiscoveryServiceName);
+            File.WriteAllText(service, "1\n");
+            Assert.False(m_Manager.IsDiscoveryServiceRunning);
+
+            DiscoveryUtility.StartService(m_Manager.DiscoveryServiceName, 5000);
+
+            Assert.Equal("4", File.ReadAllText(service).Trim());
+            Assert.True(m_Manager.IsDiscoveryServiceRunning);
+        }
+
+        [Fact]
         public void VepReportsThePrintersResultAndBlockedPort()
         {
             File.WriteAllText(Path.Combine(m_Dir, "spooler.txt"), "printer|" + Model + "|" + Model + "|USB001|SN0001\n");
