@@ -20,17 +20,27 @@ namespace WebPhotoStore
     {
         private static readonly string[] ImageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff" };
 
+        private readonly string m_Service;
+
         public LocalPhotoStore(string service)
         {
-            string root = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
-            if (string.IsNullOrEmpty(root))
-                root = ConfigurationManager.AppSettings["WebPhotoStandInFolder"];
-            if (string.IsNullOrEmpty(root))
-                root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebPhotos");
-            Folder = Path.Combine(root, service);
+            m_Service = service;
         }
 
-        public string Folder { get; private set; }
+        /// <summary>The service's folder under the root as the setting names it now (a client made
+        /// before the setting changed follows it).</summary>
+        public string Folder
+        {
+            get
+            {
+                string root = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
+                if (string.IsNullOrEmpty(root))
+                    root = ConfigurationManager.AppSettings["WebPhotoStandInFolder"];
+                if (string.IsNullOrEmpty(root))
+                    root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebPhotos");
+                return Path.Combine(root, m_Service);
+            }
+        }
 
         private string TokenFile { get { return Path.Combine(Folder, "tokens.txt"); } }
 
