@@ -28,6 +28,12 @@ namespace AiO.Tests
         public NetworkSetupTests()
         {
             ShippedConfig.Load();
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                m_InstallDir = key.GetValue("InstallDir");
+                key.SetValue("InstallDir", Path.Combine(m_Dir, "Software") + "/");
+            }
+
             m_Manager = new NetworkPrinterDiscoveryManager();
             Directory.CreateDirectory(Path.Combine(m_Dir, "services"));
             Directory.CreateDirectory(Path.Combine(m_Dir, "Software"));
@@ -41,12 +47,6 @@ namespace AiO.Tests
             Environment.SetEnvironmentVariable("AIO_SERVICES_DIR", Path.Combine(m_Dir, "services"));
             Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Dir);
             Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", m_Dir);
-
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
-            {
-                m_InstallDir = key.GetValue("InstallDir");
-                key.SetValue("InstallDir", Path.Combine(m_Dir, "Software") + "/");
-            }
 
             ModelMapElement model = new ModelMapElement();
             model.Name = Model;
