@@ -6,3 +6,4 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TorraTo")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOPrinterTools")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOHomeCenter")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetworkPrinterDiscovery")]

@@ -172,7 +172,8 @@ namespace Inkjet.DeviceSettings
 		Email,
 		ESS,
 		Other,
-		Save = File, SendToAppNoPreview = Other,
+		Save = File, SendToAppNoPreview = Other, OpenApp = Other,
+		EasyShare = ESS,
 	}
 
 	public enum ItemTypeEnum
@@ -194,7 +195,10 @@ namespace Inkjet.DeviceSettings
 		Copy,
 		ScanTo,
 		Video,
-		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video,
+		// A scan cropped on the fix-scan page.
+		ScanCrop,
+		Hp480Printer = Copy, ScanDevice = Scan, VideoDevice = Video, VideoPrinting = Video,
+		Printing = Print, ScanToApp = ScanTo,
 	}
 
 	public enum PictureContentType

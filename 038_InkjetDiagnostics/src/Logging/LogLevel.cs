@@ -64,10 +64,26 @@ namespace Inkjet.Diagnostics.Logging
 		LV3 = 3,
 	}
 
+	public enum Verbosity
+	{
+		level3 = 3,
+	}
+
+	public enum DiagnosticsFlag
+	{
+		Exception = 4,
+	}
+
 	public enum Priority
 	{
 		High = 3,
 		Critical = 4,
+	}
+
+	public enum LoggerPriority
+	{
+		High = 3,
+		Highest = 4,
 	}
 
 	public enum LogLevels
