@@ -3,10 +3,17 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Essentials.Package;
+using System.Collections.Generic;
+using CommonControls.Forms;
 using Inkjet.Core;
 using Inkjet.Core.Workflow;
-using Inkjet.Flickr;
+using Inkjet.Core.Regions;
+using Inkjet.Core.Settings;
 using Inkjet.HomeCenter.Workflow;
+using FileOperator = Essentials.Package.FileOperator;
+using GetApplicationsForm = Inkjet.Tools.GetApplicationsForm;
+using PreferredApplicationsHelper = Inkjet.IO.PreferredApplicationsHelper;
+using Microsoft.Win32;
 using Inkjet.Tools;
 using Xunit;
 
@@ -30,6 +37,24 @@ namespace AiO.Tests
             return null;
         }
 
+        /// <summary>A settings panel as the web packages add to "HCSettingsRegion".</summary>
+        public class SettingsPanel : UserControl, IHCSettings
+        {
+            public string Shown;
+            public string Edited;
+            public string Saved;
+
+            public void Edit(string value)
+            {
+                Edited = value;
+                ServiceLocator.Current.GetService<IHCSettingsChanged>().Changed(this);
+            }
+
+            public void LoadSetting() { Shown = Saved; Edited = Saved; }
+
+            public void SaveSetting() { Saved = Edited; }
+        }
+
         [Fact]
         public void HomeCenterSettingsOkSavesWhatTheSettingsPanelsChanged()
         {
@@ -39,26 +64,88 @@ namespace AiO.Tests
             shell.Workflows.Add("HomeCenterSettingsWorkflow", settings);
             shell.Run();
             new ToolsPackage().SetUp(shell.Container);
-            new FlickrPackage().SetUp(shell.Container);
-            FlickrMediaSource source = shell.Container.Resolve<FlickrMediaSource>();
+            var panel = new SettingsPanel { Saved = "before" };
+            ServiceLocator.Current.GetService<IRegionManager>().Regions[HomeCenterSettingsForm.SettingsRegion].Add(panel);
+            IWorkBench workbench = ServiceLocator.Current.GetService<IWorkBench>();
 
-            ServiceLocator.Current.GetService<IWorkBench>().StartWorkflow("HomeCenterSettingsWorkflow");
+            workbench.StartWorkflow("HomeCenterSettingsWorkflow");
             Assert.IsType<HomeCenterSettingsForm>(shell.Workspace.Controls[0]);
-            FlickrSettingsPanel panel = Find<FlickrSettingsPanel>(shell.Workspace);
-            CheckBox show = panel.Controls.Find("m_ShowFlickrCheckbox", true).OfType<CheckBox>().First();
-            bool wanted = !show.Checked;
-            show.Checked = wanted;
+            Assert.Equal("before", panel.Shown);
+            panel.Edit("after");
             settings.Pages["HCSettings"].FinishCommand.Execute(settings);
-
             Assert.False(settings.IsRunning);
-            Assert.Equal(wanted, source.Enable);
-            show.Checked = !wanted;
-            panel.SaveSetting();
+            Assert.Equal("after", panel.Saved);
 
-            ServiceLocator.Current.GetService<IWorkBench>().StartWorkflow("HomeCenterSettingsWorkflow");
+            workbench.StartWorkflow("HomeCenterSettingsWorkflow");
             settings.Pages["HCSettings"].CancelCommand.Execute(settings);
             Assert.False(settings.IsRunning);
             shell.Form.Dispose();
+        }
+
+        [Fact]
+        public void TheProgramListTakesNoMoreProgramsThanItsMaximum()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "aio-programs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            List<Inkjet.DeviceSettings.Application> saved = PreferredApplicationsHelper.GetPreferredApplications();
+            var chosen = new List<Inkjet.DeviceSettings.Application>();
+            for (int i = 0; i < 18; i++)
+            {
+                string path = Path.Combine(folder, "chosen" + i + ".exe");
+                File.WriteAllText(path, string.Empty);
+                chosen.Add(new Inkjet.DeviceSettings.Application { Path = path, Nickname = "chosen" + i, FileTypes = string.Empty });
+            }
+            // One more program installed on this machine, as Windows lists it.
+            string installed = Path.Combine(folder, "aiotoolsviewer.exe");
+            File.WriteAllText(installed, string.Empty);
+            const string appPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\aiotoolsviewer.exe";
+            Registry.LocalMachine.CreateSubKey(appPath).SetValue(string.Empty, installed);
+            Registry.ClassesRoot.CreateSubKey(@"Applications\aiotoolsviewer.exe\shell\open").Close();
+            PreferredApplicationsHelper.SavePreferredApplications(chosen);
+            var refusals = new List<string>();
+            var closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (open is MessageForm)
+                    {
+                        refusals.Add(open.Text);
+                        open.Close();
+                    }
+                }
+            };
+            try
+            {
+                using (var form = new GetApplicationsForm())
+                {
+                    form.Show();
+                    closer.Start();
+                    var tree = (CommonControls.List.TreeList)form.Controls.Find("m_ProgramsTreeView", true)[0];
+                    Button add = (Button)form.Controls.Find("m_AddButton", true)[0];
+                    Assert.Equal(18, form.SelectedApplications.Count);
+
+                    tree.SelectedNode = tree.Nodes.Cast<CommonControls.List.TreeNode>()
+                        .SelectMany(root => root.ChildNodes.Cast<CommonControls.List.TreeNode>())
+                        .First(node => ((Inkjet.DeviceSettings.Application)node.Tag).Path == installed);
+                    add.PerformClick();
+                    Assert.Equal(18, form.SelectedApplications.Count);
+                    Assert.Single(refusals);
+
+                    form.SelectedApplications.RemoveAt(0);
+                    add.PerformClick();
+                    Assert.Equal(installed, form.SelectedApplications[17].Path);
+                    Assert.Single(refusals);
+                }
+            }
+            finally
+            {
+                closer.Dispose();
+                PreferredApplicationsHelper.SavePreferredApplications(saved);
+                Registry.LocalMachine.DeleteSubKeyTree(appPath, false);
+                Registry.ClassesRoot.DeleteSubKeyTree(@"Applications\aiotoolsviewer.exe", false);
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
