@@ -7,5 +7,7 @@ namespace Inkjet.Printing
     {
         Top,
         Bottom,
+        Auto,
+        TopTray = Top, DefaultTray = Top,
     }
 }

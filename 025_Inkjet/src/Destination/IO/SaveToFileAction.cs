@@ -141,7 +141,7 @@ namespace Inkjet.Destination.IO
             set { m_DocumentGraphic = value; }
         }     
 
-        protected virtual void PrepareExecute(List<Image> images)
+        protected override void PrepareExecute(IList<Image> images)
         {
             base.PrepareExecute(images);
 
@@ -242,7 +242,7 @@ namespace Inkjet.Destination.IO
              // message.
              if (RemoteTimeout)
              {
-                 ThreadException = new Exceptions(null, Resources.ErrorMsgSaveToFileTimeout, ErrorCode.SaveToFileTimeout);
+                 ThreadException = new Exceptions(null, Inkjet.IO.Properties.Resources.ErrorMsgSaveToFileTimeout, ErrorCode.SaveToFileTimeout);
              }
 
 
