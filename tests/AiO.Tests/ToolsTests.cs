@@ -14,6 +14,10 @@ using FileOperator = Essentials.Package.FileOperator;
 using GetApplicationsForm = Inkjet.Tools.GetApplicationsForm;
 using PreferredApplicationsHelper = Inkjet.IO.PreferredApplicationsHelper;
 using Microsoft.Win32;
+using Inkjet.Hardware;
+using DeviceSettings = Inkjet.DeviceSettings.DeviceSettings;
+using ManualResetEvent = System.Threading.ManualResetEvent;
+using ScanSettingsToFile = Inkjet.DeviceSettings.ScanSettingsToFile;
 using Inkjet.Tools;
 using Xunit;
 
@@ -145,6 +149,74 @@ namespace AiO.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(appPath, false);
                 Registry.ClassesRoot.DeleteSubKeyTree(@"Applications\aiotoolsviewer.exe", false);
                 Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>The printer tools' workflow the settings page's actions run in.</summary>
+        private class PrinterToolsWorkflow : Inkjet.Windows.Workflow.WorkflowBase
+        {
+        }
+
+        [Fact]
+        public void ScanSettingsPageSavesThePictureNameToTheSettingsFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "aio-scansettings-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string printerDir = Environment.GetEnvironmentVariable("AIO_PRINTER_DIR");
+            string spoolerDir = Environment.GetEnvironmentVariable("AIO_SPOOLER_DIR");
+            Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", dir);
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", dir);
+            File.WriteAllLines(Path.Combine(dir, "spooler.txt"), new[]
+            {
+                "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001",
+                "port|USB001|0|||",
+                "default|Velneto AiO 5250",
+            });
+            Stubs.Printer.PrinterSdkStandIn.Install();
+            ScanSettingsToFile before = DeviceSettings.GetScanSettings();
+            var shell = new CoreShell();
+            shell.Run();
+            new Essentials.Package.TalnoTra().SetUp(shell.Container);
+            var hardware = new HardwareManager();
+            shell.Container.Register<IHardwareManager>(hardware);
+            var initialized = new ManualResetEvent(false);
+            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
+            hardware.AiOPrinters.Initialize(string.Empty);
+            Assert.True(initialized.WaitOne(20000));
+            for (int i = 0; i < 100 && hardware.AiOPrinters.CurrentPrinter.ConnectionStatus != ConnectionStatus.Connected; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            var messages = new List<string>();
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != shell.Form).ToList())
+                {
+                    messages.Add(string.Join(" ", open.Controls.Cast<Control>().Select(c => c.Text)));
+                    open.Close();
+                }
+            };
+            closer.Start();
+            try
+            {
+                shell.Container.Resolve<IWorkflowPageContent>("BRAVOVANScanSettingPresenter").Show();
+                var form = (WorkflowForm)shell.Workspace.Controls[0];
+                form.Controls.Find("m_BaseNamePicTextBox", true)[0].Text = "Holiday";
+                form.AcceptAction.DoAction(new PrinterToolsWorkflow());
+
+                Assert.Empty(messages);
+                Assert.Equal("Holiday", DeviceSettings.GetScanSettings().PictureBaseName);
+            }
+            finally
+            {
+                closer.Dispose();
+                DeviceSettings.SetScanSettings(before);
+                hardware.AiOPrinters.Dispose();
+                shell.Form.Dispose();
+                Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", printerDir);
+                Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", spoolerDir);
+                Directory.Delete(dir, true);
             }
         }
 
