@@ -177,6 +177,8 @@ namespace AiO.Tests
             var shell = new CoreShell();
             shell.Run();
             new Essentials.Package.TalnoTra().SetUp(shell.Container);
+            // The SKU configuration's family, also on a copy of the model another test registered bare.
+            ModelConfigurationHelper.GetModelConfiguration("Velneto AiO 5250").Family = "Tron";
             var hardware = new HardwareManager();
             shell.Container.Register<IHardwareManager>(hardware);
             var initialized = new ManualResetEvent(false);
