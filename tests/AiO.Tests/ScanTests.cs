@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Inkjet.Core;
 using Inkjet.Core.Tray;
 using Inkjet.Core.Workflow;
+using Inkjet.DeviceSettings;
 using Inkjet.Scan;
 using Inkjet.Scan.PresentationModel;
 using Xunit;
@@ -112,6 +113,65 @@ namespace AiO.Tests
             {
                 Assert.True(File.Exists(element.Path));
             }
+        }
+
+        /// <summary>The printer as the scan button names it: USB, its model's ids, the scanner's driver number.</summary>
+        private const string Device = "<devicelist><device><usb><vid>1A2B</vid><pid>5250</pid><sn>SN0001</sn><DriverId>0001</DriverId></usb></device></devicelist>";
+
+        /// <summary>Runs a scan-to request on the host's own service object, as its IPC endpoint does.</summary>
+        private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder)
+        {
+            // The host finds its data (the shipped scan settings) in the install folder.
+            string keyPath = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareRegKeyPath", string.Empty);
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(keyPath);
+            object installDir = key.GetValue("InstallDir");
+            key.SetValue("InstallDir", AppDomain.CurrentDomain.BaseDirectory);
+            string settingsFile = DeviceSettings.ScanToSettingsFile;
+            string saved = File.ReadAllText(settingsFile);
+            try
+            {
+                ScanSettingsToFile settings = DeviceSettings.GetScanSettings(true);
+                settings.PictureLocation = pictureFolder;
+                settings.PicturePromptForFilename = false;
+                settings.PictureSaveInNewFolder = false;
+                DeviceSettings.SetScanSettings(settings);
+                // The host's main window, whose thread runs the save (its message loop in the program).
+                Assert.NotEqual(IntPtr.Zero, global::AiOHostService.MainThreadForm.Instance.Handle);
+                return new global::AiOHostService.AiOHostService().OnScanTo(Device, scanTo,
+                    Inkjet.Automation.ScanType.Color, Inkjet.Automation.ScanMode.Picture, 0);
+            }
+            finally
+            {
+                File.WriteAllText(settingsFile, saved);
+                if (installDir == null)
+                {
+                    key.DeleteValue("InstallDir");
+                }
+                else
+                {
+                    key.SetValue("InstallDir", installDir);
+                }
+                key.Close();
+            }
+        }
+
+        [Fact]
+        public void Scan_button_to_file_saves_the_photo_in_the_picture_folder()
+        {
+            PutPhotosOnPlaten();
+            string folder = Path.Combine(m_Folder, "saved");
+            Directory.CreateDirectory(folder);
+
+            Assert.Equal(0, ScanTo(Inkjet.Automation.ScanTo.File, folder));
+            // One picture for each photo on the platen.
+            Assert.Equal(2, Directory.GetFiles(folder, "*.jpg").Length);
+        }
+
+        [Fact]
+        public void Scan_button_to_a_destination_the_host_has_not_is_refused()
+        {
+            PutPhotosOnPlaten();
+            Assert.Equal(-8, ScanTo(Inkjet.Automation.ScanTo.Email, m_Folder));
         }
     }
 }
