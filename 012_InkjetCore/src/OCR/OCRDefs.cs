@@ -38,6 +38,8 @@ namespace Inkjet.Core.OCR
             /// <summary>Best quality/size ratio (slow)</summary>
             Best,
             HIGH = Best,
+            /// <summary>The default: good quality/size ratio (fast)</summary>
+            Normal = Good,
             Medium = Better,
             High = Best
         };
