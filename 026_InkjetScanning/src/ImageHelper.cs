@@ -309,6 +309,7 @@ namespace Inkjet.Scanning
                                                            LogCategory.Error, typeof(ImageHelper));
                             bitmap.Save(newFileName, jgpEncoder, myEncoderParameters);
                         }
+                        WriteTiffResolution(newFileName, dpi);
                     }
                 }
             }
@@ -319,6 +320,70 @@ namespace Inkjet.Scanning
             }
 
             return newFileName;
+        }
+
+        /// <summary>
+        /// Mono's GDI+ writes TIFFs without resolution tags: when the file reads back without one,
+        /// its first directory is rewritten at the end of the file with XResolution, YResolution
+        /// and ResolutionUnit (inch) added. Little-endian files only, as GDI+ writes them here.
+        /// </summary>
+        private static void WriteTiffResolution(string path, int dpi)
+        {
+            using (Image image = Image.FromFile(path))
+            {
+                if (image.HorizontalResolution > 0)
+                {
+                    return;
+                }
+            }
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite))
+            {
+                BinaryReader reader = new BinaryReader(stream);
+                if (reader.ReadUInt16() != 0x4949 || reader.ReadUInt16() != 42)
+                {
+                    return;
+                }
+                uint ifd = reader.ReadUInt32();
+                stream.Position = ifd;
+                int count = reader.ReadUInt16();
+                System.Collections.Generic.SortedDictionary<ushort, byte[]> entries = new System.Collections.Generic.SortedDictionary<ushort, byte[]>();
+                for (int i = 0; i < count; i++)
+                {
+                    byte[] entry = reader.ReadBytes(12);
+                    entries[BitConverter.ToUInt16(entry, 0)] = entry;
+                }
+                uint next = reader.ReadUInt32();
+
+                long end = (stream.Length + 1) & ~1L;
+                uint rational = (uint)end;
+                entries[282] = TiffEntry(282, 5, 1, rational);
+                entries[283] = TiffEntry(283, 5, 1, rational);
+                entries[296] = TiffEntry(296, 3, 1, 2);
+                BinaryWriter writer = new BinaryWriter(stream);
+                stream.Position = end;
+                writer.Write((uint)dpi);
+                writer.Write(1u);
+                uint newIfd = (uint)stream.Position;
+                writer.Write((ushort)entries.Count);
+                foreach (byte[] entry in entries.Values)
+                {
+                    writer.Write(entry);
+                }
+                writer.Write(next);
+                stream.Position = 4;
+                writer.Write(newIfd);
+                writer.Flush();
+            }
+        }
+
+        private static byte[] TiffEntry(ushort tag, ushort type, uint count, uint value)
+        {
+            byte[] entry = new byte[12];
+            BitConverter.GetBytes(tag).CopyTo(entry, 0);
+            BitConverter.GetBytes(type).CopyTo(entry, 2);
+            BitConverter.GetBytes(count).CopyTo(entry, 4);
+            BitConverter.GetBytes(value).CopyTo(entry, 8);
+            return entry;
         }
 
         #region private function

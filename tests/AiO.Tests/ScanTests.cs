@@ -163,8 +163,19 @@ namespace AiO.Tests
             Directory.CreateDirectory(folder);
 
             Assert.Equal(0, ScanTo(Inkjet.Automation.ScanTo.File, folder));
-            // One picture for each photo on the platen.
-            Assert.Equal(2, Directory.GetFiles(folder, "*.jpg").Length);
+            // One picture for each photo on the platen, cut to the photo.
+            string[] files = Directory.GetFiles(folder, "*.jpg");
+            Assert.Equal(2, files.Length);
+            foreach (string file in files)
+            {
+                using (Bitmap bitmap = new Bitmap(file))
+                {
+                    // The 100 dpi photos of 300x200 and 200x300 pixels, scanned at 300 dpi.
+                    Assert.InRange(Math.Max(bitmap.Width, bitmap.Height), 860, 960);
+                    Color centre = bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2);
+                    Assert.True(centre.R + centre.G + centre.B < 300, "a photo, not the white page");
+                }
+            }
         }
 
         [Fact]
