@@ -38,7 +38,7 @@ namespace AiOHostService.Properties {
         }
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" />")]
+        [global::System.Configuration.DefaultSettingValueAttribute("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\r\n  <string>CougarBobcat</string>\r\n  <string>Tron</string>\r\n</ArrayOfString>")]
         public global::System.Collections.Specialized.StringCollection NewSettingsFamilyList {
             get {
                 return ((global::System.Collections.Specialized.StringCollection)(this["NewSettingsFamilyList"]));
@@ -46,7 +46,7 @@ namespace AiOHostService.Properties {
         }
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" />")]
+        [global::System.Configuration.DefaultSettingValueAttribute("<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<ArrayOfString xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\r\n  <string>Goya</string>\r\n  <string>Tiger</string>\r\n  <string>Cheetah</string>\r\n  <string>Puma</string>\r\n</ArrayOfString>")]
         public global::System.Collections.Specialized.StringCollection OldSettingsFamilyList {
             get {
                 return ((global::System.Collections.Specialized.StringCollection)(this["OldSettingsFamilyList"]));
