@@ -29,6 +29,7 @@ namespace AiO.Tests
 
         public void Dispose()
         {
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", null);
             try { Directory.Delete(m_Folder, true); } catch (IOException) { }
         }
 
@@ -46,23 +47,50 @@ namespace AiO.Tests
             return new Image(name, path);
         }
 
-        [Fact]
-        public void DestinationPackageRegistersTheFinishPageWhichShowsItsViewWithTheTray()
+        /// <summary>The Finish page as a workflow shows it: registered by its package, in the workspace, with the tray's pictures.</summary>
+        private DestinationPresenter ShowFinishPage(CoreShell shell, params MediaElement[] pictures)
         {
-            var shell = new CoreShell();
             shell.Run();
             IAiOContainer container = ServiceLocator.Current.GetService<IAiOContainer>();
             container.Register<INavigationService>(new Inkjet.NavigatorBar.NavigationService()); // as the navigator bar's package does
             new DestinationPackage().SetUp(container);
-            IMediaElementTray tray = ServiceLocator.Current.GetService<IMediaElementTray>();
-            tray.AddRange(new MediaElement[] { Picture("red", Color.Red), Picture("blue", Color.Blue) });
+            ServiceLocator.Current.GetService<IMediaElementTray>().AddRange(pictures);
 
             var page = (DestinationPresenter)ServiceLocator.Current.GetService<IWorkflowPageContent>("FinishPageContain");
             Assert.True(page.OnShowing());
             page.Show();
+            return page;
+        }
+
+        [Fact]
+        public void DestinationPackageRegistersTheFinishPageWhichShowsItsViewWithTheTray()
+        {
+            var shell = new CoreShell();
+            DestinationPresenter page = ShowFinishPage(shell, Picture("red", Color.Red), Picture("blue", Color.Blue));
             Assert.Same(page.View, shell.Workspace.Controls[0]);
-            Assert.Equal(2, tray.SelectedMediaElements.Count);
+            Assert.Equal(2, ServiceLocator.Current.GetService<IMediaElementTray>().SelectedMediaElements.Count);
             Assert.Equal(2, page.ViewModel.GetSelectedImages().Count);
+            shell.Form.Dispose();
+        }
+
+        [Fact]
+        public void PrintOnTheFinishPagePrintsEachPictureOnA4x6PageOfTheDefaultPrinter()
+        {
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", m_Folder);
+            var shell = new CoreShell();
+            DestinationPresenter page = ShowFinishPage(shell, Picture("red", Color.Red), Picture("blue", Color.Blue));
+            page.ViewModel.ModelPrintAndPreview.Do(null);
+
+            string[] pages = Directory.GetFiles(Path.Combine(m_Folder, "printed"));
+            Array.Sort(pages);
+            Assert.Equal(new[] { "job1-page1.png", "job1-page2.png" }, Array.ConvertAll(pages, Path.GetFileName));
+            using (Bitmap first = new Bitmap(pages[0]))
+            using (Bitmap second = new Bitmap(pages[1]))
+            {
+                Assert.Equal(new Size(410, 610), first.Size); // borderless 4x6 at the stand-in's 100 dpi
+                Assert.Equal(Color.Red.ToArgb(), first.GetPixel(205, 305).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), second.GetPixel(205, 305).ToArgb());
+            }
             shell.Form.Dispose();
         }
 
