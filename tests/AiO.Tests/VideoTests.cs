@@ -6,6 +6,11 @@ using System.Windows.Forms;
 using Inkjet.Core;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media.VideoOperation;
+using Inkjet.Core.Statistics;
+using Inkjet.Core.Tray;
+using Inkjet.Core.Workflow;
+using Inkjet.Diagnostics;
+using Inkjet.VideoPrinting;
 using Inkjet.VideoPrinting.VideoPlayback;
 using Xunit;
 
@@ -26,13 +31,14 @@ namespace AiO.Tests
             ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
         }
 
-        // One second of red, then one of blue, at 10 frames a second (made with ffmpeg).
+        // One second of red, then one of blue, at 10 frames a second (made with ffmpeg, H.264:
+        // the thumbnail maker refuses MPEG-4 part 2).
         private static string MakeVideo()
         {
-            string path = Path.Combine(Path.GetTempPath(), "video-test-" + Guid.NewGuid().ToString("N") + ".avi");
+            string path = Path.Combine(Path.GetTempPath(), "video-test-" + Guid.NewGuid().ToString("N") + ".mp4");
             ProcessStartInfo info = new ProcessStartInfo("ffmpeg",
                 "-v error -f lavfi -i color=c=red:s=64x48:r=10:d=1 -f lavfi -i color=c=blue:s=64x48:r=10:d=1 " +
-                "-filter_complex \"[0:v][1:v]concat=n=2:v=1\" -c:v mpeg4 -q:v 2 \"" + path + "\"");
+                "-filter_complex \"[0:v][1:v]concat=n=2:v=1\" -c:v libx264 -pix_fmt yuv420p \"" + path + "\"");
             info.UseShellExecute = false;
             using (Process p = Process.Start(info))
             {
@@ -66,6 +72,112 @@ namespace AiO.Tests
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "not a video");
             Assert.Null(PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("bad.avi", path)));
+            File.Delete(path);
+        }
+    
+        private class ErrorLog : IErrorHandler
+        {
+            public readonly System.Collections.Generic.List<ErrorCode> Codes = new System.Collections.Generic.List<ErrorCode>();
+            public void HandleError(object sender, ErrorCode errorCode, string errorMessage) { Codes.Add(errorCode); }
+        }
+
+        private static void Pump(int milliseconds, Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds && !done())
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// The shell as the home center builds it, the video package set up in it, and the page
+        /// the video workflow shows ("VideoPrintingPageContain"), with the given files in the
+        /// video tray as Browse puts them there (the thumbnail made first, then the element).
+        /// </summary>
+        private static PlaybackPresenter PlaybackPage(ErrorLog errors, params string[] paths)
+        {
+            ShippedConfig.Load();
+            CoreShell shell = new CoreShell();
+            shell.Run();
+            shell.Form.Show();
+            IAiOContainer container = ServiceLocator.Current.GetService<IAiOContainer>();
+            container.Register<Control>("MainForm", shell.Form);
+            container.Register<IErrorHandler>(errors);
+            new VideoPrintingPackage().SetUp(container);
+            // Outside the home center the thumbnail store's folder is not made for us.
+            Directory.CreateDirectory(Path.GetTempPath() + "AiOHomeCenter.exe.1.0.0.0");
+            IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
+            foreach (string path in paths)
+            {
+                VideoMediaFile file = new VideoMediaFile(Path.GetFileName(path), path);
+                if (File.Exists(path))
+                {
+                    file.Thumbnail = file.CreateThumbnail();
+                }
+                videoTray.Add(file.CreateMediaElement());
+            }
+            videoTray.Select(videoTray.MediaElements[videoTray.MediaElements.Count - 1]);
+            return (PlaybackPresenter)container.Resolve<IWorkflowPageContent>("VideoPrintingPageContain");
+        }
+
+        private static int FramesCaptured()
+        {
+            string file = DataCollector.DefaultDataCollectionFilePath;
+            if (!File.Exists(file))
+            {
+                return 0;
+            }
+            System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+            document.Load(file);
+            System.Xml.XmlNode node = document.SelectSingleNode("//transmissionValue[dataElementName='NUM_VIDEO_FRAME_CAPTURES']/dataElementValue");
+            return node == null ? 0 : int.Parse(node.InnerText);
+        }
+
+        [Fact]
+        public void PlayingVideoFrameIsCapturedIntoThePictureTray()
+        {
+            string path = MakeVideo();
+            PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
+            IMediaElementTray pictures = ServiceLocator.Current.GetService<IMediaElementTray>();
+            int captured = FramesCaptured();
+            Assert.True(page.OnShowing());
+            page.Show();
+            PlaybackViewModel model = page.VideoModel;
+            Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
+
+            // Play into the blue second, pause, and take the frame shown.
+            model.IsPlaying = true;
+            Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(1.3));
+            model.IsPlaying = false;
+            Assert.False(page.CanGoNext);
+            model.Capture();
+            Pump(3000, () => pictures.MediaElements.Count > 0);
+
+            VideoFrame frame = Assert.IsType<VideoFrame>(Assert.Single(pictures.MediaElements));
+            Color c = frame.Bitmap.GetPixel(32, 24);
+            Assert.True(c.B > 200 && c.R < 60, c.ToString());
+            Assert.True(page.CanGoNext);
+            Assert.Equal(captured + 1, FramesCaptured());
+            page.Hide();
+            page.Reset();
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void VideoThatIsGoneIsDroppedWithTheWarning()
+        {
+            string path = MakeVideo();
+            ErrorLog errors = new ErrorLog();
+            PlaybackPresenter page = PlaybackPage(errors, "/tmp/no-such-video.avi", path);
+            IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
+
+            Assert.True(page.OnShowing());
+
+            Assert.Equal(ErrorCode.VideoElementSomeInValid, Assert.Single(errors.Codes));
+            Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
+            page.Reset();
             File.Delete(path);
         }
     }
