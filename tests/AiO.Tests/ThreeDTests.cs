@@ -5,11 +5,19 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using Inkjet._3DPrinting;
+using Inkjet.Core;
+using Inkjet.Core.Media;
+using Inkjet.Core.Media._3DPrinting;
+using Inkjet.Core.Media.Imaging;
+using Inkjet.Core.Tray;
 using ThreeDPrinting;
 using Xunit;
 
 namespace AiO.Tests
 {
+    [Collection("ProductConfig")]
     public class ThreeDTests
     {
         // A textured scene: smooth gradients plus a few blocks, so a shift has one best match.
@@ -35,8 +43,13 @@ namespace AiO.Tests
         // camera writes it, and loaded back.
         private static Bitmap Taken(DateTime time)
         {
+            return new Bitmap(TakenFile(time, 0, 0, 1));
+        }
+
+        private static string TakenFile(DateTime time, int shiftX, int shiftY, int seed)
+        {
             MemoryStream jpeg = new MemoryStream();
-            using (Bitmap b = Scene(0, 0, 1))
+            using (Bitmap b = Scene(shiftX, shiftY, seed))
             {
                 b.Save(jpeg, ImageFormat.Jpeg);
             }
@@ -55,7 +68,7 @@ namespace AiO.Tests
             result.Write(exif, 0, exif.Length);
             result.Write(plain, 2, plain.Length - 2);
             result.Close();
-            return new Bitmap(path);
+            return path;
         }
 
         [Fact]
@@ -120,6 +133,59 @@ namespace AiO.Tests
                     Assert.Equal(Color.FromArgb(255, 50, 13 * 6, 7 * 8), c);
                 }
             }
+        }
+    
+        /// <summary>
+        /// The 3D workflow's Next: the package set up in the shell registers the service; three
+        /// pictures in the tray (two of one scene taken 10 s apart from a shifted view, one taken
+        /// later); the processing window finds one pair, OK builds its anaglyph, and the tray shows
+        /// it in place of the pictures until it is released.
+        /// </summary>
+        [Fact]
+        public void NextPairsTheTrayPicturesAndBuildsOneAnaglyphPerPair()
+        {
+            ShippedConfig.Load();
+            CoreShell shell = new CoreShell();
+            shell.Run();
+            IAiOContainer container = ServiceLocator.Current.GetService<IAiOContainer>();
+            container.Register<JumpManager>(new JumpManager());
+            new ThreeDPrintingPackage().SetUp(container);
+            I3DPrintingService service = ServiceLocator.Current.GetService<I3DPrintingService>();
+            IMediaElementTray tray = ServiceLocator.Current.GetService<IMediaElementTray>();
+            DateTime t = new DateTime(2026, 5, 1, 10, 0, 0);
+            foreach (string path in new[] { TakenFile(t, 0, 0, 7), TakenFile(t.AddSeconds(10), 20, 10, 7), TakenFile(t.AddSeconds(100), 0, 0, 3) })
+            {
+                ImageMediaFile file = new ImageMediaFile(Path.GetFileName(path), path);
+                file.DateTaken = ExifHelper.GetDateTaken(path);
+                tray.Add(file.CreateMediaElement());
+            }
+
+            // The user presses OK once the pairs are counted.
+            string found = null;
+            Timer clicker = new Timer { Interval = 100 };
+            clicker.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    Control ok = form.Controls.Find("m_OKButton", true).FirstOrDefault();
+                    if (form is Processing3DImageScreen && ok != null && ok.Visible)
+                    {
+                        found = form.Controls.Find("m_XPairsFoundLabel", true)[0].Text;
+                        clicker.Stop();
+                        ((IButtonControl)ok).PerformClick();
+                    }
+                }
+            };
+            clicker.Start();
+            Assert.True(service.Create3DPictures());
+            clicker.Dispose();
+            Assert.Contains("1", found);
+
+            service.LoadImageTray();
+            Inkjet.Core.Media.Image anaglyph = Assert.IsType<Inkjet.Core.Media.Image>(Assert.Single(tray.MediaElements));
+            Assert.Equal(new Size(320, 240), anaglyph.Bitmap.Size);
+            service.ReleaseImageTray();
+            Assert.Equal(3, tray.MediaElements.Count);
         }
     }
 }
