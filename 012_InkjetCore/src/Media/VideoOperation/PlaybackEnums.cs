@@ -3,8 +3,9 @@ using System;
 namespace Inkjet.Core.Media.VideoOperation
 {
     /// <summary>
-    /// Playback speed in 1/128 steps of normal speed; negative values play backwards, and the
-    /// two one-frame values step a single frame. Other names of the same values follow.
+    /// Playback speed in 1/64 steps of normal speed (the player skips speed/64 frames); negative
+    /// values play backwards, and the two one-frame values step a single frame. Other names of
+    /// the same values follow.
     /// </summary>
     public enum PlaySpeed
     {
@@ -17,11 +18,11 @@ namespace Inkjet.Core.Media.VideoOperation
         _256 = 256,
         _512 = 512,
 
-        PlaySpeed_Normal = _128,
-        Normal = _128,
-        Default = _128,
-        Reverse = _Minus128,
-        X4 = _512,
+        PlaySpeed_Normal = _64,
+        Normal = _64,
+        Default = _64,
+        Reverse = -64,
+        X4 = _256,
     }
 
     /// <summary>
