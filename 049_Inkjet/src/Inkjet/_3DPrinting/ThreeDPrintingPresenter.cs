@@ -31,6 +31,7 @@ namespace Inkjet._3DPrinting
                 IRegionManager regionManager = container.Resolve<IRegionManager>();
                 IRegion pagingRegion = regionManager.Regions["Order3DRegion"];
                 Order3DGlassesPanel order3DGlassView = new Order3DGlassesPanel();
+                pagingRegion.Add(order3DGlassView);
                 // Order3DGlassView : end
 
             }
