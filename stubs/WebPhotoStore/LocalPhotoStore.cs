@@ -27,8 +27,8 @@ namespace WebPhotoStore
             m_Service = service;
         }
 
-        /// <summary>The service's folder, found again on each use (a client kept for the whole
-        /// program follows a changed root).</summary>
+        /// <summary>The service's folder under the root as the setting names it now (a client made
+        /// before the setting changed follows it).</summary>
         public string Folder
         {
             get
