@@ -118,6 +118,43 @@ namespace AiO.Tests
         /// <summary>The printer as the scan button names it: USB, its model's ids, the scanner's driver number.</summary>
         private const string Device = "<devicelist><device><usb><vid>1A2B</vid><pid>5250</pid><sn>SN0001</sn><DriverId>0001</DriverId></usb></device></devicelist>";
 
+        /// <summary>
+        /// The thread of the host's main window: the save runs on it (Invoke), so the window is made
+        /// and the requests are run there, whichever thread runs the test.
+        /// </summary>
+        private static readonly System.Collections.Concurrent.BlockingCollection<System.Action> s_HostThread = StartHostThread();
+
+        private static System.Collections.Concurrent.BlockingCollection<System.Action> StartHostThread()
+        {
+            var work = new System.Collections.Concurrent.BlockingCollection<System.Action>();
+            var thread = new System.Threading.Thread(() => { foreach (System.Action action in work.GetConsumingEnumerable()) action(); });
+            thread.IsBackground = true;
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            return work;
+        }
+
+        private static int OnHostThread(Func<int> request)
+        {
+            int result = 0;
+            Exception error = null;
+            using (var done = new System.Threading.ManualResetEvent(false))
+            {
+                s_HostThread.Add(() =>
+                {
+                    try { result = request(); }
+                    catch (Exception e) { error = e; }
+                    done.Set();
+                });
+                done.WaitOne();
+            }
+            if (error != null)
+            {
+                throw error;
+            }
+            return result;
+        }
+
         /// <summary>Runs a scan-to request on the host's own service object, as its IPC endpoint does.</summary>
         private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder)
         {
@@ -135,10 +172,12 @@ namespace AiO.Tests
                 settings.PicturePromptForFilename = false;
                 settings.PictureSaveInNewFolder = false;
                 DeviceSettings.SetScanSettings(settings);
-                // The host's main window, whose thread runs the save (its message loop in the program).
-                Assert.NotEqual(IntPtr.Zero, global::AiOHostService.MainThreadForm.Instance.Handle);
-                return new global::AiOHostService.AiOHostService().OnScanTo(Device, scanTo,
-                    Inkjet.Automation.ScanType.Color, Inkjet.Automation.ScanMode.Picture, 0);
+                return OnHostThread(() =>
+                {
+                    Assert.NotEqual(IntPtr.Zero, global::AiOHostService.MainThreadForm.Instance.Handle);
+                    return new global::AiOHostService.AiOHostService().OnScanTo(Device, scanTo,
+                        Inkjet.Automation.ScanType.Color, Inkjet.Automation.ScanMode.Picture, 0);
+                });
             }
             finally
             {
