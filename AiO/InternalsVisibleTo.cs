@@ -5,4 +5,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Quavilor.statistics")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TorraTo")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOPrinterTools")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOHomeCenter")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetworkPrinterDiscovery")]
