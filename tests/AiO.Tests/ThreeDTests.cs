@@ -165,7 +165,6 @@ namespace AiO.Tests
             Timer clicker = new Timer { Interval = 100 };
             clicker.Tick += (s, e) =>
             {
-                System.IO.File.AppendAllText("/tmp/3d-forms.txt", string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Visible)) + "\n");
                 foreach (Form form in Application.OpenForms)
                 {
                     Control ok = form.Controls.Find("m_OKButton", true).FirstOrDefault();
