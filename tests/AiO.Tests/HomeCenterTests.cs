@@ -12,6 +12,12 @@ using Inkjet.HomeCenter;
 using Inkjet.HomeCenter.Winform;
 using Inkjet.Tray;
 using Stubs.Taskbar;
+using Inkjet.Automation;
+using Inkjet.Core.MediaPreview;
+using Inkjet.Core.Regions;
+using Inkjet.Core.Workflow;
+using Inkjet.Diagnostics;
+using Inkjet.Home.Winform;
 using Xunit;
 
 namespace AiO.Tests
@@ -143,6 +149,132 @@ namespace AiO.Tests
 
             JumpListCreator.Instance.RemoveTasks();
             Assert.False(File.Exists(new TaskbarJumpList("AiOHomeCenter").FilePath));
+        }
+
+        /// <summary>
+        /// Runs AiOHomeCenter's engine as Main does (shipped ProductConfig.xml, the program's
+        /// appCore list, the start-up type and paths of the command line); once the main window is
+        /// up, <paramref name="whileOpen"/> runs on its thread, then every window is closed.
+        /// </summary>
+        private static void RunHomeCenter(System.Action<Form> whileOpen, HomeCenterStartupType startupType = HomeCenterStartupType.Normal, string[] paths = null)
+        {
+            ShippedConfig.Load();
+            string exe = Path.Combine(Path.GetTempPath(), "homecenter-tests", "AiOHomeCenter.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(exe));
+            File.WriteAllText(exe, "");
+            File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "004_InkjetHomeCenter", "App.config"), exe + ".config", true);
+            Inkjet.Configuration.ConfigurationManager.ExePath = exe;
+            ApplicationEnviornment.StartupType = startupType;
+            ApplicationEnviornment.Paths = paths;
+
+            System.Exception failure = null;
+            bool ran = false;
+            s_Answered.Clear();
+            // Questions and messages the program asks while the test works are answered "Yes".
+            var answerer = new System.Windows.Forms.Timer { Interval = 200 };
+            answerer.Tick += (sender, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !s_Answered.Contains(f)).ToList())
+                {
+                    s_Answered.Add(dialog);
+                    dialog.DialogResult = DialogResult.Yes;
+                }
+            };
+            var timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (sender, e) =>
+            {
+                Form main = Application.OpenForms.OfType<ContainerForm>().FirstOrDefault();
+                if (main == null || !main.Visible) return;
+                // A first-start dialog (the 3D sample offer) is closed before the window's own loop runs.
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dialog != null) { dialog.Close(); return; }
+                timer.Stop();
+                ran = true;
+                answerer.Start();
+                try { whileOpen(main); } catch (System.Exception ex) { failure = ex; }
+                answerer.Dispose();
+                foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList()) form.Close();
+            };
+            timer.Start();
+            new AppEngine().Run();
+            timer.Dispose();
+            Assert.True(ran, "the home window did not open");
+            if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
+        private static readonly System.Collections.Generic.List<Form> s_Answered = new System.Collections.Generic.List<Form>();
+
+        /// <summary>Lets the window's thread work until the condition holds (at most 20 s).</summary>
+        private static bool WaitFor(System.Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 20000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        private static T Service<T>(string name = null)
+        {
+            return name == null ? ServiceLocator.Current.GetService<T>() : ServiceLocator.Current.GetService<T>(name);
+        }
+
+        /// <summary>
+        /// The home window opens with its shell: header, home view in the workspace, navigator bar,
+        /// picture and video trays, full-screen preview and error handler.
+        /// </summary>
+        [Fact]
+        public void HomeWindowOpensWithItsShell()
+        {
+            RunHomeCenter(main =>
+            {
+                Assert.Same(main, Service<Control>("HeaderBarView").FindForm());
+                IRegion workspace = Service<IRegionManager>().Regions["WorkspaceRegion"];
+                Assert.IsType<HomeView>(workspace.ActiveViews.Cast<object>().Single());
+                Assert.NotNull(Service<INavigationService>());
+                Assert.NotNull(Service<ITrayViewPresenter>());
+                Assert.NotNull(Service<ITrayViewPresenter>("VideoTrayView"));
+                Assert.NotNull(Service<IMediaPreviewService>());
+                Assert.NotNull(Service<IErrorHandler>());
+            });
+        }
+
+
+
+        /// <summary>
+        /// A request sent over the program's IPC channel (as a second start or the scan service
+        /// sends it) starts the workflow in the running home center.
+        /// </summary>
+        [Fact]
+        public void IpcRequestStartsAWorkflow()
+        {
+            RunHomeCenter(main =>
+            {
+                string url = "ipc://" + IpcUtilities.UserApplicationIpcChannelName + IpcUtilities.GetUserName() + "/" +
+                             IpcUtilities.UserApplicationAutomationObjectName;
+                var caller = new System.Threading.Thread(() =>
+                    ((IVelnetoAiO)System.Activator.GetObject(typeof(IVelnetoAiO), url)).StartWorkflow("tools"));
+                caller.Start();
+                Assert.True(WaitFor(() => Service<IWorkBench>().CurrentWorkflow?.GetType().Name == "ToolsDocumentWorkflow"));
+                caller.Join();
+            });
+        }
+
+        /// <summary>
+        /// An error reported by a part reaches the registered error handler, which shows it in the
+        /// error form.
+        /// </summary>
+        [Fact]
+        public void ErrorIsRecordedAndShown()
+        {
+            RunHomeCenter(main =>
+            {
+                Service<IErrorHandler>().HandleError(this, ErrorCode.FileNotFound, "picture missing");
+
+                Assert.Contains(s_Answered, f => f.GetType().Name.EndsWith("ErrorMessageForm"));
+            });
         }
     }
 }
