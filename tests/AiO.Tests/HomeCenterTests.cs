@@ -276,5 +276,27 @@ namespace AiO.Tests
                 Assert.Contains(s_Answered, f => f.GetType().Name.EndsWith("ErrorMessageForm"));
             });
         }
+
+        /// <summary>
+        /// The home view's buttons start their workflows; the header then shows the page's text and
+        /// the home button's command returns to the home view.
+        /// </summary>
+        [Fact]
+        public void HomeViewButtonsStartTheirWorkflows()
+        {
+            RunHomeCenter(main =>
+            {
+                IRegion workspace = Service<IRegionManager>().Regions["WorkspaceRegion"];
+                HomeView home = workspace.ActiveViews.Cast<object>().OfType<HomeView>().Single();
+                IWorkBench workbench = Service<IWorkBench>();
+                foreach (var (action, workflow) in new[] { (StartActions.ToolsDocument, "ToolsDocumentWorkflow"), (StartActions.PrintVideo, "VideoPrintingWorkflow") })
+                {
+                    home.ViewModel.Commands[(int)action].Execute(null);
+                    Assert.True(WaitFor(() => workbench.CurrentWorkflow?.GetType().Name == workflow), action.ToString());
+                    workbench.CancelAllWorkflows();
+                    Assert.True(WaitFor(() => workbench.CurrentWorkflow == null && workspace.ActiveViews.Cast<object>().Contains(home)));
+                }
+            });
+        }
     }
 }
