@@ -31,8 +31,16 @@ namespace AiO.Tests
                 m_Helper.Kill();
             }
             Environment.SetEnvironmentVariable("AIO_MAIL_OUTBOX", null);
+            // The test process's client channel goes with the test: a program's own channel (the
+            // home center's) takes the same default name "ipc".
+            if (m_Channel != null)
+            {
+                ChannelServices.UnregisterChannel(m_Channel);
+            }
             try { Directory.Delete(m_Folder, true); } catch (IOException) { }
         }
+
+        private IpcChannel m_Channel;
 
         private IAiOHelper StartHelper()
         {
@@ -44,7 +52,8 @@ namespace AiO.Tests
             m_Helper = Process.Start(start);
             if (ChannelServices.GetChannel("ipc") == null)
             {
-                ChannelServices.RegisterChannel(new IpcChannel(), false);
+                m_Channel = new IpcChannel();
+                ChannelServices.RegisterChannel(m_Channel, false);
             }
             IAiOHelper helper = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + channel + "/" + objectName);
             for (int i = 0; ; i++)

@@ -173,6 +173,12 @@ namespace AiO.Tests
                 "default|Velneto AiO 5250",
             });
             Stubs.Printer.PrinterSdkStandIn.Install();
+            // The page offers the installed programs to scan to and needs one: the stand-in lists one.
+            string bin = Path.GetDirectoryName(typeof(ToolsPackage).Assembly.Location);
+            using (System.Diagnostics.Process programs = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(bin, "InstalledPrograms.exe") + "\" /bin/sh") { UseShellExecute = false }))
+            {
+                Assert.True(programs.WaitForExit(60000));
+            }
             ScanSettingsToFile before = DeviceSettings.GetScanSettings();
             var shell = new CoreShell();
             shell.Run();
