@@ -115,6 +115,9 @@ namespace AiO.Tests
 
             Assert.True(done.WaitOne(10000));
             Assert.Equal(new[] { "b.png", "img9.png", "img10.png" }, model.NamesWhen("b.png", "img9.png", "img10.png"));
+            // The model raises BrowseCompleted first and then, on the same worker, sets the order back
+            // to name A-Z: the user's sort comes after that.
+            Thread.Sleep(500);
 
             model.Sort("namedesc");
             Assert.Equal(new[] { "img10.png", "img9.png", "b.png" }, model.NamesWhen("img10.png", "img9.png", "b.png"));
