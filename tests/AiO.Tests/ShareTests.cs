@@ -143,6 +143,9 @@ namespace AiO.Tests
             var package = new Inkjet.GoogleDoc.GoogleDocPackage();
             ((Inkjet.Core.Packages.IPackage)package).SetUp(ServiceLocator.Current.GetService<IAiOContainer>());
             var manager = Inkjet.GoogleDoc.GoogleDocManager.Instance;
+            // The manager is made once per process and takes the tray then; in the program there is
+            // one tray, here an earlier test's shell may have had its own.
+            typeof(Inkjet.GoogleDoc.GoogleDocManager).GetMethod("InitializeMediaTray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(manager, null);
             manager.Login("dora@example.org", "secret");
 
             manager.Upload("Receipts", false);
