@@ -3,8 +3,58 @@ using Inkjet.Core;
 using Inkjet.Core.Regions;
 using Inkjet.Core.Workflow;
 
+[assembly: AiO.Tests.ForgetMainForm]
+
 namespace AiO.Tests
 {
+    /// <summary>
+    /// Each test starts with no window, as a new process does: the UI dispatcher keeps the first
+    /// form it meets for the rest of the process, and the form of an earlier test has no thread
+    /// left to run its calls. The shell's form is the dispatcher's window once it is made.
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Assembly)]
+    public class ForgetMainFormAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+    {
+        public override void Before(System.Reflection.MethodInfo methodUnderTest)
+        {
+            Use(null);
+        }
+
+        public static void Use(Form mainForm)
+        {
+            System.Type type = typeof(Inkjet.Core.Events.DispatcherProxy);
+            object dispatcher = mainForm == null ? System.Activator.CreateInstance(type, true)
+                : type.GetConstructor(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(Form) }, null).Invoke(new object[] { mainForm });
+            type.GetField("m_Dispatcher", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, dispatcher);
+        }
+    }
+
+    /// <summary>
+    /// A window thread of its own, as a program's Main has: the test threads are reused, and a
+    /// message an earlier test's window left in a thread's queue would end the next modal loop.
+    /// The windows the thread leaves open are closed with it.
+    /// </summary>
+    public static class UiThread
+    {
+        public static void Run(System.Action action)
+        {
+            System.Exception error = null;
+            var thread = new System.Threading.Thread(() =>
+            {
+                try { action(); } catch (System.Exception ex) { error = ex; }
+                // The thread's windows end with it, as a program's do when it exits.
+                foreach (Form form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                {
+                    if (!form.InvokeRequired) form.Dispose();
+                }
+            });
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+    }
+
     /// <summary>
     /// A shell built by ApplicationEngine.Run the way the home center is: its form holds the
     /// workspace, tray and head panels, each made a region.
@@ -39,6 +89,7 @@ namespace AiO.Tests
                 regionManager.RegisterViewWithRegion("HeadRegion", () => HeadView);
             }
             Form = new Form();
+            ForgetMainFormAttribute.Use(Form);
             Form.Controls.Add(Workspace);
             Form.Controls.Add(Tray);
             Form.Controls.Add(Head);

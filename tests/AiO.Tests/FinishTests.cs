@@ -110,7 +110,7 @@ namespace AiO.Tests
                 Folder = folder, FileName = "scan", ImageFormat = imageFormat, OCRType = OCRType.None, Compression = 80,
             };
             var images = new List<Image> { Picture("red", Color.Red), Picture("blue", Color.Blue) };
-            save.Execute(images);
+            UiThread.Run(() => save.Execute(images));
 
             Assert.True(images.TrueForAll(image => image.Sent));
             Assert.Equal("taken", File.ReadAllText(Path.Combine(folder, "scan_1." + extension)));

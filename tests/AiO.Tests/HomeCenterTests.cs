@@ -33,6 +33,7 @@ namespace AiO.Tests
         protected override object CreateShell()
         {
             Form = new ContainerForm();
+            ForgetMainFormAttribute.Use(Form);
             Container.Register<Control>("MainForm", Form);
             Container.Register<IScrollManager>(Form);
             Container.Resolve<IPackageManager>().StartUp();
@@ -170,34 +171,39 @@ namespace AiO.Tests
             System.Exception failure = null;
             bool ran = false;
             s_Answered.Clear();
-            // Questions and messages the program asks while the test works are answered "Yes".
-            var answerer = new System.Windows.Forms.Timer { Interval = 200 };
-            answerer.Tick += (sender, e) =>
+            // The home center runs on a thread of its own, as from its Main.
+            UiThread.Run(() =>
             {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !s_Answered.Contains(f)).ToList())
+                // Questions and messages the program asks while the test works are answered "Yes".
+                var answerer = new System.Windows.Forms.Timer { Interval = 200 };
+                answerer.Tick += (sender, e) =>
                 {
-                    s_Answered.Add(dialog);
-                    dialog.DialogResult = DialogResult.Yes;
-                }
-            };
-            var timer = new System.Windows.Forms.Timer { Interval = 300 };
-            timer.Tick += (sender, e) =>
-            {
-                Form main = Application.OpenForms.OfType<ContainerForm>().FirstOrDefault();
-                if (main == null || !main.Visible) return;
-                // A first-start dialog (the 3D sample offer) is closed before the window's own loop runs.
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (dialog != null) { dialog.Close(); return; }
-                timer.Stop();
-                ran = true;
-                answerer.Start();
-                try { whileOpen(main); } catch (System.Exception ex) { failure = ex; }
-                answerer.Dispose();
-                foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList()) form.Close();
-            };
-            timer.Start();
-            new AppEngine().Run();
-            timer.Dispose();
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !s_Answered.Contains(f)).ToList())
+                    {
+                        s_Answered.Add(dialog);
+                        dialog.DialogResult = DialogResult.Yes;
+                    }
+                };
+                var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                timer.Tick += (sender, e) =>
+                {
+                    Form main = Application.OpenForms.OfType<ContainerForm>().FirstOrDefault();
+                    if (main == null || !main.Visible) return;
+                    // A first-start dialog (the 3D sample offer) is closed before the window's own loop runs.
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    if (dialog != null) { dialog.Close(); return; }
+                    timer.Stop();
+                    ForgetMainFormAttribute.Use(main);
+                    ran = true;
+                    answerer.Start();
+                    try { whileOpen(main); } catch (System.Exception ex) { failure = ex; }
+                    answerer.Dispose();
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList()) form.Close();
+                };
+                timer.Start();
+                new AppEngine().Run();
+                timer.Dispose();
+            });
             Assert.True(ran, "the home window did not open");
             if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
         }

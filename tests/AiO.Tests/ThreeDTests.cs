@@ -162,23 +162,28 @@ namespace AiO.Tests
 
             // The user presses OK once the pairs are counted.
             string found = null;
-            Timer clicker = new Timer { Interval = 100 };
-            clicker.Tick += (s, e) =>
+            bool created = false;
+            UiThread.Run(() =>
             {
-                foreach (Form form in Application.OpenForms)
+                Timer clicker = new Timer { Interval = 100 };
+                clicker.Tick += (s, e) =>
                 {
-                    Control ok = form.Controls.Find("m_OKButton", true).FirstOrDefault();
-                    if (form is Processing3DImageScreen && ok != null && ok.Visible)
+                    foreach (Form form in Application.OpenForms)
                     {
-                        found = form.Controls.Find("m_XPairsFoundLabel", true)[0].Text;
-                        clicker.Stop();
-                        ((IButtonControl)ok).PerformClick();
+                        Control ok = form.Controls.Find("m_OKButton", true).FirstOrDefault();
+                        if (form is Processing3DImageScreen && ok != null && ok.Visible)
+                        {
+                            found = form.Controls.Find("m_XPairsFoundLabel", true)[0].Text;
+                            clicker.Stop();
+                            ((IButtonControl)ok).PerformClick();
+                        }
                     }
-                }
-            };
-            clicker.Start();
-            Assert.True(service.Create3DPictures());
-            clicker.Dispose();
+                };
+                clicker.Start();
+                created = service.Create3DPictures();
+                clicker.Dispose();
+            });
+            Assert.True(created);
             Assert.Contains("1", found);
 
             service.LoadImageTray();

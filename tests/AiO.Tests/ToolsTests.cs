@@ -106,50 +106,53 @@ namespace AiO.Tests
             Registry.LocalMachine.CreateSubKey(appPath).SetValue(string.Empty, installed);
             Registry.ClassesRoot.CreateSubKey(@"Applications\aiotoolsviewer.exe\shell\open").Close();
             PreferredApplicationsHelper.SavePreferredApplications(chosen);
-            var refusals = new List<string>();
-            var closer = new Timer { Interval = 100 };
-            closer.Tick += (s, e) =>
+            UiThread.Run(() =>
             {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                var refusals = new List<string>();
+                var closer = new Timer { Interval = 100 };
+                closer.Tick += (s, e) =>
                 {
-                    if (open is MessageForm)
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        refusals.Add(open.Text);
-                        open.Close();
+                        if (open is MessageForm)
+                        {
+                            refusals.Add(open.Text);
+                            open.Close();
+                        }
+                    }
+                };
+                try
+                {
+                    using (var form = new GetApplicationsForm())
+                    {
+                        form.Show();
+                        closer.Start();
+                        var tree = (CommonControls.List.TreeList)form.Controls.Find("m_ProgramsTreeView", true)[0];
+                        Button add = (Button)form.Controls.Find("m_AddButton", true)[0];
+                        Assert.Equal(18, form.SelectedApplications.Count);
+
+                        tree.SelectedNode = tree.Nodes.Cast<CommonControls.List.TreeNode>()
+                            .SelectMany(root => root.ChildNodes.Cast<CommonControls.List.TreeNode>())
+                            .First(node => ((Inkjet.DeviceSettings.Application)node.Tag).Path == installed);
+                        add.PerformClick();
+                        Assert.Equal(18, form.SelectedApplications.Count);
+                        Assert.Single(refusals);
+
+                        form.SelectedApplications.RemoveAt(0);
+                        add.PerformClick();
+                        Assert.Equal(installed, form.SelectedApplications[17].Path);
+                        Assert.Single(refusals);
                     }
                 }
-            };
-            try
-            {
-                using (var form = new GetApplicationsForm())
+                finally
                 {
-                    form.Show();
-                    closer.Start();
-                    var tree = (CommonControls.List.TreeList)form.Controls.Find("m_ProgramsTreeView", true)[0];
-                    Button add = (Button)form.Controls.Find("m_AddButton", true)[0];
-                    Assert.Equal(18, form.SelectedApplications.Count);
-
-                    tree.SelectedNode = tree.Nodes.Cast<CommonControls.List.TreeNode>()
-                        .SelectMany(root => root.ChildNodes.Cast<CommonControls.List.TreeNode>())
-                        .First(node => ((Inkjet.DeviceSettings.Application)node.Tag).Path == installed);
-                    add.PerformClick();
-                    Assert.Equal(18, form.SelectedApplications.Count);
-                    Assert.Single(refusals);
-
-                    form.SelectedApplications.RemoveAt(0);
-                    add.PerformClick();
-                    Assert.Equal(installed, form.SelectedApplications[17].Path);
-                    Assert.Single(refusals);
+                    closer.Dispose();
+                    PreferredApplicationsHelper.SavePreferredApplications(saved);
+                    Registry.LocalMachine.DeleteSubKeyTree(appPath, false);
+                    Registry.ClassesRoot.DeleteSubKeyTree(@"Applications\aiotoolsviewer.exe", false);
+                    Directory.Delete(folder, true);
                 }
-            }
-            finally
-            {
-                closer.Dispose();
-                PreferredApplicationsHelper.SavePreferredApplications(saved);
-                Registry.LocalMachine.DeleteSubKeyTree(appPath, false);
-                Registry.ClassesRoot.DeleteSubKeyTree(@"Applications\aiotoolsviewer.exe", false);
-                Directory.Delete(folder, true);
-            }
+            });
         }
 
         /// <summary>The printer tools' workflow the settings page's actions run in.</summary>
@@ -224,7 +227,7 @@ namespace AiO.Tests
                 shell.Form.Dispose();
                 Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", printerDir);
                 Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", spoolerDir);
-                Directory.Delete(dir, true);
+                try { Directory.Delete(dir, true); } catch (IOException) { } // the printer stand-in may still be writing its status
             }
         }
 

@@ -17,18 +17,24 @@ using Xunit;
 namespace AiO.Tests
 {
     [Collection("ProductConfig")]
-    public class VideoTests
+    public class VideoTests : IDisposable
     {
+        private readonly Form m_MainForm = new Form();
+
         // The home center registers its window as "MainForm"; the players make their windows on
         // its thread.
         public VideoTests()
         {
             var container = new AiOContainer();
             container.Register<IServiceLocator>(new ServiceLocator(container));
-            Form form = new Form();
-            IntPtr handle = form.Handle;
-            container.Register<Control>("MainForm", form);
+            IntPtr handle = m_MainForm.Handle;
+            container.Register<Control>("MainForm", m_MainForm);
             ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
+        }
+
+        public void Dispose()
+        {
+            m_MainForm.Dispose();
         }
 
         // One second of red, then one of blue, at 10 frames a second (made with ffmpeg, H.264:
@@ -138,31 +144,34 @@ namespace AiO.Tests
         [Fact]
         public void PlayingVideoFrameIsCapturedIntoThePictureTray()
         {
-            string path = MakeVideo();
-            PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
-            IMediaElementTray pictures = ServiceLocator.Current.GetService<IMediaElementTray>();
-            int captured = FramesCaptured();
-            Assert.True(page.OnShowing());
-            page.Show();
-            PlaybackViewModel model = page.VideoModel;
-            Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
+            UiThread.Run(() =>
+            {
+                string path = MakeVideo();
+                PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
+                IMediaElementTray pictures = ServiceLocator.Current.GetService<IMediaElementTray>();
+                int captured = FramesCaptured();
+                Assert.True(page.OnShowing());
+                page.Show();
+                PlaybackViewModel model = page.VideoModel;
+                Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
 
-            // Play into the blue second, pause, and take the frame shown.
-            model.IsPlaying = true;
-            Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(1.3));
-            model.IsPlaying = false;
-            Assert.False(page.CanGoNext);
-            model.Capture();
-            Pump(3000, () => pictures.MediaElements.Count > 0);
+                // Play into the blue second, pause, and take the frame shown.
+                model.IsPlaying = true;
+                Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(1.3));
+                model.IsPlaying = false;
+                Assert.False(page.CanGoNext);
+                model.Capture();
+                Pump(3000, () => pictures.MediaElements.Count > 0);
 
-            VideoFrame frame = Assert.IsType<VideoFrame>(Assert.Single(pictures.MediaElements));
-            Color c = frame.Bitmap.GetPixel(32, 24);
-            Assert.True(c.B > 200 && c.R < 60, c.ToString());
-            Assert.True(page.CanGoNext);
-            Assert.Equal(captured + 1, FramesCaptured());
-            page.Hide();
-            page.Reset();
-            File.Delete(path);
+                VideoFrame frame = Assert.IsType<VideoFrame>(Assert.Single(pictures.MediaElements));
+                Color c = frame.Bitmap.GetPixel(32, 24);
+                Assert.True(c.B > 200 && c.R < 60, c.ToString());
+                Assert.True(page.CanGoNext);
+                Assert.Equal(captured + 1, FramesCaptured());
+                page.Hide();
+                page.Reset();
+                File.Delete(path);
+            });
         }
 
         [Fact]
