@@ -375,6 +375,9 @@ namespace TorraTo
 
         private void TorraTo_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again on each new handle (SetSemiSilentMode's ShowInTaskbar makes
+            // one); the updater starts once, as on Windows.
+            Load -= TorraTo_Load;
             StartUp();
         }
 
