@@ -181,9 +181,13 @@ namespace CommonControls.ListView
             //使用自绘方式填充Listview的背景
             pevent.Graphics.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width, this.Height);
             // Turns user painting off and repaints, so native drawing and custom draw take over
-            // again, including after the Enabled setter turned it on.
-            this.SetStyle(ControlStyles.UserPaint, false);
-            this.Invalidate();
+            // again, including after the Enabled setter turned it on. (Mono paints the background
+            // with user painting off too: repainting then would never end.)
+            if (this.GetStyle(ControlStyles.UserPaint))
+            {
+                this.SetStyle(ControlStyles.UserPaint, false);
+                this.Invalidate();
+            }
         }
 
         protected sealed override bool DoubleBuffered
