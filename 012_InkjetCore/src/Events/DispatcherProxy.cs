@@ -46,7 +46,8 @@ namespace Inkjet.Core.Events
         {
             // The form is looked up once, on the first call, from the process main window. If no
             // main window exists yet, the cached proxy holds no form for the rest of the process.
-            if (m_Dispatcher == null)
+            // A form closed since (the home center's splash under Mono) is looked up again.
+            if (m_Dispatcher == null || (m_Dispatcher.m_MainForm != null && m_Dispatcher.m_MainForm.IsDisposed))
             {
                 IntPtr mainWindowHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
                 Form mainForm = Form.FromHandle(mainWindowHandle) as Form;

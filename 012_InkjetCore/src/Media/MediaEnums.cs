@@ -6,8 +6,9 @@ namespace Inkjet.Core.Media
     /// </summary>
     public enum SourceMediaType
     {
-        None = 0,
         Image = 1,
+        // The Edit and 3D workflows reset the source to None and browse pictures.
+        None = Image,
         Video = 2,
 
         EK_WFS_DEVICE_NONE = None,
