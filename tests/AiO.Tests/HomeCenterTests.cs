@@ -298,5 +298,52 @@ namespace AiO.Tests
                 }
             });
         }
+
+        private static object Get(object o, string name)
+        {
+            return o.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(o, null);
+        }
+
+        /// <summary>
+        /// Edit from the home view: the Browse page's tree lists the desktop, a picture picked in a
+        /// folder there goes to the tray, and Next moves to the Edit page, then to the Finish page.
+        /// </summary>
+        [Fact]
+        public void EditWorkflowBrowsesPicksAndMovesOn()
+        {
+            string name = "edit-" + System.Guid.NewGuid().ToString("N");
+            string folder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), name);
+            Directory.CreateDirectory(folder);
+            using (var bitmap = new Bitmap(40, 30)) bitmap.Save(Path.Combine(folder, "a.png"), System.Drawing.Imaging.ImageFormat.Png);
+            try
+            {
+                RunHomeCenter(main =>
+                {
+                    Service<IWorkBench>().StartWorkflow("Edit");
+                    IWorkflow edit = Service<IWorkBench>().CurrentWorkflow;
+                    object tree = Get(main.Controls.Find("m_BrowseTreeList", true).Single(), "Model");
+                    var roots = (System.Collections.IList)Get(tree, "FirstGeneration");
+                    Assert.NotEmpty(roots);
+                    System.Func<object> item = () => ((System.Collections.IEnumerable)Get(roots[0], "Children")).Cast<object>()
+                        .SingleOrDefault(c => ((MediaFolder)Get(c, "MediaFolder")).Name == name);
+                    Assert.True(WaitFor(() => item() != null));
+                    item().GetType().GetProperty("IsSelected").SetValue(item(), true, null);
+                    var viewer = (CommonControls.ThumbnailViewer.ThumbnailViewBase)main.Controls.Find("m_BrowseThumbnailViewer", true).Single();
+                    Assert.True(WaitFor(() => viewer.Items.Count == 1));
+                    viewer.Items[0].Selected = true;
+                    Assert.Equal(1, Service<IMediaElementTray>().MediaElements.Count);
+                    Assert.True(edit.CurrentPage.NextCommand.Enabled);
+                    edit.CurrentPage.NextCommand.Execute(edit);
+                    Assert.Equal("Edit", edit.CurrentPage.Name);
+                    edit.CurrentPage.NextCommand.Execute(edit);
+                    Assert.Equal("Finish", edit.CurrentPage.Name);
+                    edit.Cancel(true);
+                });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
