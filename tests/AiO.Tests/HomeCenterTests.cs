@@ -269,6 +269,25 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// A second start sees the first one's instance mutex, hands its -Tools request to it over
+        /// IPC and ends without a window of its own (within one process: Mono's named mutexes are
+        /// not seen by other processes).
+        /// </summary>
+        [Fact]
+        public void SecondStartHandsItsRequestToTheFirst()
+        {
+            RunHomeCenter(main =>
+            {
+                ApplicationEnviornment.StartupType = HomeCenterStartupType.Tools;
+                var second = new System.Threading.Thread(() => new AppEngine().Run());
+                second.Start();
+                Assert.True(WaitFor(() => Service<IWorkBench>().CurrentWorkflow?.GetType().Name == "ToolsDocumentWorkflow"));
+                Assert.True(WaitFor(() => !second.IsAlive));
+                Assert.Single(Application.OpenForms.OfType<ContainerForm>());
+            });
+        }
+
+        /// <summary>
         /// An error reported by a part reaches the registered error handler, which shows it in the
         /// error form.
         /// </summary>
