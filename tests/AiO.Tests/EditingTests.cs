@@ -10,6 +10,7 @@ using Inkjet.Editing;
 using Inkjet.Editing.Filters.Adjustment;
 using Inkjet.Editing.Filters.Crop;
 using Inkjet.Editing.Filters.Effect;
+using Inkjet.Editing.Filters.RedEye;
 using Inkjet.Editing.UI;
 using Inkjet.Diagnostics;
 using Xunit;
@@ -129,6 +130,19 @@ namespace AiO.Tests
             document.Apply(new ColorEffectFilter(ColorEffect.Sepia));
             Color sepia = image.Bitmap.GetPixel(30, 20);
             Assert.True(sepia.R > sepia.B, "sepia: " + sepia);
+        }
+
+        [Fact]
+        public void RedEyeRemovalDarkensTheRedPatchOnly()
+        {
+            Image image = TrayPicture();
+            var filter = new RedEyeFilter(true);
+
+            new EditWorkspace().GetEditDocument(image).Apply(filter);
+
+            Assert.True(image.Bitmap.GetPixel(0, 0).R < 50, "red eye: " + image.Bitmap.GetPixel(0, 0));
+            Assert.Equal(Color.FromArgb(100, 100, 100).ToArgb(), image.Bitmap.GetPixel(30, 20).ToArgb());
+            Assert.Equal(1, filter.PairsFound);
         }
 
         [Fact]

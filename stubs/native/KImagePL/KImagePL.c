@@ -3,7 +3,7 @@
  * IPLApiClass). Each entry point does its operation on the caller's KImage (a header over the
  * locked GDI+ bitmap: BGR or BGRA rows, or 8-bit indices with a palette) in the plainest way:
  * per-pixel colour maps, mirror/flip, a 3x3 box blur or unsharp mask, nearest-neighbour
- * geometry. There is no face or red-eye detection: those report none found.
+ * geometry. Red eyes are strongly red patches; there is no face detection: no face is found.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -498,9 +498,42 @@ int IPLTexture2(KImage *s, KImage *pattern, KImage *d, double factor, double lum
     return OK;
 }
 
-/* ---- retouching (no detection here: nothing is found, the picture is smoothed or left) ---- */
+/* ---- retouching (no face detection: no face is found, the picture is smoothed or left) ---- */
 
-int IPLAREA(KImage *s, KImage *d, int64_t *pairs) { if (pairs) *pairs = 0; return copy_image(s, d); }
+/* Red eyes: strongly red pixels (red well above green and blue) take the mean of green and
+ * blue; each 4-connected patch of them is an eye, two eyes a pair. */
+static int red_eye(const uint8_t *c) { return c[2] >= 150 && c[2] - (c[0] + c[1]) / 2 > 140; }
+int IPLAREA(KImage *s, KImage *d, int64_t *pairs)
+{
+    int r = copy_image(s, d);
+    if (pairs) *pairs = 0;
+    if (r != OK || !colour(d)) return r;
+    int bpp = bytes_pp(d), w = d->width, h = d->height, eyes = 0;
+    int *stack = malloc(sizeof(int) * (size_t)w * h);
+    if (!stack) return ERR_MEMORY;
+    for (int i = 0; i < w * h; i++) {
+        uint8_t *c = d->pImageData + (size_t)(i / w) * d->widthStep + (i % w) * bpp;
+        if (!red_eye(c)) continue;
+        int n = 0;
+        stack[n++] = i;
+        c[2] = (uint8_t)((c[0] + c[1]) / 2);
+        while (n > 0) {
+            int p = stack[--n], x = p % w, y = p / w;
+            int next[4] = { x > 0 ? p - 1 : -1, x < w - 1 ? p + 1 : -1, y > 0 ? p - w : -1, y < h - 1 ? p + w : -1 };
+            for (int k = 0; k < 4; k++) {
+                if (next[k] < 0) continue;
+                uint8_t *q = d->pImageData + (size_t)(next[k] / w) * d->widthStep + (next[k] % w) * bpp;
+                if (!red_eye(q)) continue;
+                q[2] = (uint8_t)((q[0] + q[1]) / 2);
+                stack[n++] = next[k];
+            }
+        }
+        eyes++;
+    }
+    free(stack);
+    if (pairs) *pairs = (eyes + 1) / 2;
+    return OK;
+}
 int IPLFacialRetouchGetFaces(KImage *s, float *contour, int *numFaces, int *contourLength)
 {
     (void)contour;
