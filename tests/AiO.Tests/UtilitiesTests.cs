@@ -255,6 +255,13 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ServiceSideUserNameMatchesTheUsersOwnChannelName()
+        {
+            // 053's forwarders build the user's IPC channel from the console user's token.
+            Assert.Equal(Inkjet.Automation.IpcUtilities.GetUserName(), Inkjet.Automation.IpcUtilities.ServiceGetCurrentUserName());
+        }
+
+        [Fact]
         public void OperationTimeIsStoredReadAndDeleted()
         {
             UtilitiesTestConfig.Ensure();

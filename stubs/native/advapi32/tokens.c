@@ -1,7 +1,8 @@
 /* Stand-in for the advapi32.dll token and process-creation calls (Windows) that
    Inkjet.Utilities ProcessUtils makes from a service to start a program for the signed-in user.
-   Tokens and process handles are heap handles laid out like the kernel32 stand-in's handles
-   ({kind, fd = -1, ...}) so its CloseHandle frees them. CreateProcessAsUser splits the command
+   Tokens and process handles are laid out like the kernel32 stand-in's handles
+   ({kind, fd = -1, ...}); process handles are heap handles its CloseHandle frees, tokens sit at
+   addresses ending in their uid (see stubs/native/token.h). CreateProcessAsUser splits the command
    line as Windows does, runs a .NET program (an "MZ" file) under mono, sets the environment
    block and the token's user, and reports the process id. */
 #define _GNU_SOURCE
@@ -21,6 +22,7 @@ typedef struct { void *hProcess; void *hThread; uint32_t dwProcessId; uint32_t d
 #define TOKEN_KIND 3
 #define PROCESS_KIND 4
 #define CREATE_UNICODE_ENVIRONMENT 0x400
+#include "../token.h"
 
 static token_t *new_handle(int kind, uid_t uid, gid_t gid)
 {
@@ -33,7 +35,7 @@ int DuplicateTokenEx(void *existing, uint32_t access, void *attributes, int impe
 {
     token_t *t = existing;
     if (!t || t->kind != TOKEN_KIND) return 0;
-    *dup = new_handle(TOKEN_KIND, t->uid, t->gid);
+    *dup = new_token(t->uid, t->gid);
     return 1;
 }
 
@@ -42,7 +44,7 @@ int OpenProcessToken(void *process, uint32_t access, void **token)
 {
     pid_t pid = (pid_t)(intptr_t)process;
     if (pid <= 0 || kill(pid, 0) != 0) return 0;
-    *token = new_handle(TOKEN_KIND, getuid(), getgid());
+    *token = new_token(getuid(), getgid());
     return 1;
 }
 

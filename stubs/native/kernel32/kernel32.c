@@ -159,6 +159,7 @@ int CloseHandle(void *handle)
         last_error = 6;
         return 0;
     }
+    if (h->kind == 3) return 1; /* a token: see stubs/native/token.h */
     close(h->fd);
     free(h);
     return 1;

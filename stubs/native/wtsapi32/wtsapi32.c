@@ -1,8 +1,8 @@
 /* Stand-in for wtsapi32.dll (Windows terminal services), as Inkjet.Utilities ProcessUtils and
    TerminalServices call it from a service to reach the signed-in user. Here the user who runs
-   the program is that user, in the one session 1 ("Console"). A token is a heap handle laid out
-   like the kernel32 stand-in's handles ({kind, fd = -1, ...}), so its CloseHandle frees it; it
-   carries the user's uid (see stubs/native/advapi32 for the token functions). */
+   the program is that user, in the one session 1 ("Console"). A token is laid out like the kernel32
+   stand-in's handles ({kind, fd = -1, ...}) at an address ending in the user's uid (see
+   stubs/native/token.h); it carries the uid (see stubs/native/advapi32 for the token functions). */
 #define _GNU_SOURCE
 #include <stdint.h>
 #include <stdlib.h>
@@ -14,14 +14,12 @@ typedef struct token { int kind; int fd; int writable; uid_t uid; gid_t gid; } t
 
 #define TOKEN_KIND 3
 #define CONSOLE_SESSION 1
+#include "../token.h"
 
 int WTSQueryUserToken(uint32_t session, void **token)
 {
-    token_t *t;
     if (session != CONSOLE_SESSION || !token) return 0;
-    t = calloc(1, sizeof *t);
-    t->kind = TOKEN_KIND; t->fd = -1; t->uid = getuid(); t->gid = getgid();
-    *token = t;
+    *token = new_token(getuid(), getgid());
     return 1;
 }
 
