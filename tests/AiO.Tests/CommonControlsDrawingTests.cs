@@ -1,9 +1,4 @@
-// These tests drive 013's drawn controls (DrawerFactory, scroll bars, text box, thumbnail views).
-// Those files build once the logging names 013 calls with are in 038 (LoggingFlags, LogMask,
-// Categories, Log_Type, LoggerSeverity, Logging.Category, Inkjet.Diagnostics.LogLevel); until
-// then the build leaves them out and these tests are off. Define COMMONCONTROLS_DRAWING (or
-// delete this #if) when 013_CommonControls/src/DrawerFactory.cs is no longer in Exclusions.props.
-#if COMMONCONTROLS_DRAWING
+// 013's drawn controls (DrawerFactory, scroll bars, text box, thumbnail views).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -129,6 +124,40 @@ namespace AiO.Tests
             Assert.Empty(view.SelectedItems);
             Assert.Equal(1, refused);
         }
+        private static DialogResult AnswerMessage(Action<Form> answer)
+        {
+            DialogResult result = DialogResult.None;
+            UiThread.Run(() =>
+            {
+                EventHandler idle = null;
+                idle = delegate
+                {
+                    Form open = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+                    if (open is CommonControls.Forms.MessageForm && open.Visible) { Application.Idle -= idle; answer(open); }
+                };
+                Application.Idle += idle;
+                result = CommonControls.Forms.MessageForm.Show("Remove the edited pictures?", "Tray", MessageBoxButtons.YesNo);
+            });
+            return result;
+        }
+
+        [Fact]
+        public void MessageFormAnswersTheClickedButtonAndItsDefaultWhenClosed()
+        {
+            Assert.Equal(DialogResult.Yes, AnswerMessage(form =>
+            {
+                foreach (Button button in FindButtons(form)) if (button.Visible && button.DialogResult == DialogResult.Yes) button.PerformClick();
+            }));
+            Assert.Equal(DialogResult.No, AnswerMessage(form => form.Close()));
+        }
+
+        private static IEnumerable<Button> FindButtons(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is Button) yield return (Button)child;
+                foreach (Button inner in FindButtons(child)) yield return inner;
+            }
+        }
     }
 }
-#endif

@@ -284,7 +284,15 @@ namespace CommonControls.Forms
             // it is shown.
             if (m_JumpManager != null && messageForm != null)
                 m_JumpManager.DialogInstance = messageForm;
-            return Window.ShowDialog(messageForm, owner);
+            DialogResult result = Window.ShowDialog(messageForm, owner);
+            // A close by Escape, Alt+F4 or the title bar gives the button set's default, so a
+            // caller never sees whatever result the close produced. Decided once the dialog is
+            // gone: Mono closes the form as soon as a button sets DialogResult, before its Click.
+            if (!messageForm.m_DialogResultSet && messageForm.m_DefaultDialogResult.ContainsKey(messageBoxButtons))
+            {
+                result = messageForm.m_DefaultDialogResult[messageBoxButtons];
+            }
+            return result;
         }
 
         /// <summary>
@@ -574,16 +582,6 @@ namespace CommonControls.Forms
         {
             if (m_JumpManager != null)
                 m_JumpManager.isModelForm = false;
-            if (m_DialogResultSet)
-            {
-                return;
-            }
-            // A close by Escape, Alt+F4 or the title bar overrides the result with the button
-            // set's default, so a caller never sees whatever result the close produced.
-            if (m_DefaultDialogResult.ContainsKey(m_MessageBoxButtons))
-            {
-                DialogResult = m_DefaultDialogResult[m_MessageBoxButtons];
-            }
         }
         #endregion
     }
