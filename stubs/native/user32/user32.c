@@ -2,7 +2,10 @@
    for the icons IconReader gets from the shell stand-in (libgdiplus images, see
    stubs/native/shell32), and the foreground calls of Window.SetActive, which here reach only
    windows of other programs; X11 gives no way to raise those, so they report failure. */
+#define _GNU_SOURCE
 #include <dlfcn.h>
+#include <stdio.h>
+#include <string.h>
 
 int DestroyIcon(void *h)
 {
@@ -91,13 +94,36 @@ int GetScrollPos(void *hwnd, int bar)
 /* Window messages sent to a control's own handle (CustomListView's header and column
    messages): Mono's controls are not native windows and handle no Windows messages, so each
    message goes unanswered (0, as for a message a window does not process). */
+/* Mono's ListView takes no LVM_ messages: a column insert (LVM_INSERTCOLUMNW) goes to the
+   managed list-view stand-in Stubs.User32.ListViewMessages in Stubs.dll beside this library,
+   called through Mono's embedding API. Other messages answer 0. */
 long SendMessageW(void *hwnd, int msg, long wparam, long lparam)
 {
-    (void)hwnd;
-    (void)msg;
-    (void)wparam;
-    (void)lparam;
-    return 0;
+    static void *method;
+    void *(*invoke)(void *, void *, void **, void **) = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
+    void *(*unbox)(void *) = dlsym(RTLD_DEFAULT, "mono_object_unbox");
+    void *args[4], *exc = NULL, *result;
+    if (msg != 0x1061 || !invoke) return 0;
+    if (!method) {
+        void *(*domain)(void) = dlsym(RTLD_DEFAULT, "mono_domain_get");
+        void *(*open)(void *, const char *) = dlsym(RTLD_DEFAULT, "mono_domain_assembly_open");
+        void *(*image)(void *) = dlsym(RTLD_DEFAULT, "mono_assembly_get_image");
+        void *(*klass)(void *, const char *, const char *) = dlsym(RTLD_DEFAULT, "mono_class_from_name");
+        void *(*find)(void *, const char *, int) = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
+        void *assembly, *type;
+        char path[4096];
+        Dl_info self;
+        if (!dladdr((void *)SendMessageW, &self) || !strrchr(self.dli_fname, '/')) return 0;
+        snprintf(path, sizeof path, "%.*s/Stubs.dll", (int)(strrchr(self.dli_fname, '/') - self.dli_fname), self.dli_fname);
+        assembly = open(domain(), path);
+        type = assembly ? klass(image(assembly), "Stubs.User32", "ListViewMessages") : NULL;
+        method = type ? find(type, "Send", 4) : NULL;
+        if (!method) return 0;
+    }
+    wparam = (int)wparam; /* the caller passes an int */
+    args[0] = &hwnd; args[1] = &msg; args[2] = &wparam; args[3] = &lparam;
+    result = invoke(method, NULL, args, &exc);
+    return result && !exc ? *(long *)unbox(result) : 0;
 }
 
 long SendMessage(void *hwnd, int msg, long wparam, long lparam)
