@@ -87,14 +87,14 @@ namespace Inkjet.Printing
             {
                 try
                 {
-                    var printerSettings = new PrinterSettings();
-                    printerSettings.PrinterName = printerName;
                     var paperPrintSizes = new List<PaperPrintSize>();
+                    // The driver's list (DeviceCapabilities), which PrinterSettings reads on Windows;
+                    // Mono's PrinterSettings asks CUPS instead and knows no Windows printer.
                     // PaperSize reports Width and Height in hundredths of an inch, so the cached
                     // sizes are in that unit and paperSize must be passed in the same unit.
-                    foreach (PaperSize paperSizes in printerSettings.PaperSizes)
+                    foreach (Win32.PaperSize paperSizes in Win32.GetPaperSizes(printerName))
                     {
-                        paperPrintSizes.Add(new PaperPrintSize(new SizeF(paperSizes.Width, paperSizes.Height),paperSizes.PaperName));
+                        paperPrintSizes.Add(new PaperPrintSize(new SizeF(paperSizes.Width, paperSizes.Height),paperSizes.Name));
                     }
                     m_PrinterSupportPapers.Add(printerName, paperPrintSizes);
                 }

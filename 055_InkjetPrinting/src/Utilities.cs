@@ -84,11 +84,9 @@ namespace Inkjet.Printing
                 throw new ArgumentException("printerName is null or empty.", "printerName");
             }
             var duplexType = DuplexType.None;
-            var printerSettings = new PrinterSettings();
-            printerSettings.PrinterName = printerName;
             // GetHdevmode allocates a new global handle that this method owns, so it is freed in
             // finally.
-            IntPtr hdevmode = printerSettings.GetHdevmode();
+            IntPtr hdevmode = Win32.GetHdevmode(printerName);
             var pDevMode = Win32.GlobalLock(hdevmode);
             try
             {
@@ -152,9 +150,7 @@ namespace Inkjet.Printing
             {
                 throw new ArgumentException("printerName is null or empty.", "printerName");
             }
-            var printerSettings = new PrinterSettings();
-            printerSettings.PrinterName = printerName;
-            IntPtr hdevmode = printerSettings.GetHdevmode();
+            IntPtr hdevmode = Win32.GetHdevmode(printerName);
             // The handle variable is replaced by the locked pointer, so the finally block unlocks
             // that pointer and the global handle itself is not freed here.
             hdevmode = Win32.GlobalLock(hdevmode);
@@ -246,9 +242,7 @@ namespace Inkjet.Printing
                 return false;
             }
             bool result = false;
-            var printerSettings = new PrinterSettings();
-            printerSettings.PrinterName = printerName;
-            IntPtr pDevMode = printerSettings.GetHdevmode();
+            IntPtr pDevMode = Win32.GetHdevmode(printerName);
             IntPtr pDevModeLock = Win32.GlobalLock(pDevMode);
             var dm = (Win32.DevMode)Marshal.PtrToStructure(pDevModeLock, typeof(Win32.DevMode));
             try

@@ -76,6 +76,19 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void A4x6OnA5x7PaperNoTemplateListsIsTiledAtItsFullSize()
+        {
+            Document document = new Document(Inkjet.Printing.Utilities.GetDefaultPrintTemplatesXML());
+            document.DocumentSettings.PaperSize = new SizeF(5, 7);
+            document.DocumentSettings.PrintSize = new SizeF(4, 6);
+            document.SetImages(new List<string> { Picture("red", Color.Red).Path, Picture("blue", Color.Blue).Path });
+            document.PerformLayout();
+
+            Assert.Equal(2, document.Pages.Count);
+            Assert.Equal(new RectangleF(0, 0, 4, 6), document.Pages[1].Elements[0].Layout);
+        }
+
+        [Fact]
         public void WithBorderThePrinterTakesThePaperWithMarginsAndLeavesTheEdgeWhite()
         {
             PrintToVelnetoPrinterAction action = new PrintToVelnetoPrinterAction();

@@ -16,8 +16,9 @@ namespace Inkjet.Printing.Layout
         /// <param name="document">Document that needs to layout pages.</param>
         public void BuildDocument(ref Document document)
         {
-            List<RectangleF> pageLayOuts = GetPossibleRecs(new RectangleF(0, 0, document.DocumentSettings.PaperSize.Width, document.DocumentSettings.PaperSize.Height),
-                                              document.DocumentSettings.PrintSize);
+            // In hundredths of an inch, as Element reads page layouts (the sizes are inches).
+            List<RectangleF> pageLayOuts = GetPossibleRecs(new RectangleF(0, 0, document.DocumentSettings.PaperSize.Width * 100, document.DocumentSettings.PaperSize.Height * 100),
+                                              new SizeF(document.DocumentSettings.PrintSize.Width * 100, document.DocumentSettings.PrintSize.Height * 100));
 
             document.PageLayouts.Clear();
             document.PageLayouts.AddRange(pageLayOuts);

@@ -241,8 +241,9 @@ namespace Inkjet.Printing.Layout
             if (templateLayout == null || templateLayout.Count == 0)
             {
 
-                templateLayout = AutomaticDocumentLayout.GetPossibleRecs(new RectangleF(0, 0, document.DocumentSettings.PaperSize.Width, document.DocumentSettings.PaperSize.Height),
-                                                  document.DocumentSettings.PrintSize);
+                // In hundredths of an inch, as the templates' rectangles (the sizes are inches).
+                templateLayout = AutomaticDocumentLayout.GetPossibleRecs(new RectangleF(0, 0, document.DocumentSettings.PaperSize.Width * 100, document.DocumentSettings.PaperSize.Height * 100),
+                                                  new SizeF(document.DocumentSettings.PrintSize.Width * 100, document.DocumentSettings.PrintSize.Height * 100));
             }
 
             document.PageLayouts.Clear();
