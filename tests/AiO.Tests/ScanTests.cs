@@ -155,8 +155,11 @@ namespace AiO.Tests
             return result;
         }
 
+        /// <summary>The host's one service object (a second one's finalizer would close the scan lock all share).</summary>
+        private static global::AiOHostService.AiOHostService s_Host;
+
         /// <summary>Runs a scan-to request on the host's own service object, as its IPC endpoint does.</summary>
-        private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder)
+        private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder, string device = Device, Inkjet.DeviceSettings.Application program = null)
         {
             // The host finds its data (the shipped scan settings) in the install folder.
             string keyPath = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareRegKeyPath", string.Empty);
@@ -172,10 +175,15 @@ namespace AiO.Tests
                 settings.PicturePromptForFilename = false;
                 settings.PictureSaveInNewFolder = false;
                 DeviceSettings.SetScanSettings(settings);
+                if (program != null)
+                {
+                    DeviceSettings.SetScanToApplications(new System.Collections.ObjectModel.Collection<Inkjet.DeviceSettings.Application> { program }, false);
+                }
                 return OnHostThread(() =>
                 {
                     Assert.NotEqual(IntPtr.Zero, global::AiOHostService.MainThreadForm.Instance.Handle);
-                    return new global::AiOHostService.AiOHostService().OnScanTo(Device, scanTo,
+                    s_Host = s_Host ?? new global::AiOHostService.AiOHostService();
+                    return s_Host.OnScanTo(device, scanTo,
                         Inkjet.Automation.ScanType.Color, Inkjet.Automation.ScanMode.Picture, 0);
                 });
             }
@@ -222,6 +230,33 @@ namespace AiO.Tests
         {
             PutPhotosOnPlaten();
             Assert.Equal(-8, ScanTo(Inkjet.Automation.ScanTo.Email, m_Folder));
+        }
+
+        [Fact]
+        public void Scan_button_to_a_program_opens_the_photos_in_it()
+        {
+            PutPhotosOnPlaten();
+            // The host's package that registers the printer models (its App.config).
+            new Essentials.Package.TalnoTra().SetUp(new AiOContainer());
+            string opened = Path.Combine(m_Folder, "opened.txt");
+            string program = Path.Combine(m_Folder, "viewer.sh");
+            File.WriteAllText(program, "#!/bin/sh\necho \"$@\" >> " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+
+            // The scan button's device id names the model as the device list does; the program is
+            // the first of the scan settings' scan-to programs.
+            string device = Device.Replace("1A2B", "0x1A2B").Replace("<pid>5250", "<pid>0x5250");
+            Assert.Equal(0, ScanTo(Inkjet.Automation.ScanTo.Application, m_Folder, device,
+                new Inkjet.DeviceSettings.Application { Path = program, Nickname = "Viewer", FileTypes = ".jpg" }));
+            // The program is started once for each photo.
+            string[] pictures = new string[0];
+            for (int i = 0; i < 100 && pictures.Length < 2; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                pictures = File.Exists(opened) ? File.ReadAllLines(opened) : pictures;
+            }
+            Assert.Equal(2, pictures.Length);
+            Assert.All(pictures, picture => Assert.True(File.Exists(picture), picture));
         }
     }
 }
