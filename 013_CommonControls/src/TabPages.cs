@@ -25,7 +25,8 @@ namespace CommonControls
             //
             // Non-measurable items.
             //
-            this.Dock = DockStyle.Fill;
+            // (Windows Forms ignores this: the Dock getter below already answers Fill. Mono stores
+            // it and lays the page over the whole panel, tabs included, so it is not set here.)
             // Fill docking subtracts the margin from the page's bounds, so any value above zero
             // shrinks the page inside its panel.
             this.Margin = new Padding(0); // Must be zero!
@@ -84,13 +85,13 @@ namespace CommonControls
         #endregion
 
         #region Dock
-        /// Only one dock style: fill.
+        /// The panel places its pages (OnPaint). Windows Forms lays a page out by the stored dock
+        /// style (None); Mono's layout reads this getter, so it answers the stored value, not Fill.
         public override DockStyle Dock
         {
-            // Always reports Fill, so layout code never sees another dock style for a tab page.
             get
             {
-                return DockStyle.Fill;
+                return base.Dock;
             }
         }
         #endregion
