@@ -2209,7 +2209,7 @@ namespace Essentials.Package
             this.m_BaseNamePicTextBox.BackColor = System.Drawing.Color.Transparent;
             this.m_BaseNamePicTextBox.BackgroundImage = null;
             this.m_BaseNamePicTextBox.BeepIfMaximumLengthExceeded = true;
-            this.m_BaseNamePicTextBox.CharactersToUse = CommonControls.TextBox.CharacterSet.Custom;
+            this.m_BaseNamePicTextBox.CharactersToUse = CommonControls.TextBox.CharacterSet.Restricted;
             this.m_BaseNamePicTextBox.ForeColor = System.Drawing.SystemColors.WindowText;
             this.m_BaseNamePicTextBox.MaxLength = 255;
             this.m_BaseNamePicTextBox.Name = "m_BaseNamePicTextBox";
@@ -2805,7 +2805,7 @@ namespace Essentials.Package
             this.m_BaseNameDocTextBox.BackColor = System.Drawing.Color.Transparent;
             this.m_BaseNameDocTextBox.BackgroundImage = null;
             this.m_BaseNameDocTextBox.BeepIfMaximumLengthExceeded = true;
-            this.m_BaseNameDocTextBox.CharactersToUse = CommonControls.TextBox.CharacterSet.Custom;
+            this.m_BaseNameDocTextBox.CharactersToUse = CommonControls.TextBox.CharacterSet.Restricted;
             this.m_BaseNameDocTextBox.ForeColor = System.Drawing.SystemColors.WindowText;
             this.m_BaseNameDocTextBox.MaxLength = 255;
             this.m_BaseNameDocTextBox.Name = "m_BaseNameDocTextBox";
