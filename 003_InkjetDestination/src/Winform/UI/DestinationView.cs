@@ -1352,6 +1352,9 @@ public void Initial()
 				// Open is enabled only when there are selected images and a program is chosen.
 				m_OpenButton.Enabled = destinationViewModel.GetSelectedImages().Count > 0 && m_ProgramListView.SelectedItems.Count > 0;
 			}
+			// Disposed here, on the window's thread: under Mono a control left to the finalizer
+			// (its tree list hides its tooltip through Invoke) ends the program.
+			getAppForm.Dispose();
 			Cursor = Cursors.Default;
 		}
 
