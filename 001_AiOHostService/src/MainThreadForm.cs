@@ -10,7 +10,7 @@ namespace AiOHostService
     public class MainThreadForm : Form
     {
         private static MainThreadForm m_Instance;
-        private readonly Timer m_ExitTimer;
+        private readonly System.Threading.Timer m_ExitTimer;
         private const int CheckExitInterval = 5000;
 
         public static MainThreadForm Instance
@@ -32,10 +32,15 @@ namespace AiOHostService
             StartPosition = FormStartPosition.Manual;
             Text = "AiOHostService";
 
-            m_ExitTimer = new Timer();
-            m_ExitTimer.Interval = CheckExitInterval;
-            m_ExitTimer.Tick += new EventHandler(ExitTimer_Tick);
-            m_ExitTimer.Start();
+            // A pool timer hands each check to the window's thread: a Windows Forms timer does not
+            // tick under Mono for a window that is never shown, so the idle host never exited.
+            m_ExitTimer = new System.Threading.Timer(state =>
+            {
+                if (IsHandleCreated)
+                {
+                    BeginInvoke(new EventHandler(ExitTimer_Tick), this, EventArgs.Empty);
+                }
+            }, null, CheckExitInterval, CheckExitInterval);
         }
 
         /// <summary>
