@@ -76,6 +76,15 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ThePaperListIsTheDriversOneWithBorderlessWhereItListsASlightlyLargerSize()
+        {
+            Assert.True(PrintManager.SupportPaperBorderless("AiO Photo", new SizeF(400, 600)));
+            Assert.True(PrintManager.SupportPaperOriginal("AiO Photo", new SizeF(850, 1100)));
+            Assert.False(PrintManager.SupportPaperBorderless("AiO Photo", new SizeF(850, 1100)));
+            Assert.False(PrintManager.SupportPaperOriginal("AiO Photo", new SizeF(700, 1000)));
+        }
+
+        [Fact]
         public void A4x6OnA5x7PaperNoTemplateListsIsTiledAtItsFullSize()
         {
             Document document = new Document(Inkjet.Printing.Utilities.GetDefaultPrintTemplatesXML());
