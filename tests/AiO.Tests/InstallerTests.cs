@@ -244,7 +244,61 @@ namespace AiO.Tests
             Assert.False(DownloadChecker.ValidateFileMD5Value(job));
             File.Delete(file);
         }
-    
+
+        [Fact]
+        public void ModifyRecordsTheChosenComponentsAndSwitchesTheInstallationType()
+        {
+            string product = @"SOFTWARE\InstallerTests\" + Path.GetFileName(m_Dir);
+            Registry.LocalMachine.CreateSubKey(product + @"\AiO\HomeCenter").Close();
+            Registry.LocalMachine.CreateSubKey(product + @"\AiO\OCR").SetValue("ComponentInstalled", 1);
+            PropertyCollection p = InstallData.Default.Properties;
+            p["CompanyName"] = "InstallerTests";
+            p[InstallContext.ProductName] = Path.GetFileName(m_Dir);
+            p["MainFeatureName"] = "AiO";
+            p["MainComponentName"] = "HomeCenter";
+            p["OCRComponentName"] = "OCR";
+            p["IsHomeCenterSelected"] = "True";
+            p["IsOCRSelected"] = "";
+            p["IsLegacyDriverSelected"] = "";
+            p["IsPrintManagerInstalled"] = false;
+            p["IsOCRInstalled"] = false;
+            p["HCUserSelection"] = "True";
+            p["InstallationType"] = "Essential";
+            try
+            {
+                RunAction("ModifyFinalize");
+                Assert.Equal(1, Registry.LocalMachine.OpenSubKey(product + @"\AiO\HomeCenter").GetValue("ComponentInstalled"));
+                Assert.Equal(0, Registry.LocalMachine.OpenSubKey(product + @"\AiO\OCR").GetValue("ComponentInstalled"));
+                Assert.Equal("Full", Registry.LocalMachine.OpenSubKey(product).GetValue("InstallationType"));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(product);
+            }
+        }
+
+        [Fact]
+        public void RegistrationReminderIsKeptOnlyForASoftwareUpdate()
+        {
+            string product = @"SOFTWARE\Quavilor Inkjet\" + Path.GetFileName(m_Dir);
+            InstallData.Default.Properties[InstallContext.ProductName] = Path.GetFileName(m_Dir);
+            try
+            {
+                foreach (string update in new[] { "true", "false" })
+                {
+                    Registry.LocalMachine.CreateSubKey(product).SetValue("RegistryRemind", 2);
+                    InstallData.Default.Properties["Update"] = update;
+                    RunAction("GetRegistryRemindValue");
+                    Assert.Equal(2, InstallData.Default.Properties["RegistryRemindKey"]);
+                    Assert.Equal(update == "true", Registry.LocalMachine.OpenSubKey(product).GetValue("RegistryRemind") != null);
+                }
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(product);
+            }
+        }
+
         /// <summary>The engine runs the service actions; the services are the stand-in manager's files.</summary>
         private string RunServiceActions(string properties, params string[] actions)
         {
