@@ -399,6 +399,9 @@ namespace Inkjet.FenriRel
 
             // The upload starts before the modal dialog opens, so progress events can arrive
             // before the form is shown; the handlers look the form up in the map.
+            // The form's handle exists before the upload starts, so the action's events reach the
+            // form through Invoke even when the upload ends before the dialog is shown.
+            IntPtr progressFormHandle = progressForm.Handle;
             fenriRelAction.ExecuteAsync(images);
             DialogResult dialogResult = Window.ShowDialog(progressForm);
 

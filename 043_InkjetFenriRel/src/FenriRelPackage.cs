@@ -90,7 +90,9 @@ namespace Inkjet.FenriRel
                     // The main window is repainted first so the expanded section shows before the
                     // album fetch, which blocks and may show a login dialog.
                     Control mainform = Control.FromHandle(Process.GetCurrentProcess().MainWindowHandle);
-                    mainform.Refresh();
+                    // Mono reports no main window handle for the current process.
+                    if (mainform != null)
+                        mainform.Refresh();
                     m_SendToPanel.UpdateGalleryPanel();
                 }
             }
