@@ -110,12 +110,14 @@ namespace AiO.Tests
                     Assert.Equal(new Size(300, 200), photo.Size);
 
                 var images = ServiceLocator.Current.GetService<IMediaElementTray>().SelectedMediaElements.OfType<Image>().ToList();
-                var send = new Inkjet.FenriRel.SendToFenriRelAction
-                {
-                    FenriRelService = Inkjet.FenriRel.FenriRelService.Default, CreateNewAlbum = true, AlbumName = "Beach",
-                };
-                send.Execute(images);
-                Assert.True(images.TrueForAll(i => i.Sent));
+                // As the panel's Send does: the progress dialog closes itself when the (fast) upload ends.
+                Type managerType = typeof(Inkjet.FenriRel.FenriRelPackage).Assembly.GetType("Inkjet.FenriRel.FenriRelManager");
+                object manager = managerType.GetField("Instance").GetValue(null);
+                object[] args = { images, null, "Beach", true };
+                Dictionary<Image, string> ids = null;
+                UiThread.Run(() => ids = (Dictionary<Image, string>)managerType.GetMethod("SendToGallery").Invoke(manager, args));
+                Assert.Equal(2, ids.Count);
+                Assert.False(string.IsNullOrEmpty((string)args[1]));
                 string[] sent = Directory.GetFiles(Path.Combine(root, "ann", "Beach"), "*.jpg");
                 Assert.Equal(2, sent.Length);
                 using (var photo = new Bitmap(sent.Single(f => Path.GetFileName(f).StartsWith("red"))))
