@@ -10,6 +10,7 @@ using Inkjet.Editing;
 using Inkjet.Editing.Filters.Adjustment;
 using Inkjet.Editing.Filters.Crop;
 using Inkjet.Editing.Filters.Effect;
+using Inkjet.Editing.Filters.FacialRetouch;
 using Inkjet.Editing.Filters.RedEye;
 using Inkjet.Editing.UI;
 using Inkjet.Diagnostics;
@@ -143,6 +144,31 @@ namespace AiO.Tests
             Assert.True(image.Bitmap.GetPixel(0, 0).R < 50, "red eye: " + image.Bitmap.GetPixel(0, 0));
             Assert.Equal(Color.FromArgb(100, 100, 100).ToArgb(), image.Bitmap.GetPixel(30, 20).ToArgb());
             Assert.Equal(1, filter.PairsFound);
+        }
+
+        [Fact]
+        public void FaceFoundAndRetouchSmoothsOnlyInsideIt()
+        {
+            // Sky with a freckled skin-coloured oval (a checkerboard of two skin tones).
+            var bitmap = new Bitmap(120, 90, PixelFormat.Format24bppRgb);
+            for (int y = 0; y < 90; y++)
+            {
+                for (int x = 0; x < 120; x++)
+                {
+                    double dx = (x - 60) / 30.0, dy = (y - 45) / 40.0;
+                    bool skin = dx * dx + dy * dy <= 1;
+                    bitmap.SetPixel(x, y, !skin ? Color.FromArgb(135, 206, 235) : (x + y) % 2 == 0 ? Color.FromArgb(200, 140, 110) : Color.FromArgb(230, 170, 140));
+                }
+            }
+            var data = new EditData();
+            data.GetFaceData(bitmap);
+            Assert.Equal(1, data.FaceCount);
+            Assert.Equal(0, data.SelectFace(new PointF(60, 45)));
+            Assert.Equal(-1, data.SelectFace(new PointF(5, 5)));
+
+            Assert.True(new FacialRetouchFilter(false, new[] { (int)FacialRetouchLevel.High }).Apply(ref bitmap));
+            Assert.True(Math.Abs(bitmap.GetPixel(60, 45).R - bitmap.GetPixel(61, 45).R) < 10, "freckles left");
+            Assert.Equal(Color.FromArgb(135, 206, 235).ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
         }
 
         [Fact]

@@ -213,7 +213,7 @@ namespace Inkjet.Editing.Winform
 
             // Custom facial retouch: pick a level, then click a face in the picture
             body = AddPanel(ExpandedPanel.CustomFacialRetouch, "Custom facial retouch", Features.CustomFacialRetouchPanel);
-            m_RetouchLevelBox = AddComboBox(body, "Level", Enum.GetNames(typeof(FacialRetouchLevel)), delegate
+            m_RetouchLevelBox = AddComboBox(body, "Level", new string[] { Resources.None, Resources.Low, Resources.Medium, Resources.High }, delegate
             {
                 if (!m_Updating && m_OperationViewModel.EditData != null)
                 {

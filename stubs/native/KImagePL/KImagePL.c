@@ -3,7 +3,7 @@
  * IPLApiClass). Each entry point does its operation on the caller's KImage (a header over the
  * locked GDI+ bitmap: BGR or BGRA rows, or 8-bit indices with a palette) in the plainest way:
  * per-pixel colour maps, mirror/flip, a 3x3 box blur or unsharp mask, nearest-neighbour
- * geometry. Red eyes are strongly red patches; there is no face detection: no face is found.
+ * geometry. Red eyes are strongly red patches, faces skin-coloured ones.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -498,7 +498,7 @@ int IPLTexture2(KImage *s, KImage *pattern, KImage *d, double factor, double lum
     return OK;
 }
 
-/* ---- retouching (no face detection: no face is found, the picture is smoothed or left) ---- */
+/* ---- retouching ---- */
 
 /* Red eyes: strongly red pixels (red well above green and blue) take the mean of green and
  * blue; each 4-connected patch of them is an eye, two eyes a pair. */
@@ -534,19 +534,105 @@ int IPLAREA(KImage *s, KImage *d, int64_t *pairs)
     if (pairs) *pairs = (eyes + 1) / 2;
     return OK;
 }
+/* Faces: skin-coloured patches (the common RGB skin rule) of at least 1/200 of the picture,
+ * largest first, each outlined by an ellipse in its bounding box. */
+#define MAX_FACES 8
+#define FACE_POINTS 32
+typedef struct { int x0, y0, x1, y1, area; } Box;
+static int skin(const uint8_t *c)
+{
+    int b = c[0], g = c[1], r = c[2];
+    int mx = r > g ? (r > b ? r : b) : (g > b ? g : b), mn = r < g ? (r < b ? r : b) : (g < b ? g : b);
+    return r > 95 && g > 40 && b > 20 && mx - mn > 15 && abs(r - g) > 15 && r > g && r > b;
+}
+static int find_faces(const KImage *s, Box *faces)
+{
+    if (!valid(s) || !colour(s)) return 0;
+    int bpp = bytes_pp(s), w = s->width, h = s->height, n = 0;
+    uint8_t *seen = calloc((size_t)w * h, 1);
+    int *stack = malloc(sizeof(int) * (size_t)w * h);
+    if (!seen || !stack) { free(seen); free(stack); return 0; }
+    for (int i = 0; i < w * h; i++) {
+        if (seen[i] || !skin(s->pImageData + (size_t)(i / w) * s->widthStep + (i % w) * bpp)) continue;
+        Box b = { i % w, i / w, i % w, i / w, 0 };
+        int top = 0;
+        stack[top++] = i;
+        seen[i] = 1;
+        while (top > 0) {
+            int p = stack[--top], x = p % w, y = p / w;
+            b.area++;
+            if (x < b.x0) b.x0 = x;
+            if (x > b.x1) b.x1 = x;
+            if (y < b.y0) b.y0 = y;
+            if (y > b.y1) b.y1 = y;
+            int next[4] = { x > 0 ? p - 1 : -1, x < w - 1 ? p + 1 : -1, y > 0 ? p - w : -1, y < h - 1 ? p + w : -1 };
+            for (int k = 0; k < 4; k++) {
+                int q = next[k];
+                if (q < 0 || seen[q] || !skin(s->pImageData + (size_t)(q / w) * s->widthStep + (q % w) * bpp)) continue;
+                seen[q] = 1;
+                stack[top++] = q;
+            }
+        }
+        if (b.area * 200 < w * h) continue;
+        if (n == MAX_FACES && faces[n - 1].area >= b.area) continue;
+        int at = n < MAX_FACES ? n++ : MAX_FACES - 1;
+        while (at > 0 && faces[at - 1].area < b.area) { faces[at] = faces[at - 1]; at--; }
+        faces[at] = b;
+    }
+    free(seen);
+    free(stack);
+    return n;
+}
 int IPLFacialRetouchGetFaces(KImage *s, float *contour, int *numFaces, int *contourLength)
 {
-    (void)contour;
     if (!valid(s)) return ERR_ARG;
-    if (numFaces) *numFaces = 0;
-    if (contourLength) *contourLength = 0;
+    Box faces[MAX_FACES];
+    int n = find_faces(s, faces);
+    int room = contourLength ? *contourLength / (2 * FACE_POINTS) : 0;
+    if (n > room) n = room;
+    for (int f = 0; f < n && contour; f++) {
+        double cx = (faces[f].x0 + faces[f].x1) / 2.0, cy = (faces[f].y0 + faces[f].y1) / 2.0;
+        double rx = (faces[f].x1 - faces[f].x0) / 2.0, ry = (faces[f].y1 - faces[f].y0) / 2.0;
+        for (int k = 0; k < FACE_POINTS; k++) {
+            double sn, cs;
+            sincos_deg(360.0 * k / FACE_POINTS, &sn, &cs);
+            contour[(f * FACE_POINTS + k) * 2] = (float)(cy + ry * sn);     /* y, then x */
+            contour[(f * FACE_POINTS + k) * 2 + 1] = (float)(cx + rx * cs);
+        }
+    }
+    if (numFaces) *numFaces = n;
+    if (contourLength) *contourLength = FACE_POINTS;
     return OK;
 }
+/* Each face's ellipse is smoothed by its level (1 low .. 3 high); the rest stays as it is. */
 int IPLFacialRetouchApply(KImage *s, KImage *d, int *levels, int numFaces)
 {
-    int level = 0;
-    for (int i = 0; levels && i < numFaces; i++) if (levels[i] > level) level = levels[i];
-    return level > 0 ? convolve(s, d, level / 4.0 > 1 ? 1 : level / 4.0) : copy_image(s, d);
+    Box faces[MAX_FACES];
+    int n = find_faces(s, faces);
+    if (!valid(s) || !valid(d)) return ERR_ARG;
+    if (n == 0 || !colour(s)) return copy_image(s, d);
+    int bpp = bytes_pp(s), w = s->width, h = s->height;
+    size_t sz = (size_t)s->widthStep * h;
+    uint8_t *orig = malloc(sz);
+    if (!orig) return ERR_MEMORY;
+    memcpy(orig, s->pImageData, sz);
+    int r = convolve(s, d, 1.0);
+    for (int y = 0; r == OK && y < h; y++) {
+        uint8_t *out = d->pImageData + (size_t)y * d->widthStep;
+        const uint8_t *in = orig + (size_t)y * s->widthStep;
+        for (int x = 0; x < w; x++) {
+            double amount = 0;
+            for (int f = 0; f < n && f < numFaces; f++) {
+                double rx = (faces[f].x1 - faces[f].x0) / 2.0 + 0.5, ry = (faces[f].y1 - faces[f].y0) / 2.0 + 0.5;
+                double dx = (x - (faces[f].x0 + faces[f].x1) / 2.0) / rx, dy = (y - (faces[f].y0 + faces[f].y1) / 2.0) / ry;
+                if (levels && levels[f] > 0 && dx * dx + dy * dy <= 1) amount = levels[f] >= 3 ? 1 : levels[f] / 3.0;
+            }
+            for (int c = 0; c < 3; c++)
+                out[x * bpp + c] = (uint8_t)clamp(in[x * bpp + c] + (out[x * bpp + c] - in[x * bpp + c]) * amount);
+        }
+    }
+    free(orig);
+    return r;
 }
 int IPLFacialRetouchAuto(KImage *s, KImage *d) { return convolve(s, d, 0.5); }
 
