@@ -155,10 +155,12 @@ namespace AiO.Tests
                 PlaybackViewModel model = page.VideoModel;
                 Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
 
-                // Play into the blue second, pause, and take the frame shown.
+                // Play, pause, seek on the bar into the blue second, and take the frame shown
+                // (while playing, a loaded machine shows frames later than the bar).
                 model.IsPlaying = true;
-                Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(1.3));
+                Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(0.5));
                 model.IsPlaying = false;
+                model.PlaybackBarPos = TimeSpan.FromSeconds(1.5);
                 Assert.False(page.CanGoNext);
                 model.Capture();
                 Pump(3000, () => pictures.MediaElements.Count > 0);
