@@ -155,6 +155,67 @@ namespace AiO.Tests
             });
         }
 
+        [Fact]
+        public void TheScanToProgramListKeepsItsMaximumAndIsSavedToTheScanSettings()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "aio-scanto-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var before = DeviceSettings.GetScanToApplications();
+            var chosen = new System.Collections.ObjectModel.Collection<Inkjet.DeviceSettings.Application>();
+            for (int i = 0; i < 19; i++)
+            {
+                string path = Path.Combine(folder, "scanto" + i + ".exe");
+                File.WriteAllText(path, string.Empty);
+                chosen.Add(new Inkjet.DeviceSettings.Application { Path = path, Nickname = "scanto" + i, FileTypes = string.Empty });
+            }
+            string extra = chosen[18].Path;
+            chosen.RemoveAt(18);
+            DeviceSettings.SetScanToApplications(chosen, false);
+            UiThread.Run(() =>
+            {
+                var refusals = new List<string>();
+                var closer = new Timer { Interval = 100 };
+                closer.Tick += (s, e) =>
+                {
+                    foreach (MessageForm open in Application.OpenForms.OfType<MessageForm>().ToList())
+                    {
+                        refusals.Add(open.Text);
+                        open.Close();
+                    }
+                };
+                try
+                {
+                    using (var form = new Essentials.Package.GetApplicationsForm())
+                    {
+                        form.Show();
+                        closer.Start();
+                        var tree = (CommonControls.List.TreeList)form.Controls.Find("m_ProgramsTreeView", true)[0];
+                        var extraNode = new CommonControls.List.TreeNode("extra", "extra") { Level = 1, Tag = new Inkjet.DeviceSettings.Application { Path = extra, Nickname = "extra", FileTypes = string.Empty } };
+                        tree.Nodes[0].ChildNodes.Add(extraNode);
+                        tree.SelectedNode = extraNode;
+                        Button add = (Button)form.Controls.Find("m_AddButton", true)[0];
+
+                        add.PerformClick();
+                        Assert.Equal(18, form.SelectedApplications.Count);
+                        Assert.Single(refusals);
+                        form.SelectedApplications.RemoveAt(0);
+                        add.PerformClick();
+                        ((Button)form.Controls.Find("m_OKButton", true)[0]).PerformClick();
+                    }
+                    var saved = DeviceSettings.GetScanToApplications();
+                    Assert.Equal(18, saved.Count);
+                    Assert.Equal(extra, saved[17].Path);
+                    Assert.Single(refusals);
+                }
+                finally
+                {
+                    closer.Dispose();
+                    DeviceSettings.SetScanToApplications(before, false);
+                    Directory.Delete(folder, true);
+                }
+            });
+        }
+
         /// <summary>The printer tools' workflow the settings page's actions run in.</summary>
         private class PrinterToolsWorkflow : Inkjet.Windows.Workflow.WorkflowBase
         {
