@@ -553,8 +553,11 @@ namespace AiOHostService
             {
                 Process[] proceLists = Process.GetProcessesByName("AiOTransfer.exe");
                 Process wiaProce = new Process();
-                string arguments = osVersion.ToString() + " " + path;
-                ProcessStartInfo procInfo = new ProcessStartInfo("AiOTransfer.exe");
+                // The root ends in a backslash ("E:\"): Mono splits a command line as a shell does, where
+                // a lone backslash escapes, so it goes doubled (Windows reads "E:\\" as the same root).
+                string arguments = osVersion.ToString() + " " + path.Replace("\\", "\\\\");
+                // Beside the host, where Windows finds it first; Mono looks a bare name up in PATH only.
+                ProcessStartInfo procInfo = new ProcessStartInfo(Path.Combine(Application.StartupPath, "AiOTransfer.exe"));
                 procInfo.Arguments = arguments;
                 procInfo.UseShellExecute = false;
                 wiaProce.StartInfo = procInfo;

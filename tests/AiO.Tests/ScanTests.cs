@@ -258,5 +258,62 @@ namespace AiO.Tests
             Assert.Equal(2, pictures.Length);
             Assert.All(pictures, picture => Assert.True(File.Exists(picture), picture));
         }
+
+        [Fact]
+        public void Memory_card_button_copies_the_card_photos_through_the_host_and_AiOTransfer()
+        {
+            // The card: a folder with a photo; the printer on USB holds it (the WMI stand-in's state).
+            string card = Path.Combine(m_Folder, "card");
+            string pictures = Path.Combine(m_Folder, "Pictures");
+            Directory.CreateDirectory(Path.Combine(card, "DCIM"));
+            using (Bitmap photo = new Bitmap(8, 8))
+            {
+                photo.Save(Path.Combine(card, "DCIM", "IMG_0001.JPG"), ImageFormat.Jpeg);
+            }
+            File.WriteAllText(Path.Combine(m_Folder, "usb.txt"), "USB\\VID_0x1A2B&PID_0x5250\\SN0001\n");
+
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", "AiOHostDirector.exe -AsBackGround");
+            start.WorkingDirectory = ShippedConfig.BinDir;
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["AIO_DEVICES_DIR"] = m_Folder;
+            start.EnvironmentVariables["AIO_MEMORY_CARD"] = card;
+            start.EnvironmentVariables["XDG_PICTURES_DIR"] = pictures;
+            var channel = new System.Runtime.Remoting.Channels.Ipc.IpcClientChannel(
+                new System.Collections.Hashtable { { "name", "memory card test" } }, null);
+            System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
+            using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
+            {
+                try
+                {
+                    Inkjet.Automation.IScanTo service = (Inkjet.Automation.IScanTo)Activator.GetObject(typeof(Inkjet.Automation.IScanTo),
+                        "ipc://" + Inkjet.Automation.IpcUtilities.HostServiceApplicationIpcBaseChannelName + Inkjet.Automation.IpcUtilities.GetUserName() +
+                        "/" + Inkjet.Automation.IpcUtilities.HostServiceApplicationAutomationBaseObjectName);
+                    int result = int.MinValue;
+                    string device = Device.Replace("1A2B", "0x1A2B").Replace("<pid>5250", "<pid>0x5250");
+                    for (int i = 0; i < 60 && result == int.MinValue; i++)
+                    {
+                        try { result = service.OnTransfer(device); }
+                        catch (System.Runtime.Remoting.RemotingException) { System.Threading.Thread.Sleep(500); }
+                    }
+                    Assert.Equal(0, result);
+                    string copied = Path.Combine(pictures, "IMG_0001.JPG");
+                    for (int i = 0; i < 100 && !File.Exists(copied); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    Assert.True(File.Exists(copied), "the card's photo in the pictures folder");
+                    service.Release();
+                }
+                finally
+                {
+                    System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+                    if (!host.WaitForExit(10000))
+                    {
+                        host.Kill();
+                    }
+                }
+            }
+        }
     }
 }

@@ -116,8 +116,13 @@ static void *transfer(void *arg)
 int StartWiaMgr(int osVersion, const char *path)
 {
     pthread_t thread;
+    char *root = strdup(path ? path : ".");
+    /* The card's root comes as Windows writes it (the host adds a backslash: "X:\"). */
+    for (char *c = root; *c; c++)
+        if (*c == '\\')
+            *c = '/';
     window_open = 1;
-    if (pthread_create(&thread, NULL, transfer, strdup(path ? path : ".")) != 0) {
+    if (pthread_create(&thread, NULL, transfer, root) != 0) {
         window_open = 0;
         return 0;
     }
