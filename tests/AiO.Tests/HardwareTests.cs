@@ -23,6 +23,8 @@ namespace AiO.Tests
             {
                 "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001",
                 "port|USB001|0|||",
+                "printer|Other Printer|Unknown Driver X|LPT1|",
+                "port|LPT1|0",
                 "default|Velneto AiO 5250",
             });
             ModelMapElement model = new ModelMapElement();
@@ -72,7 +74,7 @@ namespace AiO.Tests
                 printers.Initialize(string.Empty);
                 Assert.True(initialized.WaitOne(20000));
 
-                AiOPrinter printer = printers.CurrentPrinter;
+                AiOPrinter printer = Assert.Single(printers.InstalledPrinters);
                 Assert.Equal(Printer, printer.PrinterName);
                 Assert.Equal(Printer, printer.ModelName);
                 Assert.Equal(ConnectionType.USB, printer.ConnectionType);

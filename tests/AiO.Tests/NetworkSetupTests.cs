@@ -38,6 +38,8 @@ namespace AiO.Tests
             Directory.CreateDirectory(Path.Combine(m_Dir, "services"));
             Directory.CreateDirectory(Path.Combine(m_Dir, "Software"));
             Directory.CreateDirectory(Path.Combine(m_Dir, "PrinterDriver2"));
+            Directory.CreateDirectory(Path.Combine(m_Dir, "Scanner2"));
+            File.WriteAllText(Path.Combine(m_Dir, "Scanner2", "SPaioscn.inf"), string.Empty);
             foreach (string driverFile in new[] { "spaio2.inf", "spaio2xps.inf", "DPINST.EXE" })
             {
                 File.WriteAllText(Path.Combine(m_Dir, "PrinterDriver2", driverFile), string.Empty);
@@ -55,6 +57,8 @@ namespace AiO.Tests
             model.Vid = "0x1A2B";
             model.Pid = "0x5260";
             model.SDKName = "Tron";
+            model.WiaNetworkScan = true;
+            model.NetworkScannerHid = "VELNETO_AIO_5260";
             ModelConfigurationService.Instance.Register(model);
             PrinterSdkStandIn.Install();
 
@@ -96,7 +100,10 @@ namespace AiO.Tests
 
             m_Manager.InstallPrinter(printer);
 
-            Assert.Contains("printer|Office printer|" + Model + "|IP_VELNETO5260.local|SN0001", File.ReadAllLines(Path.Combine(m_Dir, "spooler.txt")));
+            string[] spooler = File.ReadAllLines(Path.Combine(m_Dir, "spooler.txt"));
+            Assert.Contains("printer|Office printer|" + Model + "|IP_VELNETO5260.local|SN0001", spooler);
+            Assert.Contains("port|IP_VELNETO5260.local|8|VELNETO5260.local||9100", spooler);
+            Assert.Contains("wiadriver|VELNETO_AIO_5260|" + Path.Combine(m_Dir, "Scanner2", "SPaioscn.inf"), spooler);
             Assert.True(NetworkPrinterDiscoveryManager.IsPrinterInstalled(printer));
             Assert.Empty(m_Manager.GetNotConfiguredNetworkPrinters(true));
         }

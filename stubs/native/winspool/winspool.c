@@ -3,7 +3,7 @@
  * in one text file, AIO_SPOOLER_DIR/spooler.txt (default ~/.aio-standin/spooler/spooler.txt):
  *   printer|<name>|<driver>|<port>|<serial number>
  *   port|<name>|<port type flags, 8 = network>|<host name>|<ip address>|<port number>
- *   default|<printer name>
+ *   default|<printer name>              (the last such line names the default printer)
  *   wiadriver|<hardware id>|<inf>        (written by UpdateDriverForPlugAndPlayDevicesW)
  * With no file the spooler holds the printer of ProductSkuConfiguration.config on USB001, as
  * the default printer.
@@ -76,8 +76,10 @@ static void save(void) {
     FILE *f = fopen(p, "w");
     if (!f) return;
     for (int i = 0; i < nlines; i++) {
+        int last = FIELDS - 1;
+        while (last > 0 && !lines[i][last][0]) last--;
         fputs(lines[i][0], f);
-        for (int j = 1; j < FIELDS && lines[i][j][0]; j++) fprintf(f, "|%s", lines[i][j]);
+        for (int j = 1; j <= last; j++) fprintf(f, "|%s", lines[i][j]);
         fputc('\n', f);
     }
     fclose(f);
@@ -203,7 +205,7 @@ uint32_t GetPrinterDataW(void *handle, wchar *value, uint32_t *type, uint8_t *da
 
 int GetDefaultPrinterW(wchar *buf, uint32_t *size) {
     load();
-    for (int i = 0; i < nlines; i++)
+    for (int i = nlines - 1; i >= 0; i--) /* the last one set */
         if (!strcmp(lines[i][0], "default")) {
             uint32_t n = (uint32_t)wlen(lines[i][1]);
             if (!buf || *size < n) { *size = n; errno = ERROR_INSUFFICIENT_BUFFER; return 0; }
@@ -231,12 +233,14 @@ int DeletePrinter(void *handle) {
 
 typedef struct { wchar *pPortName, *pMonitorName, *pDescription; uint32_t fPortType, Reserved; } PORT_INFO_2;
 
+static const char *monitor(int i) { return atoi(lines[i][2]) & 8 ? "Standard TCP/IP Port" : "USB Monitor"; }
+
 int EnumPortsW(wchar *name, uint32_t level, uint8_t *buf, uint32_t cb, uint32_t *needed, uint32_t *returned) {
     (void)name;
     load();
     size_t size = 0; int count = 0;
     for (int i = 0; i < nlines; i++)
-        if (!strcmp(lines[i][0], "port")) { size += sizeof(PORT_INFO_2) + 3 * sizeof(wchar) * wlen(lines[i][1]); count++; }
+        if (!strcmp(lines[i][0], "port")) { size += sizeof(PORT_INFO_2) + sizeof(wchar) * (2 * wlen(lines[i][1]) + wlen(monitor(i))); count++; }
     *needed = (uint32_t)size; *returned = 0;
     if (level != 2 || cb < size) { errno = ERROR_INSUFFICIENT_BUFFER; return 0; }
     PORT_INFO_2 *ports = (PORT_INFO_2 *)buf;
@@ -247,7 +251,7 @@ int EnumPortsW(wchar *name, uint32_t level, uint8_t *buf, uint32_t cb, uint32_t 
         PORT_INFO_2 *p = &ports[k++];
         memset(p, 0, sizeof *p);
         strings = put(strings, lines[i][1], &p->pPortName);
-        strings = put(strings, atoi(lines[i][2]) & 8 ? "Standard TCP/IP Port" : "USB Monitor", &p->pMonitorName);
+        strings = put(strings, monitor(i), &p->pMonitorName);
         strings = put(strings, lines[i][1], &p->pDescription);
         p->fPortType = (uint32_t)atoi(lines[i][2]);
     }
@@ -297,6 +301,7 @@ int UpdateDriverForPlugAndPlayDevicesW(void *hwnd, wchar *hardwareId, wchar *inf
     char hid[256], file[256];
     narrow(hardwareId, hid, sizeof hid);
     narrow(inf, file, sizeof file);
+    for (char *p = file; *p; p++) if (*p == '\\') *p = '/'; /* the driver package's Windows path */
     struct stat st;
     if (stat(file, &st) != 0) { errno = ERROR_FILE_NOT_FOUND; return 0; }
     load();
