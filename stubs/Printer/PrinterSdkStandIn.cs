@@ -158,9 +158,19 @@ namespace Stubs.Printer
             "deviceSerialNumStr", "blackInkVerStr", "colorInkVerStr",
         };
 
-        public static string StatusXml()
+        /// <summary>
+        /// A queue the SDK added on a network port (AddDriverInstance) reports the printer as
+        /// reached over the network: its own name, usbFlag 0.
+        /// </summary>
+        public static string StatusXml(string queue)
         {
             Dictionary<string, string> state = Load();
+            string queuePort;
+            if (queue != null && state.TryGetValue("Queue." + queue, out queuePort) && queuePort.StartsWith("IP_"))
+            {
+                state["printerName"] = queue;
+                state["usbFlag"] = "0";
+            }
             StringBuilder xml = new StringBuilder("<PRNSDK><printerStatus>");
             foreach (string name in s_StatusFields)
             {
@@ -176,6 +186,9 @@ namespace Stubs.Printer
         private sealed class SdkProxy : RealProxy, IRemotingTypeInfo
         {
             private static int s_Cookie;
+
+            [ThreadStatic]
+            private static string t_Selected;
 
             public SdkProxy(Type type) : base(type)
             {
@@ -223,9 +236,10 @@ namespace Stubs.Printer
                         {
                             throw new System.Runtime.InteropServices.COMException("Not a printer of this SDK: " + printer);
                         }
+                        t_Selected = printer;
                         return null;
                     case "GetStatus":
-                        args[0] = StatusXml();
+                        args[0] = StatusXml(t_Selected);
                         return null;
                     case "GetStatusMonitorExe":
                         args[0] = string.Empty;
