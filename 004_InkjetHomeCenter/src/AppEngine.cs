@@ -504,11 +504,19 @@ namespace Inkjet.HomeCenter
             Process This = Process.GetCurrentProcess();
             foreach (Process process in ProcessList)
             {
+                // A process that ends during the walk throws here; it is not the one to activate,
+                // and the request must still be handed over below.
+                try
+                {
                 if ((process.ProcessName.ToLower().Equals(This.ProcessName.ToLower())) &&
                     process.MainWindowHandle != IntPtr.Zero)
                 {
                     Window.SetActive(process.MainWindowHandle);
                     break;
+                }
+                }
+                catch (InvalidOperationException)
+                {
                 }
             }
 

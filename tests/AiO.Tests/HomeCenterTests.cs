@@ -269,6 +269,31 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// Scanned pictures handed over by the scan service (OpenImages over IPC) go to the tray
+        /// and the Scan workflow opens on its Edit page.
+        /// </summary>
+        [Fact]
+        public void ScannedPicturesOpenOnTheScanEditPage()
+        {
+            string picture = Path.Combine(Path.GetTempPath(), "scanned-" + System.Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new Bitmap(40, 30)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            RunHomeCenter(main =>
+            {
+                string url = "ipc://" + IpcUtilities.UserApplicationIpcChannelName + IpcUtilities.GetUserName() + "/" +
+                             IpcUtilities.UserApplicationAutomationObjectName;
+                var caller = new System.Threading.Thread(() =>
+                    ((IVelnetoAiO)System.Activator.GetObject(typeof(IVelnetoAiO), url)).OpenImages(new[] { picture }, ScanMode.Picture, ScanType.Color));
+                caller.Start();
+                Assert.True(WaitFor(() => Service<IWorkBench>().CurrentWorkflow?.CurrentPage?.Name == "Edit"));
+                caller.Join();
+                Assert.Equal("ScanWorkflow", Service<IWorkBench>().CurrentWorkflow.GetType().Name);
+                Assert.Equal(picture, ((MediaElement)Service<IMediaElementTray>().MediaElements.Single()).Path);
+                Service<IWorkBench>().CurrentWorkflow.Cancel(true);
+            });
+            File.Delete(picture);
+        }
+
+        /// <summary>
         /// A second start sees the first one's instance mutex, hands its -Tools request to it over
         /// IPC and ends without a window of its own (within one process: Mono's named mutexes are
         /// not seen by other processes).

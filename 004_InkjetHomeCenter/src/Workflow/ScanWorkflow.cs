@@ -63,6 +63,12 @@ namespace Inkjet.HomeCenter.Workflow
             page.DisplayName = displayName;
             page.HelpID = helpId;
 
+            // Start("Edit") (pictures handed over by the scan service) disables the page's Back.
+            NavigateCommand backPage = new BackCommand();
+            backPage.Text = Resources.Back;
+            page.NavigateCommands.Add(backPage);
+            page.BackCommand = backPage;
+
             NavigateCommand nextPage = new NextCommand();
             nextPage.Text = Resources.Next;
             nextPage.Enabled = hasNext;
