@@ -76,6 +76,28 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ThePaperListIsTheDriversOneWithBorderlessWhereItListsASlightlyLargerSize()
+        {
+            Assert.True(PrintManager.SupportPaperBorderless("AiO Photo", new SizeF(400, 600)));
+            Assert.True(PrintManager.SupportPaperOriginal("AiO Photo", new SizeF(850, 1100)));
+            Assert.False(PrintManager.SupportPaperBorderless("AiO Photo", new SizeF(850, 1100)));
+            Assert.False(PrintManager.SupportPaperOriginal("AiO Photo", new SizeF(700, 1000)));
+        }
+
+        [Fact]
+        public void A4x6OnA5x7PaperNoTemplateListsIsTiledAtItsFullSize()
+        {
+            Document document = new Document(Inkjet.Printing.Utilities.GetDefaultPrintTemplatesXML());
+            document.DocumentSettings.PaperSize = new SizeF(5, 7);
+            document.DocumentSettings.PrintSize = new SizeF(4, 6);
+            document.SetImages(new List<string> { Picture("red", Color.Red).Path, Picture("blue", Color.Blue).Path });
+            document.PerformLayout();
+
+            Assert.Equal(2, document.Pages.Count);
+            Assert.Equal(new RectangleF(0, 0, 4, 6), document.Pages[1].Elements[0].Layout);
+        }
+
+        [Fact]
         public void WithBorderThePrinterTakesThePaperWithMarginsAndLeavesTheEdgeWhite()
         {
             PrintToVelnetoPrinterAction action = new PrintToVelnetoPrinterAction();
