@@ -124,6 +124,20 @@ namespace AiO.Tests
             Assert.Empty(view.SelectedItems);
             Assert.Equal(1, refused);
         }
+        [Fact]
+        public void SingleSelectionViewKeepsOnlyTheLastSelectedItem()
+        {
+            ThumbnailView view = new ThumbnailView { EnableMultiSelection = false };
+            List<ThumbnailItem> items = new List<ThumbnailItem> { new ColourItem("a"), new ColourItem("b") };
+            view.Items.AddRange(items);
+
+            items[0].Selected = true;
+            items[1].Selected = true;
+
+            Assert.False(items[0].Selected);
+            Assert.Equal(new[] { items[1] }, view.SelectedItems);
+        }
+
         private static DialogResult AnswerMessage(Action<Form> answer)
         {
             DialogResult result = DialogResult.None;

@@ -18,17 +18,19 @@ namespace Inkjet.Core.Media
     }
 
     /// <summary>
-    /// The colour of an image: full colour, grey levels or black and white.
+    /// The colour of an image: a plain bitmap (the default: a picture from a file, where the
+    /// Edit page offers every tool), grey levels, or a colour scan; a black-and-white scan is a
+    /// bitmap.
     /// </summary>
     public enum ColorType
     {
-        Color = 0,
+        BitMapped = 0,
         Gray = 1,
-        BlackWhite = 2,
+        Color = 2,
 
         GrayScale = Gray,
         Grayscale = Gray,
-        BitMapped = BlackWhite,
+        BlackWhite = BitMapped,
     }
 
     /// <summary>

@@ -752,10 +752,21 @@ namespace CommonControls.ThumbnailViewer
                 return;
             }
             m_SyncingSelection = true;
+            List<ThumbnailItem> changed = new List<ThumbnailItem> { item };
             try
             {
                 if (item.Selected)
                 {
+                    // Without multi-selection, selecting an item deselects the others.
+                    foreach (ThumbnailItem other in new List<ThumbnailItem>(m_SelectedItems))
+                    {
+                        if (!m_EnableMultiSelection && other != item)
+                        {
+                            other.Selected = false;
+                            m_SelectedItems.Remove(other);
+                            changed.Add(other);
+                        }
+                    }
                     if (!m_SelectedItems.Contains(item))
                     {
                         m_SelectedItems.Add(item);
@@ -770,8 +781,8 @@ namespace CommonControls.ThumbnailViewer
             {
                 m_SyncingSelection = false;
             }
-            FireItemSelectionChanged(new ItemSelectionChangedEventArgs(new[] { item }));
-            InvalidateThumbnailItem(item);
+            FireItemSelectionChanged(new ItemSelectionChangedEventArgs(changed.ToArray()));
+            changed.ForEach(InvalidateThumbnailItem);
         }
 
         protected internal virtual void OnItemFocusedChanged(ThumbnailItem item)
