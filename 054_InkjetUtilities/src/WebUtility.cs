@@ -17,8 +17,11 @@ namespace Inkjet.Utilities
             {
                 return;
             }
-            ProcessStartInfo info = new ProcessStartInfo(url);
-            info.UseShellExecute = true;
+            // Outside Windows the desktop's opener (xdg-open) is the program registered for URLs.
+            ProcessStartInfo info = Environment.OSVersion.Platform == PlatformID.Unix
+                ? new ProcessStartInfo("xdg-open", "\"" + url + "\"")
+                : new ProcessStartInfo(url);
+            info.UseShellExecute = info.FileName == url;
             Process.Start(info);
         }
     }
