@@ -383,7 +383,10 @@ namespace TorraTo
 
         private void TorraTo_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing the window goes through the same shutdown path as the buttons do.
+            // Closing the window goes through the same shutdown path as the buttons do. Mono's
+            // Application.Exit (which Shutdown calls) raises FormClosing again where .NET ignores
+            // the nested call; the handler runs once, or the two recurse until the stack overflows.
+            FormClosing -= TorraTo_FormClosing;
             Shutdown();
         }
 
@@ -678,6 +681,8 @@ namespace TorraTo
                 Settings.Default.NeverRemindUpdate.Add(printer);
             }
 
+            // Mono saves a collection setting only when it is assigned (.NET also saves one changed in place).
+            Settings.Default.NeverRemindUpdate = Settings.Default.NeverRemindUpdate;
             Settings.Default.Save();
             Shutdown();
         }
