@@ -3,7 +3,7 @@
 // product model from a property file, starts the installer log, loads AiO.dll, creates each named action by type name, hands
 // it the property bag and calls Execute, then prints the properties.
 //
-//   mono InstallerHost.exe <property file> <Action> [<Action> ...]
+//   mono InstallerHost.exe <property file> <Action> [<Action> ...]   (Extension's, or a full type name)
 //
 // Besides Extension's actions it runs the engine's two library calls:
 //   Snowplow[:<manifest>]   the cleanup manifest in MANIFESTDIR (Snowfox.xml by default)
@@ -48,7 +48,7 @@ static partial class Program
                 RunDownload(args[i].Substring(9));
                 continue;
             }
-            Type type = actions.GetType("Extension." + args[i], true);
+            Type type = actions.GetType(args[i].Contains(".") ? args[i] : "Extension." + args[i], true); // a full name: another part's action (TorraTo.CheckFwUpdates)
             object action = Activator.CreateInstance(type, true);
             PropertyInfo bag = type.GetProperty("Properties");
             if (bag != null)
