@@ -111,7 +111,7 @@ namespace TorraTo.Workflow
                 serviceProvider.RegisterService(typeof(INavigationStripManager), navigationStripManager);
             }
 
-            IWorkBench workbench = new Inkjet.Windows.Workflow.WorkBenchBase();
+            IWorkBench workbench = new WorkBench();
             serviceProvider.RegisterService(typeof(IWorkBench), workbench);
 
         }
