@@ -14,10 +14,12 @@ namespace Inkjet.Tray
     {
         public void SetUp(IAiOContainer container)
         {
-            TrayPresenter videoPresenter = new TrayPresenter(container,
-                container.Resolve<IMediaElementTray>("VideoTray"), SourceMediaType.VideoSource);
+            // The picture tray's view goes into the tray region first: the region's Activate(null),
+            // used by pages that need a tray, shows its first view.
             TrayPresenter picturePresenter = new TrayPresenter(container,
                 container.Resolve<IMediaElementTray>(), SourceMediaType.ImageSource);
+            TrayPresenter videoPresenter = new TrayPresenter(container,
+                container.Resolve<IMediaElementTray>("VideoTray"), SourceMediaType.VideoSource);
 
             container.Register<ITrayViewPresenter>(picturePresenter);
             container.Register<ITrayViewPresenter>("VideoTrayView", videoPresenter);
