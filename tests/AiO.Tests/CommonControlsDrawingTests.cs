@@ -146,8 +146,10 @@ namespace AiO.Tests
                 EventHandler idle = null;
                 idle = delegate
                 {
-                    Form open = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
-                    if (open is CommonControls.Forms.MessageForm && open.Visible) { Application.Idle -= idle; answer(open); }
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        if (open is CommonControls.Forms.MessageForm && open.Visible && !open.InvokeRequired) { Application.Idle -= idle; answer(open); return; }
+                    }
                 };
                 Application.Idle += idle;
                 result = CommonControls.Forms.MessageForm.Show("Remove the edited pictures?", "Tray", MessageBoxButtons.YesNo);
