@@ -32,6 +32,9 @@ namespace Inkjet.Home.Winform
             InitialHomeView();
             InitializeRadioButtons();
             InitPictureBox();
+            // Mono lays the buttons out only while they are visible, and a view put back into a
+            // shown region (home after a -Scan start) gets no visibility change to do it.
+            ParentChanged += (sender, e) => m_HomeActionPanel.PerformLayout();
         }
 
         #endregion
