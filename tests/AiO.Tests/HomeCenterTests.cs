@@ -349,6 +349,26 @@ namespace AiO.Tests
             });
         }
 
+        /// <summary>
+        /// Started with -Scan and cancelled back home, the home view shows its buttons one under
+        /// another.
+        /// </summary>
+        [Fact]
+        public void HomeViewAfterAScanStartListsItsButtons()
+        {
+            RunHomeCenter(main =>
+            {
+                IWorkBench workbench = Service<IWorkBench>();
+                Assert.True(WaitFor(() => workbench.CurrentWorkflow?.GetType().Name == "ScanWorkflow"));
+                workbench.CancelAllWorkflows();
+                IRegion workspace = Service<IRegionManager>().Regions["WorkspaceRegion"];
+                Assert.True(WaitFor(() => workspace.ActiveViews.Cast<object>().OfType<HomeView>().Any()));
+                HomeView home = workspace.ActiveViews.Cast<object>().OfType<HomeView>().Single();
+                Control buttons = home.Controls.OfType<FlowLayoutPanel>().Single();
+                Assert.Equal(buttons.Controls.Count, buttons.Controls.Cast<Control>().Select(b => b.Top).Distinct().Count());
+            }, HomeCenterStartupType.Scan);
+        }
+
         private static object Get(object o, string name)
         {
             return o.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(o, null);
