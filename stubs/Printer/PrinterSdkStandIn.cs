@@ -305,6 +305,13 @@ namespace Stubs.Printer
                     case "SetDeviceTime":
                         Save("DeviceTime", string.Join(" ", args.Take(5)));
                         return null;
+                    case "GetQuickDialNumbers":
+                    case "GetQuickDialButtons":
+                        // The packed records the Set calls stored; until then the printer's empty list:
+                        // 60 numbers or 5 buttons of 94 zero bytes (type, 40-byte name, 50-byte number).
+                        int records = name == "GetQuickDialNumbers" ? 60 : 5;
+                        args[0] = Convert.FromBase64String(Value(state, "Setting." + name.Substring(3), Convert.ToBase64String(new byte[records * 94])));
+                        return null;
                 }
 
                 if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].IsOut)
