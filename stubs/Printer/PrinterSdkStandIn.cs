@@ -306,11 +306,25 @@ namespace Stubs.Printer
                         Save("DeviceTime", string.Join(" ", args.Take(5)));
                         return null;
                     case "GetQuickDialNumbers":
+                        // The packed records SetQuickDialNumbers stored; until then the printer's empty list
+                        // of 60 records of 94 zero bytes (type, 40-byte name, 50-byte number).
+                        args[0] = Convert.FromBase64String(Value(state, "Setting.QuickDialNumbers", Convert.ToBase64String(new byte[60 * 94])));
+                        return null;
                     case "GetQuickDialButtons":
-                        // The packed records the Set calls stored; until then the printer's empty list:
-                        // 60 numbers or 5 buttons of 94 zero bytes (type, 40-byte name, 50-byte number).
-                        int records = name == "GetQuickDialNumbers" ? 60 : 5;
-                        args[0] = Convert.FromBase64String(Value(state, "Setting." + name.Substring(3), Convert.ToBase64String(new byte[records * 94])));
+                        // The buttons are one set of slots, read and written whole (the first 5) or one by one.
+                        args[0] = Enumerable.Range(0, 5).SelectMany(i => Button(state, i)).ToArray();
+                        return null;
+                    case "SetQuickDialButtons":
+                        for (int i = 0; i < 5; i++)
+                        {
+                            Save("Setting.QuickDialButton." + i, Convert.ToBase64String(((byte[])args[0]).Skip(i * 94).Take(94).ToArray()));
+                        }
+                        return null;
+                    case "GetQuickDialButton":
+                        args[1] = Button(state, Convert.ToInt32(args[0]));
+                        return null;
+                    case "SetQuickDialButton":
+                        Save("Setting.QuickDialButton." + args[0], Convert.ToBase64String((byte[])args[1]));
                         return null;
                 }
 
@@ -340,6 +354,11 @@ namespace Stubs.Printer
 
                 // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
                 return null;
+            }
+
+            private static byte[] Button(Dictionary<string, string> state, int index)
+            {
+                return Convert.FromBase64String(Value(state, "Setting.QuickDialButton." + index, Convert.ToBase64String(new byte[94])));
             }
 
             private static string Value(Dictionary<string, string> state, string key, string fallback)

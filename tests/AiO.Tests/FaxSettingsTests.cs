@@ -38,9 +38,11 @@ namespace AiO.Tests
             Assert.Equal(60, settings.QuickDialNumbers.Length);
             Assert.Equal(BRADERIA5000AddrTypeEnum.BRADERIA5000_ADDRTYPE_NULL, settings.QuickDialNumbers[0].Type);
 
+            // As the fax page saves: ten buttons, each sent on its own.
             settings.QuickDialNumbers[2] = new BRADERIA5000AddrType { Type = BRADERIA5000AddrTypeEnum.BRADERIA5000_ADDRTYPE_QUICKDIAL_NUMBER, Name = "Office", Addr = "555-0100" };
+            settings.QuickDialButtons = new BRADERIA5000AddrType[10];
             settings.QuickDialButtons[1] = settings.QuickDialNumbers[2];
-            AiOSettings.SetFaxSettings(Printer, settings, false);
+            AiOSettings.SetFaxSettings(Printer, settings, true);
 
             AiOSettings.FaxSettings read = AiOSettings.GetFaxSettings(Printer, false);
             Assert.Equal("Office", read.QuickDialNumbers[2].Name);
