@@ -47,7 +47,7 @@ namespace Stubs.Printer
             "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=Velneto AiO 5250", "deviceSerialNumStr=SN0001",
             "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
             "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
-            "Setting.CapRBNVer=65",
+            "Setting.CapRBNVer=65", "Setting.FriendlyName=Velneto AiO 5250",
         };
 
         public static Dictionary<string, string> Load()
