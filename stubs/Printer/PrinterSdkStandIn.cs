@@ -317,14 +317,14 @@ namespace Stubs.Printer
                     case "SetQuickDialButtons":
                         for (int i = 0; i < 5; i++)
                         {
-                            Save("Setting.QuickDialButton." + i, Convert.ToBase64String(((byte[])args[0]).Skip(i * 94).Take(94).ToArray()));
+                            SaveButton(i, ((byte[])args[0]).Skip(i * 94).Take(94).ToArray());
                         }
                         return null;
                     case "GetQuickDialButton":
                         args[1] = Button(state, Convert.ToInt32(args[0]));
                         return null;
                     case "SetQuickDialButton":
-                        Save("Setting.QuickDialButton." + args[0], Convert.ToBase64String((byte[])args[1]));
+                        SaveButton(Convert.ToInt32(args[0]), (byte[])args[1]);
                         return null;
                 }
 
@@ -354,6 +354,17 @@ namespace Stubs.Printer
 
                 // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
                 return null;
+            }
+
+            /// <summary>
+            /// A button given a number (at byte 44, after the type and the 40-byte name) holds a
+            /// quick-dial number (type 1); one without is empty (type 0).
+            /// </summary>
+            private static void SaveButton(int index, byte[] record)
+            {
+                record = (byte[])record.Clone();
+                record[0] = (byte)(record[44] != 0 ? 1 : 0);
+                Save("Setting.QuickDialButton." + index, Convert.ToBase64String(record));
             }
 
             private static byte[] Button(Dictionary<string, string> state, int index)
