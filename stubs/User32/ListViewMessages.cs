@@ -6,6 +6,7 @@
 // NM_CUSTOMDRAW at the item-prepaint stage), as the Windows list control asks it.
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -67,9 +68,23 @@ namespace Stubs.User32
             return (IntPtr)index;
         }
 
+        private static readonly ConditionalWeakTable<ListView, object> s_HeaderRaised = new ConditionalWeakTable<ListView, object>();
+
         private static void DrawItem(object sender, DrawListViewItemEventArgs e)
         {
             ListView list = (ListView)sender;
+            // Mono stacks its item area over its header when the list's window is made before its
+            // parent's, as the column insert (which asks for the handle) does: once all windows are
+            // up, at the first row drawn, the header is raised.
+            object raised;
+            Control header = typeof(ListView).GetField("header_control", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list) as Control;
+            MethodInfo setZOrder = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("SetZOrder", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (header != null && setZOrder != null && !s_HeaderRaised.TryGetValue(list, out raised))
+            {
+                s_HeaderRaised.Add(list, list);
+                setZOrder.Invoke(null, new object[] { header.Handle, IntPtr.Zero, true, false });
+                header.Invalidate();
+            }
             NMLVCUSTOMDRAW draw = new NMLVCUSTOMDRAW
             {
                 hdr = new NMHDR { hwndFrom = list.Handle, code = NM_CUSTOMDRAW }, dwDrawStage = CDDS_ITEMPREPAINT, dwItemSpec = e.ItemIndex,
