@@ -26,8 +26,28 @@ namespace AiO.Tests
     /// <summary>057's Tools package (the Home Center settings page) and 016's FileOperator, the
     /// path checks the settings pages run before saving.</summary>
     [Collection("ProductConfig")]
-    public class ToolsTests
+    public class ToolsTests : IDisposable
     {
+        private readonly Microsoft.Win32.RegistryKey m_ProductKey;
+        private readonly object m_InstallDir;
+
+        public ToolsTests()
+        {
+            // The scan settings start from the installed product's Data/ScanData file: the install
+            // folder (InstallDir, as the installer registers it) is the build's folder.
+            string keyPath = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareRegKeyPath", string.Empty);
+            m_ProductKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(keyPath);
+            m_InstallDir = m_ProductKey.GetValue("InstallDir");
+            m_ProductKey.SetValue("InstallDir", AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        public void Dispose()
+        {
+            if (m_InstallDir == null) m_ProductKey.DeleteValue("InstallDir", false);
+            else m_ProductKey.SetValue("InstallDir", m_InstallDir);
+            m_ProductKey.Close();
+        }
+
         private static T Find<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)
