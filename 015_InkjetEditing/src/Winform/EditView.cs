@@ -306,18 +306,21 @@ namespace Inkjet.Editing.Winform
             AddLabel(body, "Click the picture to add a text box.");
             body.Controls.Add(NewButton("Font...", delegate
             {
-                using (FontDialog dialog = new FontDialog())
+                using (ChooseFontForm dialog = new ChooseFontForm())
                 {
-                    dialog.Font = m_PictureBox.CurrentTextFont;
-                    if (dialog.ShowDialog(this) == DialogResult.OK) m_PictureBox.CurrentTextFont = dialog.Font;
+                    if (m_PictureBox.CurrentTextFont != null) dialog.SelectedFont = m_PictureBox.CurrentTextFont;
+                    dialog.SelectedAlignment = m_PictureBox.CurrentTextAligment;
+                    if (dialog.ShowDialog(this) != DialogResult.OK) return;
+                    m_PictureBox.CurrentTextFont = dialog.SelectedFont;
+                    m_PictureBox.CurrentTextAligment = dialog.SelectedAlignment;
                 }
             }));
             body.Controls.Add(NewButton("Color...", delegate
             {
-                using (ColorDialog dialog = new ColorDialog())
+                using (ChooseColorForm dialog = new ChooseColorForm())
                 {
-                    dialog.Color = m_PictureBox.CurrentTextColor;
-                    if (dialog.ShowDialog(this) == DialogResult.OK) m_PictureBox.CurrentTextColor = dialog.Color;
+                    dialog.SelectedColor = m_PictureBox.CurrentTextColor;
+                    if (dialog.ShowDialog(this) == DialogResult.OK) m_PictureBox.CurrentTextColor = dialog.SelectedColor;
                 }
             }));
         }
