@@ -1430,6 +1430,16 @@ namespace Inkjet.Editing.UI
         #endregion
 
         /// <summary>
+        /// Mono disables every open form while a modal dialog (Font, Color) runs, which reached
+        /// this panel as EnabledChanged and ended editing behind the dialog; as on Windows, only
+        /// the panel's own Enabled (EnableText) ends it.
+        /// </summary>
+        protected override void OnParentEnabledChanged(EventArgs e)
+        {
+            Invalidate();
+        }
+
+        /// <summary>
         /// Disabling or enabling the panel ends editing. The box is deselected first, so IsEmpty no
         /// longer protects it and an empty box is removed as well.
         /// </summary>
