@@ -475,6 +475,8 @@ namespace Inkjet._3DPrinting
 
         protected override void OnClosing(CancelEventArgs e)
         {
+            // The service is shared: a closed screen left subscribed breaks the next screen's search.
+            if (m_3DPrintingService != null) m_3DPrintingService.ProcessingPercentageChagned -= new EventHandler(m_3DPrintingService_ProcessingPercentageChagned);
             //close when create 3d img success
             if (m_CreatingImagesSuccess)
             {
