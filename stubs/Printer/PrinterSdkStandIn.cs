@@ -47,7 +47,7 @@ namespace Stubs.Printer
             "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=Velneto AiO 5250", "deviceSerialNumStr=SN0001",
             "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
             "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
-            "Setting.CapRBNVer=65",
+            "Setting.CapRBNVer=65", "Setting.FriendlyName=Velneto AiO 5250",
         };
 
         public static Dictionary<string, string> Load()
@@ -305,6 +305,27 @@ namespace Stubs.Printer
                     case "SetDeviceTime":
                         Save("DeviceTime", string.Join(" ", args.Take(5)));
                         return null;
+                    case "GetQuickDialNumbers":
+                        // The packed records SetQuickDialNumbers stored; until then the printer's empty list
+                        // of 60 records of 94 zero bytes (type, 40-byte name, 50-byte number).
+                        args[0] = Convert.FromBase64String(Value(state, "Setting.QuickDialNumbers", Convert.ToBase64String(new byte[60 * 94])));
+                        return null;
+                    case "GetQuickDialButtons":
+                        // The buttons are one set of slots, read and written whole (the first 5) or one by one.
+                        args[0] = Enumerable.Range(0, 5).SelectMany(i => Button(state, i)).ToArray();
+                        return null;
+                    case "SetQuickDialButtons":
+                        for (int i = 0; i < 5; i++)
+                        {
+                            SaveButton(i, ((byte[])args[0]).Skip(i * 94).Take(94).ToArray());
+                        }
+                        return null;
+                    case "GetQuickDialButton":
+                        args[1] = Button(state, Convert.ToInt32(args[0]));
+                        return null;
+                    case "SetQuickDialButton":
+                        SaveButton(Convert.ToInt32(args[0]), (byte[])args[1]);
+                        return null;
                 }
 
                 if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].IsOut)
@@ -333,6 +354,22 @@ namespace Stubs.Printer
 
                 // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
                 return null;
+            }
+
+            /// <summary>
+            /// A button given a number (at byte 44, after the type and the 40-byte name) holds a
+            /// quick-dial number (type 1); one without is empty (type 0).
+            /// </summary>
+            private static void SaveButton(int index, byte[] record)
+            {
+                record = (byte[])record.Clone();
+                record[0] = (byte)(record[44] != 0 ? 1 : 0);
+                Save("Setting.QuickDialButton." + index, Convert.ToBase64String(record));
+            }
+
+            private static byte[] Button(Dictionary<string, string> state, int index)
+            {
+                return Convert.FromBase64String(Value(state, "Setting.QuickDialButton." + index, Convert.ToBase64String(new byte[94])));
             }
 
             private static string Value(Dictionary<string, string> state, string key, string fallback)
