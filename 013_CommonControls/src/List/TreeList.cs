@@ -624,11 +624,15 @@ namespace CommonControls.List {
             // base disposes child controls.
             this.UnsubscribeScrollBarEvents();
 
-            this.HideTooltip();
+            // Only on Dispose: from the finalizer thread HideTooltip's Invoke waits for a window
+            // thread that may be gone (it hung or ended the process at a garbage collection).
+            if (disposing) {
+                this.HideTooltip();
 
-            if (this.m_Tooltip != null) {
-                this.m_Tooltip.Dispose();
-                this.m_Tooltip = null;
+                if (this.m_Tooltip != null) {
+                    this.m_Tooltip.Dispose();
+                    this.m_Tooltip = null;
+                }
             }
 
             base.Dispose(disposing);
