@@ -4,12 +4,18 @@
  * AIO_DEVICES_DIR/devices.txt (default ~/.aio-standin/devices/devices.txt):
  *   class|<name>|<1 = a device of the class is present>|<description>
  *   rescan|<number of re-enumerations so far>
- * With no file the classes are Printer, USB and USBPRINT, all present. */
+ * With no file the classes are Printer, USB and USBPRINT, all present. A rescan also installs
+ * the print queue of a printer plugged in by USB (see the end of this file). */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <sys/stat.h>
+#include <unistd.h>
 
 #define CR_SUCCESS 0
 #define CR_INVALID_DATA 0x1F
@@ -150,8 +156,12 @@ uint64_t CM_Locate_DevNode(intptr_t *devinst, const char *deviceId, int flags) {
 }
 
 /* A rescan of the tree: counted in the file. */
+static void *pnp_install(void *arg);
+
 uint64_t CM_Reenumerate_DevNode(intptr_t devinst, int flags) {
     (void)devinst; (void)flags;
+    pthread_t t;
+    if (!pthread_create(&t, NULL, pnp_install, NULL)) pthread_detach(t);
     load();
     for (int i = 0; i < nlines; i++)
         if (!strcmp(kinds[i], "rescan")) {
@@ -162,4 +172,105 @@ uint64_t CM_Reenumerate_DevNode(intptr_t devinst, int flags) {
     add("rescan", "1", "", "");
     save();
     return CR_SUCCESS;
+}
+
+/* ---- Plug and Play's printer install after a rescan ----
+ * Each USB device of AIO_DEVICES_DIR/usb.txt (one PnP id a line, USB\VID_<vid>&PID_<pid>\<serial>)
+ * whose pid is a model of ProductSkuConfiguration.config (beside this library) and whose serial
+ * no printer of the spooler stand-in's file carries gets its print queue, named after the model's
+ * driver, on a new USB port, AIO_PNP_SECONDS (default 3) after the rescan that found it: Windows
+ * installs the driver of a new device in the background. */
+
+static void spooler_path(char *out, size_t n) {
+    const char *dir = getenv("AIO_SPOOLER_DIR");
+    char def[512];
+    if (!dir || !*dir) {
+        snprintf(def, sizeof def, "%s/.aio-standin/spooler", getenv("HOME") ? getenv("HOME") : "/tmp");
+        dir = def;
+    }
+    snprintf(out, n, "%s/spooler.txt", dir);
+}
+
+/* The driver name of the model with this pid, "" when none. */
+static void model_driver(const char *pid, char *out, size_t n) {
+    Dl_info info;
+    char cfg[600], want[64], *text = NULL;
+    *out = 0;
+    if (!dladdr((void *)model_driver, &info)) return;
+    snprintf(cfg, sizeof cfg, "%s", info.dli_fname);
+    char *slash = strrchr(cfg, '/');
+    snprintf(slash ? slash + 1 : cfg, sizeof cfg - (slash ? slash + 1 - cfg : 0), "ProductSkuConfiguration.config");
+    FILE *f = fopen(cfg, "r");
+    if (!f) return;
+    size_t len = 0, got;
+    char buf[4096];
+    while ((got = fread(buf, 1, sizeof buf, f)) > 0) {
+        text = realloc(text, len + got + 1);
+        memcpy(text + len, buf, got);
+        len += got;
+    }
+    fclose(f);
+    if (!text) return;
+    text[len] = 0;
+    snprintf(want, sizeof want, "pid=\"%s\"", pid);
+    for (char *m = strstr(text, "<model"); m; m = strstr(m + 1, "<model")) {
+        char *end = strchr(m, '>'), *p = m, *d;
+        if (!end) break;
+        for (; p < end && strncasecmp(p, want, strlen(want)); p++) ;
+        if (p < end && (d = strstr(m, "driverName=\"")) && d < end) {
+            d += 12;
+            size_t k = strcspn(d, "\"");
+            snprintf(out, n, "%.*s", (int)(k < n ? k : n - 1), d);
+            break;
+        }
+    }
+    free(text);
+}
+
+static void *pnp_install(void *arg) {
+    (void)arg;
+    const char *secs = getenv("AIO_PNP_SECONDS");
+    sleep(secs && *secs ? (unsigned)atoi(secs) : 3);
+    char usb[600], spool[600], line[512], known[8192] = "", add[4096] = "";
+    int ports = 0;
+    path(usb, sizeof usb);
+    snprintf(strrchr(usb, '/') + 1, 16, "usb.txt");
+    spooler_path(spool, sizeof spool);
+    FILE *f = fopen(spool, "r");
+    if (f) {
+        while (fgets(line, sizeof line, f)) {
+            line[strcspn(line, "\r\n")] = 0;
+            if (!strncmp(line, "printer|", 8) && strrchr(line, '|')) {
+                strncat(known, strrchr(line, '|'), sizeof known - strlen(known) - 2);
+                strcat(known, "|");
+            }
+            if (!strncasecmp(line, "port|USB", 8)) ports++;
+        }
+        fclose(f);
+    } else { /* the spooler stand-in's printers when it has no file yet */
+        snprintf(add, sizeof add, "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001\nport|USB001|0\ndefault|Velneto AiO 5250\n");
+        snprintf(known, sizeof known, "|SN0001|");
+        ports = 1;
+    }
+    if (!(f = fopen(usb, "r"))) return NULL;
+    while (fgets(line, sizeof line, f)) {
+        line[strcspn(line, "\r\n")] = 0;
+        char *pid = strcasestr(line, "&PID_"), *sn = strrchr(line, '\\'), name[256], key[300];
+        if (!pid || !sn || strcasestr(line, "&MI_")) continue;
+        pid += 5;
+        char pidv[64];
+        snprintf(pidv, sizeof pidv, "%.*s", (int)strcspn(pid, "\\&"), pid);
+        snprintf(key, sizeof key, "|%s|", sn + 1);
+        model_driver(pidv, name, sizeof name);
+        if (!*name || strstr(known, key)) continue;
+        ports++;
+        snprintf(add + strlen(add), sizeof add - strlen(add), "printer|%s|%s|USB%03d|%s\nport|USB%03d|0\n", name, name, ports, sn + 1, ports);
+        strncat(known, key + 1, sizeof known - strlen(known) - 1);
+    }
+    fclose(f);
+    if (*add && (f = fopen(spool, "a"))) {
+        fputs(add, f);
+        fclose(f);
+    }
+    return NULL;
 }
