@@ -382,8 +382,9 @@ namespace Stubs.Printer
             {
                 try
                 {
+                    // ComSDK hands the address over as the struct's four bytes (n1 first).
                     Type type = address.GetType();
-                    byte[] bytes = new[] { "n1", "n2", "n3", "n4" }.Select(n => (byte)type.GetField(n).GetValue(address)).ToArray();
+                    byte[] bytes = address as byte[] ?? new[] { "n1", "n2", "n3", "n4" }.Select(n => (byte)type.GetField(n).GetValue(address)).ToArray();
                     return new System.Net.NetworkInformation.Ping().Send(new System.Net.IPAddress(bytes), 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
                 }
                 catch (Exception)

@@ -46,17 +46,37 @@ namespace NetworkPrinterDiscovery.PNFForms
         /// </summary>
         public override void SaveParameters()
         {
+            StoreChosenPrinter();
+            WorkflowContext.SetParameter<LastNoPrinterDetectedPageParameter>(0, new LastNoPrinterDetectedPageParameter(LastNoPrinterDetectedPage.ChoosePrinter4PNF));
+            base.SaveParameters();
+        }
+
+        /// <summary>
+        /// The workflow's Next reads the chosen printer before the page saves, so it is stored as
+        /// soon as it is chosen (with its queue as the installed printer the later checks use).
+        /// </summary>
+        private void StoreChosenPrinter()
+        {
             AiOPrinter printer = m_PrinterListBox.SelectedItem as AiOPrinter;
             TroubleshootPrinterParameter parameter = printer != null
                 ? new TroubleshootPrinterParameter(false, printer.PrinterName, printer.SerialNumber, printer.ModelName)
                 : new TroubleshootPrinterParameter(true, string.Empty, string.Empty, string.Empty);
             WorkflowContext.SetParameter<TroubleshootPrinterParameter>(0, parameter);
-            WorkflowContext.SetParameter<LastNoPrinterDetectedPageParameter>(0, new LastNoPrinterDetectedPageParameter(LastNoPrinterDetectedPage.ChoosePrinter4PNF));
-            base.SaveParameters();
+            if (printer != null)
+            {
+                // The workflow's network checks read the chosen queue as the installed printer.
+                IDictionary<string, object> properties = new Dictionary<string, object>();
+                properties["DriverInstance"] = printer.PrinterName;
+                WorkflowContext.SetParameter<InstalledPrinterParam>(0, new InstalledPrinterParam(properties));
+            }
         }
 
         private void m_PrinterListBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (m_PrinterListBox.SelectedIndex >= 0)
+            {
+                StoreChosenPrinter();
+            }
             RaiseNextEnable(m_PrinterListBox.SelectedIndex >= 0);
         }
 
