@@ -455,15 +455,19 @@ namespace Inkjet.Hardware
 
         public static bool HasTcpConnections()
         {
-            return GetIPAddresses().Count > 0;
+            return GetIPAddresses().Count > 1;
         }
 
         /// <summary>
-        /// The IPv4 addresses of the adapters that are up, loopback left out.
+        /// The IPv4 address table: loopback, then the address of each adapter that is up (callers
+        /// count one address as the local host).
         /// </summary>
         public static IList<IPAddress> GetIPAddresses()
         {
-            return new List<IPAddress>(GetAdapterIPAddresses().Values);
+            List<IPAddress> addresses = new List<IPAddress>();
+            addresses.Add(IPAddress.Loopback);
+            addresses.AddRange(GetAdapterIPAddresses().Values);
+            return addresses;
         }
 
         /// <summary>
