@@ -46,7 +46,7 @@ namespace Stubs.Printer
             "usbFlag=1", "blackInkLevel=60", "colorInkLevel=45", "lastKnownMediaWidthMm=216", "warningNum=0",
             "firmwareVer=100", "lastBtnPressTimeStamp=0", "modelName=Velneto AiO 5250", "deviceSerialNumStr=SN0001",
             "blackInkVerStr=B1", "colorInkVerStr=C1", "FWMajor=1", "FWMinor=0", "FWVerStr=1.0",
-            "IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "WirelessState=3", "WirelessSSID=standin",
+            "Setting.IPMethod=2", "IPAddress=127.0.0.1", "SubnetMask=255.0.0.0", "Gateway=127.0.0.1", "Setting.WirelessState=3", "Setting.WirelessSSID=standin",
             "Setting.CapRBNVer=65", "Setting.FriendlyName=Velneto AiO 5250",
         };
 
@@ -295,7 +295,25 @@ namespace Stubs.Printer
                     case "GetAutoIPSubnetMask":
                     case "GetDHCPSubnetMask":
                     case "GetStaticSubnetMask":
-                        args[0] = System.Net.IPAddress.Parse(state["SubnetMask"]).GetAddressBytes();
+                        args[0] = AddressRecord(state["SubnetMask"]);
+                        return null;
+                    case "GetMDNSHostList":
+                        // The hosts the printer hears announce themselves: on loopback, this computer.
+                        Type hostType = Type.GetType("Inkjet.Hardware.BRADERIA5000HostNameStr, AiO", true);
+                        string[] hosts = Value(state, "MDNSHosts", System.Net.Dns.GetHostName()).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                        Array list = Array.CreateInstance(hostType, hosts.Length);
+                        for (int i = 0; i < hosts.Length; i++)
+                        {
+                            object host = Activator.CreateInstance(hostType);
+                            hostType.GetField("HostName").SetValue(host, hosts[i]);
+                            list.SetValue(host, i);
+                        }
+                        args[0] = list;
+                        return null;
+                    case "GetAutoIPDefaultGateway":
+                    case "GetDHCPDefaultGateway":
+                    case "GetStaticDefaultGateway":
+                        args[0] = AddressRecord(state["Gateway"]);
                         return null;
                     case "RestoreDefaults":
                         // 0 restores every setting, 1 only the network (wireless and IP) ones.
@@ -376,6 +394,22 @@ namespace Stubs.Printer
             {
                 string text;
                 return state.TryGetValue(key, out text) ? text : fallback;
+            }
+
+            /// <summary>
+            /// A mask or gateway comes back as the SDK's address record (the callers cast it to
+            /// BRADERIA5000IPAddrType); an address comes back as its bytes.
+            /// </summary>
+            private static object AddressRecord(string address)
+            {
+                Type type = Type.GetType("Inkjet.Hardware.BRADERIA5000IPAddrType, AiO", true);
+                object record = Activator.CreateInstance(type);
+                byte[] bytes = System.Net.IPAddress.Parse(address).GetAddressBytes();
+                for (int i = 0; i < 4; i++)
+                {
+                    type.GetField("n" + (i + 1)).SetValue(record, bytes[i]);
+                }
+                return record;
             }
 
             private static bool Ping(object address)
