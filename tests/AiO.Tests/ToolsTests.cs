@@ -126,6 +126,10 @@ namespace AiO.Tests
             Registry.LocalMachine.CreateSubKey(appPath).SetValue(string.Empty, installed);
             Registry.ClassesRoot.CreateSubKey(@"Applications\aiotoolsviewer.exe\shell\open").Close();
             PreferredApplicationsHelper.SavePreferredApplications(chosen);
+            // A fresh settings object reads the saved file, as the next start does.
+            var reread = (System.Configuration.ApplicationSettingsBase)Activator.CreateInstance(
+                typeof(PreferredApplicationsHelper).Assembly.GetType("Inkjet.IO.Properties.Settings"));
+            Assert.Equal(54, ((System.Collections.Specialized.StringCollection)reread["PreferApplications"]).Count);
             UiThread.Run(() =>
             {
                 var refusals = new List<string>();

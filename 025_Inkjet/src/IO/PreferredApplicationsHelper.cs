@@ -86,6 +86,8 @@ namespace Inkjet.IO
                 applicationList.Add(app.Nickname);
                 applicationList.Add(app.FileTypes);
             }
+            // Set it back: Mono serializes a collection only when it is assigned, not changed in place.
+            Inkjet.IO.Properties.Settings.Default.PreferApplications = applicationList;
             Inkjet.IO.Properties.Settings.Default.Save();
         }
 
