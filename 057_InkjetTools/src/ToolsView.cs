@@ -336,6 +336,7 @@ namespace Inkjet.Tools
                 this.Invoke(eventHandler, new object[] { sender, e });
                 return;
             }
+            UpdateControlState();
         }
 
         private void UninitializeConnectedPrinters()
