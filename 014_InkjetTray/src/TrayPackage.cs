@@ -23,7 +23,6 @@ namespace Inkjet.Tray
 
             container.Register<ITrayViewPresenter>(picturePresenter);
             container.Register<ITrayViewPresenter>("VideoTrayView", videoPresenter);
-            picturePresenter.Show();
         }
     }
 }

@@ -228,8 +228,8 @@ namespace AiO.Tests
         }
 
         /// <summary>
-        /// The home window opens with its shell: header, home view in the workspace, navigator bar,
-        /// picture and video trays, full-screen preview and error handler.
+        /// The home window opens with its shell: header, home view in the workspace (no tray shown),
+        /// navigator bar, picture and video trays, full-screen preview and error handler.
         /// </summary>
         [Fact]
         public void HomeWindowOpensWithItsShell()
@@ -239,6 +239,7 @@ namespace AiO.Tests
                 Assert.Same(main, Service<Control>("HeaderBarView").FindForm());
                 IRegion workspace = Service<IRegionManager>().Regions["WorkspaceRegion"];
                 Assert.IsType<HomeView>(workspace.ActiveViews.Cast<object>().Single());
+                Assert.Empty(Service<IRegionManager>().Regions["PictureTrayRegion"].ActiveViews.Cast<object>());
                 Assert.NotNull(Service<INavigationService>());
                 Assert.NotNull(Service<ITrayViewPresenter>());
                 Assert.NotNull(Service<ITrayViewPresenter>("VideoTrayView"));
