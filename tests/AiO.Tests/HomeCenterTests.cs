@@ -153,6 +153,34 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// The transfer shutdown task (queued by an automatic camera print transfer) imports the
+        /// connected camera's pictures into My Pictures through the configured import program.
+        /// </summary>
+        [Fact]
+        public void TransferShutdownTaskImportsTheCameraPictures()
+        {
+            ShippedConfig.Load();
+            string root = Path.Combine(Path.GetTempPath(), "camera-" + System.Guid.NewGuid().ToString("N"));
+            string name = "shot-" + System.Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Path.Combine(root, "Camera"));
+            using (var bitmap = new Bitmap(20, 10)) bitmap.Save(Path.Combine(root, "Camera", name + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+            string imported = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures), name + ".png");
+            System.Environment.SetEnvironmentVariable("WIA_STUB_ROOT", root);
+            try
+            {
+                new Inkjet.HomeCenter.ShutdownTasks.TransferTask().Execute();
+                for (int i = 0; i < 200 && !File.Exists(imported); i++) System.Threading.Thread.Sleep(100);
+                Assert.True(File.Exists(imported));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("WIA_STUB_ROOT", null);
+                Directory.Delete(root, true);
+                File.Delete(imported);
+            }
+        }
+
+        /// <summary>
         /// Runs AiOHomeCenter's engine as Main does (shipped ProductConfig.xml, the program's
         /// appCore list, the start-up type and paths of the command line); once the main window is
         /// up, <paramref name="whileOpen"/> runs on its thread, then every window is closed.
