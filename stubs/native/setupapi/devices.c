@@ -178,8 +178,9 @@ uint64_t CM_Reenumerate_DevNode(intptr_t devinst, int flags) {
  * Each USB device of AIO_DEVICES_DIR/usb.txt (one PnP id a line, USB\VID_<vid>&PID_<pid>\<serial>)
  * whose pid is a model of ProductSkuConfiguration.config (beside this library) and whose serial
  * no printer of the spooler stand-in's file carries gets its print queue, named after the model's
- * driver, on a new USB port, AIO_PNP_SECONDS (default 3) after the rescan that found it: Windows
- * installs the driver of a new device in the background. */
+ * driver ("<driver> (Copy N)" for a second printer of a model), on a new USB port,
+ * AIO_PNP_SECONDS (default 3) after the rescan that found it: Windows installs the driver of a
+ * new device in the background. */
 
 static void spooler_path(char *out, size_t n) {
     const char *dir = getenv("AIO_SPOOLER_DIR");
@@ -231,7 +232,7 @@ static void *pnp_install(void *arg) {
     (void)arg;
     const char *secs = getenv("AIO_PNP_SECONDS");
     sleep(secs && *secs ? (unsigned)atoi(secs) : 3);
-    char usb[600], spool[600], line[512], known[8192] = "", add[4096] = "";
+    char usb[600], spool[600], line[512], known[8192] = "", queues[8192] = "|", add[4096] = "";
     int ports = 0;
     path(usb, sizeof usb);
     snprintf(strrchr(usb, '/') + 1, 16, "usb.txt");
@@ -243,6 +244,7 @@ static void *pnp_install(void *arg) {
             if (!strncmp(line, "printer|", 8) && strrchr(line, '|')) {
                 strncat(known, strrchr(line, '|'), sizeof known - strlen(known) - 2);
                 strcat(known, "|");
+                snprintf(queues + strlen(queues), sizeof queues - strlen(queues), "%.*s|", (int)strcspn(line + 8, "|"), line + 8);
             }
             if (!strncasecmp(line, "port|USB", 8)) ports++;
         }
@@ -250,6 +252,7 @@ static void *pnp_install(void *arg) {
     } else { /* the spooler stand-in's printers when it has no file yet */
         snprintf(add, sizeof add, "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001\nport|USB001|0\ndefault|Velneto AiO 5250\n");
         snprintf(known, sizeof known, "|SN0001|");
+        snprintf(queues, sizeof queues, "|Velneto AiO 5250|");
         ports = 1;
     }
     if (!(f = fopen(usb, "r"))) return NULL;
@@ -263,8 +266,14 @@ static void *pnp_install(void *arg) {
         snprintf(key, sizeof key, "|%s|", sn + 1);
         model_driver(pidv, name, sizeof name);
         if (!*name || strstr(known, key)) continue;
+        /* a second printer of one model gets a copy name, as Windows gives it */
+        char queue[300], qkey[310];
+        snprintf(queue, sizeof queue, "%s", name);
+        for (int copy = 1; snprintf(qkey, sizeof qkey, "|%s|", queue), strstr(queues, qkey); copy++)
+            snprintf(queue, sizeof queue, "%s (Copy %d)", name, copy);
+        snprintf(queues + strlen(queues), sizeof queues - strlen(queues), "%s|", queue);
         ports++;
-        snprintf(add + strlen(add), sizeof add - strlen(add), "printer|%s|%s|USB%03d|%s\nport|USB%03d|0\n", name, name, ports, sn + 1, ports);
+        snprintf(add + strlen(add), sizeof add - strlen(add), "printer|%s|%s|USB%03d|%s\nport|USB%03d|0\n", queue, name, ports, sn + 1, ports);
         strncat(known, key + 1, sizeof known - strlen(known) - 1);
     }
     fclose(f);
