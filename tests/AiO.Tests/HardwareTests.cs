@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using Inkjet.Configuration.AiO;
 using Inkjet.Hardware;
+using NetworkPrinterDiscovery.PNFActions;
 using Stubs.Printer;
 using Xunit;
 
@@ -62,6 +63,14 @@ namespace AiO.Tests
             Assert.Equal(45, status.ColorInkLevel);
             Assert.Equal("SN0001", status.DeviceSerialNumStr);
             Assert.Equal(ConnectionStatus.Offline, Win32.GetConnectionStatus(status));
+        }
+
+        [Fact]
+        public void TroubleshootingFindsThePrinterOnWiFiHearingThisComputer()
+        {
+            Assert.True(PNFUtility.IsPrinterSupportPNF(Printer));
+            Assert.True(PNFUtility.IsPrinterConnectedToWiFi(Printer));
+            Assert.True(PNFUtility.PrinterSeeHost(Printer));
         }
 
         [Fact]
