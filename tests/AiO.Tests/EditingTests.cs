@@ -188,5 +188,34 @@ namespace AiO.Tests
             Assert.DoesNotContain(missing, m_Tray.MediaElements.Cast<MediaElement>());
             Assert.Contains(image, m_Tray.MediaElements.Cast<MediaElement>());
         }
+
+        [Fact]
+        public void TextAddedOnOnePictureStaysWithIt()
+        {
+            Image first = TrayPicture();
+            File.Copy(first.Path, Path.Combine(m_Folder, "second.png"));
+            var second = (Image)new ImageMediaFile("second.png", Path.Combine(m_Folder, "second.png")).CreateMediaElement();
+            m_Tray.Add(second);
+            m_Tray.MultiSelect = false;
+            var viewModel = new EditViewModel(new EditOperationViewModel(), new EditPreviewViewModel());
+            UiThread.Run(() =>
+            {
+                using (var view = new Inkjet.Editing.Winform.EditView())
+                {
+                    view.SetModel(viewModel, viewModel.OperationViewModel, viewModel.PreviewViewModel);
+                    m_Tray.Select(first);
+                    view.AttachMediaElementTray();
+                    viewModel.PreviewViewModel.TextStore.Add(new TextBoxInfo());
+
+                    m_Tray.Select(second);
+                    Assert.Same(second, viewModel.Image);
+                    Assert.Empty(viewModel.PreviewViewModel.TextStore);
+
+                    m_Tray.Select(first);
+                    Assert.Single(viewModel.PreviewViewModel.TextStore);
+                    view.DetachMediaElementTray();
+                }
+            });
+        }
     }
 }

@@ -445,6 +445,9 @@ namespace Inkjet.Editing.Winform
             if (image != null && image != m_EditViewModel.Image)
             {
                 ResetCollapsiblePanel();
+                // Leaving the picture (Image set to null) stores its text boxes back into it and
+                // empties the shared text store before the next picture loads its own.
+                m_EditViewModel.Image = null;
                 m_EditViewModel.Image = image;
             }
             UpdateAll();
