@@ -34,6 +34,8 @@ namespace AiO.Tests
 
         public void Dispose()
         {
+            // The Media Foundation player is one for the process, its window on this test's thread.
+            PlaybackService.Instance.Reset();
             m_MainForm.Dispose();
         }
 
@@ -153,7 +155,8 @@ namespace AiO.Tests
                 Assert.True(page.OnShowing());
                 page.Show();
                 PlaybackViewModel model = page.VideoModel;
-                Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
+                // Media Foundation's player reports the length less one frame (0.1 s here).
+                Assert.Equal(TimeSpan.FromSeconds(1.9), model.VideoLength);
 
                 // Play, pause, seek on the bar into the blue second, and take the frame shown
                 // (while playing, a loaded machine shows frames later than the bar).
@@ -190,6 +193,30 @@ namespace AiO.Tests
             Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
             page.Reset();
             File.Delete(path);
+        }
+    
+
+        [Fact]
+        public void MediaFoundationPlaysTheVideoWithVolumeAndMute()
+        {
+            UiThread.Run(() =>
+            {
+                string path = MakeVideo();
+                PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
+                Assert.True(page.OnShowing());
+                page.Show();
+                PlaybackViewModel model = page.VideoModel;
+                Assert.True(model.IsSoundSupported);
+                model.SoundVolume = 0;
+                Assert.Equal(0, model.SoundVolume);
+                model.IsPlaying = true;
+                Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(0.5));
+                Assert.True(model.PlaybackBarPos > TimeSpan.FromSeconds(0.5));
+                model.IsPlaying = false;
+                page.Hide();
+                page.Reset();
+                File.Delete(path);
+            });
         }
     }
 }

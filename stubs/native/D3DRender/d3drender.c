@@ -58,7 +58,7 @@ int PrepareD3DforWnd(void) {
 
 int Render(unsigned char *data, unsigned w, unsigned h, unsigned stride) {
     XWindowAttributes a;
-    unsigned ww, wh, x, y;
+    unsigned ww, wh, x, y, fw, fh, ox, oy;
     uint32_t *out;
     XImage *img;
     pthread_mutex_lock(&lock);
@@ -67,10 +67,14 @@ int Render(unsigned char *data, unsigned w, unsigned h, unsigned stride) {
         return 1;
     }
     ww = a.width; wh = a.height;
-    out = malloc((size_t)ww * wh * 4);
-    for (y = 0; y < wh; y++) {
-        const uint32_t *src = (const uint32_t *)(data + (size_t)(y * h / wh) * stride);
-        for (x = 0; x < ww; x++) out[(size_t)y * ww + x] = src[x * w / ww];
+    /* The frame keeps its shape: scaled to fit, centred, black bars beside or above it. */
+    fw = (unsigned long long)w * wh > (unsigned long long)h * ww ? ww : (unsigned)((unsigned long long)w * wh / h);
+    fh = fw == ww ? (unsigned)((unsigned long long)h * ww / w) : wh;
+    ox = (ww - fw) / 2; oy = (wh - fh) / 2;
+    out = calloc((size_t)ww * wh, 4);
+    for (y = 0; y < fh; y++) {
+        const uint32_t *src = (const uint32_t *)(data + (size_t)(y * h / fh) * stride);
+        for (x = 0; x < fw; x++) out[(size_t)(y + oy) * ww + x + ox] = src[x * w / fw];
     }
     img = pXCreateImage(dpy, a.visual, a.depth, ZPixmap, 0, (char *)out, ww, wh, 32, 0);
     if (img) {
