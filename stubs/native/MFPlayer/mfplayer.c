@@ -16,6 +16,7 @@
 
 enum { Closed = 0, OpenPending = 1, Ready = 2, Started = 3, Paused = 4, Stopped = 5 };
 #define WM_APP_NOTIFY 0x8001
+#define WM_APP_ERROR 0x8002
 #define E_FAIL 0x80004005u
 
 static void *(*vfNew)(const char *);
@@ -24,6 +25,7 @@ static unsigned (*vfNFrames)(void *);
 static double (*vfRate)(void *);
 static void (*vfSize)(void *, unsigned *, unsigned *);
 static void (*vfFrame)(void *, unsigned, unsigned char *, char *);
+static void (*vfCodec)(void *, char *);
 static int (*rdWnd)(void *);
 static int (*rdPrepare)(void);
 static int (*rdRender)(unsigned char *, unsigned, unsigned, unsigned);
@@ -59,9 +61,8 @@ static void *sibling(void *self, const char *name) {
     return dlopen(path, RTLD_NOW);
 }
 
-static void post(int newState) {
+static void message(long msg, long wParam) {
     XEvent e;
-    state = newState;
     if (!dpy || !msgWnd) return;
     memset(&e, 0, sizeof(e));
     e.xclient.type = ClientMessage;
@@ -69,11 +70,13 @@ static void post(int newState) {
     e.xclient.message_type = pXInternAtom(dpy, "_SWF_PostMessageAtom", False);
     e.xclient.format = 32;
     e.xclient.data.l[0] = (long)msgWnd;
-    e.xclient.data.l[1] = WM_APP_NOTIFY;
-    e.xclient.data.l[2] = newState;
+    e.xclient.data.l[1] = msg;
+    e.xclient.data.l[2] = wParam;
     pXSendEvent(dpy, msgWnd, False, NoEventMask, &e);
     pXFlush(dpy);
 }
+
+static void post(int newState) { state = newState; message(WM_APP_NOTIFY, newState); }
 
 /* Reads frame n into bgrx (32 bits a pixel, rows of width * 4). Called with the lock held. */
 static int decode(unsigned n) {
@@ -124,7 +127,7 @@ uint32_t Initialize(void *hwnd) {
         pXSendEvent = dlsym(x11, "XSendEvent"); pXFlush = dlsym(x11, "XFlush");
         vfNew = dlsym(vf, "NewInstance"); vfClose = dlsym(vf, "CloseInstance");
         vfNFrames = dlsym(vf, "GetNFrames"); vfRate = dlsym(vf, "GetFrameRate");
-        vfSize = dlsym(vf, "GetFrameSize"); vfFrame = dlsym(vf, "GetFrame");
+        vfSize = dlsym(vf, "GetFrameSize"); vfFrame = dlsym(vf, "GetFrame"); vfCodec = dlsym(vf, "GetCodecName");
         rdWnd = dlsym(rd, "SetWndHand"); rdPrepare = dlsym(rd, "PrepareD3DforWnd"); rdRender = dlsym(rd, "Render");
     }
     if (!dpy) dpy = pXOpenDisplay(NULL);
@@ -164,6 +167,13 @@ uint32_t Open(const uint16_t *fileName) {
     pthread_mutex_lock(&lock);
     video = vfNew(path);
     if (video) {
+        /* Plays the codec the code leaves to Media Foundation (VideoMediaFile.PaidCodecs: H.264);
+         * other files go on to the code's FFmpeg backend, as on Windows. */
+        char codec[128] = "";
+        vfCodec(video, codec);
+        if (strcmp(codec, "h264")) { vfClose(video); video = NULL; }
+    }
+    if (video) {
         vfSize(video, &width, &height);
         nframes = vfNFrames(video);
         fps = vfRate(video);
@@ -174,7 +184,7 @@ uint32_t Open(const uint16_t *fileName) {
         post(Ready);
     } else {
         hr = E_FAIL;
-        post(Closed);
+        message(WM_APP_ERROR, (long)E_FAIL);
     }
     pthread_mutex_unlock(&lock);
     return hr;
