@@ -34,8 +34,6 @@ namespace AiO.Tests
 
         public void Dispose()
         {
-            // The Media Foundation player is one for the process, its window on this test's thread.
-            PlaybackService.Instance.Reset();
             m_MainForm.Dispose();
         }
 
@@ -148,6 +146,9 @@ namespace AiO.Tests
         {
             UiThread.Run(() =>
             {
+                // The Media Foundation player is one for the process: made anew with its window on
+                // this thread, and let go with the thread.
+                PlaybackService.Instance.Reset();
                 string path = MakeVideo();
                 PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
                 IMediaElementTray pictures = ServiceLocator.Current.GetService<IMediaElementTray>();
@@ -175,6 +176,7 @@ namespace AiO.Tests
                 Assert.Equal(captured + 1, FramesCaptured());
                 page.Hide();
                 page.Reset();
+                PlaybackService.Instance.Reset();
                 File.Delete(path);
             });
         }
@@ -194,13 +196,13 @@ namespace AiO.Tests
             page.Reset();
             File.Delete(path);
         }
-    
 
         [Fact]
         public void MediaFoundationPlaysTheVideoWithVolumeAndMute()
         {
             UiThread.Run(() =>
             {
+                PlaybackService.Instance.Reset();
                 string path = MakeVideo();
                 PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
                 Assert.True(page.OnShowing());
@@ -215,6 +217,7 @@ namespace AiO.Tests
                 model.IsPlaying = false;
                 page.Hide();
                 page.Reset();
+                PlaybackService.Instance.Reset();
                 File.Delete(path);
             });
         }
