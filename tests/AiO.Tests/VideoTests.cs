@@ -20,12 +20,13 @@ namespace AiO.Tests
     public class VideoTests : IDisposable
     {
         private readonly Form m_MainForm = new Form();
+        private readonly AiOContainer m_Container = new AiOContainer();
 
         // The home center registers its window as "MainForm"; the players make their windows on
         // its thread.
         public VideoTests()
         {
-            var container = new AiOContainer();
+            var container = m_Container;
             container.Register<IServiceLocator>(new ServiceLocator(container));
             IntPtr handle = m_MainForm.Handle;
             container.Register<Control>("MainForm", m_MainForm);
@@ -56,20 +57,23 @@ namespace AiO.Tests
         [Fact]
         public void FrameIsGrabbedFromTheVideoFile()
         {
-            string path = MakeVideo();
-            IVideoOperatorFactory factory = PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("clip.avi", path));
-            Assert.NotNull(factory);
-            IGrabControl grab = factory.GetGrabControl();
-            Bitmap frame = null;
-            grab.FrameGrabRender += (s, e) => frame = (Bitmap)e.Frame;
-            int count = 1;
-            grab.Grab(15, ref count);
-            Assert.Equal(1, count);
-            Color c = frame.GetPixel(32, 24);
-            Assert.True(c.B > 200 && c.R < 60, c.ToString());
-            Color first = grab.GetFramebyFrameNumber(2).GetPixel(32, 24);
-            Assert.True(first.R > 200 && first.B < 60, first.ToString());
-            File.Delete(path);
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                IVideoOperatorFactory factory = PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("clip.avi", path));
+                Assert.NotNull(factory);
+                IGrabControl grab = factory.GetGrabControl();
+                Bitmap frame = null;
+                grab.FrameGrabRender += (s, e) => frame = (Bitmap)e.Frame;
+                int count = 1;
+                grab.Grab(15, ref count);
+                Assert.Equal(1, count);
+                Color c = frame.GetPixel(32, 24);
+                Assert.True(c.B > 200 && c.R < 60, c.ToString());
+                Color first = grab.GetFramebyFrameNumber(2).GetPixel(32, 24);
+                Assert.True(first.R > 200 && first.B < 60, first.ToString());
+                File.Delete(path);
+            });
         }
 
         [Fact]
@@ -77,7 +81,7 @@ namespace AiO.Tests
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "not a video");
-            Assert.Null(PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("bad.avi", path)));
+            OnWindowThread(() => Assert.Null(PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("bad.avi", path))));
             File.Delete(path);
         }
     
@@ -85,6 +89,20 @@ namespace AiO.Tests
         {
             public readonly System.Collections.Generic.List<ErrorCode> Codes = new System.Collections.Generic.List<ErrorCode>();
             public void HandleError(object sender, ErrorCode errorCode, string errorMessage) { Codes.Add(errorCode); }
+        }
+
+        // The Media Foundation player is one for the process, its window on the thread that made
+        // it: each test makes it anew on a window thread of its own and lets it go there.
+        private void OnWindowThread(System.Action body)
+        {
+            UiThread.Run(() =>
+            {
+                Form form = new Form();
+                IntPtr handle = form.Handle;
+                m_Container.Register<Control>("MainForm", form);
+                PlaybackService.Instance.Reset();
+                try { body(); } finally { PlaybackService.Instance.Reset(); }
+            });
         }
 
         private static void Pump(int milliseconds, Func<bool> done)
@@ -144,11 +162,8 @@ namespace AiO.Tests
         [Fact]
         public void PlayingVideoFrameIsCapturedIntoThePictureTray()
         {
-            UiThread.Run(() =>
+            OnWindowThread(() =>
             {
-                // The Media Foundation player is one for the process: made anew with its window on
-                // this thread, and let go with the thread.
-                PlaybackService.Instance.Reset();
                 string path = MakeVideo();
                 PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
                 IMediaElementTray pictures = ServiceLocator.Current.GetService<IMediaElementTray>();
@@ -176,7 +191,6 @@ namespace AiO.Tests
                 Assert.Equal(captured + 1, FramesCaptured());
                 page.Hide();
                 page.Reset();
-                PlaybackService.Instance.Reset();
                 File.Delete(path);
             });
         }
@@ -184,25 +198,27 @@ namespace AiO.Tests
         [Fact]
         public void VideoThatIsGoneIsDroppedWithTheWarning()
         {
-            string path = MakeVideo();
-            ErrorLog errors = new ErrorLog();
-            PlaybackPresenter page = PlaybackPage(errors, "/tmp/no-such-video.avi", path);
-            IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                ErrorLog errors = new ErrorLog();
+                PlaybackPresenter page = PlaybackPage(errors, "/tmp/no-such-video.avi", path);
+                IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
 
-            Assert.True(page.OnShowing());
+                Assert.True(page.OnShowing());
 
-            Assert.Equal(ErrorCode.VideoElementSomeInValid, Assert.Single(errors.Codes));
-            Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
-            page.Reset();
-            File.Delete(path);
+                Assert.Equal(ErrorCode.VideoElementSomeInValid, Assert.Single(errors.Codes));
+                Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
+                page.Reset();
+                File.Delete(path);
+            });
         }
 
         [Fact]
         public void MediaFoundationPlaysTheVideoWithVolumeAndMute()
         {
-            UiThread.Run(() =>
+            OnWindowThread(() =>
             {
-                PlaybackService.Instance.Reset();
                 string path = MakeVideo();
                 PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
                 Assert.True(page.OnShowing());
@@ -217,7 +233,6 @@ namespace AiO.Tests
                 model.IsPlaying = false;
                 page.Hide();
                 page.Reset();
-                PlaybackService.Instance.Reset();
                 File.Delete(path);
             });
         }
