@@ -1,8 +1,9 @@
 /*
  * Stand-in for KIntp.dll, the native raw-scan conversion and upscaling library of 033
- * (HighResolutionInterplate): takes the raw BGR/gray rows of a .norderix scan, resizes them with
- * GDI+ (libgdiplus, the System.Drawing backend of Mono) and saves BMP, GIF, JPEG, PNG or TIFF at
- * the resolution and quality asked, reporting progress through the caller's callback.
+ * (HighResolutionInterplate): takes the raw BGR/gray rows of a .norderix scan (of a WIA scan: its
+ * TIFF, decoded), resizes them with GDI+ (libgdiplus, the System.Drawing backend of Mono) and
+ * saves BMP, GIF, JPEG, PNG or TIFF at the resolution and quality asked, reporting progress
+ * through the caller's callback.
  */
 #include <stdint.h>
 #include <stdio.h>
@@ -24,6 +25,12 @@ extern int GdipDeleteGraphics(void *graphics);
 extern int GdipBitmapSetResolution(void *bitmap, float x, float y);
 extern int GdipSaveImageToFile(void *image, const uint16_t *file, const guid_t *encoder, const encoder_params_t *params);
 extern int GdipDisposeImage(void *image);
+extern int GdipLoadImageFromFile(const uint16_t *file, void **image);
+typedef struct { int x, y, w, h; } rect_t;
+/* libgdiplus's BitmapData carries more fields after GDI+'s (palette, properties, dpi, ...). */
+typedef struct { uint32_t width, height; int32_t stride; int32_t format; uint8_t *scan0; uintptr_t reserved; uint8_t more[128]; } bitmap_data_t;
+extern int GdipBitmapLockBits(void *bitmap, const rect_t *rect, uint32_t flags, int format, bitmap_data_t *data);
+extern int GdipBitmapUnlockBits(void *bitmap, bitmap_data_t *data);
 
 /* 32-bit buffers: libgdiplus reads caller-owned 24-bit rows as 4-byte pixels. */
 #define FORMAT_32BPP_RGB 0x00022009
@@ -111,7 +118,40 @@ static int write_raw(const uint8_t *bgr, int stride, int h, const char *target)
     return n == (size_t)stride * h;
 }
 
-/* libgdiplus writes no resolution; put it into the JPEG (JFIF density) or BMP header. */
+static uint32_t png_crc(const unsigned char *p, size_t n)
+{
+    uint32_t c = 0xffffffffu;
+    for (size_t i = 0; i < n; i++) {
+        c ^= p[i];
+        for (int k = 0; k < 8; k++)
+            c = (c >> 1) ^ (0xedb88320u & (0u - (c & 1)));
+    }
+    return c ^ 0xffffffffu;
+}
+
+/* A pHYs chunk (pixels per metre) after the PNG's IHDR: the file is written again with it. */
+static void set_png_dpi(FILE *f, float xdpi, float ydpi)
+{
+    fseek(f, 0, SEEK_END);
+    long len = ftell(f);
+    unsigned char *png = len > 33 ? malloc(len) : NULL;
+    fseek(f, 0, SEEK_SET);
+    if (!png || fread(png, 1, len, f) != (size_t)len || memcmp(png + 12, "IHDR", 4)) {
+        free(png);
+        return;
+    }
+    uint32_t x = (uint32_t)(xdpi / 0.0254f + 0.5f), y = (uint32_t)(ydpi / 0.0254f + 0.5f);
+    unsigned char chunk[21] = { 0, 0, 0, 9, 'p', 'H', 'Y', 's', x >> 24, x >> 16, x >> 8, x, y >> 24, y >> 16, y >> 8, y, 1 };
+    uint32_t crc = png_crc(chunk + 4, 13);
+    unsigned char tail[4] = { crc >> 24, crc >> 16, crc >> 8, crc };
+    memcpy(chunk + 17, tail, 4);
+    fseek(f, 33, SEEK_SET);
+    fwrite(chunk, 1, sizeof chunk, f);
+    fwrite(png + 33, 1, len - 33, f);
+    free(png);
+}
+
+/* libgdiplus writes no resolution; put it into the JPEG (JFIF density), BMP or PNG header. */
 static void set_file_dpi(const char *target, int format, float xdpi, float ydpi)
 {
     FILE *f = fopen(target, "r+b");
@@ -128,6 +168,8 @@ static void set_file_dpi(const char *target, int format, float xdpi, float ydpi)
         int32_t perMeter[2] = { (int32_t)(xdpi / 0.0254f + 0.5f), (int32_t)(ydpi / 0.0254f + 0.5f) };
         fseek(f, 38, SEEK_SET);
         fwrite(perMeter, sizeof perMeter[0], 2, f);
+    } else if (format == FMT_PNG && n >= 8 && memcmp(header + 1, "PNG", 3) == 0) {
+        set_png_dpi(f, xdpi, ydpi);
     }
     fclose(f);
 }
@@ -227,10 +269,44 @@ static uint8_t *read_rows(const char *path, int stride, int h)
     return rows;
 }
 
+/* A WIA scan's .norderix file is the driver's TIFF with the description appended (a TWAIN
+   scan's holds the rows themselves): decoded with GDI+ into rows of 1 or 3 samples. */
+static uint8_t *read_tiff_rows(const char *path, int w, int h, int channels, int *stride)
+{
+    FILE *f = fopen(path, "rb");
+    unsigned char magic[4] = { 0 };
+    size_t n = f ? fread(magic, 1, 4, f) : 0;
+    if (f)
+        fclose(f);
+    if (n != 4 || !(memcmp(magic, "II*\0", 4) == 0 || memcmp(magic, "MM\0*", 4) == 0) || (channels != 1 && channels != 3))
+        return NULL;
+    start_gdiplus();
+    uint16_t *wpath = to_utf16(path);
+    void *image = NULL;
+    uint8_t *rows = NULL;
+    bitmap_data_t data;
+    rect_t rect = { 0, 0, w, h };
+    if (GdipLoadImageFromFile(wpath, &image) == 0 && GdipBitmapLockBits(image, &rect, 1, 0x00021808, &data) == 0) {
+        *stride = (w * channels + 3) & ~3;
+        rows = malloc((size_t)*stride * h);
+        for (int y = 0; rows && y < h; y++)
+            for (int x = 0; x < w; x++)
+                for (int c = 0; c < channels; c++)
+                    rows[(size_t)*stride * y + x * channels + c] = data.scan0[(size_t)data.stride * y + 3 * x + c];
+        GdipBitmapUnlockBits(image, &data);
+    }
+    if (image)
+        GdipDisposeImage(image);
+    free(wpath);
+    return rows;
+}
+
 int SaveToTarget(const char *rawPath, const char *target, int w, int h, int stride, int depth,
                  float xres, float yres, int format, int quality, progress_cb progress)
 {
-    uint8_t *rows = read_rows(rawPath, stride, h);
+    uint8_t *rows = read_tiff_rows(rawPath, w, h, depth / 8, &stride);
+    if (!rows)
+        rows = read_rows(rawPath, stride, h);
     if (!rows)
         return 0;
     int ok = resize_and_save(rows, w, h, stride, depth / 8, xres, yres, 11, w, h, target, format,
@@ -243,7 +319,9 @@ int SaveToScaleTiff(const char *rawPath, const char *target, int w, int h, int s
                     float xOriginal, float yOriginal, float xres, float yres, int format,
                     int quality, progress_cb progress)
 {
-    uint8_t *rows = read_rows(rawPath, stride, h);
+    uint8_t *rows = read_tiff_rows(rawPath, w, h, depth / 8, &stride);
+    if (!rows)
+        rows = read_rows(rawPath, stride, h);
     if (!rows)
         return 0;
     int outW = xOriginal > 0 ? (int)(w * xres / xOriginal + 0.5f) : w;
