@@ -151,7 +151,57 @@ static void set_png_dpi(FILE *f, float xdpi, float ydpi)
     free(png);
 }
 
-/* libgdiplus writes no resolution; put it into the JPEG (JFIF density), BMP or PNG header. */
+/* The TIFF's first IFD written again at the file's end with XResolution, YResolution and
+   ResolutionUnit (inch) among its entries (little-endian files, as libgdiplus writes them). */
+static void set_tiff_dpi(FILE *f, float xdpi, float ydpi)
+{
+    fseek(f, 0, SEEK_END);
+    long len = ftell(f);
+    unsigned char *tif = len > 8 ? malloc(len) : NULL;
+    fseek(f, 0, SEEK_SET);
+    if (!tif || fread(tif, 1, len, f) != (size_t)len || memcmp(tif, "II*\0", 4)) {
+        free(tif);
+        return;
+    }
+    uint32_t ifd = tif[4] | tif[5] << 8 | (uint32_t)tif[6] << 16 | (uint32_t)tif[7] << 24;
+    int n = ifd + 2 <= (uint32_t)len ? tif[ifd] | tif[ifd + 1] << 8 : 0;
+    if (!n || ifd + 2 + 12 * n + 4 > (uint32_t)len) {
+        free(tif);
+        return;
+    }
+    long at = (len + 1) & ~1L;
+    uint32_t rationals = (uint32_t)at, newIfd = rationals + 16;
+    uint32_t xr = (uint32_t)(xdpi + 0.5f), yr = (uint32_t)(ydpi + 0.5f);
+    unsigned char entries[12 * 64];
+    int m = 0;
+    const unsigned char *old = tif + ifd + 2;
+    for (int tag = 0, i = 0; m < 64 && (i < n || tag < 3);) {
+        static const int added[3] = { 282, 283, 296 };
+        int oldTag = i < n ? old[12 * i] | old[12 * i + 1] << 8 : 0x10000;
+        if (oldTag == 282 || oldTag == 283 || oldTag == 296) { i++; continue; }
+        if (tag < 3 && added[tag] < oldTag) {
+            unsigned char *e = entries + 12 * m++;
+            uint32_t value = tag == 2 ? 2 : rationals + 8 * tag;
+            unsigned char entry[12] = { added[tag] & 0xff, added[tag] >> 8, tag == 2 ? 3 : 5, 0, 1, 0, 0, 0,
+                                        value, value >> 8, value >> 16, value >> 24 };
+            memcpy(e, entry, 12);
+            tag++;
+        } else
+            memcpy(entries + 12 * m++, old + 12 * i++, 12);
+    }
+    unsigned char values[16] = { xr, xr >> 8, xr >> 16, xr >> 24, 1, 0, 0, 0, yr, yr >> 8, yr >> 16, yr >> 24, 1, 0, 0, 0 };
+    unsigned char count[2] = { m & 0xff, m >> 8 }, header[4] = { newIfd, newIfd >> 8, newIfd >> 16, newIfd >> 24 };
+    fseek(f, at, SEEK_SET);
+    fwrite(values, 1, sizeof values, f);
+    fwrite(count, 1, 2, f);
+    fwrite(entries, 12, m, f);
+    fwrite(old + 12 * n, 1, 4, f);
+    fseek(f, 4, SEEK_SET);
+    fwrite(header, 1, 4, f);
+    free(tif);
+}
+
+/* libgdiplus writes no resolution; put it into the JPEG (JFIF density), BMP, PNG or TIFF header. */
 static void set_file_dpi(const char *target, int format, float xdpi, float ydpi)
 {
     FILE *f = fopen(target, "r+b");
@@ -170,6 +220,8 @@ static void set_file_dpi(const char *target, int format, float xdpi, float ydpi)
         fwrite(perMeter, sizeof perMeter[0], 2, f);
     } else if (format == FMT_PNG && n >= 8 && memcmp(header + 1, "PNG", 3) == 0) {
         set_png_dpi(f, xdpi, ydpi);
+    } else if (format == FMT_TIFF) {
+        set_tiff_dpi(f, xdpi, ydpi);
     }
     fclose(f);
 }
