@@ -3,6 +3,7 @@
 // AiO.csproj are written here.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOHostDirector")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Quavilor.statistics")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AutomationService")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TorraTo")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOPrinterTools")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AiOHomeCenter")]
