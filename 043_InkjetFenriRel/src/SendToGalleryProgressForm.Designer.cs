@@ -65,6 +65,7 @@ namespace Inkjet.FenriRel
 			this.m_CancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.m_CancelButton.Name = "m_CancelButton";
 			this.m_CancelButton.UseVisualStyleBackColor = true;
+			this.m_CancelButton.Click += new System.EventHandler(this.m_CancelButton_Click);
 			// 
 			// m_OverallProgressLabel
 			// 
@@ -89,6 +90,7 @@ namespace Inkjet.FenriRel
 			this.Name = "SendToGalleryProgressForm";
 			this.ShowIcon = false;
 			this.ShowInTaskbar = false;
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SendToGalleryProgressForm_FormClosing);
 			this.ResumeLayout(false);
 
 		}

@@ -318,6 +318,7 @@ namespace Inkjet.GoogleDoc
             this.Name = "SendToGoogleDocProgressForm";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SendToGalleryProgressForm_FormClosing);
             this.ResumeLayout(false);
         }
     }

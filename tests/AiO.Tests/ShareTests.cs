@@ -204,5 +204,33 @@ namespace AiO.Tests
                 Environment.SetEnvironmentVariable("AIO_EASYSHARE_ALBUMS", easyShareAlbums);
             }
         }
+
+        /// <summary>Cancel on the gallery upload's progress dialog asks the upload to stop and keeps the
+        /// dialog open until the upload reports the cancel (it closed at once, and the upload went on).</summary>
+        [Fact]
+        public void GalleryUploadCancelAsksTheUploadToStopAndWaitsForIt()
+        {
+            bool asked = false, openUntilCancelled = false;
+            DialogResult result = DialogResult.None;
+            UiThread.Run(() =>
+            {
+                using (var form = new Inkjet.FenriRel.SendToGalleryProgressForm())
+                {
+                    form.InitializeProgress(2, false);
+                    form.OperationCancelled += (s, e) => asked = true;
+                    form.Shown += (s, e) =>
+                    {
+                        ((Button)form.CancelButton).PerformClick();
+                        Application.DoEvents();
+                        openUntilCancelled = form.Visible;
+                        form.OnOperationCompleted(new Inkjet.FenriRel.SendToGalleryCompletedEventArgs(null, true, null));
+                    };
+                    result = form.ShowDialog();
+                }
+            });
+            Assert.True(asked);
+            Assert.True(openUntilCancelled);
+            Assert.Equal(DialogResult.Cancel, result);
+        }
     }
 }
