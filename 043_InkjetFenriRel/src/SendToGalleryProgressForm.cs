@@ -153,6 +153,9 @@ namespace Inkjet.FenriRel
 				return;
 			}
 
+			// Must be set before DialogResult and Close, or FormClosing (raised under Mono when a modal
+			// form's DialogResult is set) would turn this close into another cancel.
+			m_OperationCompleted = true;
 			if (args.Cancelled)
 			{
 				this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
@@ -177,8 +180,6 @@ namespace Inkjet.FenriRel
 				this.DialogResult = System.Windows.Forms.DialogResult.OK;
 			}
 
-			// Must be set before Close, or FormClosing would turn this close into another cancel.
-			m_OperationCompleted = true;
 			this.Close();
 		}
 	}

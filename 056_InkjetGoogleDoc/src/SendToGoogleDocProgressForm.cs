@@ -138,6 +138,10 @@ namespace Inkjet.GoogleDoc
                 return;
             }
 
+            // Set before DialogResult and Close so the FormClosing handler (raised under Mono when a
+            // modal form's DialogResult is set) lets this close through instead of turning it into a
+            // cancel request.
+            m_OperationCompleted = true;
             if (args != null)
             {
                 if (args.Cancelled)
@@ -169,9 +173,6 @@ namespace Inkjet.GoogleDoc
                 this.Refresh();
                 DialogResult = DialogResult.OK;
             }
-            // Set before Close so the FormClosing handler lets this close through instead of
-            // turning it into a cancel request.
-            m_OperationCompleted = true;
             Close();
         }
 

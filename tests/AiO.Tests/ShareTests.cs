@@ -206,31 +206,41 @@ namespace AiO.Tests
         }
 
         /// <summary>Cancel on the gallery upload's progress dialog asks the upload to stop and keeps the
-        /// dialog open until the upload reports the cancel (it closed at once, and the upload went on).</summary>
+        /// dialog open until the upload reports the cancel (it closed at once, and the upload went on);
+        /// an upload that ends well closes it with OK (under Mono, setting DialogResult raises FormClosing).</summary>
         [Fact]
         public void GalleryUploadCancelAsksTheUploadToStopAndWaitsForIt()
         {
             bool asked = false, openUntilCancelled = false;
-            DialogResult result = DialogResult.None;
-            UiThread.Run(() =>
+            Func<bool, DialogResult> upload = cancel =>
             {
-                using (var form = new Inkjet.FenriRel.SendToGalleryProgressForm())
+                DialogResult result = DialogResult.None;
+                UiThread.Run(() =>
                 {
-                    form.InitializeProgress(2, false);
-                    form.OperationCancelled += (s, e) => asked = true;
-                    form.Shown += (s, e) =>
+                    using (var form = new Inkjet.FenriRel.SendToGalleryProgressForm())
                     {
-                        ((Button)form.CancelButton).PerformClick();
-                        Application.DoEvents();
-                        openUntilCancelled = form.Visible;
-                        form.OnOperationCompleted(new Inkjet.FenriRel.SendToGalleryCompletedEventArgs(null, true, null));
-                    };
-                    result = form.ShowDialog();
-                }
-            });
+                        form.InitializeProgress(2, false);
+                        form.OperationCancelled += (s, e) => asked = true;
+                        form.Shown += (s, e) =>
+                        {
+                            if (cancel)
+                            {
+                                ((Button)form.CancelButton).PerformClick();
+                                Application.DoEvents();
+                                openUntilCancelled = form.Visible;
+                            }
+                            form.OnOperationCompleted(new Inkjet.FenriRel.SendToGalleryCompletedEventArgs(null, cancel, null));
+                        };
+                        result = form.ShowDialog();
+                    }
+                });
+                return result;
+            };
+            Assert.Equal(DialogResult.OK, upload(false));
+            Assert.False(asked);
+            Assert.Equal(DialogResult.Cancel, upload(true));
             Assert.True(asked);
             Assert.True(openUntilCancelled);
-            Assert.Equal(DialogResult.Cancel, result);
         }
     }
 }
