@@ -244,6 +244,11 @@ namespace Stubs.Printer
                     case "GetStatusMonitorExe":
                         args[0] = string.Empty;
                         return null;
+                    case "ShowMaintenance":
+                        // The status monitor opens on its maintenance page (nozzle check, cleaning,
+                        // alignment run on the device from there): the state file records it.
+                        Save("StatusMonitor", "maintenance|" + (t_Selected ?? state["printerName"]));
+                        return null;
                     case "AddNetPort":
                         args[2] = "IP_" + args[0];
                         Save("Port." + args[2], (string)args[0]);
@@ -352,7 +357,7 @@ namespace Stubs.Printer
                     return null;
                 }
 
-                // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the UI and maintenance calls.
+                // Start, Stop, Lock/Unlock, SetPollingInterval, Unadvise, the other UI calls.
                 return null;
             }
 
