@@ -1,14 +1,15 @@
 namespace Inkjet.Hardware
 {
     /// <summary>
-    /// How a printer is attached to this computer.
+    /// How a printer is attached to this computer. The printer tools' online management link
+    /// takes Wireless as a printer reached over the network: one kind under two names.
     /// </summary>
     public enum ConnectionType
     {
         USB = 0,
         Usb = USB,
         Network = 1,
-        Wireless = 2,
+        Wireless = Network,
         Serial = 3
     }
 
