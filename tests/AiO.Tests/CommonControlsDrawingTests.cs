@@ -44,6 +44,20 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void SplitButtonKeepsAPaintableRegion()
+        {
+            // Its outline is an open figure: libgdiplus made an empty region of it, so after the first
+            // paint the button (Browse's Sort and Zoom) was clipped away entirely.
+            CommonControls.Button.SplitButton button = new CommonControls.Button.SplitButton { Size = new Size(90, 28), Text = "Zoom" };
+            using (Bitmap bitmap = new Bitmap(90, 28))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                PresentationManager.Instance.Draw(button, (int)button.ButtonStyle, new PresentationArgs(graphics, button.ClientRectangle));
+                Assert.False(button.Region.IsEmpty(graphics));
+            }
+        }
+
+        [Fact]
         public void ScrollBoxDragMovesByPixelsPerValue()
         {
             CommonControls.Scroll.VScrollBar bar = new CommonControls.Scroll.VScrollBar { Height = 200, Maximum = 100, LargeChange = 10 };

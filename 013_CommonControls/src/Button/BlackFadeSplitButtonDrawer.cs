@@ -197,6 +197,8 @@ namespace CommonControls.Button
             buttonGraphicsPath.AddLine(button.Width - ButtonBorderWidth, button.Height - 1, ButtonBorderWidth / 2, button.Height - ButtonBorderWidth / 2);
             buttonGraphicsPath.AddArc(0, button.Height - ButtonBorderWidth - ButtonBorderWidth / 2, ButtonBorderWidth, ButtonBorderWidth, 90, 90);
 
+            // libgdiplus (Mono) makes an empty region of an open figure; GDI+ closes it itself.
+            buttonGraphicsPath.CloseFigure();
             button.Region = new Region(buttonGraphicsPath);
         }
 

@@ -153,6 +153,8 @@ namespace CommonControls.TextBox
             path.AddLine(numericUpDown.Width - BorderWidth, numericUpDown.Height, BorderWidth, numericUpDown.Height);
             path.AddArc(0, numericUpDown.Height - BorderWidth - 2, 6, 6, 90, 90);
 
+            // libgdiplus (Mono) makes an empty region of an open figure; GDI+ closes it itself.
+            path.CloseFigure();
             numericUpDown.Region = new Region(path);
         }
 

@@ -10,9 +10,12 @@ namespace CommonControls.Menu.Zoom
     /// when it loses the focus (a click elsewhere).
     /// </summary>
     [ToolboxItem(false)]
-    public class Popup : Form
+    public class Popup : Form, IMessageFilter
     {
         private const int CS_DROPSHADOW = 0x00020000;
+        private const int WM_LBUTTONDOWN = 0x0201;
+        private const int WM_RBUTTONDOWN = 0x0204;
+        private const int WM_MBUTTONDOWN = 0x0207;
 
         private readonly Control m_Content;
         private readonly Control m_Owner;
@@ -92,6 +95,10 @@ namespace CommonControls.Menu.Zoom
             }
             Activate();
             m_Content.Focus();
+            // Without a window manager (Mono under a bare X server) no deactivation ever comes, so a
+            // click on another window of the program also closes the popup.
+            Application.RemoveMessageFilter(this);
+            Application.AddMessageFilter(this);
         }
 
         /// <summary>
@@ -100,6 +107,28 @@ namespace CommonControls.Menu.Zoom
         public void DoColose()
         {
             Hide();
+        }
+
+        bool IMessageFilter.PreFilterMessage(ref Message m)
+        {
+            if (m.Msg == WM_LBUTTONDOWN || m.Msg == WM_RBUTTONDOWN || m.Msg == WM_MBUTTONDOWN)
+            {
+                Control target = Control.FromChildHandle(m.HWnd);
+                if (target == null || target.FindForm() != this)
+                {
+                    Hide();
+                }
+            }
+            return false;
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (!Visible)
+            {
+                Application.RemoveMessageFilter(this);
+            }
+            base.OnVisibleChanged(e);
         }
 
         protected override void OnDeactivate(EventArgs e)
