@@ -152,6 +152,31 @@ namespace AiO.Tests
             Assert.Equal(new[] { items[1] }, view.SelectedItems);
         }
 
+        [Fact]
+        public void ZoomPopupClosesOnAClickIntoAnotherWindow()
+        {
+            // No window manager, no deactivation: a click elsewhere in the program closes it.
+            UiThread.Run(() =>
+            {
+                using (Form owner = new Form())
+                {
+                    System.Windows.Forms.Button zoom = new System.Windows.Forms.Button();
+                    owner.Controls.Add(zoom);
+                    owner.Show();
+                    CommonControls.Menu.Zoom.CustomZoomMenu menu = new CommonControls.Menu.Zoom.CustomZoomMenu();
+                    CommonControls.Menu.Zoom.Popup popup = new CommonControls.Menu.Zoom.Popup(menu, zoom);
+                    popup.Show();
+                    Message inside = Message.Create(menu.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                    ((IMessageFilter)popup).PreFilterMessage(ref inside);
+                    Assert.True(popup.Visible);
+                    Message outside = Message.Create(zoom.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                    ((IMessageFilter)popup).PreFilterMessage(ref outside);
+                    Assert.False(popup.Visible);
+                    popup.Dispose();
+                }
+            });
+        }
+
         private static DialogResult AnswerMessage(Action<Form> answer)
         {
             DialogResult result = DialogResult.None;
