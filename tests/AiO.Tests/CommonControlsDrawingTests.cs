@@ -44,6 +44,20 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void SplitButtonKeepsAPaintableRegion()
+        {
+            // Its outline is an open figure: libgdiplus made an empty region of it, so after the first
+            // paint the button (Browse's Sort and Zoom) was clipped away entirely.
+            CommonControls.Button.SplitButton button = new CommonControls.Button.SplitButton { Size = new Size(90, 28), Text = "Zoom" };
+            using (Bitmap bitmap = new Bitmap(90, 28))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                PresentationManager.Instance.Draw(button, (int)button.ButtonStyle, new PresentationArgs(graphics, button.ClientRectangle));
+                Assert.False(button.Region.IsEmpty(graphics));
+            }
+        }
+
+        [Fact]
         public void ScrollBoxDragMovesByPixelsPerValue()
         {
             CommonControls.Scroll.VScrollBar bar = new CommonControls.Scroll.VScrollBar { Height = 200, Maximum = 100, LargeChange = 10 };
@@ -136,6 +150,31 @@ namespace AiO.Tests
 
             Assert.False(items[0].Selected);
             Assert.Equal(new[] { items[1] }, view.SelectedItems);
+        }
+
+        [Fact]
+        public void ZoomPopupClosesOnAClickIntoAnotherWindow()
+        {
+            // No window manager, no deactivation: a click elsewhere in the program closes it.
+            UiThread.Run(() =>
+            {
+                using (Form owner = new Form())
+                {
+                    System.Windows.Forms.Button zoom = new System.Windows.Forms.Button();
+                    owner.Controls.Add(zoom);
+                    owner.Show();
+                    CommonControls.Menu.Zoom.CustomZoomMenu menu = new CommonControls.Menu.Zoom.CustomZoomMenu();
+                    CommonControls.Menu.Zoom.Popup popup = new CommonControls.Menu.Zoom.Popup(menu, zoom);
+                    popup.Show();
+                    Message inside = Message.Create(menu.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                    ((IMessageFilter)popup).PreFilterMessage(ref inside);
+                    Assert.True(popup.Visible);
+                    Message outside = Message.Create(zoom.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                    ((IMessageFilter)popup).PreFilterMessage(ref outside);
+                    Assert.False(popup.Visible);
+                    popup.Dispose();
+                }
+            });
         }
 
         private static DialogResult AnswerMessage(Action<Form> answer)

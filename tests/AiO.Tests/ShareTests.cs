@@ -204,5 +204,43 @@ namespace AiO.Tests
                 Environment.SetEnvironmentVariable("AIO_EASYSHARE_ALBUMS", easyShareAlbums);
             }
         }
+
+        /// <summary>Cancel on the gallery upload's progress dialog asks the upload to stop and keeps the
+        /// dialog open until the upload reports the cancel (it closed at once, and the upload went on);
+        /// an upload that ends well closes it with OK (under Mono, setting DialogResult raises FormClosing).</summary>
+        [Fact]
+        public void GalleryUploadCancelAsksTheUploadToStopAndWaitsForIt()
+        {
+            bool asked = false, openUntilCancelled = false;
+            Func<bool, DialogResult> upload = cancel =>
+            {
+                DialogResult result = DialogResult.None;
+                UiThread.Run(() =>
+                {
+                    using (var form = new Inkjet.FenriRel.SendToGalleryProgressForm())
+                    {
+                        form.InitializeProgress(2, false);
+                        form.OperationCancelled += (s, e) => asked = true;
+                        form.Shown += (s, e) =>
+                        {
+                            if (cancel)
+                            {
+                                ((Button)form.CancelButton).PerformClick();
+                                Application.DoEvents();
+                                openUntilCancelled = form.Visible;
+                            }
+                            form.OnOperationCompleted(new Inkjet.FenriRel.SendToGalleryCompletedEventArgs(null, cancel, null));
+                        };
+                        result = form.ShowDialog();
+                    }
+                });
+                return result;
+            };
+            Assert.Equal(DialogResult.OK, upload(false));
+            Assert.False(asked);
+            Assert.Equal(DialogResult.Cancel, upload(true));
+            Assert.True(asked);
+            Assert.True(openUntilCancelled);
+        }
     }
 }
