@@ -20,12 +20,13 @@ namespace AiO.Tests
     public class VideoTests : IDisposable
     {
         private readonly Form m_MainForm = new Form();
+        private readonly AiOContainer m_Container = new AiOContainer();
 
         // The home center registers its window as "MainForm"; the players make their windows on
         // its thread.
         public VideoTests()
         {
-            var container = new AiOContainer();
+            var container = m_Container;
             container.Register<IServiceLocator>(new ServiceLocator(container));
             IntPtr handle = m_MainForm.Handle;
             container.Register<Control>("MainForm", m_MainForm);
@@ -56,20 +57,23 @@ namespace AiO.Tests
         [Fact]
         public void FrameIsGrabbedFromTheVideoFile()
         {
-            string path = MakeVideo();
-            IVideoOperatorFactory factory = PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("clip.avi", path));
-            Assert.NotNull(factory);
-            IGrabControl grab = factory.GetGrabControl();
-            Bitmap frame = null;
-            grab.FrameGrabRender += (s, e) => frame = (Bitmap)e.Frame;
-            int count = 1;
-            grab.Grab(15, ref count);
-            Assert.Equal(1, count);
-            Color c = frame.GetPixel(32, 24);
-            Assert.True(c.B > 200 && c.R < 60, c.ToString());
-            Color first = grab.GetFramebyFrameNumber(2).GetPixel(32, 24);
-            Assert.True(first.R > 200 && first.B < 60, first.ToString());
-            File.Delete(path);
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                IVideoOperatorFactory factory = PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("clip.avi", path));
+                Assert.NotNull(factory);
+                IGrabControl grab = factory.GetGrabControl();
+                Bitmap frame = null;
+                grab.FrameGrabRender += (s, e) => frame = (Bitmap)e.Frame;
+                int count = 1;
+                grab.Grab(15, ref count);
+                Assert.Equal(1, count);
+                Color c = frame.GetPixel(32, 24);
+                Assert.True(c.B > 200 && c.R < 60, c.ToString());
+                Color first = grab.GetFramebyFrameNumber(2).GetPixel(32, 24);
+                Assert.True(first.R > 200 && first.B < 60, first.ToString());
+                File.Delete(path);
+            });
         }
 
         [Fact]
@@ -77,7 +81,7 @@ namespace AiO.Tests
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "not a video");
-            Assert.Null(PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("bad.avi", path)));
+            OnWindowThread(() => Assert.Null(PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("bad.avi", path))));
             File.Delete(path);
         }
     
@@ -85,6 +89,20 @@ namespace AiO.Tests
         {
             public readonly System.Collections.Generic.List<ErrorCode> Codes = new System.Collections.Generic.List<ErrorCode>();
             public void HandleError(object sender, ErrorCode errorCode, string errorMessage) { Codes.Add(errorCode); }
+        }
+
+        // The Media Foundation player is one for the process, its window on the thread that made
+        // it: each test makes it anew on a window thread of its own and lets it go there.
+        private void OnWindowThread(System.Action body)
+        {
+            UiThread.Run(() =>
+            {
+                Form form = new Form();
+                IntPtr handle = form.Handle;
+                m_Container.Register<Control>("MainForm", form);
+                PlaybackService.Instance.Reset();
+                try { body(); } finally { PlaybackService.Instance.Reset(); }
+            });
         }
 
         private static void Pump(int milliseconds, Func<bool> done)
@@ -144,7 +162,7 @@ namespace AiO.Tests
         [Fact]
         public void PlayingVideoFrameIsCapturedIntoThePictureTray()
         {
-            UiThread.Run(() =>
+            OnWindowThread(() =>
             {
                 string path = MakeVideo();
                 PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
@@ -153,7 +171,8 @@ namespace AiO.Tests
                 Assert.True(page.OnShowing());
                 page.Show();
                 PlaybackViewModel model = page.VideoModel;
-                Assert.Equal(TimeSpan.FromSeconds(2), model.VideoLength);
+                // Media Foundation's player reports the length less one frame (0.1 s here).
+                Assert.Equal(TimeSpan.FromSeconds(1.9), model.VideoLength);
 
                 // Play, pause, seek on the bar into the blue second, and take the frame shown
                 // (while playing, a loaded machine shows frames later than the bar).
@@ -179,17 +198,43 @@ namespace AiO.Tests
         [Fact]
         public void VideoThatIsGoneIsDroppedWithTheWarning()
         {
-            string path = MakeVideo();
-            ErrorLog errors = new ErrorLog();
-            PlaybackPresenter page = PlaybackPage(errors, "/tmp/no-such-video.avi", path);
-            IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                ErrorLog errors = new ErrorLog();
+                PlaybackPresenter page = PlaybackPage(errors, "/tmp/no-such-video.avi", path);
+                IMediaElementTray videoTray = ServiceLocator.Current.GetService<IMediaElementTray>("VideoTray");
 
-            Assert.True(page.OnShowing());
+                Assert.True(page.OnShowing());
 
-            Assert.Equal(ErrorCode.VideoElementSomeInValid, Assert.Single(errors.Codes));
-            Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
-            page.Reset();
-            File.Delete(path);
+                Assert.Equal(ErrorCode.VideoElementSomeInValid, Assert.Single(errors.Codes));
+                Assert.Equal(path, Assert.Single(videoTray.MediaElements).Path);
+                page.Reset();
+                File.Delete(path);
+            });
+        }
+
+        [Fact]
+        public void MediaFoundationPlaysTheVideoWithVolumeAndMute()
+        {
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
+                Assert.True(page.OnShowing());
+                page.Show();
+                PlaybackViewModel model = page.VideoModel;
+                Assert.True(model.IsSoundSupported);
+                model.SoundVolume = 0;
+                Assert.Equal(0, model.SoundVolume);
+                model.IsPlaying = true;
+                Pump(5000, () => model.PlaybackBarPos > TimeSpan.FromSeconds(0.5));
+                Assert.True(model.PlaybackBarPos > TimeSpan.FromSeconds(0.5));
+                model.IsPlaying = false;
+                page.Hide();
+                page.Reset();
+                File.Delete(path);
+            });
         }
     }
 }
