@@ -30,6 +30,20 @@ namespace AiO.Tests
     }
 
     /// <summary>
+    /// Stops the status watcher thread an AiOPrinters started: its Dispose leaves the watcher's loop
+    /// running, which in the program ends with the process; in the test host the thread would
+    /// outlive the test and hold up the unload of the test domain at the end of the run.
+    /// </summary>
+    public static class PrinterWatcher
+    {
+        public static void Stop(Inkjet.Hardware.AiOPrinters printers)
+        {
+            ((Inkjet.Hardware.PrinterStatusWatcher)typeof(Inkjet.Hardware.AiOPrinters).GetField("m_StatusWatcher",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(printers)).StopStatusWatcher();
+        }
+    }
+
+    /// <summary>
     /// A window thread of its own, as a program's Main has: the test threads are reused, and a
     /// message an earlier test's window left in a thread's queue would end the next modal loop.
     /// The windows the thread leaves open are closed with it.

@@ -95,6 +95,7 @@ namespace AiO.Tests
                 PrinterSdkStandIn.Save("state", "14");
                 Assert.True(changed.WaitOne(10000));
                 Assert.Equal(ConnectionStatus.Offline, printers.CurrentPrinter.ConnectionStatus);
+                PrinterWatcher.Stop(printers);
             }
         }
 

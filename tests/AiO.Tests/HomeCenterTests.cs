@@ -231,12 +231,9 @@ namespace AiO.Tests
                 timer.Start();
                 new AppEngine().Run();
                 timer.Dispose();
-                // The program's process would end here and take the printer status watcher's thread
-                // with it; in the test host that thread outlives the test, so it is stopped.
+                // The program's process would end here, and the printer status watcher's thread with it.
                 var printers = Service<IHardwareManager>()?.AiOPrinters;
-                if (printers != null)
-                    ((Inkjet.Hardware.PrinterStatusWatcher)typeof(Inkjet.Hardware.AiOPrinters).GetField("m_StatusWatcher",
-                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(printers)).StopStatusWatcher();
+                if (printers != null) PrinterWatcher.Stop(printers);
             });
             Assert.True(ran, "the home window did not open");
             if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();

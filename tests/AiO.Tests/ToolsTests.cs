@@ -308,6 +308,7 @@ namespace AiO.Tests
             {
                 closer.Dispose();
                 DeviceSettings.SetScanSettings(before);
+                PrinterWatcher.Stop(hardware.AiOPrinters);
                 hardware.AiOPrinters.Dispose();
                 shell.Form.Dispose();
                 Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", printerDir);
