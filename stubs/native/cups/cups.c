@@ -12,15 +12,7 @@
 typedef struct { char *name, *value; } cups_option_t;
 typedef struct { char *name, *instance; int is_default, num_options; cups_option_t *options; } cups_dest_t;
 
-static void spooler_path(char *out, size_t n) {
-    const char *dir = getenv("AIO_SPOOLER_DIR");
-    char def[512];
-    if (!dir || !*dir) {
-        snprintf(def, sizeof def, "%s/.aio-standin/spooler", getenv("HOME") ? getenv("HOME") : "/tmp");
-        dir = def;
-    }
-    snprintf(out, n, "%s/spooler.txt", dir);
-}
+#include "../spooler.h"
 
 /* The printer names (with no file: the spooler stand-in's own printer) and the default one. */
 static int read_printers(char names[][256], int max, char *def) {

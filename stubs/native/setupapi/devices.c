@@ -182,15 +182,7 @@ uint64_t CM_Reenumerate_DevNode(intptr_t devinst, int flags) {
  * AIO_PNP_SECONDS (default 3) after the rescan that found it: Windows installs the driver of a
  * new device in the background. */
 
-static void spooler_path(char *out, size_t n) {
-    const char *dir = getenv("AIO_SPOOLER_DIR");
-    char def[512];
-    if (!dir || !*dir) {
-        snprintf(def, sizeof def, "%s/.aio-standin/spooler", getenv("HOME") ? getenv("HOME") : "/tmp");
-        dir = def;
-    }
-    snprintf(out, n, "%s/spooler.txt", dir);
-}
+#include "../spooler.h"
 
 /* The driver name of the model with this pid, "" when none. */
 static void model_driver(const char *pid, char *out, size_t n) {
