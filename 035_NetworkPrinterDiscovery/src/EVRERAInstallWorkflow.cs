@@ -67,8 +67,8 @@ namespace NetworkPrinterDiscovery
 
         /// <summary>
         /// Picks the first page, resets the troubleshooting counters, then hands off to the base
-        /// workflow. The legacy-driver branch below only writes a log entry; it does not affect
-        /// navigation.
+        /// workflow. The legacy-driver flag is taken from the properties the workflow is handed;
+        /// a legacy model without that driver is led to the no-driver page.
         /// </summary>
         public override bool Start()
         {
@@ -78,6 +78,7 @@ namespace NetworkPrinterDiscovery
             // information is available, and the error branch logs that.
             if (installedPrinter != null && installedPrinter.Properties != null)
             {
+                isLegacyDriverInstalled = (bool)installedPrinter.Properties[DiscoveryUtility.ISLEGACYDRVIVERINSTALLED];
                 if (!isLegacyDriverInstalled)
                 {
                     LoggerManager.Default.WriteLog("There is no legacy driver!",LogType.Debug, LogCategory.Desktop, this);

@@ -67,6 +67,7 @@ namespace NetworkPrinterDiscovery
                     SelectPrinterModelParameter selectPrinterModelParameter = new SelectPrinterModelParameter(printerNames[0]);
                     Context.SetParameter<SelectPrinterModelParameter>(0, selectPrinterModelParameter);
                 }
+                isLegacyDriverInstalled = (bool)installedPrinterParam.Properties[DiscoveryUtility.ISLEGACYDRVIVERINSTALLED];
                 if (!isLegacyDriverInstalled)
                 {
                     LoggerManager.Default.WriteLog("There is no legacy driver!" , LogLevels.Debug, LogCategory.Task, this);

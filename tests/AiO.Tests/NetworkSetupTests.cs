@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Inkjet.Configuration.AiO;
 using Inkjet.Hardware;
+using Inkjet.Windows;
 using Microsoft.Win32;
 using NetworkPrinterDiscovery;
 using NetworkPrinterDiscovery.Utility;
@@ -106,6 +107,53 @@ namespace AiO.Tests
             Assert.Contains("wiadriver|VELNETO_AIO_5260|" + Path.Combine(m_Dir, "Scanner2", "SPaioscn.inf"), spooler);
             Assert.True(NetworkPrinterDiscoveryManager.IsPrinterInstalled(printer));
             Assert.Empty(m_Manager.GetNotConfiguredNetworkPrinters(true));
+        }
+
+        [Fact]
+        public void TheLegacyDriverFlagLeadsALegacyModelOnToTheConnectionPage()
+        {
+            FamilyMapElement family = new FamilyMapElement();
+            family.Name = "Legacy";
+            family.IsLegacy = true;
+            ModelMapElement legacyModel = new ModelMapElement();
+            legacyModel.Name = "Velneto AiO 4100";
+            legacyModel.Family = family.Name;
+            ModelConfigurationService.Instance.RegisterFamily(family);
+            ModelConfigurationService.Instance.Register(legacyModel);
+            File.WriteAllText(Path.Combine(m_Dir, "spooler.txt"), "printer|" + Model + "|" + Model + "|USB001|SN0001\n");
+            PrinterSdkStandIn.Save("printerName", Model);
+            PrinterSdkStandIn.Save("modelName", Model);
+            try
+            {
+                UiThread.Run(() =>
+                {
+                    // As Program starts the wizard for a model given on the command line.
+                    IDictionary<string, object> properties = new Dictionary<string, object>();
+                    properties.Add("SelectedPrinterModelName", new List<string> { legacyModel.Name });
+                    properties.Add("IsLegacyDrvInstalled", true);
+                    InstallWorkflowLauncher.BuildEnv(new TORTAZASetupUtilityForm(), properties);
+                    IHardwareManager hardware = ApplicationManager.ServiceProvider.GetService<IHardwareManager>();
+                    try
+                    {
+                        IWorkflow workflow = ApplicationManager.ServiceProvider.GetService<IWorkBench>().CurrentWorkflow;
+                        Assert.IsType<TORTAZAAllInstalledPrintersForm>(workflow.CurrentForm);
+                        // Next, with "No, set up another printer" chosen.
+                        workflow.CurrentForm.NavigateActions[1].DoAction(workflow);
+
+                        Assert.IsType<TORTAZAChooseConnectTypeForm>(workflow.CurrentForm);
+                    }
+                    finally
+                    {
+                        PrinterWatcher.Stop(hardware.AiOPrinters);
+                        hardware.AiOPrinters.Dispose();
+                    }
+                });
+            }
+            finally
+            {
+                ModelConfigurationService.Instance.MapElementList.Remove(legacyModel);
+                ModelConfigurationService.Instance.FamilyMapElementList.Remove(family);
+            }
         }
 
         [Fact]
