@@ -132,7 +132,7 @@ namespace Inkjet.Statistics
                 catch (Exception e)
                 {
                     LoggerManager.Write(e, "Invalid FW data file.", 3, this);
-                    // An unreadable firmware file still yields a report containing just an empty
+                    // An unreadable firmware file still yields a report, built on an empty
                     // transmissionDetails root.
                     xmlDoc.RemoveAll();
 
@@ -141,8 +141,12 @@ namespace Inkjet.Statistics
                 }
 
                 // Runs after the load or its fallback, so obsolete firmware fields never reach the
-                // saved file.
+                // saved file; the software, driver and added fields are merged after it.
                 DeleteFields(xmlDoc);
+                AggregateSwData(xmlDoc, swDataFiles);
+                AggregatePrintDriverData(xmlDoc);
+                AggregateTwainDriverData(xmlDoc);
+                AddDummyFields(xmlDoc, lastUploadValue, transmissionId, hostPcId);
 
                 xmlDoc.Save(outputFileStream);
             }

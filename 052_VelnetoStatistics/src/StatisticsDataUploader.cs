@@ -313,6 +313,13 @@ namespace Velneto.Statistics
                     }
                 }
 
+                // The software data went out with every uploaded printer's data, so it is cleared
+                // once, after all printers; with no upload it stays for the next run.
+                if (m_UploadedPrinters.Count != 0)
+                {
+                    this.ClearSwData(swDataFiles);
+                }
+
                 #region Update log file
 
                 this.RefreshUpdateLog(m_UploadedPrinters);
