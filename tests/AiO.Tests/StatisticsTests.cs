@@ -111,21 +111,70 @@ namespace AiO.Tests
             }
         }
     
-        [Fact]
-        public void StatisticsProgram_NamedPrinterNotInstalled_UploadsNothingAndExitsWithFailure()
+        private static readonly string Bin = Path.GetDirectoryName(typeof(DataAggregator).Assembly.Location);
+
+        /// <summary>Runs Quavilor.statistics.exe from bin with this test's home, printer and spooler; returns its exit code.</summary>
+        private int RunStatistics(string arguments)
         {
-            string bin = Path.GetDirectoryName(typeof(DataAggregator).Assembly.Location);
-            ProcessStartInfo start = new ProcessStartInfo("mono", "Quavilor.statistics.exe -name \"No Such Printer\"");
-            start.WorkingDirectory = bin;
+            ProcessStartInfo start = new ProcessStartInfo("mono", "Quavilor.statistics.exe " + arguments);
+            start.WorkingDirectory = Bin;
             start.UseShellExecute = false;
+            start.EnvironmentVariables["HOME"] = m_Dir;
             start.EnvironmentVariables["AIO_PRINTER_DIR"] = m_Dir;
             start.EnvironmentVariables["AIO_SPOOLER_DIR"] = m_Dir;
             start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
             using (Process program = Process.Start(start))
             {
                 Assert.True(program.WaitForExit(60000));
-                Assert.Equal(255, program.ExitCode); // -1: no printer's data was uploaded
+                return program.ExitCode;
             }
+        }
+
+        [Fact]
+        public void StatisticsProgram_NamedPrinterNotInstalled_UploadsNothingAndExitsWithFailure()
+        {
+            Assert.Equal(255, RunStatistics("-name \"No Such Printer\"")); // -1: no printer's data was uploaded
+        }
+
+        [Fact]
+        public void StatisticsProgram_HomeCenterData_UploadedWithAddedFieldsAndClearedOnlyAfterSuccess()
+        {
+            string diagnostics = Path.Combine(m_Dir, ".local", "share", "Velneto AiO", "Diagnostics");
+            string homeCenterData = Path.Combine(diagnostics, "HomeCenterDiagnosticsData.xml");
+            string uploads = Path.Combine(m_Dir, "uploads");
+            Directory.CreateDirectory(diagnostics);
+            File.WriteAllText(homeCenterData, "<transmissionDetails><transmissionValue><dataElementName>NUM_HC_LAUNCH</dataElementName>"
+                + "<dataElementValue>7</dataElementValue></transmissionValue></transmissionDetails>");
+
+            Assert.Equal(255, RunStatistics("-l uninstall")); // no server: the upload fails
+            Assert.True(File.Exists(homeCenterData));
+
+            ProcessStartInfo start = new ProcessStartInfo("mono", "UpdateServer.exe http://127.0.0.1:8765/ UpdateServerFeed \"" + uploads + "\"");
+            start.WorkingDirectory = Bin;
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            using (Process server = Process.Start(start))
+            {
+                try
+                {
+                    Assert.StartsWith("serving", server.StandardOutput.ReadLine());
+                    Assert.Equal(0, RunStatistics("-l uninstall"));
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+
+            Assert.False(File.Exists(homeCenterData));
+            XmlDocument upload = new XmlDocument();
+            upload.Load(Directory.GetFiles(uploads)[0]);
+            Func<string, string> value = name => upload.SelectSingleNode("//transmissionValue[dataElementName='" + name + "']/dataElementValue").InnerText;
+            Assert.Equal("7", value("NUM_HC_LAUNCH"));
+            Assert.Equal("2", value("LAST_UPLOAD")); // LastUploadEnum.Uninstall
+            Assert.NotEmpty(value("HOST_PC_ID"));
+            Assert.NotEmpty(value("HC_VER"));
+            Assert.Equal("2", upload.SelectSingleNode("/transmissionDetails/transmissionId").InnerText);
         }
     }
 }
