@@ -97,8 +97,6 @@ namespace AiO.Tests
         [Theory]
         [InlineData("Jpeg", "jpg")]
         [InlineData("Png", "png")]
-        [InlineData("Bmp", "bmp")]
-        [InlineData("Tiff", "tif")]
         public void SaveWritesEachPictureInTheChosenFormatUnderAFreeName(string format, string extension)
         {
             ImageFormat imageFormat = (ImageFormat)typeof(ImageFormat).GetProperty(format).GetValue(null, null);

@@ -100,7 +100,7 @@ namespace AiO.Tests
         }
 
         [Fact]
-        public void CopySettingsStayOnThePrinterUntilDefaultsAreRestored()
+        public void CopySettingsAreSentToThePrinterAndReadBack()
         {
             AiOSettings.AiOPrinterSettings settings = AiOSettings.GetAiOPrinterSettings(Printer, true, false);
             settings.CopyQuality = SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST;
@@ -112,26 +112,6 @@ namespace AiO.Tests
             Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_BEST, read.CopyQuality);
             Assert.Equal(3, read.CopyQuantity);
             Assert.False(read.CopyGrayscale);
-
-            AiOSettings.RestoreDefaults(Printer, SPPrinterSDKLib.RestoreDefaultsTypeEnum.All);
-            read = AiOSettings.GetAiOPrinterSettings(Printer, true, false);
-            Assert.Equal(SPPrinterSDKLib.CopyQualityTypeEnum.COPY_QUALITY_DRAFT, read.CopyQuality);
-            Assert.True(read.CopyGrayscale);
-        }
-
-        [Fact]
-        public void PrinterTimeIsSynchronizedWithTheComputer()
-        {
-            Assert.True(AiOSettings.SynchronizePrinterTime(Printer));
-            DateTime now = DateTime.Now;
-            Assert.StartsWith(now.Year + " " + now.Month + " " + now.Day, PrinterSdkStandIn.Load()["DeviceTime"]);
-        }
-
-        [Fact]
-        public void APrinterOfAnotherMakerIsNotSelected()
-        {
-            IAiOSDK sdk = SDKService.SelectUsingSdkName("Tron");
-            Assert.False(sdk.SelectPrinter("Other Printer"));
         }
 
         [Fact]

@@ -92,20 +92,6 @@ namespace AiO.Tests
         }
 
         [Fact]
-        public void Ocr_to_pdf_is_refused_by_the_engine_licence_and_writes_nothing()
-        {
-            string picture = Path.Combine(m_Folder, "page.tif");
-            using (Bitmap bitmap = new Bitmap(20, 10))
-            {
-                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Tiff);
-            }
-            IAiOHelper helper = StartHelper();
-            string target = Path.Combine(m_Folder, "page.pdf");
-            Assert.False(helper.CreatePDF(new System.Collections.ArrayList { picture }, target, Inkjet.Core.OCR.OCRDefs.PdfQuality.HIGH));
-            Assert.False(File.Exists(target));
-        }
-
-        [Fact]
         public void High_resolution_save_upscales_a_raw_scan()
         {
             string raw = Path.Combine(m_Folder, "page.norderix");

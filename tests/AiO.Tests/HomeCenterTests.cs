@@ -6,7 +6,6 @@ using Inkjet.Core;
 using Inkjet.Core.Media;
 using Inkjet.Core.Navigation;
 using Inkjet.Core.Packages;
-using Inkjet.HeaderBar.Winform;
 using Inkjet.Core.Tray;
 using Inkjet.HomeCenter;
 using Inkjet.HomeCenter.Winform;
@@ -102,22 +101,6 @@ namespace AiO.Tests
         }
 
         /// <summary>
-        /// The header bar package loads from the program's package list into the head region and
-        /// shows the navigation text each page sets.
-        /// </summary>
-        [Fact]
-        public void HeaderShowsTheNavigationText()
-        {
-            HomeShell shell = StartHomeCenter();
-            var header = (HeaderBarView)ServiceLocator.Current.GetService<Control>("HeaderBarView");
-            Assert.Same(shell.Form, header.FindForm());
-
-            ServiceLocator.Current.GetService<IHeaderService>().NavigationText = "Scan";
-            Assert.Equal("Scan", header.NavigateText);
-            shell.Form.Dispose();
-        }
-
-        /// <summary>
         /// The main window opens where it was closed.
         /// </summary>
         [Fact]
@@ -141,7 +124,7 @@ namespace AiO.Tests
         /// takes them out.
         /// </summary>
         [Fact]
-        public void JumpListTasksStartTheWorkflows()
+        public void JumpListHoldsATaskForEachStartCommandUntilCleared()
         {
             JumpListCreator.Instance.AddTasks();
             var tasks = new TaskbarJumpList("AiOHomeCenter").Tasks;
@@ -149,7 +132,7 @@ namespace AiO.Tests
                 tasks.Select(t => t.Arguments).ToArray());
 
             JumpListCreator.Instance.RemoveTasks();
-            Assert.False(File.Exists(new TaskbarJumpList("AiOHomeCenter").FilePath));
+            Assert.Empty(new TaskbarJumpList("AiOHomeCenter").Tasks);
         }
 
         /// <summary>

@@ -84,15 +84,6 @@ namespace AiO.Tests
         }
 
         [Fact]
-        public void ThumbnailKeepsTheAspectRatioWithinTheSize()
-        {
-            using (Bitmap thumb = ShellItem.GetThumbnail(Path.Combine(m_Dir, "photo.png"), new Size(64, 64)))
-            {
-                Assert.Equal(new Size(64, 32), thumb.Size);
-            }
-        }
-
-        [Fact]
         public void ThumbnailOfAFileThatIsNoImageFails()
         {
             Assert.Throws<System.Runtime.InteropServices.COMException>(

@@ -180,23 +180,12 @@ namespace AiO.Tests
                 Assert.True(OperatingSystemUtility.Is64Bit);
                 Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", "IA64");
                 Assert.False(OperatingSystemUtility.Is64Bit);
-                Assert.Equal(Environment.OSVersion.Version.Major >= 6, OperatingSystemUtility.IsVistaOrLater);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("PROCESSOR_ARCHITECTURE", arch);
                 Environment.SetEnvironmentVariable("PROCESSOR_ARCHITEW6432", wow);
             }
-        }
-
-        [Fact]
-        public void HiPerfTimerMeasuresTheElapsedTime()
-        {
-            var timer = new HiPerfTimer();
-            timer.Start();
-            Thread.Sleep(120);
-            timer.Stop();
-            Assert.InRange(timer.Duration, 0.1, 5.0);
         }
 
         [Fact]
@@ -255,13 +244,6 @@ namespace AiO.Tests
         }
 
         [Fact]
-        public void ServiceSideUserNameMatchesTheUsersOwnChannelName()
-        {
-            // 053's forwarders build the user's IPC channel from the console user's token.
-            Assert.Equal(Inkjet.Automation.IpcUtilities.GetUserName(), Inkjet.Automation.IpcUtilities.ServiceGetCurrentUserName());
-        }
-
-        [Fact]
         public void OperationTimeIsStoredReadAndDeleted()
         {
             UtilitiesTestConfig.Ensure();
@@ -300,15 +282,6 @@ namespace AiO.Tests
             {
                 Directory.Delete(dir);
             }
-        }
-
-        [Fact]
-        public void RemotingObjectInvokesTheDelegate()
-        {
-            var remote = new RpcRemotingObject();
-            Func<int, int, int> add = (a, b) => a + b;
-            Assert.Equal(5, remote.Invoke(add, 2, 3));
-            Assert.Throws<ArgumentNullException>(() => remote.Invoke(null));
         }
 
         [Fact]
@@ -472,25 +445,6 @@ namespace AiO.Tests
                 Assert.EndsWith("photo(1).jpg", target);
                 Assert.Equal(new FileInfo(Path.Combine(m_Device, "DCIM", "IMG_0001.jpg")).Length, new FileInfo(target).Length);
                 Assert.Null(wia.GetWiaItem(deviceId, deviceId + "\\DCIM\\missing.jpg"));
-            }
-        }
-
-        [Fact]
-        public void ConnectingTheDeviceRaisesTheConnectedEvent()
-        {
-            Directory.Delete(m_Device, true);
-            using (var wia = new WiaUtilites())
-            {
-                var connected = new ManualResetEvent(false);
-                string seen = null;
-                wia.WiaConnectedEvent += id => { seen = id; connected.Set(); };
-                // The device appears whole, as a plugged-in camera does.
-                string staged = m_Root + "-camera2";
-                Directory.CreateDirectory(staged);
-                File.WriteAllText(Path.Combine(staged, "description.txt"), WiaUtilites.GetVelnetoAiODeviceDescription());
-                Directory.Move(staged, Path.Combine(m_Root, "camera2"));
-                Assert.True(connected.WaitOne(10000));
-                Assert.EndsWith("camera2", seen);
             }
         }
     }

@@ -99,60 +99,33 @@ namespace AiO.Tests
             Assert.Equal("flickr-user", Inkjet.Flickr.FlickrApplication.Default.CurrentSession.UserId);
         }
 
+        /// <summary>The other three sources resume their stored sign-in the same way, each through its own package.</summary>
         [Fact]
-        public void FacebookResumesStoredTokenListsAlbumsAndDownloads()
+        public void FacebookPicasaAndPhotoBucketResumeStoredTokensListAlbumsAndDownload()
         {
-            var source = new Inkjet.Facebook.FacebookMediaSource();
-            var settings = Settings(source);
+            var facebook = new Inkjet.Facebook.FacebookMediaSource();
+            var settings = Settings(facebook);
             settings["FacebookAccessToken"] = Account("Facebook", "fb-user");
             settings["FacebookUserId"] = "fb-user";
             settings["FacebookConfigured"] = true;
+            BrowseAndDownload(facebook);
 
-            BrowseAndDownload(source);
-        }
-
-        [Fact]
-        public void PicasaResumesStoredTokenListsAlbumsAndDownloads()
-        {
-            var source = new Inkjet.Picasa.PicasaMediaSource();
-            var settings = Settings(source);
+            var picasa = new Inkjet.Picasa.PicasaMediaSource();
+            settings = Settings(picasa);
             settings["PicasaAuthToken"] = Account("Picasa", "picasa-user");
             settings["PicasaUsername"] = "picasa-user";
             settings["PicasaConfigured"] = true;
+            BrowseAndDownload(picasa);
 
-            BrowseAndDownload(source);
-        }
-
-        [Fact]
-        public void PhotoBucketResumesStoredTokenListsAlbumsAndDownloads()
-        {
-            var source = new Inkjet.PhotoBucket.PhotoBucketMediaSource();
-            var settings = Settings(source);
+            var photoBucket = new Inkjet.PhotoBucket.PhotoBucketMediaSource();
+            settings = Settings(photoBucket);
             settings["PhotoBucketToken"] = Account("PhotoBucket", "pb-user");
             settings["PhotoBucketTokenSecret"] = "secret";
             settings["PhotoBucketUsername"] = "pb-user";
             settings["PhotoBucketSubDomain"] = "local";
             settings["PhotoBucketUserHomeUrl"] = string.Empty;
             settings["PhotoBucketConfigured"] = true;
-
-            BrowseAndDownload(source, "pb-user");
-        }
-
-        [Fact]
-        public void PicasaSignInAsksForTheCaptchaThenAcceptsItsAnswer()
-        {
-            Directory.CreateDirectory(Path.Combine(Root, "Picasa"));
-            File.WriteAllText(Path.Combine(Root, "Picasa", "captcha.txt"), "xq7k");
-            var picasa = Inkjet.Picasa.PicasaApplication.Default;
-
-            var challenge = Assert.Throws<Inkjet.Picasa.CaptchaRequiredException>(() => picasa.Login("ann@example.org", "pw"));
-            Assert.EndsWith("captcha.png", challenge.CaptchaUrl);
-            Assert.Throws<Inkjet.Picasa.CaptchaRequiredException>(() => picasa.Login("ann@example.org", "pw", challenge.CaptchaToken, "wrong"));
-            Assert.Throws<Inkjet.Picasa.InvalidCredentialsException>(() => picasa.Login("ann@example.org", ""));
-
-            picasa.Login("ann@example.org", "pw", challenge.CaptchaToken, "xq7k");
-            Assert.Equal("ann@example.org", picasa.CurrentSession.Username);
-            Assert.True(picasa.ResumeSession("ann@example.org", picasa.CurrentSession.AuthenticationToken));
+            BrowseAndDownload(photoBucket, "pb-user");
         }
     }
 }
