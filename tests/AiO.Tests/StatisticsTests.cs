@@ -139,7 +139,7 @@ namespace AiO.Tests
         [Fact]
         public void StatisticsProgram_HomeCenterData_UploadedWithAddedFieldsAndClearedOnlyAfterSuccess()
         {
-            string diagnostics = Path.Combine(m_Dir, ".local", "share", "Velneto AiO", "Diagnostics");
+            string diagnostics = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Velneto AiO", "Diagnostics");
             string homeCenterData = Path.Combine(diagnostics, "HomeCenterDiagnosticsData.xml");
             string uploads = Path.Combine(m_Dir, "uploads");
             Directory.CreateDirectory(diagnostics);
