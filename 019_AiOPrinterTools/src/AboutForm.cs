@@ -54,6 +54,8 @@ namespace AiOPrinterTools
             m_MaskForm.StartPosition = FormStartPosition.Manual;
             m_MaskForm.BackColor = TransparentKey;
             m_MaskForm.TransparencyKey = TransparentKey;
+            // The mask also shows the drawn picture, as not every window system honours the key.
+            m_MaskForm.BackgroundImage = BackgroundImage;
             m_MaskForm.ShowInTaskbar = false;
             m_MaskForm.Icon = Properties.Resources.AiO;
             m_MaskForm.Size = Size;

@@ -163,6 +163,12 @@ namespace Inkjet.HeaderBar
 
             Process helpProcess = new Process();
             helpProcess.StartInfo.FileName = ugFilePath;
+            // Outside Windows the desktop's opener (xdg-open) is the program registered for the
+            // file: Mono's shell execute never starts it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                helpProcess.StartInfo = new ProcessStartInfo("xdg-open", "\"" + ugFilePath + "\"") { UseShellExecute = false };
+            }
             // If the shell cannot start the file, Windows shows its own error dialog.
             helpProcess.StartInfo.ErrorDialog = true;
             helpProcess.Start();
@@ -186,8 +192,8 @@ namespace Inkjet.HeaderBar
         {
             string guidePrefix = GetUserGuideFilePrefix();
             // The user guide folder is a sibling of the startup folder, unlike Help, which sits
-            // inside it.
-            string path = Path.Combine(Application.StartupPath, "..\\UserGuide\\" + guidePrefix);
+            // inside it. The system's separator is used, as the path is handed to the viewer as it is.
+            string path = Path.Combine(Application.StartupPath, "..", UserGuideFileRelativePath) + Path.DirectorySeparatorChar + guidePrefix;
             return GetLocalizedHelpPath(path, true);
         }
 

@@ -63,10 +63,11 @@ namespace Inkjet.Tools
         {
             m_MaskForm.FormBorderStyle = FormBorderStyle.None;
             m_MaskForm.StartPosition = FormStartPosition.Manual;
-            // Back color equals the transparency key, so only the button on the mask form is
-            // visible and the picture below shows through.
+            // Back color equals the transparency key; the mask also shows the drawn picture itself,
+            // as not every window system honours the key (Mono's X11 driver ignores it).
             m_MaskForm.BackColor = TransparentKey;
             m_MaskForm.TransparencyKey = TransparentKey;
+            m_MaskForm.BackgroundImage = BackgroundImage;
             m_MaskForm.ShowInTaskbar = false;
 
             m_MaskForm.Icon = CommonControls.Properties.Resources.AiO;

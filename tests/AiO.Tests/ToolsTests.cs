@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Essentials.Package;
 using System.Collections.Generic;
@@ -104,6 +106,101 @@ namespace AiO.Tests
             settings.Pages["HCSettings"].CancelCommand.Execute(settings);
             Assert.False(settings.IsRunning);
             shell.Form.Dispose();
+        }
+
+        /// <summary>
+        /// The Tools page's About shows the box's picture with the product name, about text and
+        /// version drawn on it, on the form that lies on top (its mask), not only the mask's colour.
+        /// </summary>
+        [Fact]
+        public void ToolsAboutShowsThePictureWithItsTexts()
+        {
+            Bitmap shown = null;
+            UiThread.Run(() =>
+            {
+                var shell = new CoreShell();
+                shell.Run();
+                var closer = new Timer { Interval = 200 };
+                closer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    if (box == null) return;
+                    closer.Stop();
+                    shown = new Bitmap(box.Width, box.Height);
+                    box.DrawToBitmap(shown, new Rectangle(Point.Empty, box.Size));
+                    box.Close();
+                };
+                closer.Start();
+                var about = (LinkLabel)new ToolsView().Controls.Find("m_AboutLlinkLabel", true)[0];
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(about, new object[] { new LinkLabelLinkClickedEventArgs(about.Links[0]) });
+                closer.Dispose();
+                shell.Form.Dispose();
+            });
+            int mask = Color.FromArgb(200, 150, 100).ToArgb();
+            Func<Rectangle, bool> drawn = area => Enumerable.Range(area.Left, area.Width)
+                .Any(x => Enumerable.Range(area.Top, area.Height).Any(y => shown.GetPixel(x, y).ToArgb() != mask));
+            Assert.True(drawn(new Rectangle(180, 60, 300, 40)), "product name");
+            Assert.True(drawn(new Rectangle(55, 120, 400, 60)), "about text");
+            Assert.True(drawn(new Rectangle(440, 250, 100, 25)), "version");
+        }
+
+        /// <summary>
+        /// The user guide, opened through the help manager the home center's Tools page uses, is
+        /// handed to the desktop's opener (xdg-open, found on PATH) by the file's real path.
+        /// </summary>
+        [Fact]
+        public void UserGuideIsHandedToTheViewerByItsRealPath()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "aio-guide-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string guide = Path.Combine(dir, "guide-en-US.pdf");
+            File.WriteAllText(guide, "%PDF-1.4");
+            // The opener notes the file it is handed.
+            string opener = Path.Combine(dir, "xdg-open");
+            File.WriteAllText(opener, "#!/bin/sh\nprintf '%s' \"$1\" > \"$0.file\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            string printerDir = Environment.GetEnvironmentVariable("AIO_PRINTER_DIR");
+            string spoolerDir = Environment.GetEnvironmentVariable("AIO_SPOOLER_DIR");
+            Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", dir);
+            Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", dir);
+            File.WriteAllLines(Path.Combine(dir, "spooler.txt"), new[] { "printer|Velneto AiO 5250|Velneto AiO 5250|USB001|SN0001", "default|Velneto AiO 5250" });
+            Stubs.Printer.PrinterSdkStandIn.Install();
+            // The guide is looked for beside the program's folder, here the test host's: the model's
+            // guide name climbs from there to this test's folder.
+            ModelConfigurationService.Instance.Register(new Inkjet.Configuration.AiO.ModelMapElement { Name = "Velneto AiO 5250", DriverName = "Velneto AiO 5250", SDKName = "Tron" });
+            var model = ModelConfigurationHelper.GetModelConfiguration("Velneto AiO 5250");
+            string prefix = model.UserGuidePrefix;
+            string userGuides = Path.GetFullPath(Path.Combine(Application.StartupPath, "..", "UserGuide"));
+            model.UserGuidePrefix = string.Concat(Enumerable.Repeat("../", userGuides.Split('/').Length - 1)) + dir.TrimStart('/') + "/guide-";
+            var shell = new CoreShell();
+            shell.Run();
+            var hardware = new HardwareManager();
+            shell.Container.Register<IHardwareManager>(hardware);
+            var initialized = new ManualResetEvent(false);
+            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
+            hardware.AiOPrinters.Initialize(string.Empty);
+            try
+            {
+                Assert.True(initialized.WaitOne(20000));
+                new Inkjet.HeaderBar.HeaderBarPackage().SetUp(shell.Container);
+                ServiceLocator.Current.GetService<AiOPrinterTools.IHelpFileManager>().ShowUserGuide();
+                for (int i = 0; i < 100 && !File.Exists(opener + ".file"); i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal(guide, Path.GetFullPath(File.ReadAllText(opener + ".file")));
+            }
+            finally
+            {
+                model.UserGuidePrefix = prefix;
+                PrinterWatcher.Stop(hardware.AiOPrinters);
+                hardware.AiOPrinters.Dispose();
+                shell.Form.Dispose();
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("AIO_PRINTER_DIR", printerDir);
+                Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", spoolerDir);
+                try { Directory.Delete(dir, true); } catch (IOException) { } // the printer stand-in may still be writing its status
+            }
         }
 
         [Fact]

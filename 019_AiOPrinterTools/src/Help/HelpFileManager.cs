@@ -160,7 +160,11 @@ namespace AiOPrinterTools.Help
 
             if (File.Exists(filePath))
             {               
-                ProcessStartInfo startInfo = new ProcessStartInfo(filePath);
+                // Outside Windows the desktop's opener (xdg-open) is the program registered for the
+                // file: Mono's shell execute never starts it.
+                ProcessStartInfo startInfo = Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open", "\"" + filePath + "\"") { UseShellExecute = false }
+                    : new ProcessStartInfo(filePath);
                 // ErrorDialog makes the shell show its own error when no PDF viewer is registered.
                 startInfo.ErrorDialog = true;
 
@@ -259,8 +263,9 @@ namespace AiOPrinterTools.Help
         {
             string prefix = this.GetUserGuideFilePrefix();
 
-            // The user guide folder is a sibling of the startup folder, not a child of it.
-            string tentativePath = System.IO.Path.Combine(Application.StartupPath, @"..\UserGuide\" + prefix);
+            // The user guide folder is a sibling of the startup folder, not a child of it. The
+            // system's separator is used, as the path is handed to the viewer as it is.
+            string tentativePath = System.IO.Path.Combine(Application.StartupPath, "..", UserGuideFileRelativePath) + System.IO.Path.DirectorySeparatorChar + prefix;
 
             string userGuidePath = this.GetLocalizedHelpPath(tentativePath, true);
 
