@@ -124,7 +124,7 @@ namespace AiOPrinterTools
         {
             StringBuilder builder = new StringBuilder();
             // Product Name
-            builder.AppendLine(ProductResourceService.Instance.GetString("<<VELNETOAiOPrinterTools>>"));
+            builder.AppendLine(ProductResourceService.Instance.ResolveString("<<VELNETOAiOPrinterTools>>"));
 
             // Version
             Assembly a = typeof(CommonControls.Splash.SplashForm).Assembly;
