@@ -346,10 +346,14 @@ namespace Inkjet.FullScreen
             m_CurrentMediaElement = mediaElement as MediaElement;
 
             // The edited bitmap is fetched first; the original is released only afterwards and
-            // only for unedited images, so an edited image keeps its source.
-            e.Result = (mediaElement as Inkjet.Core.Media.Image).GetEditedBitmap();
-            if ((mediaElement as Inkjet.Core.Media.Image).IsEdited == false && (mediaElement as Inkjet.Core.Media.Image).Bitmap != null)
-                (mediaElement as Inkjet.Core.Media.Image).ReleaseOriginalBitmap();
+            // only for unedited images, so an edited image keeps its source. A cancelled load may
+            // still be running on the same element, so loads of one element take turns.
+            lock (mediaElement)
+            {
+                e.Result = (mediaElement as Inkjet.Core.Media.Image).GetEditedBitmap();
+                if ((mediaElement as Inkjet.Core.Media.Image).IsEdited == false && (mediaElement as Inkjet.Core.Media.Image).Bitmap != null)
+                    (mediaElement as Inkjet.Core.Media.Image).ReleaseOriginalBitmap();
+            }
         }
         private void m_ImageLoadingWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {

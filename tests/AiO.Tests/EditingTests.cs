@@ -46,6 +46,7 @@ namespace AiO.Tests
             container.Register<IMediaElementTray>(m_Tray);
             container.Register<IEditWorkspace>(new EditWorkspace());
             container.Register<IErrorHandler>(m_Errors);
+            container.Register<JumpManager>(new JumpManager());
         }
 
         public void Dispose()
@@ -54,11 +55,11 @@ namespace AiO.Tests
             Directory.Delete(m_Folder, true);
         }
 
-        /// <summary>A 60x40 grey picture (PNG, 96 dpi) with a red pixel at its top-left corner, in the tray.</summary>
-        private Image TrayPicture()
+        /// <summary>A grey picture (PNG, 96 dpi, 60x40 unless sized) with a red pixel at its top-left corner, in the tray.</summary>
+        private Image TrayPicture(int width = 60, int height = 40)
         {
             string path = Path.Combine(m_Folder, "picture.png");
-            using (var bitmap = new Bitmap(60, 40, PixelFormat.Format24bppRgb))
+            using (var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb))
             {
                 bitmap.SetResolution(96, 96);
                 using (Graphics g = Graphics.FromImage(bitmap))
@@ -214,6 +215,39 @@ namespace AiO.Tests
                     m_Tray.Select(first);
                     Assert.Single(viewModel.PreviewViewModel.TextStore);
                     view.DetachMediaElementTray();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The tray's double-click opens the full-screen preview of a tray picture through the
+        /// preview service; twice in a row, each preview shows the picture and returns once closed.
+        /// </summary>
+        [Fact]
+        public void FullScreenPreviewOfATrayPictureOpensTwice()
+        {
+            TrayPicture(3000, 2000);
+            UiThread.Run(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    Size shownSize = Size.Empty;
+                    int shownCorner = 0;
+                    DateTime deadline = DateTime.Now.AddSeconds(10);
+                    var closer = new System.Windows.Forms.Timer { Interval = 100 };
+                    closer.Tick += (sender, e) =>
+                    {
+                        var view = System.Windows.Forms.Application.OpenForms.OfType<Inkjet.FullScreen.FullScreenView>().SingleOrDefault();
+                        var box = view?.GetType().GetField("m_PreviewPictureBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
+                        var shown = (Bitmap)box?.GetType().GetProperty("Image").GetValue(box, null);
+                        if (shown != null) { shownSize = shown.Size; shownCorner = shown.GetPixel(0, 0).ToArgb(); }
+                        if (view != null && (shown != null || DateTime.Now > deadline)) { closer.Stop(); view.Close(); }
+                    };
+                    closer.Start();
+                    new Inkjet.FullScreen.FullScreenService().Preview(m_Tray.MediaElements.Cast<MediaElement>().ToList(), 0, true);
+                    closer.Dispose();
+                    Assert.Equal(new Size(3000, 2000), shownSize);
+                    Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), shownCorner);
                 }
             });
         }
