@@ -249,6 +249,10 @@ namespace Stubs.Printer
                         // alignment run on the device from there): the state file records it.
                         Save("StatusMonitor", "maintenance|" + (t_Selected ?? state["printerName"]));
                         return null;
+                    case "OrderSupplies":
+                        // The SDK opens the printer's supplies order page: the state file records it.
+                        Save("StatusMonitor", "ordersupplies|" + (t_Selected ?? state["printerName"]));
+                        return null;
                     case "AddNetPort":
                         args[2] = "IP_" + args[0];
                         Save("Port." + args[2], (string)args[0]);
@@ -351,7 +355,8 @@ namespace Stubs.Printer
                         return null;
                 }
 
-                if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].IsOut)
+                // GetGCPConfigured hands its flag over by ref, the other getters as out.
+                if (name.StartsWith("Get") && parameters.Length > 0 && parameters[0].ParameterType.IsByRef)
                 {
                     Type type = parameters[0].ParameterType.GetElementType();
                     string key = "Setting." + name.Substring(3);
