@@ -318,6 +318,56 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void CloudPrintingSetupOpensTheNetworkPrintersCloudPage()
+        {
+            ShippedConfig.Load();
+            string dir = Path.Combine(Path.GetTempPath(), "aio-cloudsetup-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string[] names = { "AIO_PRINTER_DIR", "AIO_SPOOLER_DIR", "AIO_SERVICES_DIR", "BROWSER" };
+            string[] before = names.Select(Environment.GetEnvironmentVariable).ToArray();
+            foreach (string name in names.Take(3)) Environment.SetEnvironmentVariable(name, Directory.CreateDirectory(Path.Combine(dir, name)).FullName);
+            // The desktop's opener hands the page to $BROWSER: here a script noting it.
+            string opened = Path.Combine(dir, "opened.txt"), browser = Path.Combine(dir, "browser.sh");
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + opened + ".part' && mv '" + opened + ".part' '" + opened + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + browser + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("BROWSER", browser);
+            File.WriteAllLines(Path.Combine(dir, "AIO_SPOOLER_DIR", "spooler.txt"), new[]
+            {
+                "printer|Office AiO|Velneto AiO 5250|IP_127.0.0.1|SN0001", "port|IP_127.0.0.1|8|127.0.0.1|127.0.0.1|9100", "default|Office AiO",
+            });
+            // The queue the SDK added on the network port; firmware newer than any feed's.
+            File.WriteAllLines(Path.Combine(dir, "AIO_PRINTER_DIR", "printer.txt"), new[] { "Queue.Office AiO=IP_127.0.0.1|Velneto AiO 5250", "FWMajor=9", "FWVerStr=9.0" });
+            Stubs.Printer.PrinterSdkStandIn.Install();
+            var shell = new CoreShell();
+            shell.Run();
+            new Essentials.Package.TalnoTra().SetUp(shell.Container);
+            ModelConfigurationHelper.GetModelConfiguration("Velneto AiO 5250").Family = "Tron";
+            File.WriteAllText(Path.Combine(dir, "AIO_SERVICES_DIR", new NetworkPrinterDiscoveryManager().DiscoveryServiceName), "4"); // the discovery service, running
+            var hardware = new HardwareManager();
+            shell.Container.Register<IHardwareManager>(hardware);
+            var initialized = new ManualResetEvent(false);
+            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
+            hardware.AiOPrinters.Initialize(string.Empty);
+            try
+            {
+                Assert.True(initialized.WaitOne(20000));
+                for (int i = 0; i < 100 && hardware.AiOPrinters.CurrentPrinter?.ConnectionStatus != ConnectionStatus.Online; i++) System.Threading.Thread.Sleep(100);
+                AiOPrinter printer = hardware.AiOPrinters.CurrentPrinter;
+                AiOPrinterTools.CloudPrintingSetupManager.Instance.RunCloudPrintingSetup(printer.PrinterName, printer.ConnectionType);
+                for (int i = 0; i < 100 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal("http://127.0.0.1/cloudprint", File.ReadAllText(opened).Trim());
+            }
+            finally
+            {
+                PrinterWatcher.Stop(hardware.AiOPrinters);
+                hardware.AiOPrinters.Dispose();
+                shell.Form.Dispose();
+                for (int i = 0; i < names.Length; i++) Environment.SetEnvironmentVariable(names[i], before[i]);
+                try { Directory.Delete(dir, true); } catch (IOException) { } // the printer stand-in may still be writing its status
+            }
+        }
+
+        [Fact]
         public void AMissingFolderIsRefusedBeforeAnyOtherCheck()
         {
             string missing = Path.Combine(Path.GetTempPath(), "aio-tools-missing", "folder");
