@@ -27,8 +27,17 @@ namespace AiO.Tests
             Directory.CreateDirectory(m_Folder);
         }
 
+        private DestinationPresenter m_Page;
+
         public void Dispose()
         {
+            // The program's process would end here, and the printer status watcher's thread with it:
+            // left running, it invoked into this test's closed page and held up the test host's exit.
+            if (m_Page != null)
+            {
+                PrinterWatcher.Stop((Inkjet.Hardware.AiOPrinters)typeof(Inkjet.Destination.Models.DesModelPrintAndPreview).GetField("m_AiOPrinters",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m_Page.ViewModel.ModelPrintAndPreview));
+            }
             Environment.SetEnvironmentVariable("AIO_SPOOLER_DIR", null);
             try { Directory.Delete(m_Folder, true); } catch (IOException) { }
         }
@@ -59,6 +68,7 @@ namespace AiO.Tests
             var page = (DestinationPresenter)ServiceLocator.Current.GetService<IWorkflowPageContent>("FinishPageContain");
             Assert.True(page.OnShowing());
             page.Show();
+            m_Page = page;
             return page;
         }
 

@@ -25,6 +25,7 @@ namespace AiO.Tests
         public readonly Driver Driver;
         public readonly MainForm Form;
         public readonly string OutDir = Path.Combine(Path.GetTempPath(), "twaingui-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly Thread m_Ui;
 
         public TwainSession()
         {
@@ -39,9 +40,9 @@ namespace AiO.Tests
             Environment.SetEnvironmentVariable("KDS_OSSERVICESARGUMENTSUNICODE",
                 "<arguments><uniquename>ui</uniquename><logpath>" + Path.Combine(OutDir, "logs", "twain", "ui") + "</logpath></arguments>");
             new Thread(Driver.Serve) { IsBackground = true }.Start();
-            Thread ui = new Thread(() => MainForm.Main()) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            m_Ui = new Thread(() => MainForm.Main()) { IsBackground = true };
+            m_Ui.SetApartmentState(ApartmentState.STA);
+            m_Ui.Start();
             Wait(() => Driver.Log.Contains("uivisible"), "the window to show");
             Form = (MainForm)typeof(DriverFormBase).GetProperty("MainDriverForm", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
@@ -82,7 +83,15 @@ namespace AiO.Tests
 
         public void Dispose()
         {
-            Form.BeginInvoke((Action)Application.ExitThread);
+            // The program's process ends with its session; here the window's thread is ended and
+            // waited for, so that no second thread pumps X events while later tests make windows
+            // (libX11's input-method filters are not safe against that: the test host crashed).
+            Form.Invoke((Action)(() =>
+            {
+                typeof(DriverFormBase).GetMethod("DisconnectFromDriver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, null);
+                Application.ExitThread();
+            }));
+            Assert.True(m_Ui.Join(20000), "the window's thread did not end");
             try { Directory.Delete(OutDir, true); } catch (IOException) { }
         }
     }
