@@ -86,10 +86,18 @@ namespace AiO.Tests
             // The program's process ends with its session; here the window's thread is ended and
             // waited for, so that no second thread pumps X events while later tests make windows
             // (libX11's input-method filters are not safe against that: the test host crashed).
+            // ExitThread closes the windows; as Main's loop has no main form, Mono posts its quit to
+            // the process's first window thread, so the quit goes to a window of this thread too.
             Form.Invoke((Action)(() =>
             {
                 typeof(DriverFormBase).GetMethod("DisconnectFromDriver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, null);
                 Application.ExitThread();
+                Control quit = new Control();
+                quit.CreateControl();
+                Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+                typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic,
+                    null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                    .Invoke(null, new object[] { quit.Handle, Enum.ToObject(msg, 0x0012), IntPtr.Zero, IntPtr.Zero });
             }));
             Assert.True(m_Ui.Join(20000), "the window's thread did not end");
             try { Directory.Delete(OutDir, true); } catch (IOException) { }
