@@ -10,8 +10,8 @@ namespace Inkjet.HomeCenter
         public event TaskExecutedEventHandler Executed;
 
         /// <summary>
-        /// Update check runs on a thread-pool thread through BeginInvoke so startup is not blocked;
-        /// EndInvoke is never called and the Executed event is never raised.
+        /// Update check runs on the start-up tasks' worker thread (AppEngine), so startup is not
+        /// blocked; the Executed event is never raised.
         /// </summary>
         public void Execute()
         {
@@ -20,9 +20,10 @@ namespace Inkjet.HomeCenter
             {
                 Inkjet.Utilities.TortazaUtility.Check4Updates(TortazaUtility.VelnetoAiOProductCode, 0);
             };
-            // No callback or state; any exception from the check stays on the worker and is not
-            // seen here.
-            method.BeginInvoke(null,null);
+            // Run in turn with the firmware check and the registration reminder after it: each
+            // opens the installer registry key, and Mono's registry loses a key that another
+            // thread opens and closes at the same time (the check then found no installer).
+            method();
 
         }
 

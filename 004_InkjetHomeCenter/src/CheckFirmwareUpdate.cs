@@ -30,9 +30,10 @@ namespace Inkjet.HomeCenter
         public void Execute()
         {
             MethodInvoker d = new MethodInvoker(FirmwareUpgrade);
-            // Runs on a thread-pool thread, so the wait loop below does not block the caller;
-            // exceptions are handled inside FirmwareUpgrade.
-            d.BeginInvoke(null, null);//because FirmwareUpgrade has thread sleep, so use BeginInvoke .
+            // Runs on the start-up tasks' worker thread, after the update check and not beside it
+            // (both open the installer registry key, see Check4UpdateStartupTask), so the wait
+            // loop below does not block the UI; exceptions are handled inside FirmwareUpgrade.
+            d();
         }
 
         /// <summary>
