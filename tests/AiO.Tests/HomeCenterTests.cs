@@ -447,5 +447,67 @@ namespace AiO.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        /// <summary>
+        /// A second normal start of AiOHomeCenter.exe with the installer registered (README:
+        /// RegistryLaunchSWUpdator=1 and a product sub-key) starts the update check (the installer
+        /// with Check4Mode=0 and its command line) and the firmware updater (../Firmware/TorraTo.exe
+        /// -h -a, looked for beside the program, so the program runs as its own process here).
+        /// </summary>
+        [Fact]
+        public void SecondStartRunsTheUpdateAndFirmwareChecks()
+        {
+            ShippedConfig.Load();
+            string key = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareInstallerRegKeyPath", string.Empty);
+            string dir = Path.Combine(Path.GetTempPath(), "hc-checks-" + System.Guid.NewGuid().ToString("N"));
+            string home = Path.Combine(dir, "home"), installer = Path.Combine(dir, "setup.sh"), args = Path.Combine(dir, "args.txt");
+            Directory.CreateDirectory(home);
+            File.WriteAllText(installer, "#!/bin/sh\necho \"$@\" >> '" + args + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + installer).WaitForExit();
+            using (var product = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key + "\\HomeCenterTests"))
+            {
+                product.SetValue("ProductCode", Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("InstallerProductCode", string.Empty));
+                product.SetValue("InstallerPath", installer);
+                product.SetValue("EVRERACommandLine", "/silent");
+            }
+            object launch = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key).GetValue("RegistryLaunchSWUpdator");
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key).SetValue("RegistryLaunchSWUpdator", 1);
+            // The programs this test starts: those running with its home folder.
+            System.Func<string[]> ours = () => Directory.GetDirectories("/proc").Where(p =>
+            {
+                try { return File.ReadAllText(p + "/environ").Split('\0').Contains("HOME=" + home); } catch (System.Exception) { return false; }
+            }).ToArray();
+            System.Func<string, bool> started = what => ours().Any(p => { try { return File.ReadAllText(p + "/cmdline").Replace('\0', ' ').Contains(what); } catch (IOException) { return false; } });
+            System.Action stop = () => { foreach (string p in ours()) try { System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(p))).Kill(); } catch (System.Exception) { } };
+            var program = new System.Diagnostics.ProcessStartInfo("mono", "AiOHomeCenter.exe") { WorkingDirectory = ShippedConfig.BinDir, UseShellExecute = false };
+            program.EnvironmentVariables["HOME"] = home;
+            program.EnvironmentVariables["TMPDIR"] = dir;
+            program.EnvironmentVariables["MONO_IOMAP"] = "all";
+            try
+            {
+                // The first start has made its start-up saves in the program's user.config: the home
+                // center's (IsFirstLaunch, now false) and the gallery's.
+                System.Diagnostics.Process.Start(program);
+                Assert.True(WaitFor(() => Directory.GetFiles(home, "user.config", SearchOption.AllDirectories).Any(f =>
+                {
+                    try { string text = File.ReadAllText(f); return text.Contains("IsFirstLaunch") && text.Contains("FenriRelServiceLocale"); } catch (IOException) { return false; }
+                })), "the first start's settings were not saved");
+                stop();
+                System.Diagnostics.Process.Start(program);
+                Assert.True(WaitFor(() => started("TorraTo.exe -h -a")), "the firmware updater did not start");
+                Assert.True(WaitFor(() => File.Exists(args)), "the update check did not start the installer");
+                Assert.Equal("Check4Mode=0 /silent", File.ReadAllText(args).Trim());
+            }
+            finally
+            {
+                stop();
+                using (var k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key))
+                {
+                    k.DeleteSubKeyTree("HomeCenterTests");
+                    if (launch == null) k.DeleteValue("RegistryLaunchSWUpdator"); else k.SetValue("RegistryLaunchSWUpdator", launch);
+                }
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
