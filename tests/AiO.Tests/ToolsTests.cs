@@ -81,6 +81,18 @@ namespace AiO.Tests
             public void SaveSetting() { Saved = Edited; }
         }
 
+        /// <summary>The hardware manager the printer tools register, with its printers listed.</summary>
+        private static HardwareManager StartPrinters(CoreShell shell)
+        {
+            var hardware = new HardwareManager();
+            shell.Container.Register<IHardwareManager>(hardware);
+            var initialized = new ManualResetEvent(false);
+            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
+            hardware.AiOPrinters.Initialize(string.Empty);
+            Assert.True(initialized.WaitOne(20000));
+            return hardware;
+        }
+
         [Fact]
         public void HomeCenterSettingsOkSavesWhatTheSettingsPanelsChanged()
         {
@@ -177,14 +189,9 @@ namespace AiO.Tests
             model.UserGuidePrefix = string.Concat(Enumerable.Repeat("../", userGuides.Split('/').Length - 1)) + dir.TrimStart('/') + "/guide-";
             var shell = new CoreShell();
             shell.Run();
-            var hardware = new HardwareManager();
-            shell.Container.Register<IHardwareManager>(hardware);
-            var initialized = new ManualResetEvent(false);
-            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
-            hardware.AiOPrinters.Initialize(string.Empty);
+            HardwareManager hardware = StartPrinters(shell);
             try
             {
-                Assert.True(initialized.WaitOne(20000));
                 new Inkjet.HeaderBar.HeaderBarPackage().SetUp(shell.Container);
                 ServiceLocator.Current.GetService<AiOPrinterTools.IHelpFileManager>().ShowUserGuide();
                 for (int i = 0; i < 100 && !File.Exists(opener + ".file"); i++) System.Threading.Thread.Sleep(100);
@@ -370,12 +377,7 @@ namespace AiO.Tests
             new Essentials.Package.TalnoTra().SetUp(shell.Container);
             // The SKU configuration's family, also on a copy of the model another test registered bare.
             ModelConfigurationHelper.GetModelConfiguration("Velneto AiO 5250").Family = "Tron";
-            var hardware = new HardwareManager();
-            shell.Container.Register<IHardwareManager>(hardware);
-            var initialized = new ManualResetEvent(false);
-            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
-            hardware.AiOPrinters.Initialize(string.Empty);
-            Assert.True(initialized.WaitOne(20000));
+            HardwareManager hardware = StartPrinters(shell);
             for (int i = 0; i < 100 && hardware.AiOPrinters.CurrentPrinter.ConnectionStatus != ConnectionStatus.Connected; i++)
             {
                 System.Threading.Thread.Sleep(100);
@@ -440,14 +442,9 @@ namespace AiO.Tests
             new Essentials.Package.TalnoTra().SetUp(shell.Container);
             ModelConfigurationHelper.GetModelConfiguration("Velneto AiO 5250").Family = "Tron";
             File.WriteAllText(Path.Combine(dir, "AIO_SERVICES_DIR", new NetworkPrinterDiscoveryManager().DiscoveryServiceName), "4"); // the discovery service, running
-            var hardware = new HardwareManager();
-            shell.Container.Register<IHardwareManager>(hardware);
-            var initialized = new ManualResetEvent(false);
-            hardware.AiOPrinters.Initialized += (s, e) => initialized.Set();
-            hardware.AiOPrinters.Initialize(string.Empty);
+            HardwareManager hardware = StartPrinters(shell);
             try
             {
-                Assert.True(initialized.WaitOne(20000));
                 for (int i = 0; i < 100 && hardware.AiOPrinters.CurrentPrinter?.ConnectionStatus != ConnectionStatus.Online; i++) System.Threading.Thread.Sleep(100);
                 AiOPrinter printer = hardware.AiOPrinters.CurrentPrinter;
                 AiOPrinterTools.CloudPrintingSetupManager.Instance.RunCloudPrintingSetup(printer.PrinterName, printer.ConnectionType);
