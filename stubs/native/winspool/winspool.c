@@ -14,6 +14,7 @@
 #include <string.h>
 #include <sys/stat.h>
 #include <errno.h>
+#include "../spooler.h"
 
 typedef uint16_t wchar;
 #define MAXLINES 256
@@ -25,18 +26,12 @@ typedef uint16_t wchar;
 static char lines[MAXLINES][FIELDS][256];
 static int nlines;
 
+/* The file's path, its folders created (the spooler writes the file). */
 static void path(char *out, size_t n) {
-    const char *dir = getenv("AIO_SPOOLER_DIR");
-    char def[512];
-    if (!dir || !*dir) {
-        snprintf(def, sizeof def, "%s/.aio-standin/spooler", getenv("HOME") ? getenv("HOME") : "/tmp");
-        dir = def;
-    }
+    spooler_path(out, n);
     char cmd[600];
-    snprintf(cmd, sizeof cmd, "%s", dir);
+    snprintf(cmd, sizeof cmd, "%s", out);
     for (char *p = cmd + 1; *p; p++) if (*p == '/') { *p = 0; mkdir(cmd, 0755); *p = '/'; }
-    mkdir(cmd, 0755);
-    snprintf(out, n, "%s/spooler.txt", dir);
 }
 
 static void load(void) {
