@@ -83,25 +83,29 @@ namespace Inkjet.Printing
         {
             supportOriginal = false;
             supportBorderless = false;
-            if (!m_PrinterSupportPapers.ContainsKey(printerName))
+            // The window's thread and the printer watcher's ask at once: the cache is filled by one.
+            lock (m_PrinterSupportPapers)
             {
-                try
+                if (!m_PrinterSupportPapers.ContainsKey(printerName))
                 {
-                    var paperPrintSizes = new List<PaperPrintSize>();
-                    // The driver's list (DeviceCapabilities), which PrinterSettings reads on Windows;
-                    // Mono's PrinterSettings asks CUPS instead and knows no Windows printer.
-                    // PaperSize reports Width and Height in hundredths of an inch, so the cached
-                    // sizes are in that unit and paperSize must be passed in the same unit.
-                    foreach (Win32.PaperSize paperSizes in Win32.GetPaperSizes(printerName))
+                    try
                     {
-                        paperPrintSizes.Add(new PaperPrintSize(new SizeF(paperSizes.Width, paperSizes.Height),paperSizes.Name));
+                        var paperPrintSizes = new List<PaperPrintSize>();
+                        // The driver's list (DeviceCapabilities), which PrinterSettings reads on Windows;
+                        // Mono's PrinterSettings asks CUPS instead and knows no Windows printer.
+                        // PaperSize reports Width and Height in hundredths of an inch, so the cached
+                        // sizes are in that unit and paperSize must be passed in the same unit.
+                        foreach (Win32.PaperSize paperSizes in Win32.GetPaperSizes(printerName))
+                        {
+                            paperPrintSizes.Add(new PaperPrintSize(new SizeF(paperSizes.Width, paperSizes.Height),paperSizes.Name));
+                        }
+                        m_PrinterSupportPapers.Add(printerName, paperPrintSizes);
                     }
-                    m_PrinterSupportPapers.Add(printerName, paperPrintSizes);
-                }
-                catch (Exception exp)
-                {
-                    LoggerManager.Write(exp, 3, typeof (PrintManager));
-                    return;
+                    catch (Exception exp)
+                    {
+                        LoggerManager.Write(exp, 3, typeof (PrintManager));
+                        return;
+                    }
                 }
             }
             // Re-checked because the lookup above may have returned early only on failure; after a

@@ -85,6 +85,18 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void APrintersPaperListAskedOnSeveralThreadsAtOnceIsWholeOnEach()
+        {
+            // The Finish page's window and its printer watcher ask for a new printer's papers together.
+            string printer = "AiO " + Guid.NewGuid().ToString("N");
+            var counts = new int[8];
+            var threads = Array.ConvertAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, i => new System.Threading.Thread(() => counts[i] = PaperPrintSizes.GetAllPossiblePaperSizes(printer).Count));
+            Array.ForEach(threads, thread => thread.Start());
+            Array.ForEach(threads, thread => thread.Join());
+            Assert.All(counts, count => Assert.Equal(PaperPrintSizes.GetAllPossiblePaperSizes(printer).Count, count));
+        }
+
+        [Fact]
         public void A4x6OnA5x7PaperNoTemplateListsIsTiledAtItsFullSize()
         {
             Document document = new Document(Inkjet.Printing.Utilities.GetDefaultPrintTemplatesXML());
