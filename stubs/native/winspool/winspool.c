@@ -23,8 +23,8 @@ typedef uint16_t wchar;
 #define ERROR_INVALID_PRINTER_NAME 1801
 #define ERROR_FILE_NOT_FOUND 2
 
-static char lines[MAXLINES][FIELDS][256];
-static int nlines;
+static __thread char lines[MAXLINES][FIELDS][256]; /* each caller thread reads the file into its own table */
+static __thread int nlines;
 
 /* The file's path, its folders created (the spooler writes the file). */
 static void path(char *out, size_t n) {
