@@ -432,6 +432,40 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// Started with -Edit, the Browse page opens on the desktop and shows the pictures lying
+        /// there: the browse begins while only the splash is open and goes on after it closes.
+        /// </summary>
+        [Fact]
+        public void EditStartShowsTheDesktopsPictures()
+        {
+            string name = "desktop-" + System.Guid.NewGuid().ToString("N") + ".png";
+            string picture = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(picture));
+            using (var bitmap = new Bitmap(40, 30)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            // The program's process starts with no dispatcher; the one it makes is its own.
+            var dispatcher = typeof(Inkjet.Core.Events.DispatcherProxy).GetField("m_Dispatcher", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object before = dispatcher.GetValue(null);
+            dispatcher.SetValue(null, null);
+            try
+            {
+                RunHomeCenter(main =>
+                {
+                    var viewer = (CommonControls.ThumbnailViewer.ThumbnailViewBase)main.Controls.Find("m_BrowseThumbnailViewer", true).Single();
+                    Assert.True(WaitFor(() => viewer.Items.Cast<CommonControls.ThumbnailViewer.ThumbnailItem>().Any(i => ((MediaFile)i.Item).Name == name)));
+                    object tree = Get(main.Controls.Find("m_BrowseTreeList", true).Single(), "Model");
+                    var desktop = (MediaFolder)Get(((System.Collections.IList)Get(tree, "FirstGeneration"))[0], "MediaFolder");
+                    Assert.True(WaitFor(() => desktop.IsBrowseCompleted && desktop.MediaFiles.Any(f => f.Name == name)), "the browse did not complete");
+                    Service<IWorkBench>().CurrentWorkflow.Cancel(true);
+                }, HomeCenterStartupType.Edit);
+            }
+            finally
+            {
+                dispatcher.SetValue(null, before);
+                File.Delete(picture);
+            }
+        }
+
+        /// <summary>
         /// A second normal start of AiOHomeCenter.exe with the installer registered (README:
         /// RegistryLaunchSWUpdator=1 and a product sub-key) starts the update check (the installer
         /// with Check4Mode=0 and its command line) and the firmware updater (../Firmware/TorraTo.exe
@@ -454,13 +488,15 @@ namespace AiO.Tests
                 product.SetValue("EVRERACommandLine", "/silent");
             }
             object launch = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key).GetValue("RegistryLaunchSWUpdator");
-            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key).SetValue("RegistryLaunchSWUpdator", 1);
+            using (var installerKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key)) installerKey.SetValue("RegistryLaunchSWUpdator", 1);
             // The programs this test starts: those running with its home folder.
             System.Func<string[]> ours = () => Directory.GetDirectories("/proc").Where(p =>
             {
                 try { return File.ReadAllText(p + "/environ").Split('\0').Contains("HOME=" + home); } catch (System.Exception) { return false; }
             }).ToArray();
-            System.Func<string, bool> started = what => ours().Any(p => { try { return File.ReadAllText(p + "/cmdline").Replace('\0', ' ').Contains(what); } catch (IOException) { return false; } });
+            // The firmware updater started with -h -a leaves this line in its log in the test's home.
+            string updaterLog = Path.Combine(home, ".local", "share", "Velneto AiO", "Logs", "Firmware Updater Log.html");
+            System.Func<bool> updaterStarted = () => { try { return File.ReadAllText(updaterLog).Replace("&nbsp;", " ").Contains("Launch firmware updater with arg [-a]."); } catch (IOException) { return false; } };
             System.Action stop = () => { foreach (string p in ours()) try { System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(p))).Kill(); } catch (System.Exception) { } };
             var program = new System.Diagnostics.ProcessStartInfo("mono", "AiOHomeCenter.exe") { WorkingDirectory = ShippedConfig.BinDir, UseShellExecute = false };
             program.EnvironmentVariables["HOME"] = home;
@@ -477,7 +513,7 @@ namespace AiO.Tests
                 })), "the first start's settings were not saved");
                 stop();
                 System.Diagnostics.Process.Start(program);
-                Assert.True(WaitFor(() => started("TorraTo.exe -h -a")), "the firmware updater did not start");
+                Assert.True(WaitFor(updaterStarted), "the firmware updater did not start");
                 Assert.True(WaitFor(() => File.Exists(args)), "the update check did not start the installer");
                 Assert.Equal("Check4Mode=0 /silent", File.ReadAllText(args).Trim());
             }

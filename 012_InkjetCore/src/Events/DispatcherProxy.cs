@@ -52,9 +52,17 @@ namespace Inkjet.Core.Events
                 IntPtr mainWindowHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
                 Form mainForm = Form.FromHandle(mainWindowHandle) as Form;
                 // Mono reports no main window handle; the first open form is the main one there.
+                // A form kept out of the taskbar is not one on Windows (the home center's splash,
+                // closed while a browse begun by a command-line start still calls through this
+                // proxy): a hidden form of its thread, its window made at once, takes the calls.
                 if (mainForm == null && Application.OpenForms.Count > 0)
                 {
                     mainForm = Application.OpenForms[0];
+                    if (!mainForm.ShowInTaskbar && !mainForm.InvokeRequired)
+                    {
+                        mainForm = new Form();
+                        IntPtr hiddenHandle = mainForm.Handle;
+                    }
                 }
 
                 m_Dispatcher = new DispatcherProxy(mainForm);

@@ -308,6 +308,13 @@ namespace Inkjet.Core.Media
             }
             List<MediaFile> imageFileList = OnGetMediaFileList(ref fileList);
             LoggerManager.Default.WriteLog("File list created", 3, LogCategory.Debug, null);
+            // A view takes the list only once its window exists, which a browse begun before the
+            // main window is shown (a command-line start) reaches first: a call through the
+            // dispatcher returns once the UI thread runs its message loop.
+            if (m_Dispatcher != null && !m_Dispatcher.CheckAccess())
+            {
+                m_Dispatcher.Invoke(new MethodInvoker(delegate { }));
+            }
             if (m_bStopFlag)
             {
                 return;
