@@ -37,10 +37,10 @@ namespace AiOHostService.Scan
         private IList<ScanToTask> m_ScanToTasks = new List<ScanToTask>();
         private readonly Object m_SyncObject = new Object();
         /// <summary>
-        /// Static and shared by all instances. A Mutex has thread affinity, so release must happen
+        /// Owned by this instance. A Mutex has thread affinity, so release must happen
         /// on the thread that acquired it.
         /// </summary>
-        private static System.Threading.Mutex m_SyncMutex = new System.Threading.Mutex();
+        private System.Threading.Mutex m_SyncMutex = new System.Threading.Mutex();
         #endregion
 
         #region De-Construction
@@ -51,8 +51,8 @@ namespace AiOHostService.Scan
         }
 
         /// <summary>
-        /// The shared static mutex is closed even from the finalizer. After that, each Scan call
-        /// returns -6.
+        /// This instance's mutex is closed even from the finalizer. After that, each Scan call
+        /// on this instance returns -6.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -86,8 +86,7 @@ namespace AiOHostService.Scan
         }
 
         /// <summary>
-        /// Fails and returns false when this thread does not own the mutex, as on the busy path
-        /// through finally.
+        /// Fails and returns false when this thread does not own the mutex.
         /// </summary>
         private bool UnLock()
         {
@@ -142,15 +141,14 @@ namespace AiOHostService.Scan
                                     ScanSource scanSource,
                                     uint appIndex)
         {
+            Log("Scan() In, param is (" + deviceID + "," + scanTo + "," + scanType + "," + scanMode + ","  + scanSource + ","  + appIndex + ")");
+            if (!Lock())
+            {
+                Log("ScanManager is busy, return directly");
+                return -6;
+            }
             try
             {
-                Log("Scan() In, param is (" + deviceID + "," + scanTo + "," + scanType + "," + scanMode + ","  + scanSource + ","  + appIndex + ")");
-                if (!Lock())
-                {
-                    Log("ScanManager is busy, return directly");
-                    return -6;
-                }
-
                 int result = 0;
 
                 ScanTo actualScanTo;
@@ -292,7 +290,7 @@ namespace AiOHostService.Scan
         }
 
         /// <summary>
-        /// Values not listed stay Colored. ColorPicture maps to BlackWhite.
+        /// Values not listed stay Colored. ColorPicture maps to Colored.
         /// </summary>
         private static Inkjet.Scanning.ScanType ConvertScanSettingTypeToScaningType(ScanAs scanAs)
         {
@@ -313,7 +311,7 @@ namespace AiOHostService.Scan
                     scanType = Inkjet.Scanning.ScanType.Colored;
                     break;
                 case ScanAs.ColorPicture:
-                    scanType = Inkjet.Scanning.ScanType.BlackWhite;
+                    scanType = Inkjet.Scanning.ScanType.Colored;
                     break;
             }
             return scanType;
