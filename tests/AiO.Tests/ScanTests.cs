@@ -155,11 +155,12 @@ namespace AiO.Tests
             return result;
         }
 
-        /// <summary>The host's one service object (a second one's finalizer would close the scan lock all share).</summary>
+        /// <summary>The host's one service object, as the program has one.</summary>
         private static global::AiOHostService.AiOHostService s_Host;
 
         /// <summary>Runs a scan-to request on the host's own service object, as its IPC endpoint does.</summary>
-        private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder, string device = Device, Inkjet.DeviceSettings.Application program = null)
+        private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder, string device = Device, Inkjet.DeviceSettings.Application program = null,
+            Inkjet.Automation.ScanType scanType = Inkjet.Automation.ScanType.Color)
         {
             // The host finds its data (the shipped scan settings) in the install folder.
             string keyPath = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareRegKeyPath", string.Empty);
@@ -184,7 +185,7 @@ namespace AiO.Tests
                     Assert.NotEqual(IntPtr.Zero, global::AiOHostService.MainThreadForm.Instance.Handle);
                     s_Host = s_Host ?? new global::AiOHostService.AiOHostService();
                     return s_Host.OnScanTo(device, scanTo,
-                        Inkjet.Automation.ScanType.Color, Inkjet.Automation.ScanMode.Picture, 0);
+                        scanType, Inkjet.Automation.ScanMode.Picture, 0);
                 });
             }
             finally
@@ -221,6 +222,28 @@ namespace AiO.Tests
                     Assert.InRange(Math.Max(bitmap.Width, bitmap.Height), 860, 960);
                     Color centre = bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2);
                     Assert.True(centre.R + centre.G + centre.B < 300, "a photo, not the white page");
+                }
+            }
+        }
+
+        [Fact]
+        public void Scan_button_with_the_automatic_type_scans_a_colour_picture_in_colour()
+        {
+            PutPhotosOnPlaten();
+            string folder = Path.Combine(m_Folder, "saved");
+            Directory.CreateDirectory(folder);
+
+            // The shipped scan settings scan pictures as colour pictures.
+            Assert.Equal(0, ScanTo(Inkjet.Automation.ScanTo.File, folder, scanType: Inkjet.Automation.ScanType.Automatic));
+            string[] files = Directory.GetFiles(folder, "*.jpg");
+            Assert.Equal(2, files.Length);
+            foreach (string file in files)
+            {
+                using (Bitmap bitmap = new Bitmap(file))
+                {
+                    // The dark blue and the dark red photo, not grey.
+                    Color centre = bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2);
+                    Assert.True(Math.Abs(centre.R - centre.B) > 60, "colour, not grey: " + centre);
                 }
             }
         }

@@ -25,23 +25,22 @@ namespace AiOHostService.Scan
     {
         #region Fields
         /// <summary>
-        /// Holds at most one task per call, because Scan adds one and its finally block always
-        /// clears the list.
+        /// Holds at most one task per call, because Scan adds one and its finally block clears the
+        /// list when that call held the lock.
         /// </summary>
         private IList<ScanToTask> m_ScanToTasks = new List<ScanToTask>();
         private readonly Object m_SyncObject = new Object();
         /// <summary>
-        /// Static, so every instance shares the one busy flag. A Mutex has thread affinity, so
+        /// Owned by this instance. A Mutex has thread affinity, so
         /// UnLock must run on the thread that won it.
         /// </summary>
-        private static System.Threading.Mutex m_SyncMutex = new System.Threading.Mutex();
+        private System.Threading.Mutex m_SyncMutex = new System.Threading.Mutex();
         #endregion
 
         #region De-Construction
 
         /// <summary>
-        /// The finalizer passes false, yet still closes the shared static mutex, so it affects
-        /// every instance.
+        /// The finalizer passes false, yet still closes this instance's mutex.
         /// </summary>
         ~WIAScanToManager()
         {
@@ -50,7 +49,7 @@ namespace AiOHostService.Scan
 
         /// <summary>
         /// The mutex is closed whether or not disposing is true. After that, Lock only returns
-        /// false, because the null access is caught, and each later Scan returns -6.
+        /// false, because the null access is caught, and each later Scan on this instance returns -6.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -85,8 +84,8 @@ namespace AiOHostService.Scan
         }
 
         /// <summary>
-        /// Returns false when the current thread does not own the mutex. That happens on the busy
-        /// path, because the finally block still runs after Lock failed.
+        /// Returns false when the current thread does not own the mutex. The finally block in Scan
+        /// calls it only after Lock succeeded.
         /// </summary>
         private bool UnLock()
         {
@@ -284,10 +283,11 @@ namespace AiOHostService.Scan
                                  ScanSource scanSource, 
                                  uint appIndex)
         {
+            bool locked = false;
             try
             {
                 Log("Scan() In, param is (" + deviceID + "," + scanTo + "," + scanType + "," + scanMode + "," + scanSource + ","  + appIndex + ")");
-                if (!Lock())
+                if (!(locked = Lock()))
                 {
                     Log("ScanManager is busy, return directly");
                     return -6;
@@ -322,8 +322,11 @@ namespace AiOHostService.Scan
             }
             finally
             {
-                m_ScanToTasks.Clear();
-                UnLock();
+                if (locked)
+                {
+                    m_ScanToTasks.Clear();
+                    UnLock();
+                }
                 Log("Scan() Out");
             }
         }
@@ -351,7 +354,7 @@ namespace AiOHostService.Scan
         }
 
         /// <summary>
-        /// Values not listed fall back to Colored. Note that ColorPicture maps to BlackWhite here.
+        /// Values not listed fall back to Colored. ColorPicture maps to Colored.
         /// </summary>
         private static Inkjet.Scanning.ScanType ConvertScanSettingTypeToScaningType(ScanAs scanAs)
         {
@@ -372,7 +375,7 @@ namespace AiOHostService.Scan
                     scanType = Inkjet.Scanning.ScanType.Colored;
                     break;
                 case ScanAs.ColorPicture:
-                    scanType = Inkjet.Scanning.ScanType.BlackWhite;
+                    scanType = Inkjet.Scanning.ScanType.Colored;
                     break;
             }
             return scanType;
