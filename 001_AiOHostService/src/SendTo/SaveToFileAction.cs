@@ -165,9 +165,12 @@ namespace AiOHostService.SendTo
                         Bitmap workingBitmap = images[i].GetEditedBitmap();
                         try
                         {
-                            AddExifInfoToJpegWithOpenExif(images[i].GetThumbnail(), sentImageFile,
-                                (int)workingBitmap.HorizontalResolution, (int)workingBitmap.VerticalResolution,
-                                images[i].DateTaken, images[i].FullName, isNewScanedFile);
+                            if (workingBitmap != null)
+                            {
+                                AddExifInfoToJpegWithOpenExif(images[i].GetThumbnail(), sentImageFile,
+                                    (int)workingBitmap.HorizontalResolution, (int)workingBitmap.VerticalResolution,
+                                    images[i].DateTaken, images[i].FullName, isNewScanedFile);
+                            }
                         }
                         finally
                         {
