@@ -311,7 +311,7 @@ namespace Inkjet.PhotoBucket
 				}
 			}
 			ITransferEventHandler eventHandler = m_TransferHandlers[client];
-			if (eventHandler != null && e.Cancelled)
+			if (eventHandler != null)
 			{
 				var eventArgs = new TransferCompletedEventArgs(element, e.Cancelled, e.Error);
 				eventHandler.OnTransferCompleted(eventArgs);
