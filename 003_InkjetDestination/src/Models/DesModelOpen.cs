@@ -155,9 +155,9 @@ namespace Inkjet.Destination.Models
                 // Data Monitor
                 ImageFormatItem imageFormatItem = (ImageFormatItem)ParentModel.PossibleImageFormats[OpenImageFormatIndex].Value;
 
-                // When OCR output is TXT, the image format name is recorded. Otherwise the OCR
-                // output name is recorded instead.
-                string imageFormat = imageFormatItem.OCROutput == DeviceSettings.OCRType.TXT
+                // Without OCR the image format name is recorded. Otherwise the OCR output name
+                // is recorded instead.
+                string imageFormat = imageFormatItem.OCROutput == DeviceSettings.OCRType.NoOCR
                     ? imageFormatItem.ImageFormat.ToString()
                     : imageFormatItem.OCROutput.ToString();
                 ImageSaveParameter saveParameter = new ImageSaveParameter(imageFormat, openAction.Compression);
