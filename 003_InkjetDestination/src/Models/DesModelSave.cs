@@ -312,13 +312,13 @@ namespace Inkjet.Destination.Models
             foreach (Image image in images)
             {
                 ImageInformation info = HRInterplate.ReadRAWImageInfo(image.Path);
-                // Integer division truncates, so a target below the scan resolution gives 0 and
-                // the image counts as needing no space; 450 over 300 gives 1, not 1.5.
-                int scaleFactor = (int)(destResolution / info.XResolution);
+                // The ratio keeps its fraction, so a target below the scan resolution scales the
+                // image down and 450 over 300 gives 1.5.
+                double scaleFactor = (double)destResolution / info.XResolution;
 
                 // Pixel bytes of the raw image rescaled to the target resolution, e.g. 1000x1500
                 // at 300 dpi, target 600, 3 samples: 2000*3000*3 = 18,000,000.
-                Int64 origtmpFileSize = info.Width * scaleFactor * (info.Height * scaleFactor) * info.SamplesPerPixel;
+                Int64 origtmpFileSize = (Int64)(info.Width * scaleFactor * (info.Height * scaleFactor) * info.SamplesPerPixel);
                 Int64 tmpFileSize = 0;
                 if (destFormat == ImageFormat.Bmp ||
                     destFormat == ImageFormat.Tiff)
