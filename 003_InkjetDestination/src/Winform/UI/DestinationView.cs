@@ -447,6 +447,7 @@ public void Initial()
 				item.Value = paperPrintSize.Size;
 				items.Add(item);
 			}
+			m_PaperSizeCombo.Items.AddRange(items);
         {
 			bool isOriginal = false;
 			if (destinationViewModel.ModelPrintAndPreview.PrintCurrentPrinter != null && destinationViewModel.ModelPrintAndPreview.PrintCurrentPrinter.Length > 0)
@@ -479,7 +480,6 @@ public void Initial()
 					Value = destinationViewModel.ModelPrintAndPreview.PrintPaperSize.Size };
 			}
 		 }
-			m_PaperSizeCombo.Items.AddRange(items);
 			m_PaperSizeCombo.SelectedItem = itemToBeSelected;
 
 			// The paper-size handler is called directly with null arguments, so the model, tray
@@ -979,6 +979,7 @@ public void Initial()
 		{
 			// SelectedIndex is used to index the model's possible paper sizes. This relies on the
 			// combo holding those sizes in the same order.
+			if (m_PaperSizeCombo.SelectedIndex >= 0 && m_PaperSizeCombo.SelectedIndex < destinationViewModel.ModelPrintAndPreview.PrintPossiblePaperSizes.Count)
 			destinationViewModel.ModelPrintAndPreview.PrintPaperSize = destinationViewModel.ModelPrintAndPreview.PrintPossiblePaperSizes[m_PaperSizeCombo.SelectedIndex];			
 			SizeF currentSize = GetCurrentPaperSize();
 			// These multi-row borderless paper sizes force the border option on and lock it.
@@ -1541,7 +1542,7 @@ public void Initial()
                 else
                 { // Invalid picture
                     errorHandler.HandleError(this, ErrorCode.NoPicturesFoundInPlace, Resources.ErrorMsgLoadPictureGenericFailed);
-                    for (int j = 0; j < m_MediaElementTray.MediaElements.Count; j++)
+                    for (int j = m_MediaElementTray.MediaElements.Count - 1; j >= 0; j--)
                     {
                         MediaElement me = m_MediaElementTray.MediaElements[j];
                         foreach (Image image in e.FailedImages)
