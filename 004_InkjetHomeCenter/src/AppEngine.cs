@@ -13,6 +13,7 @@ namespace Inkjet.HomeCenter
     using System.Runtime.Remoting.Channels;
     using System.Runtime.Remoting.Channels.Ipc;
     using System.Runtime.Serialization.Formatters;
+    using System.Security.Principal;
     using System.Security.Cryptography.X509Certificates;
     using System.ServiceProcess;
     using System.Text;
@@ -321,7 +322,7 @@ namespace Inkjet.HomeCenter
         {
             try
             {
-                if (IsFirstInstance() == false)
+                if (m_UserApplicationMutex == null)
                 {
                     return;
                 }
@@ -672,7 +673,7 @@ namespace Inkjet.HomeCenter
             {
                 IDictionary props = new Hashtable();
                 props["portName"] = IpcUtilities.UserApplicationIpcChannelName + IpcUtilities.GetUserName();
-                props["authorizedGroup"] = Inkjet.Localization.Localization.GetEveryoneValueForMachine();
+                props["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
                 props["exclusiveAddressUse"] = false;
                 BinaryClientFormatterSinkProvider clientFormatter = new BinaryClientFormatterSinkProvider();
                 BinaryServerFormatterSinkProvider serverFormatter = new BinaryServerFormatterSinkProvider();
