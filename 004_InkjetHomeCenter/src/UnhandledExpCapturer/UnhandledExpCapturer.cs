@@ -56,9 +56,10 @@ namespace UnhandledExpCapturer
             m_DmpFileFullPath = dmpFileFullPath;
             m_MiniDumpType = type;
 
-            // The delegate is passed straight to native code without being held in a field, so
-            // only this call's lifetime keeps a reference to it.
-            SetUnhandledExceptionFilter(new FilterDelegateHandler(FilterDelegate));
+            // The delegate is held in a static field so it stays alive while native code keeps a
+            // reference to it.
+            m_FilterDelegate = new FilterDelegateHandler(FilterDelegate);
+            SetUnhandledExceptionFilter(m_FilterDelegate);
 
             return true;
         }
@@ -269,6 +270,8 @@ namespace UnhandledExpCapturer
     {
         delegate int FilterDelegateHandler(IntPtr expInfo);
 
+        static FilterDelegateHandler m_FilterDelegate;
+
         [DllImport("kernel32.dll")]
         static extern FilterDelegateHandler SetUnhandledExceptionFilter(FilterDelegateHandler lpTopLevelExceptionFilter);
 
@@ -295,6 +298,7 @@ namespace UnhandledExpCapturer
         /// <summary>
         /// Field order and types must match the native structure for the ref marshalling to work.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential, Pack = 4)]
         public struct MINIDUMP_EXCEPTION_INFORMATION
         {
             public uint ThreadId;
