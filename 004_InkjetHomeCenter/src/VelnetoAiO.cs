@@ -744,14 +744,14 @@ namespace Inkjet.HomeCenter
                     {
                         if (!TrayInfo.ContainsWithPath(paths[i]))
                         {
-                            // The first unsupported extension ends the whole call. Files added
-                            // before it stay in the tray, no workflow is started and no error is
-                            // reported. A ".norderix" file is accepted even though the library does not
-                            // list it.
+                            // A file with an unsupported extension is counted as bad and the loop
+                            // goes on with the next path. A ".norderix" file is accepted even though
+                            // the library does not list it.
                             if (!ImageMediaLibrary.IsSupportedExtension(Path.GetExtension(paths[i])) 
                                 && !paths[i].EndsWith(".norderix", true, null))
                             { 
-                                return; 
+                                badPaths.Add(paths[i]);
+                                continue; 
                             }
                             //load pixels to image ,to calculate the image's thumb when selected
                             file = new ImageMediaFile(Path.GetFileName(paths[i]), paths[i]);
