@@ -37,12 +37,12 @@ namespace Extension
                     String destination = Path.Combine(this.Properties[Extension.Properties.Resources.TargetDir] as String, "AiO");
                     Logger.WriteInfo(this, "Adding Users Group Permission of " + destination);
                     DirectorySecurity ds = Directory.GetAccessControl(destination);
-                    NTAccount account = new NTAccount("Users");
+                    NTAccount account = (NTAccount)new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null).Translate(typeof(NTAccount));
                     IdentityReference sid = account.Translate(typeof(SecurityIdentifier));
                     FileSystemAccessRule rule = new FileSystemAccessRule(account,
                         FileSystemRights.FullControl,
                         InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
-                        PropagationFlags.NoPropagateInherit | PropagationFlags.InheritOnly,
+                        PropagationFlags.None,
                         AccessControlType.Allow);
                     ds.AddAccessRule(rule);
                     Directory.SetAccessControl(destination, ds);
