@@ -73,9 +73,9 @@ namespace Extension
 
                     }
                 }
-                catch
+                catch (Exception ex)
                 { 
-
+                    Logger.WriteInfo(this.ToString(), string.Format("Failed to process EnvironmentParams: {0}", ex));
                 }
             }
         }
