@@ -93,13 +93,13 @@ namespace Extension
                         // if there is no backslash, IndexOf gives -1 and the whole name is kept.
                         userName = userName.Substring(userName.IndexOf('\\') + 1);
 
-                        // Grants Users full control of the statistics key and its subkeys, so
+                        // Grants Users read and write access to the statistics key and its subkeys, so
                         // processes without admin rights can write to it.
                         RegistrySecurity rSecurity = key_subkey.GetAccessControl();
                         // build object
                         RegistryAccessRule rule = new RegistryAccessRule(
                             userName,
-                            RegistryRights.FullControl,
+                            RegistryRights.ReadKey | RegistryRights.WriteKey,
                             InheritanceFlags.ContainerInherit,
                             PropagationFlags.None,
                             AccessControlType.Allow);
