@@ -527,13 +527,13 @@ namespace Essentials.Package
                 // Sends the value to maple through SPPrinterSDK dll
                 AiOSettings.SetFaxSettings(stringOfprinterName, settings, !goya);
                 
+                // The flag is cleared only after the save succeeds, so a second OK after a
+                // failure tries to save again.
+                m_SettingsChanged = false;
                 this.Cursor = Cursors.Arrow;
             }
             finally
             {
-                // The flag is cleared even when the save throws, so a second OK after a failure
-                // does not try to save again.
-                m_SettingsChanged = false;
             }
         }
 
@@ -896,10 +896,17 @@ namespace Essentials.Package
         #region Overrided methods
         public override bool OnFormSwitchingIn()
         {
-            // The form loads only once, so switching back in keeps the user's unsaved edits and
+            // Once the form has loaded, switching back in keeps the user's unsaved edits and
             // does not reread the printer.
             if (m_FormLoaded == true)
             {
+                if (m_AiOPrinters != null)
+                {
+                    m_AiOPrinters.CurrentPrinterChanged += Connection_CurrentFamilyPrinterChanged;
+                    if (m_AiOPrinters.CurrentPrinter != null && m_LastConnectedPrinter != null)
+                        m_IsSamePrinterConnected = m_AiOPrinters.CurrentPrinter.Equals(m_LastConnectedPrinter);
+                }
+                SubscribEvents();
                 return true;
             }
             
@@ -910,10 +917,11 @@ namespace Essentials.Package
             {
                 m_AiOPrinters = hardwareManager.AiOPrinters;
                 // The handler is removed in both UnSubscribEvents and Dispose. Once the form is
-                // loaded, it is not subscribed a second time.
+                // loaded, switching back in subscribes it again in the branch above.
                 m_AiOPrinters.CurrentPrinterChanged += Connection_CurrentFamilyPrinterChanged;
             }
 
+            m_ErrorOnGetSettings = false;
             SetupForm();
             SwitchFormHelpId();
 
@@ -921,7 +929,7 @@ namespace Essentials.Package
 
             InitializeNavigateActions();
             
-            m_FormLoaded = true;
+            m_FormLoaded = !m_ErrorOnGetSettings;
             // This is set after loading so CheckPrinterConnectedStatus allows saving until a
             // printer change is seen.
             m_IsSamePrinterConnected = true;
@@ -971,6 +979,7 @@ namespace Essentials.Package
             m_RingsToAnswerUpDown.TextChanged -= new EventHandler(NumericUpDown_ValueChanged);
 
             m_FaxNumberTextBox.RestrictInput -= new EventHandler(m_FaxNumberTextBox_RestrictPasted);
+            m_PhoneNumberTextBox.RestrictInput -= new EventHandler(m_PhoneNumberTextBox_RestrictPasted);
             if (m_AiOPrinters != null)
             {
                 m_AiOPrinters.CurrentPrinterChanged -= Connection_CurrentFamilyPrinterChanged;
