@@ -152,6 +152,7 @@ namespace Essentials.Package
             // reloading, so edits made earlier on the form are kept.
             if (m_FormLoaded)
             {
+                SubscribeEvents();
                 return true;
             }
 
