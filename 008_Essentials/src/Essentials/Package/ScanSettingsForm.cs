@@ -164,6 +164,12 @@ namespace Essentials.Package
         {
             if (m_FormLoaded)
             {
+                if (m_AiOPrinters != null)
+                {
+                    m_AiOPrinters.CurrentPrinterChanged -= new EventHandler(this.Connection_CurrentPrinterChanged);
+                    m_AiOPrinters.CurrentPrinterChanged += new EventHandler(this.Connection_CurrentPrinterChanged);
+                }
+
                 return true;
             }
 
