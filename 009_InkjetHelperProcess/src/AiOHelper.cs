@@ -158,7 +158,7 @@ namespace Inkjet.HelperProcess
                 HighResolutionInterplate.HRInterplate hrInterplate = new HighResolutionInterplate.HRInterplate();
                 HighResolutionInterplate.HRInterplate.OnProgress += new HRInterplate.OnProgressReporter(HRInterplate_OnProgress);
 
-                if ((int)(desResolution / imageInfo.XResolution) == 1)
+                if ((desResolution / (float)imageInfo.XResolution) == 1)
                 {
                     Log("Calling hrInterplate.SaveNorderixAs ...");
                     if (hrInterplate.SaveNorderixAs(srcFilePath,
@@ -547,8 +547,19 @@ namespace Inkjet.HelperProcess
                
                 ThreadStart threadProc = delegate
                 {
-                    Creator c = new Creator();
-                    ret = c.CreatePDF(fileList, outputFile, pdfQuality);
+                    try
+                    {
+                        Creator c = new Creator();
+                        ret = c.CreatePDF(fileList, outputFile, pdfQuality);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Inkjet.Diagnostics.Logging.LoggerManager.Write(ex.ToString(),
+                          3,
+                          Inkjet.Diagnostics.Logging.LogCategory.DEBUG,
+                          this);
+                        ret = false;
+                    }
                     return;
                 };
 
@@ -596,8 +607,19 @@ namespace Inkjet.HelperProcess
 
                 ThreadStart threadProc = delegate
                 {
-                    Creator c = new Creator();
-                    ret = c.CreateRTF(fileList, outputFile, pdfQuality);
+                    try
+                    {
+                        Creator c = new Creator();
+                        ret = c.CreateRTF(fileList, outputFile, pdfQuality);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Inkjet.Diagnostics.Logging.LoggerManager.Write(ex.ToString(),
+                          3,
+                          Inkjet.Diagnostics.Logging.LogCategory.DEBUG,
+                          this);
+                        ret = false;
+                    }
                     return;
                 };
 
