@@ -147,7 +147,7 @@ namespace Inkjet.HelperProcess
                 IDictionary properties = new Hashtable();
 
                 properties["portName"] = channelName;
-                properties["authorizedGroup"] = constomers.Value;
+                properties["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
                 properties["exclusiveAddressUse"] = false;
 
                 BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
@@ -193,7 +193,7 @@ namespace Inkjet.HelperProcess
 
             properties["name"] = ServiceChannelName;
             properties["portName"] = ServiceChannelName;
-            properties["authorizedGroup"] = constomers.Value;
+            properties["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
             properties["exclusiveAddressUse"] = false;
 
             BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
