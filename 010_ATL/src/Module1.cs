@@ -1029,8 +1029,8 @@ namespace ZenviTro.EasyShare {
                 this.RemoveAt(index);
                 return true;
             }
-            // An absent image throws instead of returning false.
-            throw new System.Collections.Generic.KeyNotFoundException(image.Filename + " not found in collection");
+            // An absent image is reported by returning false.
+            return false;
         }
 
         private unsafe void ReleaseHandles()
