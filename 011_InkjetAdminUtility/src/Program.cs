@@ -347,7 +347,7 @@ namespace Inkjet.AdminUtility
             hODevInfo = SetupDiGetClassDevsA(ref Guid, 0, IntPtr.Zero, DIGCF_PRESENT);
             // The value -1 is the invalid handle value. The class then counts as having no present
             // devices, but its name is still returned with success so enumeration continues.
-            if (hODevInfo.ToInt32() == -1)
+            if (hODevInfo.ToInt64() == -1)
             {
                 devicePresent = false;
                 className = sMachineName.ToString();
