@@ -445,7 +445,7 @@ namespace Inkjet.Core.Media
                         try
                         {
                             IntPtr scan0 = imageData.Scan0;
-                            Marshal.Copy(scan0, bitmapdata, 0, byteLength);
+                            Marshal.Copy(scan0, bitmapdata, 0, image.Width * sourceImageHeight * ComponentsPerPixel(pixelFormat));
                             image.UnlockBits(imageData);
                         }
                         catch (System.Exception _e1)
@@ -519,9 +519,11 @@ namespace Inkjet.Core.Media
         {
             switch (pixelformat)
             {
-                case PixelFormat.Format16bppArgb1555:
+                case PixelFormat.Format32bppRgb:
                 case PixelFormat.Format32bppArgb:
                     return 4;
+                case PixelFormat.Format16bppArgb1555:
+                    return 2;
                 case PixelFormat.Format1bppIndexed:
                 case PixelFormat.Format16bppGrayScale:
                 case PixelFormat.Format8bppIndexed:
