@@ -52,9 +52,8 @@ namespace Inkjet.Core.Media.Imaging
 
             XmlDocument document = new XmlDocument();
             document.Load(dataStream);
-            XmlNode regionNode = document.FirstChild;
-            // Only the children of the document's first node are scanned, so a declaration or
-            // comment placed before the root element would make this read the wrong node.
+            XmlNode regionNode = document.DocumentElement;
+            // Only the children of the document's root element are scanned.
             regionNode = regionNode.FirstChild;
             while (regionNode != null)
             {
