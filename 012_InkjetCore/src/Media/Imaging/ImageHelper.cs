@@ -72,9 +72,9 @@ namespace Inkjet.Core.Media.Imaging
             newSize = Resize(bitmap.Size, newSize);
 
             Bitmap resizedBitmap;
-            // Graphics.FromImage throws for indexed formats, so 1bpp images go through the scaling
-            // constructor instead. That constructor yields a 32bpp ARGB result, not 1bpp.
-            if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format1bppIndexed)
+            // Graphics.FromImage throws for indexed formats, so indexed images go through the scaling
+            // constructor instead. That constructor yields a 32bpp ARGB result, not indexed.
+            if ((bitmap.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0)
             {
                 resizedBitmap = new Bitmap(bitmap, newSize.Width, newSize.Height);
             }
@@ -141,12 +141,14 @@ namespace Inkjet.Core.Media.Imaging
             // for the strip buffer sizes in the split paths. Any format not listed counts as 3.
             switch (pixelformat)
             {
-                case PixelFormat.Format16bppArgb1555:
                 case PixelFormat.Format32bppArgb:
+                case PixelFormat.Format32bppRgb:
                     return 4;
+                case PixelFormat.Format16bppArgb1555:
+                case PixelFormat.Format16bppGrayScale:
+                    return 2;
                 case PixelFormat.Format1bppIndexed:
                 case PixelFormat.Format8bppIndexed:
-                case PixelFormat.Format16bppGrayScale:
                     return 1;
                 default:
                     return 3;
@@ -256,9 +258,18 @@ namespace Inkjet.Core.Media.Imaging
                     catch (Exception e)
                     {
                         Inkjet.Diagnostics.Logging.LoggerManager.Write(e.ToString(), Inkjet.Diagnostics.Logging.LogSeverity.Warning, Inkjet.Diagnostics.Logging.LogCategory.Exception, typeof(ImageHelper));
-                        // This fallback draws at the source's own width and height. zoomratio
-                        // keeps the value it had when the failure happened.
-                        return Split(image, 8, image.Width, image.Height);
+                        // This fallback draws at the thumbnail size, and zoomratio is set to match.
+                        float thumbnailHeight = size.Height;
+                        float thumbnailWidth = size.Width;
+                        if (image.Height <= size.Height && image.Width <= size.Width)
+                        {
+                            thumbnailWidth = image.Width;
+                            thumbnailHeight = image.Height;
+                        }
+                        else
+                            CalcualateThumbnailDimentions(image.Width, image.Height, ref thumbnailWidth, ref thumbnailHeight);
+                        zoomratio = (double)thumbnailWidth / image.Width;
+                        return Split(image, 8, (int)thumbnailWidth, (int)thumbnailHeight);
                     }
                 }
             }
@@ -279,9 +290,9 @@ namespace Inkjet.Core.Media.Imaging
 
             PixelFormat pixelFormat = image.PixelFormat;
             Bitmap bmp;
-            // Indexed 1bpp images cannot be drawn onto with Graphics, so the scaling constructor
+            // Indexed images cannot be drawn onto with Graphics, so the scaling constructor
             // is used.
-            if (image.PixelFormat == System.Drawing.Imaging.PixelFormat.Format1bppIndexed)
+            if ((image.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0)
             {
                 bmp = new Bitmap(image, (int)thumbnailWidth, (int)thumbnailHeight);
             }
@@ -356,7 +367,7 @@ namespace Inkjet.Core.Media.Imaging
                     try
                     {
                         IntPtr scan0 = bitmapData.Scan0;
-                        System.Runtime.InteropServices.Marshal.Copy(scan0, bitmapContent, 0, bytesLineCount);
+                        System.Runtime.InteropServices.Marshal.Copy(scan0, bitmapContent, 0, Math.Min(bytesLineCount, bitmapData.Stride * splitHi));
                     }
                     finally
                     {
@@ -515,7 +526,7 @@ namespace Inkjet.Core.Media.Imaging
                     try
                     {
                         IntPtr scan0 = bitmapData.Scan0;
-                        System.Runtime.InteropServices.Marshal.Copy(scan0, pData, 0, nSize);
+                        System.Runtime.InteropServices.Marshal.Copy(scan0, pData, 0, Math.Min(nSize, bitmapData.Stride * nSplitHi));
                         image.UnlockBits(bitmapData);
                     }
                     catch (Exception)
