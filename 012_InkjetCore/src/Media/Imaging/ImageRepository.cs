@@ -83,6 +83,7 @@ namespace Inkjet.Core.Media.Imaging
             // A fresh GUID name keeps images that share a file name from overwriting each other's
             // cache file.
             string destFileName = Path.Combine(CacheDirectory, Guid.NewGuid().ToString());
+            Directory.CreateDirectory(CacheDirectory);
             image.Bitmap.Save(destFileName);
             // The creation time is kept so DoRestore can tell the file is still the one written
             // here.
@@ -119,11 +120,10 @@ namespace Inkjet.Core.Media.Imaging
         /// <returns></returns>
         private Bitmap BitmapFromFile(string fullName)
         {
-            using (FileStream stream = File.OpenRead(fullName))
-            {
-                Bitmap bitmap = System.Drawing.Image.FromStream(stream, false, false) as Bitmap;
-                return bitmap;
-            }
+            // The stream is left open: the bitmap reads from it for as long as it lives.
+            MemoryStream stream = new MemoryStream(File.ReadAllBytes(fullName));
+            Bitmap bitmap = System.Drawing.Image.FromStream(stream, false, false) as Bitmap;
+            return bitmap;
         }
 
         public class RepositoryItem
@@ -166,6 +166,7 @@ namespace Inkjet.Core.Media.Imaging
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         private void Dispose(bool disposing)
@@ -174,6 +175,10 @@ namespace Inkjet.Core.Media.Imaging
             m_RepositoryMapping.Clear();
 
             // Cache 가 소멸되므로 Cache 로 사용되는 파일들도 삭제한다
+            if (!Directory.Exists(CacheDirectory))
+            {
+                return;
+            }
             string[] files = Directory.GetFiles(CacheDirectory);
             foreach (string file in files)
             {
