@@ -303,7 +303,7 @@ namespace Inkjet.Core.Media.Imaging
             // The name is made from the type, the process id and a running count, e.g.
             // "Inkjet.Core.Media.Imaging.MemoryMap_4120_3", so each instance gets its own mapping
             // name.
-            String name = String.Format("{0}_{1}_{2}", GetType().FullName, Process.GetCurrentProcess().Id, MemoryMapCount++);
+            String name = String.Format("{0}_{1}_{2}", GetType().FullName, Process.GetCurrentProcess().Id, System.Threading.Interlocked.Increment(ref m_MemoryMapCount) - 1);
             // Size 0/0 maps the file at its current length, so an empty file makes this call fail.
             m_FileMappingHandle = CreateFileMapping(m_FileHandle, IntPtr.Zero, Page.ReadWrite, 0, 0, name);
             if (m_FileMappingHandle == IntPtr.Zero)
@@ -376,6 +376,7 @@ namespace Inkjet.Core.Media.Imaging
                 catch (Exception)
                 {
                 }
+                m_MemoryMapRecord.Clear();
                 CloseHandle(m_FileMappingHandle);
                 m_FileMappingHandle = IntPtr.Zero;
                 CloseHandle(m_FileHandle);
@@ -386,7 +387,7 @@ namespace Inkjet.Core.Media.Imaging
 
         /// <summary>
         /// Static counter shared by every instance; the lock guards each get and each set on its
-        /// own, but not the read-then-increment done in OpenFileMapping.
+        /// own, and OpenFileMapping takes the next number with an atomic increment.
         /// </summary>
         private static Int32 MemoryMapCount
         {
