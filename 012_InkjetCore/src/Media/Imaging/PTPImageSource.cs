@@ -70,6 +70,7 @@ namespace Inkjet.Core.Media.Imaging
             try
             {
                 File.Delete(newFilePath);
+                m_TransferredPhotoIds.Remove(element.Path);
             }
             catch { }
         }
