@@ -219,6 +219,7 @@ namespace Inkjet.Core.Media
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         ~MediaElement()
