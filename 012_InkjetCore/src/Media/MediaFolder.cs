@@ -190,9 +190,8 @@ namespace Inkjet.Core.Media
 
             if (fileList.Length > 0)
             {
-                // The list returned here already holds created files, and the loop below creates
-                // and adds them a second time.
-                List<MediaFile> imageFileList = OnGetMediaFileList(ref fileList);
+                // Each file is loaded right after it is created, as online folders need.
+                List<MediaFile> imageFileList = new List<MediaFile>();
 
                 for (int i = 0; i < fileList.Length; i++)
                 {
