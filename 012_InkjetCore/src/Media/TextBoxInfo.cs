@@ -41,7 +41,7 @@ namespace Inkjet.Core.Media
             m_TextFontFamily = null;
             m_FontSize = 18;
         }
-        public TextBoxInfo(TextBoxInfo m_source)
+        public TextBoxInfo(TextBoxInfo m_source) : this()
         {
             this.TextColor = m_source.TextColor;
             this.TextFontFamily = m_source.TextFontFamily;
@@ -318,18 +318,18 @@ namespace Inkjet.Core.Media
                     i = lines.Count - 1;
                     for (int k = s.Length - 1; k >= 0; k--)
                     {
-                        g.DrawString(s.Substring(k, 1), font, brush, Width, Height, format);
-                        char c = s[k];
-                        if (c == ' ')
-                            c = REPLACE_SPACE;
-                        float offset = GetCharOffset(c, g, font);
-                        Width -= offset;
                         if (lines != null && i >= 0 && k == lines[i])
                         {
                             Width = -layoutRectangle.X;
                             Height -= oneLineHeight;
                             i--;
                         }
+                        g.DrawString(s.Substring(k, 1), font, brush, Width, Height, format);
+                        char c = s[k];
+                        if (c == ' ')
+                            c = REPLACE_SPACE;
+                        float offset = GetCharOffset(c, g, font);
+                        Width -= offset;
                     }
                     break;
                 case StringAlignment.Center:
