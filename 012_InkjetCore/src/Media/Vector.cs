@@ -68,11 +68,13 @@ namespace Inkjet.Core.Media
         public static bool operator == (Vector left, Vector right)
         {
             // Compares coordinates only, with no type check, unlike Equals.
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null)) return ReferenceEquals(left, right);
             return left.X == right.X && left.Y == right.Y;
         }
 
         public static bool operator != (Vector left, Vector right)
         {
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null)) return !ReferenceEquals(left, right);
             return left.X != right.X || left.Y != right.Y;
         }
 
