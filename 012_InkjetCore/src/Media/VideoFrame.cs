@@ -41,6 +41,8 @@ namespace Inkjet.Core.Media
             Selected = false;
             this._frameCount = frameCount;
             this._frameTime = frameTime;
+            this._dts = DTS;
+            this._pts = PTS;
 
             IsEdited = true;
         }
