@@ -181,6 +181,7 @@ namespace Inkjet.Core.Media.VideoOperation
                 return m_thumbnail;
 
             IGrabControl grabControl = null;
+            bool opened = false;
 
             try
             {
@@ -192,6 +193,7 @@ namespace Inkjet.Core.Media.VideoOperation
 
                 // open the file
                 grabControl.Open(media.LocalPath);
+                opened = true;
 
                 // check if the file is supported
                 if (grabControl.CodecName != null)
@@ -213,6 +215,7 @@ namespace Inkjet.Core.Media.VideoOperation
 
                 // close the file
                 grabControl.Close();
+                opened = false;
 
                 return m_thumbnail;
             }
@@ -232,6 +235,19 @@ namespace Inkjet.Core.Media.VideoOperation
                 // handler added above.
                 if (grabControl != null)
                     grabControl.FrameGrabRender -= new EventHandler<FrameRenderEventArgs>(thumbExtractor_FrameGrabRender);
+
+                // close the file if it is still open
+                if (grabControl != null && opened)
+                {
+                    try
+                    {
+                        grabControl.Close();
+                    }
+                    catch (Exception err)
+                    {
+                        LoggerManager.Write(err.ToString(), LogPriority.Normal, LogCategory.Exception, this);
+                    }
+                }
             }
         }
 
