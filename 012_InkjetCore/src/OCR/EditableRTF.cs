@@ -182,6 +182,20 @@ namespace Inkjet.Core.OCR
                 // on any page means Format is never reached.
                 fl.Format(sTargetFileName, _myOutputParameters, pages);
 
+                fl.Dispose();
+                fl = null;
+                foreach (IDRSNET.Page readPage in pages)
+                    readPage.Dispose();
+                page = null;
+                pages.Clear();
+                pages = null;
+                _myReader.Dispose();
+                _myReader = null;
+                _myImgProcessor.Dispose();
+                _myImgProcessor = null;
+                _myOutputParameters.Dispose();
+                _myOutputParameters = null;
+
                 bResult = true;
             }
             catch (IDRSNET.IDRSException x)
