@@ -3,6 +3,7 @@ using Inkjet.Diagnostics.Logging;
 using IDRSNET;
 using IDRSNET.FormatLite;
 using System.IO;
+using System.Collections.Generic;
 
 namespace Inkjet.Core.OCR
 {
@@ -126,6 +127,12 @@ namespace Inkjet.Core.OCR
             if (result)
             {
                 result = CreateDocument();
+                if (result)
+                {
+                    _myReader.Dispose();
+                    _myImgProcessor.Dispose();
+                    _myOutputParameters.Dispose();
+                }
             }
             LoggerManager.Write("SearchablePDF Run End", LogType.Debug, LogCategory.Normal, this);
             return result;
@@ -161,6 +168,7 @@ namespace Inkjet.Core.OCR
             Page page = null;
             PageCollection pageCollection = null;
             FormatLite formatLite = null;
+            List<Page> loadedPages = new List<Page>();
             try
             {
                 pageCollection = new PageCollection();
@@ -169,6 +177,7 @@ namespace Inkjet.Core.OCR
                 {
                     sPageName = _fileList[k];
                     page = new Page();
+                    loadedPages.Add(page);
                     page.LoadSourceImage(sPageName);
                     if (_bDeskew)
                     {
@@ -185,6 +194,13 @@ namespace Inkjet.Core.OCR
                 formatLite = new FormatLite();
                 formatLite.Format(sPageName, _myOutputParameters, pageCollection);
                 result = true;
+                formatLite.Dispose();
+                pageCollection.Clear();
+                pageCollection = null;
+                foreach (Page loadedPage in loadedPages)
+                {
+                    loadedPage.Dispose();
+                }
             }
             catch (IDRSException IDRSEx)
             {
