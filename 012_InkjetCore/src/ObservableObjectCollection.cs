@@ -37,7 +37,7 @@ namespace Inkjet.Core
         /// Initializes a new instance of the ObservableObjectCollection class as a wrapper for the specified list.
         /// </summary>
         public ObservableObjectCollection(List<T> list)
-            : base((list != null) ? new List<T>(list.Count) : list) { }
+            : base((list != null) ? new List<T>(list) : list) { }
         #endregion
 
 
@@ -107,8 +107,8 @@ namespace Inkjet.Core
                 return;
             }
 
-            // toPosition may equal Count; it is checked before any item is removed.
-            if (toPosition < 0 || toPosition > Count)
+            // toPosition may be at most Count less the number of moved items; it is checked before any item is removed.
+            if (toPosition < 0 || toPosition > Count - items.Count)
             {
                 throw new InvalidOperationException();
             }
