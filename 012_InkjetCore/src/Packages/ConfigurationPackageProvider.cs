@@ -48,8 +48,8 @@ namespace Inkjet.Core.Packages
             ResolveEventHandler handler = (sender, args) => OnReflectionOnlyResolve(args, directory);
 
             AppDomain.CurrentDomain.AssemblyResolve += handler;
-            // These are declared outside the loop, so a package without a LoadingMode argument
-            // takes the value from the previous package. Categories are reset after each use.
+            // These are declared outside the loop. Both the loading mode and the categories are
+            // reset after each use.
             var loadingMode = 0;
             IList<CustomAttributeTypedArgument> categories = null;
 
@@ -133,6 +133,7 @@ namespace Inkjet.Core.Packages
                             LoadingMode = (LoadingMode)loadingMode,
                             BelongToCategories = packageCategories.ToArray()
                         };
+                        loadingMode = 0;
                         if (packageElement.Dependencies.Count > 0)
                         {
                             foreach (PackageDependencyConfigurationElement item in packageElement.Dependencies)
