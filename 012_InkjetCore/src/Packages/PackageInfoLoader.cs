@@ -41,6 +41,8 @@ namespace Inkjet.Core.Packages
 
             ResolveEventHandler handler = (sender, args) => OnReflectionOnlyResolve(args, directory);
             AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += handler;
+            try
+            {
 
             Assembly assembly = null;
             var appdomainAssemblies = AppDomain.CurrentDomain.ReflectionOnlyGetAssemblies();
@@ -58,11 +60,13 @@ namespace Inkjet.Core.Packages
             var IPackageType = assembly.GetType(typeof(IPackage).FullName);
             var packageInfos= GetNotLoadedPackageInfos(directory, IPackageType);
 
-            // If the scan throws, this line is skipped and the handler stays attached to the
-            // domain.
-            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= handler;
-
             return packageInfos;
+            }
+            finally
+            {
+                // The handler is detached from the domain even if the scan throws.
+                AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= handler;
+            }
         }
 
 
