@@ -200,8 +200,8 @@ namespace Inkjet.Core.Regions
 
         /// <summary>
         /// The flag blocks re-entry, so a listener that reads Regions during the update does not
-        /// raise the event again. The flag is cleared only when no exception is thrown; after a
-        /// throw it stays set and every later update is skipped.
+        /// raise the event again. The flag is cleared when the update ends, even if a listener
+        /// throws.
         /// </summary>
         public static void UpdateRegions()
         {
@@ -211,12 +211,15 @@ namespace Inkjet.Core.Regions
             {
                 m_bSuppressing = true;
                 m_UpdatingRegionsListeners.Raise(null, EventArgs.Empty);
-                m_bSuppressing = false;
             }
             catch (System.Reflection.TargetInvocationException)
             {
                 // Just respond to the exception being raised
                 throw;
+            }
+            finally
+            {
+                m_bSuppressing = false;
             }
         }
 
