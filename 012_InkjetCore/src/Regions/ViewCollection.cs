@@ -26,6 +26,10 @@ namespace Inkjet.Core.Regions
         /// started to match.
         /// </summary>
         private readonly List<object> m_ViewCollection = new List<object>();
+        /// <summary>
+        /// Holds every IViewInfo that currently has a StateChanged handler attached.
+        /// </summary>
+        private readonly List<IViewInfo> m_SubscribedInfos = new List<IViewInfo>();
 
         /// <summary>
         /// Initializes a new instance of <see cref="ViewCollection"/>. 
@@ -63,6 +67,7 @@ namespace Inkjet.Core.Regions
                     foreach (IViewInfo info in e.NewItems)
                     {
                         info.StateChanged += new EventHandler(ViewInfo_StateChanged);
+                        m_SubscribedInfos.Add(info);
                         if (m_Predicate.Invoke(info)) changedViews.Add(info.View);
                     }
                     Add(changedViews);
@@ -73,19 +78,21 @@ namespace Inkjet.Core.Regions
                     foreach (IViewInfo info in e.OldItems)
                     {
                         info.StateChanged -= new EventHandler(ViewInfo_StateChanged);
+                        m_SubscribedInfos.Remove(info);
                         if (m_ViewCollection.Contains(info.View)) changedViews.Add(info.View);
                     }
                     Remove(changedViews);
                     break;
 
-                // Replace, Move and Reset rebuild the whole list. Handlers are detached from the
-                // current items first so Init does not attach a second one; listeners get a single
+                // Replace, Move and Reset rebuild the whole list. Handlers are detached from every
+                // item that has one first so Init does not attach a second one; listeners get a single
                 // Reset.
                 default:
-                    foreach (IViewInfo info in m_UnderlyingCollection)
+                    foreach (IViewInfo info in m_SubscribedInfos)
                     {
                         info.StateChanged -= new EventHandler(ViewInfo_StateChanged);
                     }
+                    m_SubscribedInfos.Clear();
 
                     m_ViewCollection.Clear();
                     Init();
@@ -102,6 +109,7 @@ namespace Inkjet.Core.Regions
             foreach (var info in m_UnderlyingCollection)
             {
                 info.StateChanged += new EventHandler(ViewInfo_StateChanged);
+                m_SubscribedInfos.Add(info);
 
                 if (m_Predicate.Invoke(info))
                 {
