@@ -496,7 +496,7 @@ namespace Inkjet.Core.Statistics
                     }
 
                     if ((contentType == PictureContentType.Photo && colorType == PrintColorType.BlackAndWhite) ||
-                        contentType == PictureContentType.Document && colorType == PrintColorType.Color)
+                        contentType == PictureContentType.Document && colorType == PrintColorType.BlackAndWhite)
                     {
                         this.IncreaseFieldValue(document, StatisticsDataType.AllSizeBlackWhiteCopies, (int)printProfile.Copies);
                     }
