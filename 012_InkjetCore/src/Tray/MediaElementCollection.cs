@@ -24,6 +24,10 @@ namespace Inkjet.Core.Tray
         /// 符合条件的媒体文件在基础集合中的索引。
         /// </summary>
         private readonly List<int> m_MediaElementIndexCollection;
+        /// <summary>
+        /// Underlying items currently subscribed to StateChanged.
+        /// </summary>
+        private readonly List<MediaElementInfo> m_SubscribedItems = new List<MediaElementInfo>();
 
 
 
@@ -61,6 +65,7 @@ namespace Inkjet.Core.Tray
                     foreach (MediaElementInfo newItem in e.NewItems)
                     {
                         newItem.StateChanged += MediaItem_StateChanged;
+                        m_SubscribedItems.Add(newItem);
                         if (m_Predicate(newItem))
                         {
                             willChangeItems.Add(newItem.MediaElement);
@@ -73,6 +78,7 @@ namespace Inkjet.Core.Tray
                     foreach (MediaElementInfo oldItem in e.OldItems)
                     {
                         oldItem.StateChanged -= MediaItem_StateChanged;
+                        m_SubscribedItems.Remove(oldItem);
                         // Only items currently in the view are reported as removed. Remove with an
                         // empty list raises no event.
                         if (m_MediaElementCollection.Contains(oldItem.MediaElement))
@@ -82,14 +88,14 @@ namespace Inkjet.Core.Tray
                     }
                     Remove(willChangeItems);
                     break;
-                // Replace, Move and Reset rebuild the view. Handlers are detached from the current
-                // underlying items and reattached by Init. Items already gone on a Reset keep
-                // their handler.
+                // Replace, Move and Reset rebuild the view. Handlers are detached from every
+                // previously subscribed item and reattached by Init to the current items.
                 default:
-                    foreach (MediaElementInfo mediaItemInfo in m_UnderlyingCollection)
+                    foreach (MediaElementInfo mediaItemInfo in m_SubscribedItems)
                     {
                         mediaItemInfo.StateChanged -= MediaItem_StateChanged;
                     }
+                    m_SubscribedItems.Clear();
                     m_MediaElementCollection.Clear();
                     Init();
                     OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
@@ -105,6 +111,7 @@ namespace Inkjet.Core.Tray
             foreach (MediaElementInfo item in m_UnderlyingCollection)
             {
                 item.StateChanged += new EventHandler(MediaItem_StateChanged);
+                m_SubscribedItems.Add(item);
                 if (m_Predicate(item))
                 {
                     m_MediaElementCollection.Add(item.MediaElement);
