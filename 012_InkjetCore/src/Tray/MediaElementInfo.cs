@@ -83,10 +83,20 @@ namespace Inkjet.Core.Tray
             {
                 if (m_MediaElement != value)
                 {
-                    // Replacing the element does not move the ThumbnailChanged subscription, which
-                    // stays on the first element.
+                    // Replacing the element moves the ThumbnailChanged subscription to the new element.
+                    if (m_MediaElement != null)
+                    {
+                        m_MediaElement.ThumbnailChanged -= MediaElement_ThumbnailChanged;
+                    }
+
                     m_MediaElement = value;
+                    if (m_MediaElement != null)
+                    {
+                        m_MediaElement.ThumbnailChanged += MediaElement_ThumbnailChanged;
+                    }
+
                     RaisePropertyChanged("MediaElement");
+                    RaisePropertyChanged("Thumbnail");
                 }
             }
         }
