@@ -278,8 +278,12 @@ namespace Inkjet.Core.Workflow
 
             WorkflowPage page = this.Pages[0];
 
-            // The current page is cleared first so the first page is always switched to, even if
-            // it is current. The old page is not deactivated.
+            // The old page is deactivated and the current page cleared first so the first page is
+            // always switched to, even if it is current.
+            if (this.CurrentPage != null)
+            {
+                this.CurrentPage.Deactivate();
+            }
             this.CurrentPage = null;
 
             bool succeeded = this.SwitchToPage(page);
@@ -563,12 +567,19 @@ namespace Inkjet.Core.Workflow
             if (succeeded)
             {
                 m_PageStack.Add(page1);
-                page1.BackCommand.Enabled = false;
+                if (page1.BackCommand != null)
+                {
+                    page1.BackCommand.Enabled = false;
+                }
 
                 m_IsStartWithPara = true;
             }
             else
             {
+                foreach (WorkflowPage page in this.Pages)
+                {
+                    page.CommandGiven -= Page_CommandGiven;
+                }
                 throw new InvalidOperationException("Can not switch to the first page");
             }
 
