@@ -157,9 +157,12 @@ namespace CommonControls.BrowsingCatalogListBox
                         {
                             currentClientY -= catalogListBox.DistanceBetweenCatalogAndEntryItems;
                         }
-                        // This subtraction runs even when no entry was visible. In that case it
-                        // removes an entry gap that was never added.
-                        currentClientY -= catalogListBox.DistanceBetweenEntryItems;
+                        else
+                        {
+                            // This subtraction runs only when an entry was visible. It removes the
+                            // gap added after the last entry.
+                            currentClientY -= catalogListBox.DistanceBetweenEntryItems;
+                        }
                         #endregion
                     }
 
