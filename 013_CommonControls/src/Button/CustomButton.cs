@@ -192,6 +192,7 @@ namespace CommonControls.Button
             set
             {
                 m_Font = value;
+                base.Font = value;
             }
         }
 
