@@ -280,12 +280,12 @@ namespace CommonControls.Button {
       var ends = button.ButtonStyle == ButtonStyle.Black ? BlackBorderWidth : GrayBorderWidth;
       var gpth = new GraphicsPath();
       gpth.AddArc(0, 0, ends, ends, 180, 90);
-      gpth.AddLine(ends, 0, button.Width - ends * 2, 0);
-      gpth.AddArc(button.Width - ends, 0, ends * 2, ends * 2, -90, 90);
-      gpth.AddLine(button.Width, ends, button.Width, button.Height - ends);
-      gpth.AddArc(button.Width - ends, button.Height - ends, ends * 2, ends * 2, 0, 90);
-      gpth.AddLine(button.Width - ends, button.Height, ends, button.Height);
-      gpth.AddArc(0, button.Height - ends, ends * 2, ends * 2, 90, 90);
+      gpth.AddLine(ends / 2, 0, button.Width - ends / 2, 0);
+      gpth.AddArc(button.Width - ends, 0, ends, ends, -90, 90);
+      gpth.AddLine(button.Width, ends / 2, button.Width, button.Height - ends / 2);
+      gpth.AddArc(button.Width - ends, button.Height - ends, ends, ends, 0, 90);
+      gpth.AddLine(button.Width - ends / 2, button.Height, ends / 2, button.Height);
+      gpth.AddArc(0, button.Height - ends, ends, ends, 90, 90);
       gpth.CloseFigure();
       button.Region = new Region(gpth);
     }
