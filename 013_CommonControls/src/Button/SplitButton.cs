@@ -205,6 +205,23 @@ namespace CommonControls.Button
             m_PopupMenu.SourceButton = this;
             m_PopupMenu.Show(Parent, point);
         }
+
+        /// <summary>
+        /// Releases the pop up menu and its font together with the button.
+        /// </summary>
+        /// <param name="disposing">true to release managed resources as well as unmanaged ones.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && m_Components != null)
+            {
+                Font font = m_PopupMenu.Font;
+                m_Components.Dispose();
+                m_Components = null;
+                font.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
         #endregion
     }
 }
