@@ -906,8 +906,8 @@ namespace CommonControls
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            // Clicks are handled on mouse up; the click event is raised from here.
-            base.OnMouseClick(e);
+            // Clicks are handled on mouse up; the mouse up event is raised from here.
+            base.OnMouseUp(e);
 
             Point mouseLocation = e.Location;
             CatalogItem catalogItem = CatalogItemHitTest(mouseLocation);
