@@ -65,7 +65,7 @@ namespace CommonControls.CheckBox
     /// <summary>
     /// Returns the smallest size that fits the state bitmap plus the larger of image and text,
     /// stacked on the side given by CheckAlign. Example with a 20x20 bitmap and 60x15 text:
-    /// MiddleLeft gives 20+60+5 = 85 wide and max(20,15) = 20 high; TopLeft gives max(20,60) = 60
+    /// MiddleLeft gives 20+60+5 = 85 wide and max(20,15) = 20 high; TopCenter gives max(20,60) = 60
     /// wide and 20+15+5 = 40 high.
     /// </summary>
     public Size CalculatePreferredSize(CustomCheckBox checkBox, Graphics graphics)
@@ -89,14 +89,10 @@ namespace CommonControls.CheckBox
       var preferredSize = Size.Empty;
       switch (checkBox.CheckAlign)
       {
-        // In Top and Bottom placements the bitmap and content are treated as stacked vertically,
-        // with the gap added once to the height.
+        // In TopCenter and BottomCenter placements the bitmap and content are treated as stacked
+        // vertically, with the gap added once to the height.
         case ContentAlignment.BottomCenter:
-        case ContentAlignment.BottomLeft:
-        case ContentAlignment.BottomRight:
         case ContentAlignment.TopCenter:
-        case ContentAlignment.TopLeft:
-        case ContentAlignment.TopRight:
         {
           preferredSize.Width = System.Math.Max(bitmapSize.Width, contentSize.Width);
           preferredSize.Height = bitmapSize.Height + contentSize.Height + BitmapContentDistance;
@@ -112,6 +108,10 @@ namespace CommonControls.CheckBox
           break;
         case ContentAlignment.MiddleLeft:
         case ContentAlignment.MiddleRight:
+        case ContentAlignment.BottomLeft:
+        case ContentAlignment.BottomRight:
+        case ContentAlignment.TopLeft:
+        case ContentAlignment.TopRight:
         {
           preferredSize.Width = bitmapSize.Width + contentSize.Width + BitmapContentDistance;
           preferredSize.Height = System.Math.Max(bitmapSize.Height, contentSize.Height);
@@ -712,7 +712,7 @@ namespace CommonControls.CheckBox
       try
       {
         // Once a key is set, the index is never looked at, even if the key finds nothing.
-        if (checkBox.ImageKey != null)
+        if (!string.IsNullOrEmpty(checkBox.ImageKey))
         {
           return checkBox.ImageList.Images[checkBox.ImageKey];
         }
