@@ -411,17 +411,17 @@ namespace CommonControls.ComboBox
                         itemsToAdd.Add (node);
                     }
                 }
-            }
 
-            if (itemsToAdd.Count == 0)
-            {
-                return;
-            }
-            // This add and the notification run outside the lock.
-            this.m_InnerList.AddRange (itemsToAdd);
-            if (this.Owner != null)
-            {
-                this.Owner.OnItemsAdded(itemsToAdd);
+                if (itemsToAdd.Count == 0)
+                {
+                    return;
+                }
+                // This add and the notification run while the lock is held.
+                this.m_InnerList.AddRange (itemsToAdd);
+                if (this.Owner != null)
+                {
+                    this.Owner.OnItemsAdded(itemsToAdd);
+                }
             }
         }
 
@@ -450,16 +450,16 @@ namespace CommonControls.ComboBox
                         itemsToAdd.Add (node);
                     }
                 }
-            }
 
-            if (itemsToAdd.Count == 0)
-            {
-                return;
-            }
-            this.m_InnerList.AddRange (itemsToAdd);
-            if (this.Owner != null)
-            {
-                this.Owner.OnItemsAdded(itemsToAdd);
+                if (itemsToAdd.Count == 0)
+                {
+                    return;
+                }
+                this.m_InnerList.AddRange (itemsToAdd);
+                if (this.Owner != null)
+                {
+                    this.Owner.OnItemsAdded(itemsToAdd);
+                }
             }
         }
 
@@ -479,7 +479,8 @@ namespace CommonControls.ComboBox
             List<object> removedNodes = new List<object> ();
             lock (this.m_SyncRoot)
             {
-                foreach (object node in nodes)
+                List<object> inputNodes = new List<object> (nodes);
+                foreach (object node in inputNodes)
                 {
                     // Only nodes that are actually present are reported to the owner, each once.
                     if (this.m_InnerList.Contains (node) &&
@@ -488,21 +489,21 @@ namespace CommonControls.ComboBox
                         removedNodes.Add (node);
                     }
                 }
-            }
-            if (removedNodes.Count == 0)
-            {
-                return;
-            }
-            // Removal goes over the input again, so the input is enumerated twice and must give
-            // the same items both times. Each occurrence removes one matching entry.
-            foreach (object node in nodes)
-            {
-                this.m_InnerList.Remove (node);
-            }
-            if (this.Owner != null)
-            {
+                if (removedNodes.Count == 0)
+                {
+                    return;
+                }
+                // Removal goes over a copy of the input taken under the lock. Each occurrence
+                // removes one matching entry.
+                foreach (object node in inputNodes)
+                {
+                    this.m_InnerList.Remove (node);
+                }
+                if (this.Owner != null)
+                {
 
-                this.Owner.OnItemsRemoved(removedNodes);
+                    this.Owner.OnItemsRemoved(removedNodes);
+                }
             }
         }
 
