@@ -100,6 +100,18 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ComboBoxArrowKeysOnAnEmptyListSelectNothing()
+        {
+            CommonControls.ComboBox.CustomComboBox combo = new CommonControls.ComboBox.CustomComboBox();
+
+            Call(combo, "ProcessDialogKey", Keys.Down);
+            Call(combo, "ProcessDialogKey", Keys.Up);
+
+            Assert.Equal(-1, combo.SelectedIndex);
+            Assert.Null(combo.SelectedItem);
+        }
+
+        [Fact]
         public void HomeCenterSelectorClickTogglesButKeepsTheLastWhenRequired()
         {
             ThumbnailView view = new ThumbnailView();

@@ -258,7 +258,7 @@ namespace CommonControls.ComboBox
             // drives the same selection step as the wheel override.
             if (m.Msg == WM_MOUSEHWHEEL)
             {
-                int lWheelDelta = GetWheelDeltaWParam((int)m.WParam);
+                int lWheelDelta = GetWheelDeltaWParam((int)(long)m.WParam);
                 MoveSelectedMenuItem(lWheelDelta);
             }
             else
@@ -366,6 +366,8 @@ namespace CommonControls.ComboBox
         }
         private void MoveSelectedMenuItem(int direction)
         {
+            if (m_PopupMenu.Items.Count == 0)
+                return;
             int currentIndex = m_PopupMenu.Items.IndexOf(m_SelectedItem);
             int selectedIndex = currentIndex;
             // A positive direction moves to the previous index, so wheel-up and the Up and Left
@@ -431,7 +433,7 @@ namespace CommonControls.ComboBox
             m_PopupMenu.Items.Remove(item);
             // If the removed entry was the current one, selection falls back to the first
             // remaining item.
-            if ((m_PopupMenu.CurrentItem == null))
+            if ((m_PopupMenu.CurrentItem == null) && m_PopupMenu.Items.Count > 0)
             {
                 this.SelectedItem = m_PopupMenu.Items[0].Tag;
             }
@@ -460,7 +462,14 @@ namespace CommonControls.ComboBox
             item.Tag = value;
             // The entry is replaced outright, so its text is refreshed from the new value's
             // ToString.
+            bool wasSelected = m_PopupMenu.Items[index] == m_SelectedItem;
             m_PopupMenu.Items[index] = item;
+            if (wasSelected)
+            {
+                m_SelectedItem = item;
+                m_PopupMenu.CurrentItem = item;
+                this.Text = value.ToString();
+            }
         }
     }
 }
