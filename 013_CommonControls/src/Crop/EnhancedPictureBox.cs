@@ -162,6 +162,11 @@ namespace CommonControls.Crop
                 m_Image = value;
                 m_EnableCrop = false;
                 UpdateImageDisplaySize();
+                m_SuspendScrollBarEvents = true;
+                UpdateScrollBarProperties();
+                SetCenterOffset(m_PictureCenterOffset);
+                UpdateScrollValue();
+                m_SuspendScrollBarEvents = false;
                 RefreshUi();
             }
         }
