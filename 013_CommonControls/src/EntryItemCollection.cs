@@ -85,6 +85,7 @@ namespace CommonControls
             }
             set
             {
+                value.Owner = m_Owner;
                 m_Items[index] = value;
                 m_Owner.Refresh();
             }
