@@ -97,11 +97,13 @@ namespace CommonControls.Label
             base.OnPaintBackground(e);
             Graphics graphics = e.Graphics;
             graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
-            Brush foreBrush = new SolidBrush(this.ForeColor);
-            // The text is laid out in the whole client size from the origin, so Padding is not
-            // applied.
-            Rectangle drawingRect = new Rectangle(Point.Empty, this.Size);
-            graphics.DrawString(Text, this.Font, foreBrush, drawingRect, m_StringFormat.StringFormat); 
+            using (Brush foreBrush = new SolidBrush(this.ForeColor))
+            {
+                // The text is laid out in the whole client size from the origin, so Padding is not
+                // applied.
+                Rectangle drawingRect = new Rectangle(Point.Empty, this.Size);
+                graphics.DrawString(Text, this.Font, foreBrush, drawingRect, m_StringFormat.StringFormat); 
+            }
         }
 
 
