@@ -342,11 +342,25 @@ namespace CommonControls.List
 
       lock (m_SyncRoot)
       {
-        // Unlike Add, Insert does not check for duplicates, does not detach the node from its old
-        // parent, does not set Level and does not sort.
+        // Like Add, Insert ignores a node that is already present, detaches the node from its old
+        // parent, sets Level and sorts.
+        if (m_InnerList.Contains(item))
+        {
+          return;
+        }
+
+        if (item.Parent != null)
+        {
+          item.Parent.ChildNodes.Remove(item);
+        }
+
         m_InnerList.Insert(index, item);
         item.Owner = this.Owner;
         item.Parent = this.Parent;
+        item.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
+
+        this.SortNodes();
+        item.ChildNodes.SortNodes();
 
         if (this.Owner != null)
         {
@@ -412,10 +426,10 @@ namespace CommonControls.List
           }
 
           // The node being replaced is detached, and the new value takes its slot and its owner
-          // and parent. The old parent of value is not cleaned up.
-          if (node.Parent != null)
+          // and parent. The value is first removed from its old parent's collection.
+          if (value.Parent != null && value.Parent.ChildNodes != this)
           {
-            node.Parent.ChildNodes.Remove(node);
+            value.Parent.ChildNodes.Remove(value);
           }
 
           m_InnerList[index] = value;
@@ -424,6 +438,7 @@ namespace CommonControls.List
 
           value.Owner = this.Owner;
           value.Parent = this.Parent;
+          value.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
 
           if (this.Owner != null)
           {
@@ -469,21 +484,17 @@ namespace CommonControls.List
         return;
       }
 
-      // Nodes are moved and their Level is set only when an owner is present. Without one they
-      // keep their old parent.
-      if (this.Owner != null)
+      // Nodes are moved out of their old parent and their Level is set.
+      foreach (TreeNode node in exsitingNodes)
       {
-        foreach (TreeNode node in exsitingNodes)
+        if (node.Parent != null)
         {
-          if (node.Parent != null)
-          {
-            node.Parent.ChildNodes.Remove(node);
-          }
-          node.Owner = this.Owner;
-          node.Parent = this.Parent;
-
-          node.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
+          node.Parent.ChildNodes.Remove(node);
         }
+        node.Owner = this.Owner;
+        node.Parent = this.Parent;
+
+        node.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
       }
 
       // This step and the sort after it run outside the lock.
