@@ -66,7 +66,7 @@ namespace CommonControls.ListBox
                     // are compared by reference.
                     if (item.Tag != null)
                     {
-                        if (!(selectedItem.Tag.Equals(item.Tag)))
+                        if (!(item.Tag.Equals(selectedItem.Tag)))
                         {
                             continue;
                         }
