@@ -100,6 +100,24 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ListBoxPageDownInAShortListSelectsTheLastItem()
+        {
+            CommonControls.ListBox.CustomListBox list = new CommonControls.ListBox.CustomListBox { Size = new Size(150, 200) };
+            ListViewItem[] items = { new ListViewItem("a"), new ListViewItem("b"), new ListViewItem("c") };
+            foreach (ListViewItem item in items) list.Items.Add(item);
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            {
+                // Painting stores the item rectangles that the page keys read.
+                list.DrawToBitmap(bitmap, new Rectangle(0, 0, list.Width, list.Height));
+            }
+            list.SelectedItems.Add(items[0]);
+
+            Call(list, "ProcessDialogKey", Keys.PageDown);
+
+            Assert.Equal(new[] { items[2] }, list.SelectedItems);
+        }
+
+        [Fact]
         public void ComboBoxArrowKeysOnAnEmptyListSelectNothing()
         {
             CommonControls.ComboBox.CustomComboBox combo = new CommonControls.ComboBox.CustomComboBox();

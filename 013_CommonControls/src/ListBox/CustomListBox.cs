@@ -849,10 +849,10 @@ namespace CommonControls.ListBox
             clientRectangle.Offset(this.m_HScroll.Value, this.m_VScroll.Value);
 
             Rectangle itemRectangle = this.m_PresentationInfo.ItemRectangles[this.m_CurrentMouseOverItem];
-            // The rectangle is moved by the scroll values into client space. If it is not fully
-            // inside the client area, for example when partly hidden or under the vertical scroll
-            // bar, no tooltip is shown.
-            Rectangle itemRect = new Rectangle(itemRectangle.Left + this.m_HScroll.Value, itemRectangle.Top - this.m_VScroll.Value, itemRectangle.Width, itemRectangle.Height);
+            // The client area is moved by the scroll values into content space, where item
+            // rectangles are stored. If the item is not fully inside the client area, for example
+            // when partly hidden or under the vertical scroll bar, no tooltip is shown.
+            Rectangle itemRect = new Rectangle(itemRectangle.Left, itemRectangle.Top, itemRectangle.Width, itemRectangle.Height);
 
             // VScrollBar 위로 마우스가 위치하는 경우
             if (clientRectangle.Contains(itemRect) == false)
@@ -1182,6 +1182,10 @@ namespace CommonControls.ListBox
                 itemRect.Width,
                 itemRect.Height);
             int countPerScreen = this.Height / this.m_ItemHeight;
+            if (countPerScreen >= this.m_Items.Count)
+            {
+                return true;
+            }
 
             // The row at index countPerScreen is used as the reference for the first row past the
             // visible area. This needs more than countPerScreen items, and that item must already
