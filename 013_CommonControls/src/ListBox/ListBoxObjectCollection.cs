@@ -11,8 +11,8 @@ namespace CommonControls.ListBox
     public class ListBoxObjectCollection : IList<ListViewItem>, ICollection<ListViewItem>, IEnumerable<ListViewItem>, IEnumerable
     {
         /// <summary>
-        /// Backing store for the items. Every public member reads or writes it under m_SyncRoot,
-        /// except the list changes made by AddRange and RemoveRange.
+        /// Backing store for the items. Every public member that changes it does so under
+        /// m_SyncRoot.
         /// </summary>
         private readonly List<ListViewItem> m_InnerList = new List<ListViewItem>();
         /// <summary>
@@ -410,23 +410,23 @@ namespace CommonControls.ListBox
                         nodesToAdd.Add(node);
                     }
                 }
-            }
 
-            // Any nodes to add?
-            if (nodesToAdd.Count == 0)
-            {
-                return;
-            }
+                // Any nodes to add?
+                if (nodesToAdd.Count == 0)
+                {
+                    return;
+                }
 
-            // Add the un-duplicated items...
-            m_InnerList.AddRange(nodesToAdd);
+                // Add the un-duplicated items...
+                m_InnerList.AddRange(nodesToAdd);
 
-            // Do we have an owner, notify him of the add...
-            if (Owner != null)
-            {
-                // The owner gets one batch notification for all new items instead of one
-                // OnItemAdded per item.
-                Owner.OnItemsAdded(nodesToAdd);
+                // Do we have an owner, notify him of the add...
+                if (Owner != null)
+                {
+                    // The owner gets one batch notification for all new items instead of one
+                    // OnItemAdded per item.
+                    Owner.OnItemsAdded(nodesToAdd);
+                }
             }
         }
 
@@ -457,21 +457,21 @@ namespace CommonControls.ListBox
                         nodesToAdd.Add(node);
                     }
                 }
-            }
 
-            // Any nodes to add?
-            if (nodesToAdd.Count == 0)
-            {
-                return;
-            }
+                // Any nodes to add?
+                if (nodesToAdd.Count == 0)
+                {
+                    return;
+                }
 
-            // Add the un-duplicated items...
-            m_InnerList.AddRange(nodesToAdd);
+                // Add the un-duplicated items...
+                m_InnerList.AddRange(nodesToAdd);
 
-            // Do we have an owner, notify him of the add...
-            if (Owner != null)
-            {
-                Owner.OnItemsAdded(nodesToAdd);
+                // Do we have an owner, notify him of the add...
+                if (Owner != null)
+                {
+                    Owner.OnItemsAdded(nodesToAdd);
+                }
             }
         }
 
@@ -501,24 +501,24 @@ namespace CommonControls.ListBox
                         nodesToRemove.Add(node);
                     }
                 }
-            }
 
-            // Any nodes to remove?
-            if (nodesToRemove.Count == 0)
-            {
-                return;
-            }
+                // Any nodes to remove?
+                if (nodesToRemove.Count == 0)
+                {
+                    return;
+                }
 
-            // Remove each node...
-            foreach (ListViewItem node in nodes)
-            {
-                m_InnerList.Remove(node);
-            }
+                // Remove each node...
+                foreach (ListViewItem node in nodesToRemove)
+                {
+                    m_InnerList.Remove(node);
+                }
 
-            // Do we have an owner, notify him of the remove...
-            if (Owner != null)
-            {
-                Owner.OnItemsRemoved(nodesToRemove);
+                // Do we have an owner, notify him of the remove...
+                if (Owner != null)
+                {
+                    Owner.OnItemsRemoved(nodesToRemove);
+                }
             }
         }
 
