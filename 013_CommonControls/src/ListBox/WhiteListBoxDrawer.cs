@@ -176,7 +176,7 @@ namespace CommonControls.ListBox
                     // Tag; items without a Tag only count when they are the same instance.
                     if (item.Tag != null)
                     {
-                        if (!selectItem.Tag.Equals(item.Tag))
+                        if (!item.Tag.Equals(selectItem.Tag))
                         {
                             continue;
                         }
