@@ -80,9 +80,8 @@ namespace CommonControls.ListView
             List.Insert(index, value);
             if (ColumnAdded != null)
             {
-                // Unlike Add, the sender here is the collection, so handlers cannot take the new
-                // column from the sender.
-                ColumnAdded(this, new EventArgs());
+                // As in Add, the sender is the inserted column, not the collection.
+                ColumnAdded(value, new EventArgs());
             }
         }
 
