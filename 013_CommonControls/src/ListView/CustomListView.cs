@@ -385,6 +385,13 @@ namespace CommonControls.ListView
            
         }
 
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // The native columns go with the handle, so a new handle gets them inserted again.
+            inserted = false;
+            base.OnHandleDestroyed(e);
+        }
+
 
         /// <summary>
         /// Routes the window messages. Most go straight to the base control; the cases below add
@@ -680,7 +687,7 @@ namespace CommonControls.ListView
             Win32.NMHDR structure = (Win32.NMHDR)m.GetLParam(typeof(Win32.NMHDR));
             switch (structure.code)
             {
-                case -180:
+                case -181:
                     {
                         // The notification is read a second time as the larger scroll struct; the
                         // same lParam is first read as a plain NMHDR only to get the code.
@@ -883,6 +890,13 @@ namespace CommonControls.ListView
         {
             if (insertCount != Columns.Count)
             {
+                if (inserted)
+                {
+                    for (int j = 0; j < insertCount; j++)
+                    {
+                        Win32.SendMessage(this.Handle, 4124, IntPtr.Zero, IntPtr.Zero); // LVM_DELETECOLUMN
+                    }
+                }
                 inserted = false;
             }
 
@@ -1469,8 +1483,8 @@ namespace CommonControls.ListView
                     {
                         // The GDI objects and the paint session are released even if drawing
                         // throws; EndPaint must pair with BeginPaint.
-                        Win32.DeleteObject(bitmapShadow);
                         Win32.DeleteDC(deviceContextShadow);
+                        Win32.DeleteObject(bitmapShadow);
                         Win32.EndPaint(m.HWnd, ref paintStruct);
                         handled = true;
                     }
