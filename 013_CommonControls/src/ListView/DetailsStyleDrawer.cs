@@ -57,7 +57,7 @@ namespace CommonControls.ListView
                 int start = rectangle.Left;
                 // No line follows the last column. Each vertical line sits 4 pixels right of that
                 // column's edge.
-                for (int i = 0; i < item.SubItems.Count - 1; i++)
+                for (int i = 0; i < Math.Min(item.SubItems.Count, listView.Columns.Count) - 1; i++)
                 {
                     Rectangle col = new Rectangle(start , rectangle.Top, listView.Columns[i].Width, listView.RowHeight);
                     g.DrawLine(new Pen(listView.HeaderBorderColor, 1),col.Right + 4, col.Top, col.Right + 4, col.Bottom);
