@@ -66,7 +66,7 @@ namespace CommonControls.ListView
             
             m_ListViewItemCollection.Insert(index, value);
             if (ItemAdded != null)
-                ItemAdded(this, new EventArgs());
+                ItemAdded(value, new EventArgs());
         }
         public bool Contains(ListViewItem value)
         {
