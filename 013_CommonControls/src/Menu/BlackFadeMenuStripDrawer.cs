@@ -261,7 +261,7 @@ namespace CommonControls.Menu
             var midCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth, clientWidth, clientHeight);
             var midRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
             var bottomLeftLocation = new RectangleF(left, top + menuStrip.BorderWidth + clientHeight, menuStrip.BorderWidth, menuStrip.BorderWidth);
-            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, clientHeight);
+            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, menuStrip.BorderWidth);
             var bottomRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, clientRect.Bottom - menuStrip.BorderWidth, menuStrip.BorderWidth, menuStrip.BorderWidth);
 
             graphics.DrawImage(Resources.DropDownMenu_TL, topLeftLocation);
@@ -397,7 +397,7 @@ namespace CommonControls.Menu
             var midCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth, clientWidth, clientHeight);
             var midRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
             var bottomLeftLocation = new RectangleF(left, top + menuStrip.BorderWidth + clientHeight, menuStrip.BorderWidth, menuStrip.BorderWidth);
-            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, clientHeight);
+            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, menuStrip.BorderWidth);
             var bottomRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, clientRect.Bottom - menuStrip.BorderWidth, menuStrip.BorderWidth, menuStrip.BorderWidth);
 
             graphics.DrawImage(Resources.DropDownMenu_TL, topLeftLocation);
@@ -523,11 +523,11 @@ namespace CommonControls.Menu
             // join on the arrow's right side.
             var topCenterRightLocation = new RectangleF(left + menuStrip.BorderWidth + menuStrip.ArrowWidth + arrowOffset - 1, top, sideLineWidth + 1, menuStrip.BorderWidth);
             var topRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, top, menuStrip.BorderWidth, menuStrip.BorderWidth);
-            var midLeftLocation = new RectangleF(left, clientRect.Top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
-            var midCenterLocation = new RectangleF(left + menuStrip.BorderWidth, clientRect.Top + menuStrip.BorderWidth, clientWidth, clientHeight);
-            var midRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, clientRect.Top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
+            var midLeftLocation = new RectangleF(left, top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
+            var midCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth, clientWidth, clientHeight);
+            var midRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, top + menuStrip.BorderWidth, menuStrip.BorderWidth, clientHeight);
             var bottomLeftLocation = new RectangleF(left, top + menuStrip.BorderWidth + clientHeight, menuStrip.BorderWidth, menuStrip.BorderWidth);
-            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, clientHeight);
+            var bottomCenterLocation = new RectangleF(left + menuStrip.BorderWidth, top + menuStrip.BorderWidth + clientHeight, clientWidth, menuStrip.BorderWidth);
             var bottomRightLocation = new RectangleF(clientRect.Right - menuStrip.BorderWidth, clientRect.Bottom - menuStrip.BorderWidth, menuStrip.BorderWidth, menuStrip.BorderWidth);
 
             graphics.DrawImage(Resources.DropDownMenu_TL, topLeftLocation);
