@@ -273,11 +273,11 @@ namespace CommonControls.Menu
             GraphicsPath gp = new GraphicsPath();
             // This is the bottom-arrow outline. The base of the arrow is at Bottom - ArrowHeight,
             // and the apex touches Bottom, 8 pixels in from where the arrow starts.
-            gp.AddLine(menuBound.Left, menuBound.Bottom - ArrowHeight, menuBound.Left + ArrowLeft, menuBound.Bottom - ArrowHeight);
-            gp.AddLine(menuBound.Left + ArrowLeft, menuBound.Bottom - ArrowHeight, menuBound.Left + ArrowLeft + 8, menuBound.Bottom);
-            gp.AddLine(menuBound.Left + ArrowLeft + 8, menuBound.Bottom, menuBound.Left + ArrowLeft + ArrowWidth,
+            gp.AddLine(menuBound.Left, menuBound.Bottom - ArrowHeight, menuBound.Left + 3 + ArrowLeft, menuBound.Bottom - ArrowHeight);
+            gp.AddLine(menuBound.Left + 3 + ArrowLeft, menuBound.Bottom - ArrowHeight, menuBound.Left + 3 + ArrowLeft + 8, menuBound.Bottom);
+            gp.AddLine(menuBound.Left + 3 + ArrowLeft + 8, menuBound.Bottom, menuBound.Left + 3 + ArrowLeft + ArrowWidth,
                 menuBound.Bottom - ArrowHeight);
-            gp.AddLine(menuBound.Left + ArrowLeft + ArrowWidth, menuBound.Bottom - ArrowHeight, menuBound.Right,
+            gp.AddLine(menuBound.Left + 3 + ArrowLeft + ArrowWidth, menuBound.Bottom - ArrowHeight, menuBound.Right,
                 menuBound.Bottom - ArrowHeight);
             gp.AddLine(menuBound.Right, menuBound.Bottom - ArrowHeight, menuBound.Right, menuBound.Top);
             gp.AddLine(menuBound.Right, menuBound.Top, menuBound.Left, menuBound.Top);
@@ -336,13 +336,13 @@ namespace CommonControls.Menu
             // 菜单阴影边框
 
             GraphicsPath gp = new GraphicsPath();
-            // Here the arrow starts RightWidth pixels from the left, which leaves the 5-pixel
+            // Here the arrow starts 3 + RightWidth pixels from the left, which leaves the 5-pixel
             // ArrowLeft gap on the right side.
-            gp.AddLine(menuBound.Left, menuBound.Bottom - ArrowHeight, menuBound.Left + RightWidth, menuBound.Bottom - ArrowHeight);
-            gp.AddLine(menuBound.Left + RightWidth, menuBound.Bottom - ArrowHeight, menuBound.Left + RightWidth + 8, menuBound.Bottom);
-            gp.AddLine(menuBound.Left + RightWidth + 8, menuBound.Bottom, menuBound.Left + RightWidth + ArrowWidth,
+            gp.AddLine(menuBound.Left, menuBound.Bottom - ArrowHeight, menuBound.Left + 3 + RightWidth, menuBound.Bottom - ArrowHeight);
+            gp.AddLine(menuBound.Left + 3 + RightWidth, menuBound.Bottom - ArrowHeight, menuBound.Left + 3 + RightWidth + 8, menuBound.Bottom);
+            gp.AddLine(menuBound.Left + 3 + RightWidth + 8, menuBound.Bottom, menuBound.Left + 3 + RightWidth + ArrowWidth,
                 menuBound.Bottom - ArrowHeight);
-            gp.AddLine(menuBound.Left + RightWidth + ArrowWidth, menuBound.Bottom - ArrowHeight, menuBound.Right,
+            gp.AddLine(menuBound.Left + 3 + RightWidth + ArrowWidth, menuBound.Bottom - ArrowHeight, menuBound.Right,
                 menuBound.Bottom - ArrowHeight);
             gp.AddLine(menuBound.Right, menuBound.Bottom - ArrowHeight, menuBound.Right, menuBound.Top);
             gp.AddLine(menuBound.Right, menuBound.Top, menuBound.Left, menuBound.Top);
