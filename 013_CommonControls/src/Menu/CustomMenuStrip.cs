@@ -144,9 +144,15 @@ namespace CommonControls.Menu
         {
             base.OnItemAdded(e);
 
-            // Assumes every added item is a ToolStripMenuItem; any other item type makes the loop
-            // below throw.
+            // Only ToolStripMenuItem instances get a custom drop-down; other item types just resize
+            // the menu.
             ToolStripMenuItem currentItem = e.Item as ToolStripMenuItem;
+
+            if (currentItem == null)
+            {
+                this.ResetMenuSize();
+                return;
+            }
 
 
             CustomDropDown drop = new CustomDropDown(e.Item);
@@ -312,7 +318,7 @@ namespace CommonControls.Menu
         private void ResetMenuSize()
         {
             //重置菜单的大小，根据列表项的大小。
-            foreach (ToolStripMenuItem menuItem in this.Items)
+            foreach (ToolStripItem menuItem in this.Items)
             {
                 Size menuSize = TextRenderer.MeasureText(menuItem.Text, this.Font);
                 this.ItemWidth = Math.Max(menuSize.Width, this.ItemWidth);
