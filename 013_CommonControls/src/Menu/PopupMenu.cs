@@ -530,7 +530,7 @@ namespace CommonControls.Menu
                 return;
             // Each show resets the arrow to TopRight. The current item is cleared unless
             // RememberSelectedItem is set, so by default nothing is highlighted on opening.
-            m_ArrowLocation = ArrowLocation.TopRight;
+            this.ArrowLocation = ArrowLocation.TopRight;
 
             if (!m_RememberSelectItem)
             {
