@@ -200,9 +200,10 @@ namespace CommonControls.Panel
         /// </summary>
         private void RecalcHeight()
         {
-            Graphics g = CreateGraphics();
-
-            LabelDrawer.MessureDisplay(this, g, m_PresentationInfo);
+            using (Graphics g = CreateGraphics())
+            {
+                LabelDrawer.MessureDisplay(this, g, m_PresentationInfo);
+            }
             Height = m_PresentationInfo.ContentSize.Height;
         }
 
