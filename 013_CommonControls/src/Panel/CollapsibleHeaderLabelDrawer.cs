@@ -97,9 +97,9 @@ namespace CommonControls.Panel
 
             //展开符号          ---基本元素1
             Image expMark = headerExpanded ? ExpandedMark : CollapsedMark;
-            // label.Owner is used without a null check here, even though the lines above allow for
+            // A missing owner counts as enabled here, as the lines above allow for
             // a null owner.
-            if (!label.Owner.Enabled)
+            if (label.Owner != null && !label.Owner.Enabled)
             {
                 expMark = DisabledMark;
             }
@@ -178,7 +178,7 @@ namespace CommonControls.Panel
             }
 
             Image expMark = headerExpanded ? ExpandedMark : CollapsedMark;
-            if (!label.Owner.Enabled)
+            if (label.Owner != null && !label.Owner.Enabled)
             {
                 expMark = DisabledMark;
             }
@@ -200,7 +200,7 @@ namespace CommonControls.Panel
             }
 
             Brush textBrush = headerExpanded ? ExpandedTextBrush : CollapsedTextBrush;
-            if (!label.Owner.Enabled)
+            if (label.Owner != null && !label.Owner.Enabled)
             {
                 textBrush = DisabledTextBrush;
             }
