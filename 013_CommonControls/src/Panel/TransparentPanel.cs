@@ -142,6 +142,8 @@ namespace CommonControls.Panel
 				// handler.
 				e.Control.Enter += new EventHandler(this.OnSubControlEnter);
 				e.Control.MouseEnter += new EventHandler(this.OnSubControlEnter);
+				e.Control.Leave += new EventHandler(this.OnSubControlLeave);
+				e.Control.MouseLeave += new EventHandler(this.OnSubControlLeave);
 			}
 			base.OnControlAdded(e);
 		}
@@ -152,6 +154,8 @@ namespace CommonControls.Panel
 			{
 				e.Control.Enter -= new EventHandler(this.OnSubControlEnter);
 				e.Control.MouseEnter -= new EventHandler(this.OnSubControlEnter);
+				e.Control.Leave -= new EventHandler(this.OnSubControlLeave);
+				e.Control.MouseLeave -= new EventHandler(this.OnSubControlLeave);
 			}
 			base.OnControlRemoved(e);
 		}
@@ -164,6 +168,11 @@ namespace CommonControls.Panel
 		private void OnSubControlEnter(object sender, EventArgs e)
 		{
 			this.IsActive = true;
+		}
+
+		private void OnSubControlLeave(object sender, EventArgs e)
+		{
+			this.IsActive = false;
 		}
 	}
 }
