@@ -195,7 +195,7 @@ namespace CommonControls.Picture
         public void MouseDown(object sender, MouseEventArgs e)
         {
             // Nothing happens while the viewer disables its buttons, not even the cursor change.
-            if (!m_ParentViewer.OperationButtonsEnable)
+            if (!m_ParentViewer.OperationButtonsEnable || m_ElementInfo == null)
             {
                 return;
             }
@@ -203,7 +203,7 @@ namespace CommonControls.Picture
             switch (m_Type)
             {
                 case emType.RESET:
-                    // m_ElementInfo is dereferenced without a null check, unlike in Draw.
+                    // m_ElementInfo is known to be non-null here, as checked above.
                     m_ElementInfo.Reset();
                     m_ParentViewer.Invalidate();
                     break;
