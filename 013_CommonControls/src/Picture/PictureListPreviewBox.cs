@@ -280,9 +280,8 @@ namespace CommonControls.Picture
             // clears m_CurrentElement and returns no result, which the completion handler skips.
             if (mediaElement == null || mediaElement != m_MediaElementCollection[m_MediaElementCollectionIndex])
             {
-                // m_CurrentElement is written on the worker thread and read later by
-                // UpdateDisplayElement on the UI thread, where it decides SaveImageInfo and
-                // m_PreMediaElement.
+                // m_CurrentElement is written on the worker thread; UpdateDisplayElement uses the
+                // element carried in the result instead.
                 m_CurrentElement = null;
                 e.Result = null;
                 return;
@@ -566,7 +565,7 @@ namespace CommonControls.Picture
                     // The previous bitmap is disposed only when it came from the previous unedited
                     // element, so edited bitmaps and thumbnails owned by elements are not disposed
                     // here.
-                    if (m_CurrentBitmap != null && m_PreMediaElement != null && !(m_PreMediaElement as Image).IsEdited && m_PreMediaElement == m_CurrentBitmapParentElement)
+                    if (m_CurrentBitmap != null && m_PreMediaElement != null && !(m_PreMediaElement as Image).IsEdited && m_PreMediaElement == m_CurrentBitmapParentElement && m_CurrentBitmap != m_CurrentBitmapParentElement.Thumbnail)
                     {
                         m_CurrentBitmap.Dispose();
                         m_CurrentBitmap = null;
@@ -575,14 +574,14 @@ namespace CommonControls.Picture
                     m_CurrentBitmap = updateImage;
                     m_CurrentBitmapParentElement = parentElement;
                     m_PicturePreviewBox.Image = updateImage;
-                    // SaveImageInfo comes from m_CurrentElement, the element the worker last
-                    // accepted, not from parentElement.
-                    m_PicturePreviewBox.SaveImageInfo = (m_CurrentElement as Image).SaveImageInfo;
+                    // SaveImageInfo comes from parentElement, the element the loaded bitmap
+                    // belongs to.
+                    m_PicturePreviewBox.SaveImageInfo = (parentElement as Image).SaveImageInfo;
                     m_PicturePreviewBox.OperationButtonsEnable = m_OperationButtonsEnabled;
                 }
                 // Runs even when no bitmap arrived, so a failed load still counts as the element
                 // last previewed.
-                m_PreMediaElement = m_CurrentElement;
+                m_PreMediaElement = parentElement;
             }
         }
         /// <summary>
@@ -754,7 +753,13 @@ namespace CommonControls.Picture
         /// <param name="e">事件参数</param>
         private void m_PreviousPageButton_Click(object sender, EventArgs e)
         {
-            // The page buttons step through the media collection, not the image list.
+            // The page buttons step through the media collection, or the image list when no
+            // collection is set.
+            if (m_MediaElementCollection == null)
+            {
+                PreviousPicture();
+                return;
+            }
             PreviousElement();
         }
         /// <summary>
@@ -764,6 +769,11 @@ namespace CommonControls.Picture
         /// <param name="e">事件参数</param>
         private void m_NextPageButton_Click(object sender, EventArgs e)
         {
+            if (m_MediaElementCollection == null)
+            {
+                NextPicture();
+                return;
+            }
             NextElement();
         }
 
