@@ -696,7 +696,7 @@ namespace CommonControls.Picture
 
                 // A zero-sized image rectangle would divide by zero, so no offset is applied until
                 // the image has been laid out.
-                if (m_OccupiedRectangle.Width != 0 && m_OccupiedRectangle.Height != 0)
+                if (m_SaveImageInfo != null && m_OccupiedRectangle.Width != 0 && m_OccupiedRectangle.Height != 0)
                 {
                     // The offset is a fraction of the image size; for example moving 40 pixels
                     // across a 400 pixel wide image adds 0.1 to X.
