@@ -104,6 +104,7 @@ namespace CommonControls.PrintLayout
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             AdjustChildPosition();
         }
 
