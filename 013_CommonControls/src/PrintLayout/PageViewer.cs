@@ -315,9 +315,9 @@ namespace CommonControls.PrintLayout
 
             float widthScale = (float)this.m_MaxDisplaySizeInPixel.Width / (float)this.m_PageSizeInPixel.Width;
             float heightScale = (float)this.m_MaxDisplaySizeInPixel.Height / (float)this.m_PageSizeInPixel.Height;
-            // Takes the larger ratio, so the page fills the control in one dimension and may
-            // overflow the other; e.g. 800x600 for a 400x400 page gives max(2.0, 1.5) = 2.0.
-            this.m_DisplayScale = widthScale > heightScale ? widthScale : heightScale;
+            // Takes the smaller ratio, so the page fills the control in one dimension and fits
+            // within the other; e.g. 800x600 for a 400x400 page gives min(2.0, 1.5) = 1.5.
+            this.m_DisplayScale = widthScale < heightScale ? widthScale : heightScale;
             return true;
         }
 
@@ -326,6 +326,7 @@ namespace CommonControls.PrintLayout
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // The whole control size is the space available to the page.
             this.m_MaxDisplaySizeInPixel = this.Size;
             this.CalculateDispalyScale();
