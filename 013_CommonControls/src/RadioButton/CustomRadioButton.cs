@@ -241,11 +241,12 @@ namespace CommonControls.RadioButton
                 {
                     return;
                 }
-                // A style change resizes only when AutoSize is on. The repaint then comes from the
-                // size change.
+                // A style change resizes only when AutoSize is on. The control is then repainted
+                // in every case.
                 m_RadioButtonStyle = value;
                 // if auto resize is true, resize button.
                 AutoAdjustSize();
+                RefreshUI();
             }
         }
 
