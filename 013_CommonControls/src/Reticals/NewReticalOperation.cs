@@ -23,10 +23,10 @@ namespace CommonControls.Reticals
             RectangleF pictureBound = arguments.PictureBound;
 
             // Clamps the current point into the picture so the frame cannot be dragged outside it.
-            destMousePosition.X = Math.Max(pictureBound.Left, destMousePosition.X);
-            destMousePosition.X = Math.Min(pictureBound.Right, destMousePosition.X);
-            destMousePosition.Y = Math.Max(pictureBound.Top, destMousePosition.Y);
-            destMousePosition.Y = Math.Min(pictureBound.Bottom, destMousePosition.Y);
+            destMousePosition.X = Math.Max(pictureBound.Left * zoomRatio, destMousePosition.X);
+            destMousePosition.X = Math.Min(pictureBound.Right * zoomRatio, destMousePosition.X);
+            destMousePosition.Y = Math.Max(pictureBound.Top * zoomRatio, destMousePosition.Y);
+            destMousePosition.Y = Math.Min(pictureBound.Bottom * zoomRatio, destMousePosition.Y);
 
             PointF mouseDownPoint = arguments.MouseDownPoint;
 
