@@ -241,7 +241,7 @@ namespace CommonControls.ScanPreview
             get
             {
                 // This range check guards against an index left behind after the list changed
-                // without an index update, as happens when Image is set.
+                // without an index update.
                 if (SelectedIndex == -1 || SelectedIndex >= ScanFrameReticals.Count)
                 {
                     return null;
@@ -304,8 +304,7 @@ namespace CommonControls.ScanPreview
             }
             set
             {
-                // The frames are cleared without resetting SelectedIndex or raising
-                // FrameCountChanged.
+                // The frames are cleared, the selection is reset and FrameCountChanged is raised.
                 m_Image = value;
                 m_ScanFrameReticals.Clear();
 
@@ -313,6 +312,9 @@ namespace CommonControls.ScanPreview
                 // on it.
                 UpdateImageInfo();
                 ResetDisplaySettings();
+                SelectedIndex = -1;
+                RefreshCanRotate90Property();
+                FireFrameCountChanged();
                 RefreshUI();
             }
         }
@@ -698,6 +700,11 @@ namespace CommonControls.ScanPreview
             if (this.SelectedIndex == this.m_ScanFrameReticals.Count)
             {
                 this.SelectedIndex -= 1;
+            }
+            else
+            {
+                this.FireSelectedFrameChanged();
+                this.FireSelectedFrameAreaChanged();
             }
 
             this.FireFrameCountChanged();
