@@ -115,7 +115,7 @@ namespace CommonControls.Scroll
       // The box is at least one end diameter tall (10 pixels), so both of its rounded ends fit.
       scrollBoxRect.Height = Math.Max(ScrollBarEndDiameter, largeHeight);
 
-      int valueY = (int)Math.Round(scrollBar.Value * plotScale);
+      int valueY = (int)Math.Round((scrollBar.Value - scrollBar.Minimum) * plotScale);
       valueY = Math.Max(valueY, 0);
       // The box is clamped so it never runs past the bottom, even when the value is close to
       // Maximum.
