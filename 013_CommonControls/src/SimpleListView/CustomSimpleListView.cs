@@ -348,12 +348,12 @@ namespace CommonControls.SimpleListView
             int scrollVHeight = GetScrollBarSize(ScrollOrientation.VerticalScroll);
 
             //if the width greater than this width,show scrollbar 
-            if (maxHeight + scrollHWidth > Width)
+            if (maxWidth + scrollHWidth > Width)
             {
                 ShowHScrollBar = true;
                 SetScrollBarVisible(true, ScrollOrientation.HorizontalScroll);
 
-                SetScrollBarMaxValue(ScrollOrientation.HorizontalScroll, maxHeight);
+                SetScrollBarMaxValue(ScrollOrientation.HorizontalScroll, maxWidth);
             }
             else
             {
@@ -365,12 +365,12 @@ namespace CommonControls.SimpleListView
 
 
 
-            if (maxWidth + scrollVHeight > Height)
+            if (maxHeight + scrollVHeight > Height)
             {
                 ShowVScrollBar = true;
                 SetScrollBarVisible(true, ScrollOrientation.VerticalScroll);
 
-                SetScrollBarMaxValue(ScrollOrientation.VerticalScroll, maxWidth);
+                SetScrollBarMaxValue(ScrollOrientation.VerticalScroll, maxHeight);
             }
             else
             {
