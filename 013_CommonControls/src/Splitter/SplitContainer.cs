@@ -131,8 +131,11 @@ namespace CommonControls.Splitter
             // are also worked out for vertical.
             if (Orientation == Orientation.Horizontal)
             {
-                var gg = new Pen(m_SplitterShadowColor);
-                graphics.FillRectangle(gg.Brush, shawdowBounds);
+                using (var gg = new Pen(m_SplitterShadowColor))
+                using (var shadowBrush = gg.Brush)
+                {
+                    graphics.FillRectangle(shadowBrush, shawdowBounds);
+                }
             }
         }
 
@@ -191,7 +194,10 @@ namespace CommonControls.Splitter
             {
                 backBrush = new SolidBrush(colorStyle.Color1);
             }
-            graphics.FillRectangle(backBrush, rect);
+            using (backBrush)
+            {
+                graphics.FillRectangle(backBrush, rect);
+            }
         }
     }
 }
