@@ -926,6 +926,10 @@ namespace CommonControls
                 {
                     TabPages[TabPages.Count - 1].Visible = false;
                 }
+                else if (index > m_SelectedIndex && m_SelectedIndex >= 0 && m_SelectedIndex < TabPages.Count)
+                {
+                    TabPages[m_SelectedIndex].Visible = false;
+                }
 
                 m_SelectedIndex = -1;
                 SelectedIndex = 0;
