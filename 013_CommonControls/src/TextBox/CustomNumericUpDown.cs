@@ -235,6 +235,7 @@ namespace CommonControls.TextBox
             set
             {
                 m_MaxValue = value;
+                m_ValueTextBox.MaxLength = m_MaxValue.ToString().Length;
             }
         }
 
@@ -520,7 +521,7 @@ namespace CommonControls.TextBox
             m_ValueTextBox.BorderStyle = BorderStyle.None;
             m_ValueTextBox.ForeColor = GetTextColor();
             m_ValueTextBox.Location = new Point(m_VerticalTextOffSet,  m_HorizontalTextOffSet);
-            m_ValueTextBox.MaxLength = 2;
+            m_ValueTextBox.MaxLength = m_MaxValue.ToString().Length;
             m_ValueTextBox.TextAlign = HorizontalAlignment.Left;
 
             Controls.Add(m_ValueTextBox);
