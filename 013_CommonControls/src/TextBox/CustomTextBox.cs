@@ -768,7 +768,7 @@ namespace CommonControls.TextBox
 			switch (m_CharacterSet)
 			{
 				case CharacterSet.AllowableCharacters:
-					if (!m_AllowedCharacters.Contains(e.KeyChar) && e.KeyChar != 0x08)
+					if (!m_AllowedCharacters.Contains(e.KeyChar) && !char.IsControl(e.KeyChar))
 					{
 						if (RestrictInput != null)
 							RestrictInput(this, new EventArgs());
