@@ -53,9 +53,9 @@ namespace CommonControls.ThumbnailViewer
             if (item != null && item.Selected)
             {
                 // Ctrl-release on an item that was already selected passes it on so SelectItems
-                // can toggle it off. A plain release on the item just pressed keeps it alone. In
-                // every other case an empty list is passed, which clears the selection unless Ctrl
-                // is held.
+                // can toggle it off. A plain release on the item just pressed, or on an item that
+                // was already selected, keeps it alone. In every other case an empty list is
+                // passed, which clears the selection unless Ctrl is held.
                 if (ctrlKeyHold
                     &&
                     m_LastMouseDownSelection != item)
@@ -64,7 +64,7 @@ namespace CommonControls.ThumbnailViewer
                 }
                 else if (!ctrlKeyHold
                     &&
-                    m_LastMouseDownSelection == item)
+                    (m_LastMouseDownSelection == item || m_LastMouseDownSelection == null))
                 {
                     selectedItems.Add(item);
                 }
@@ -178,6 +178,11 @@ namespace CommonControls.ThumbnailViewer
                 return;
             }
 
+            if (items.Count == 0)
+            {
+                return;
+            }
+
             // Single-selection mode keeps only the last item and ignores Ctrl and Shift.
             if (!thumbnailView.EnableMultiSelection)
             {
@@ -193,10 +198,14 @@ namespace CommonControls.ThumbnailViewer
             {
                 // The range includes both ends and may run backwards. For example, with the anchor
                 // at 5 and the click at 2, the step is -1 and the loop stop is 1, so items 5, 4, 3
-                // and 2 are selected. If the anchor is missing from Items, IndexOf gives -1 and
-                // the range starts from there.
+                // and 2 are selected. If the anchor is missing from Items, the range starts from
+                // the clicked item.
                 var indexOfSelStartItem = thumbnailView.Items.IndexOf(thumbnailView.SelectionStartItem);
                 var indexOfCurItem = thumbnailView.Items.IndexOf(items[0]);
+                if (indexOfSelStartItem < 0)
+                {
+                    indexOfSelStartItem = indexOfCurItem;
+                }
                 var incDirection = indexOfSelStartItem != indexOfCurItem ?
                                         Math.Sign(indexOfCurItem - indexOfSelStartItem) :
                                         1;
