@@ -26,6 +26,7 @@ namespace CommonControls.ThumbnailViewer
     private volatile bool m_bIsLoading;
     private bool m_bIsSelecting = false;
     private readonly int HighResolutionScanThreshold = 1200;
+    private int[] m_VisibleItemRefCount;
     #endregion Fields
 
     #region Constructors (2)
@@ -37,6 +38,7 @@ namespace CommonControls.ThumbnailViewer
       this.Name = m_VisibleItem.Name;
       this.Available = m_VisibleItem.Available;
       m_VisibleItem.ThumbnailChanged += new EventHandler(m_VisibleItem_ThumbnailChanged);
+      m_VisibleItemRefCount = new int[] { 1 };
 
       // A thumbnail that already exists is treated as being at full scale, so the zoom ratio
       // starts at 1. Otherwise it stays 0 until CreateThumbnail sets it.
@@ -63,6 +65,8 @@ namespace CommonControls.ThumbnailViewer
     {
       m_VisibleItem = item.m_VisibleItem;
       this.ThumbnailLoaded = item.ThumbnailLoaded;
+      m_VisibleItemRefCount = item.m_VisibleItemRefCount;
+      System.Threading.Interlocked.Increment(ref m_VisibleItemRefCount[0]);
     }
 
     #endregion Constructors
@@ -344,9 +348,12 @@ namespace CommonControls.ThumbnailViewer
       // bug 73850
       if (tempVisibleItem != null)
       {
-        // This item owns the visible item and disposes it, so clones made from it share an
-        // instance that is now disposed.
-        tempVisibleItem.Dispose();
+        // The visible item is shared with clones, so it is disposed only when the last of them
+        // is disposed.
+        if (System.Threading.Interlocked.Decrement(ref m_VisibleItemRefCount[0]) == 0)
+        {
+          tempVisibleItem.Dispose();
+        }
         tempVisibleItem = null;
       }
 
