@@ -38,6 +38,10 @@ namespace CommonControls.ThumbnailViewer
                 // step is forced to 1 when both are the same item.
                 int start = thumbnailView.Items.IndexOf (thumbnailView.SelectionStartItem);
                 int end = thumbnailView.Items.IndexOf (item);
+                if (start < 0)
+                {
+                    start = end;
+                }
                 int i = Math.Sign (end - start);
                 i = i == 0 ? 1 : i;
                 // The end is moved one step past the target so that the loop includes the clicked
