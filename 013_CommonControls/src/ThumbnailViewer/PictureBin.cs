@@ -347,7 +347,7 @@ namespace CommonControls.ThumbnailViewer
                 {
                     // When there is no room above, the popup is moved down so that its top sits
                     // one cursor height below the pointer.
-                    hoverPopUpLocation.Y += (-m_ImagePopupForm.Height + Cursor.Size.Height);
+                    hoverPopUpLocation.Y += (m_ImagePopupForm.Height + Cursor.Size.Height);
                 }
 
                 if (m_ImagePopupForm.Bottom > screenWorkingArea.Bottom)
