@@ -268,7 +268,9 @@ namespace CommonControls.ThumbnailViewer
                 }
             }
 
+            lock (this.SyncRoot)
             {
+                cloneItems.RemoveAll(this.m_InnerList.Contains);
                 // Handlers see only the filtered items. If nothing is new, no event is raised and
                 // nothing is cancelled.
                 fireCancelled = this.FireItemsAddingEvent(cloneItems);
@@ -283,7 +285,7 @@ namespace CommonControls.ThumbnailViewer
                     //设置成员项
                     if (this.m_Owner != null)
                     {
-                        foreach (var item in items)
+                        foreach (var item in cloneItems)
                         {
                             item.Owner = this.m_Owner;
                         }
@@ -665,6 +667,11 @@ namespace CommonControls.ThumbnailViewer
 
                 this.m_InnerList.RemoveAt(index);
 
+                if (this.m_Owner != null)
+                {
+                    removedItem.Owner = null;
+                }
+
                 FireItemsRemovedEvent(removedItem);
             }
         }
@@ -699,7 +706,8 @@ namespace CommonControls.ThumbnailViewer
                     // Each item sitting before index moves the target down by one once it is
                     // removed. Example: [A,B,C,D] with Move(3, [A]) takes A from position 0, so
                     // index becomes 2 and the result is [B,C,A,D].
-                    if (this.m_InnerList.IndexOf(item) < index)
+                    int oldIndex = this.m_InnerList.IndexOf(item);
+                    if (oldIndex >= 0 && oldIndex < index)
                     {
                         index--;
                     }
@@ -775,11 +783,14 @@ namespace CommonControls.ThumbnailViewer
             // rather than ItemEquals. Returns an empty list when nothing matches.
             var items = new System.Collections.Generic.List<ThumbnailItem>();
 
-            foreach (var item in this.m_InnerList)
+            lock (this.SyncRoot)
             {
-                if (item.Item == innerData)
+                foreach (var item in this.m_InnerList)
                 {
-                    items.Add(item);
+                    if (item.Item == innerData)
+                    {
+                        items.Add(item);
+                    }
                 }
             }
 
