@@ -90,6 +90,9 @@ namespace CommonControls.ThumbnailViewer
     /// </summary>
     public void Stop() 
     {
+      // release a paused worker so it can observe the cancellation request
+      m_PauseEvent.Set();
+
       if(m_LoaderWorker != null)
       {
         // Sent cancelling request to the background thread, if any
@@ -183,8 +186,8 @@ namespace CommonControls.ThumbnailViewer
     }
 
     /// <summary>
-    /// Only items with a loaded thumbnail are removed from the set. Other removed entries stay in
-    /// it, and that can keep its count from matching the owner's.
+    /// Every removed item that is in the set is taken out of it, so its count can still match the
+    /// owner's.
     /// </summary>
     private void Items_ItemsRemoved(object sender, ItemsEventArgs e)
     {
@@ -197,7 +200,7 @@ namespace CommonControls.ThumbnailViewer
       { 
         foreach(ThumbnailItem item in e.Items)
         {
-          if(item != null && item.ThumbnailLoaded && m_LoadedItemList.Contains(item))
+          if(item != null && m_LoadedItemList.Contains(item))
           {
             m_LoadedItemList.Remove(item);
           }
@@ -274,7 +277,10 @@ namespace CommonControls.ThumbnailViewer
             }
           }
 
-          m_LoadedItemList[item] = 0;  // mark it as loaded.
+          lock(m_ObjectLock)
+          {
+            m_LoadedItemList[item] = 0;  // mark it as loaded.
+          }
 
           // Test if we're supposed to pause           
           m_PauseEvent.WaitOne();
