@@ -336,14 +336,13 @@ namespace CommonControls.ThumbnailViewer
             // refresh again.
             UnsubscribeScrollBarEvents();
             {
-                // Value is set before Maximum. A value above the old Maximum can fail or be
-                // clamped.
-                m_ScrollBar.Value = PresentationInfo.ScrollPosition.Y;
+                // Maximum is set before Value, so a value above the old Maximum stays in range.
                 m_ScrollBar.Maximum = PresentationInfo.ThumbnailDisplayRegionSize.Height;
+                m_ScrollBar.Value = PresentationInfo.ScrollPosition.Y;
 
-                // The bar is shown only when the content is taller than the control. This can
-                // override ShowScrollBar.
-                var visible = (PresentationInfo.ThumbnailDisplayRegionSize.Height > Height);
+                // The bar is shown only when the content is taller than the control and
+                // ShowScrollBar is set.
+                var visible = m_ShowScrollBar && (PresentationInfo.ThumbnailDisplayRegionSize.Height > Height);
                 if (m_ScrollBar.Visible != visible)
                 {
                     m_ScrollBar.Visible = visible;
