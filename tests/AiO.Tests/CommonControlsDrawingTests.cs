@@ -183,6 +183,20 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void VerticallyEquidistantViewStacksEveryItemInItsOwnRow()
+        {
+            // Like the video list: wide enough for two columns, yet one item per row.
+            ThumbnailView view = new ThumbnailView { IsVerticalEquiDistant = true, Size = new Size(400, 300) };
+            view.Items.AddRange(new List<ThumbnailItem> { new ColourItem("a"), new ColourItem("b"), new ColourItem("c") });
+            using (Bitmap bitmap = new Bitmap(400, 300))
+            {
+                view.DrawToBitmap(bitmap, new Rectangle(0, 0, 400, 300));
+            }
+
+            Assert.Equal(3, view.PresentationInfo.ThumbnailItemMatrix.Length);
+        }
+
+        [Fact]
         public void ZoomPopupClosesOnAClickIntoAnotherWindow()
         {
             // No window manager, no deactivation: a click elsewhere in the program closes it.

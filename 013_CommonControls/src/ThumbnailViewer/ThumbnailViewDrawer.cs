@@ -66,6 +66,11 @@ namespace CommonControls.ThumbnailViewer
 			// The spacing is added once to the free width because n columns need only n-1 gaps.
 			// Example: width 500, margins 20, item 100, gap 10 gives (500-20+10)/110 = 4 columns.
 			int columns = (displayRegionWidth - displayMargin.Horizontal +distance.Width) / (thumbnailItemAreaWidth.Width + distance.Width);
+			// A vertically equidistant view stacks every item in a single column.
+			if (thumbnailView is ThumbnailView && (thumbnailView as ThumbnailView).IsVerticalEquiDistant)
+			{
+				columns = 1;
+			}
 			// Ceiling division, so 9 items in 4 columns give 3 rows.
 			int rows = (thumbnailView.Items.Count + columns -1) / columns;
 			thumbnailViewPresentationInfo.ThumbnailItemMatrix = new ThumbnailItem[rows][];
