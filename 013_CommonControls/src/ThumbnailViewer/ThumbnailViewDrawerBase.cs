@@ -321,7 +321,7 @@ namespace CommonControls.ThumbnailViewer {
                         graphics.SmoothingMode = oldMode;
                     }
 
-                    if (thumbnailView.ShowThumbnailReflection && thumbnailView.ReflectionHeight != 0) {
+                    if (thumbnailView.ShowThumbnailReflection && thumbnailView.ReflectionHeight != 0 && thumbnail != null) {
                         Image reflectionImage = this.GetReflectionImage(
                             thumbnail,
                             thumbnailView.ReflectionHeight,
@@ -334,6 +334,7 @@ namespace CommonControls.ThumbnailViewer {
                             itemPresentationInfo.ThumbnailReflectionRectangle.Width = thumbnailRect.Width;
                             itemPresentationInfo.ThumbnailReflectionRectangle.Height = reflectionImage.Height;
                             graphics.DrawImage(reflectionImage, itemPresentationInfo.ThumbnailReflectionRectangle);
+                            reflectionImage.Dispose();
                         }
                     }
                     if (thumbnailView.ShowCheckMark && thumbnailView.CheckMarkImage != null && thumbnailItem.Checked) {
@@ -533,6 +534,7 @@ namespace CommonControls.ThumbnailViewer {
 
             graphics.Save();
             graphics.Dispose();
+            reflectionSrc.Dispose();
 
             return reflection;
         }
