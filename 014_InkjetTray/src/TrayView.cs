@@ -390,6 +390,27 @@ namespace Inkjet.Tray
             {
                 return;
             }
+            // On remove, the handler is detached from each listed element only.
+            if (!isAdd)
+            {
+                for (int i = 0; i < items.Count; i++)
+                {
+                    MediaElement removed = items[i] as MediaElement;
+                    if (removed == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        removed.PropertyChanged -= ThumbnailItem_PropertyChanged;
+                    }
+                    catch (Exception ex)
+                    {
+                        Logging.LoggerManager.Write(ex, Logging.Category.Information, this);
+                    }
+                }
+                return;
+            }
             // On add, only listed elements still in the tray get a handler. The handler needs a
             // cache entry for the element; with none, it throws KeyNotFoundException.
             foreach (MediaElement element in m_TrayViewPresentationModel.MediaElementTray.MediaElements)
@@ -401,19 +422,6 @@ namespace Inkjet.Tray
                         if (isAdd)
                         {
                             element.PropertyChanged += new PropertyChangedEventHandler(ThumbnailItem_PropertyChanged);
-                        }
-                    }
-                    // On remove, the handler is detached from every tray element once for each
-                    // listed item, not only from the matching ones.
-                    if (!isAdd)
-                    {
-                        try
-                        {
-                            element.PropertyChanged -= ThumbnailItem_PropertyChanged;
-                        }
-                        catch (Exception ex)
-                        {
-                            Logging.LoggerManager.Write(ex, Logging.Category.Information, this);
                         }
                     }
                 }
@@ -532,10 +540,17 @@ namespace Inkjet.Tray
         private void RemoveSelectedItems()
         {
             DialogResult dialogResult = DialogResult.Yes;
-            // Only the single SelectedMediaElement is checked for edits. Other selected edited
-            // pictures are removed without asking.
-            if (m_TrayViewPresentationModel.MediaElementTray.DirtyMediaElements.Contains(
-                m_TrayViewPresentationModel.MediaElementTray.SelectedMediaElement))
+            // Every selected element is checked for edits; one edited picture is enough to ask.
+            bool hasDirty = false;
+            foreach (MediaElement element in m_TrayViewPresentationModel.MediaElementTray.SelectedMediaElements)
+            {
+                if (m_TrayViewPresentationModel.MediaElementTray.DirtyMediaElements.Contains(element))
+                {
+                    hasDirty = true;
+                    break;
+                }
+            }
+            if (hasDirty)
             {
                 dialogResult = MessageForm.Show(this, Properties.Resources.RemoveEditedPictureConfirm, "<<ProductName>>", MessageBoxButtons.YesNo);
             }
@@ -1206,10 +1221,15 @@ namespace Inkjet.Tray
             int timeUnit = AutoScrollNormalTimeUnit;
             while (!m_ScrollNextWorker.CancellationPending)
             {
-                m_PictureTrayThumbnailViewer.ScrollToNext();
+                bool atEnd = false;
+                this.Invoke(new MethodInvoker(delegate
+                {
+                    m_PictureTrayThumbnailViewer.ScrollToNext();
+                    atEnd = m_PictureTrayThumbnailViewer.ScrollPosition.X == m_PictureTrayThumbnailViewer.MaxScrollPosition;
+                }));
                 // Stops the loop once the viewer reports the last position, so holding the button
                 // at the end does not keep the worker spinning.
-                if (m_PictureTrayThumbnailViewer.ScrollPosition.X == m_PictureTrayThumbnailViewer.MaxScrollPosition)
+                if (atEnd)
                 {
                     break;
                 }
@@ -1258,8 +1278,13 @@ namespace Inkjet.Tray
             int timeUnit = AutoScrollNormalTimeUnit;
             while (!m_ScrollPreviousWorker.CancellationPending)
             {
-                m_PictureTrayThumbnailViewer.ScrollToPrevious();
-                if (m_PictureTrayThumbnailViewer.ScrollPosition.X == m_PictureTrayThumbnailViewer.MinScrollPosition)
+                bool atStart = false;
+                this.Invoke(new MethodInvoker(delegate
+                {
+                    m_PictureTrayThumbnailViewer.ScrollToPrevious();
+                    atStart = m_PictureTrayThumbnailViewer.ScrollPosition.X == m_PictureTrayThumbnailViewer.MinScrollPosition;
+                }));
+                if (atStart)
                 {
                     break;
                 }

@@ -85,6 +85,54 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// Remove selected asks first when an edited picture is among the selected ones, also
+        /// when it is not the first of them; answering No keeps them all.
+        /// </summary>
+        [Fact]
+        public void TrayRemoveSelectedAsksFirstWhenAnySelectedPictureIsEdited()
+        {
+            var shell = new CoreShell();
+            shell.Run();
+            IMediaElementTray tray = ServiceLocator.Current.GetService<IMediaElementTray>();
+            MediaElement a = Element("a.jpg"), b = Element("b.jpg");
+            int asked = 0;
+            UiThread.Run(() =>
+            {
+                tray.RemoveAll();
+                var view = new TrayView();
+                view.SetModel(new TrayViewPresentationModel(tray, SourceMediaType.ImageSource));
+                view.Initial();
+                tray.MultiSelect = true;
+                tray.AddRange(new[] { a, b });
+                tray.Select(a);
+                tray.Select(b);
+                tray.Dirty(b);
+                var answer = new Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (CommonControls.Forms.MessageForm open in Application.OpenForms.OfType<CommonControls.Forms.MessageForm>().ToList())
+                    {
+                        asked++;
+                        open.DialogResult = DialogResult.No;
+                    }
+                };
+                answer.Start();
+                try
+                {
+                    typeof(TrayView).GetMethod("m_RemoveSelectedItem_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { view, System.EventArgs.Empty });
+                }
+                finally
+                {
+                    answer.Dispose();
+                    view.Dispose();
+                }
+            });
+
+            Assert.Equal(1, asked);
+            Assert.Equal(new[] { a, b }, tray.MediaElements.ToArray());
+        }
+
+        /// <summary>
         /// Starts the shell with the packages of the program's own appCore section.
         /// </summary>
         private static HomeShell StartHomeCenter()
