@@ -19,8 +19,7 @@ namespace Inkjet.Editing.Filters
                 case PixelFormat.Format16bppGrayScale:
                     return 1;
                
-				// Any other format counts as 3 components. ConvertTo1BppIndexed relies on this to
-				// step through the bytes of a pixel.
+				// Any other format counts as 3 components.
 				default: // PixelFormat.Format16bppRgb555, PixelFormat.Format16bppRgb565, PixelFormat.Format24bppRgb, PixelFormat.Format32bppPargb, PixelFormat.Format48bppRgb:
                     return 3;
             }
@@ -168,8 +167,8 @@ namespace Inkjet.Editing.Filters
                 if ( bitmap.HorizontalResolution > 0 )
                     result.SetResolution( bitmap.HorizontalResolution, bitmap.VerticalResolution );
 
-                // 8bpp indexed sources are not drawn, so the result stays a blank 24bpp bitmap.
-                if ( ( bitmap.PixelFormat != PixelFormat.Format8bppIndexed ) && ( bitmap.PixelFormat != PixelFormat.Format1bppIndexed ) )
+                // The source is drawn onto the 24bpp bitmap, which also expands indexed palettes.
+                if ( bitmap.PixelFormat != PixelFormat.Format1bppIndexed )
                 {
                     Graphics g = Graphics.FromImage( result );
                     g.DrawImageUnscaled( bitmap, new Point() );
@@ -183,19 +182,18 @@ namespace Inkjet.Editing.Filters
         public static Bitmap ConvertTo1BppIndexed( Bitmap bitmap )
         {
             Rectangle rect = new Rectangle( 0, 0, bitmap.Width, bitmap.Height );
-            BitmapData src = bitmap.LockBits( rect, ImageLockMode.ReadOnly, bitmap.PixelFormat );
+            BitmapData src = bitmap.LockBits( rect, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb );
 
             Bitmap result = new Bitmap( bitmap.Width, bitmap.Height, PixelFormat.Format1bppIndexed );
             BitmapData dest = result.LockBits( rect, ImageLockMode.ReadWrite, PixelFormat.Format1bppIndexed );
 
-            int components = ComponentsPerPixel( bitmap );
+            int components = Image.GetPixelFormatSize( src.PixelFormat ) / 8;
             for ( int y = 0; y < bitmap.Height; y++ )
             {
                 for ( int x = 0; x < bitmap.Width; x++ )
                 {
                     int i = y * src.Stride + x * components;
-                    // Reads BGR order at the component offset. Single-component formats would read
-                    // past the pixel.
+                    // Reads BGR order at the byte offset of the pixel in the 24bpp view.
                     Color c = Color.FromArgb( Marshal.ReadByte( src.Scan0, i + 2 ), Marshal.ReadByte( src.Scan0, i + 1 ), Marshal.ReadByte( src.Scan0, i ) );
 
                     // A fresh 1bpp bitmap starts at index 0, so only bright pixels need to be set.
