@@ -189,6 +189,7 @@ namespace Inkjet.Editing.MIVONO
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -233,6 +234,7 @@ namespace Inkjet.Editing.MIVONO
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
