@@ -195,6 +195,14 @@ namespace Inkjet.Editing
 
                     for (int i = s.Length - 1; i >= 0; i--)
                     {
+                        // Reaching a row's last-character index moves back up one row.
+                        if (rowList != null && rowIndex >=0 && i == rowList[rowIndex])
+                        {
+                            x = -layoutRectangle.X;
+                            y -= font.Height;
+                            rowIndex--;
+                        }
+
                         g.DrawString(s.Substring(i, 1), font, brush, x, y, format);
                      
                         char theChar = s[i];
@@ -216,13 +224,6 @@ namespace Inkjet.Editing
                             caretPosition.Y = y;
                         }
 
-                        // Reaching a row's last-character index moves back up one row.
-                        if (rowList != null && rowIndex >=0 && i == rowList[rowIndex])
-                        {
-                            x = -layoutRectangle.X;
-                            y -= font.Height;                          
-                            rowIndex--;
-                        }
                     }
                     break;
                 #endregion Align
