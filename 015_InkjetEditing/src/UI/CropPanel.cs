@@ -788,25 +788,24 @@ namespace Inkjet.Editing.UI
 		/// </summary>
 		protected void AdjustVertex()
 		{
-			// Corners use half the control's size, not the frame's, with integer division, rotated
-			// about the frame centre.
+			// Corners use half the frame's size, rotated about the frame centre.
 			this.m_CropBounds.LeftTop = AxisUtility.UndoPointTransform(
-				new PointF(-this.Width / 2, -this.Height / 2),
+				new PointF(-this.m_CropBounds.Width / 2, -this.m_CropBounds.Height / 2),
 				this.m_CropBounds.OriginalPosition,
 				this.RotateAngle);
 
 			this.m_CropBounds.RightTop = AxisUtility.UndoPointTransform(
-				new PointF(this.Width / 2, -this.Height / 2),
+				new PointF(this.m_CropBounds.Width / 2, -this.m_CropBounds.Height / 2),
 				this.m_CropBounds.OriginalPosition,
 				this.RotateAngle);
 
 			this.m_CropBounds.LeftBottom = AxisUtility.UndoPointTransform(
-				new PointF(-this.Width / 2, this.Height / 2),
+				new PointF(-this.m_CropBounds.Width / 2, this.m_CropBounds.Height / 2),
 				this.m_CropBounds.OriginalPosition,
 				this.RotateAngle);
 
 			this.m_CropBounds.RightBottom = AxisUtility.UndoPointTransform(
-				new PointF(this.Width / 2, this.Height / 2),
+				new PointF(this.m_CropBounds.Width / 2, this.m_CropBounds.Height / 2),
 				this.m_CropBounds.OriginalPosition,
 				this.RotateAngle);
 		}
