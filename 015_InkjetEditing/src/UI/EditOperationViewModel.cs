@@ -767,8 +767,7 @@ namespace Inkjet.Editing.UI
             m_SuspendPropertyChangeEditing = true;
             SuspendOperation = true;
 
-            // Unlike the effects reset, there is no catch here. An exception still clears the
-            // flags but is not logged and escapes the worker thread.
+            // As in the effects reset, an exception is logged and the flags are still cleared.
             try
             {
                 this.EditData.VelnetoPerfectTouch = false;
@@ -801,6 +800,10 @@ namespace Inkjet.Editing.UI
                 // Set explicitly because UpdateResetableProperties also runs during the zeroing
                 // and could have run before the last field was cleared.
                 IsAdjustmentsResetable = false;
+            }
+            catch (Exception ex)
+            {
+                LoggerManager.Write(ex.ToString(), Inkjet.Diagnostics.Logging.LogLevel.Error, LogCategory.Exception, this);
             }
             finally
             {
@@ -868,6 +871,7 @@ namespace Inkjet.Editing.UI
             // reset their layout, because the image dimensions swap.
             RotationFilter node = new RotationFilter(-90);
             m_EditDocument.Apply(node);
+            IsCropUndoable = false;
 
             FireImageEditedEvent(true);
         }
@@ -876,6 +880,7 @@ namespace Inkjet.Editing.UI
         {
             RotationFilter node = new RotationFilter(90);
             m_EditDocument.Apply(node);
+            IsCropUndoable = false;
 
             FireImageEditedEvent(true);
         }
