@@ -618,8 +618,8 @@ namespace Inkjet.Editing.UI
             base.OnMouseUp(e);
             this.TextBoxContainerList.RemoveAll(IsEmpty);
             this.Invalidate();
-            // Capture is set again because the base mouse-up handling may release it.
-            this.Capture = true;
+            // Capture is released because the press that set it has ended.
+            this.Capture = false;
 
         }
 
@@ -725,7 +725,7 @@ namespace Inkjet.Editing.UI
 
                         // The previous per-box font is disposed before it is replaced with one
                         // built from the chosen box's stored style.
-                        if (m_CurrentTextFont != null)
+                        if (m_CurrentTextFont != null && !ReferenceEquals(m_CurrentTextFont, this.DefaultTextBoxFont))
                         {
                             m_CurrentTextFont.Dispose();
                         }
