@@ -404,10 +404,9 @@ namespace Inkjet.Editing
 
             // When anamorphic resizing makes the boundary too small, the node would disappear, so the
             // minimum size of the bound is enforced here.
-            if (tempBounds.Width - bounds.Width < 0)//if we are trying to shrink
+            if (tempBounds.Width - bounds.Width < 0 || tempBounds.Height - bounds.Height < 0)//if we are trying to shrink
             {
-                // The minimum size is only enforced when the width shrinks. Height-only shrinking
-                // never reaches this check.
+                // The minimum size is enforced when either the width or the height shrinks.
                 if (tempBounds.Width < bounds.ActualMinSize.Width || tempBounds.Height < bounds.ActualMinSize.Height)
                 {
                     return false;
@@ -473,7 +472,7 @@ namespace Inkjet.Editing
                             verticalChange = tempChange;
                         }
                         tempBounds = DoResize(bounds, horizontalChange, verticalChange, direction);
-                        if ((tempChange == shrinkSmall && hOrV == -1) || (tempChange == shrinkBig && hOrV == 1 && !CheckBoundary(tempBounds)))
+                        if ((tempChange == shrinkSmall && hOrV == -1 && !CheckBoundary(tempBounds)) || (tempChange == shrinkBig && hOrV == 1 && !CheckBoundary(tempBounds)))
                         {
                             tempChange += hOrV;
                             if (tempChange < shrinkSmall || tempChange > shrinkBig)
