@@ -203,7 +203,7 @@ namespace Velneto.IrisFX
 		}
 
 		/// <summary>
-		/// Unlike CreatePDF, the native return code is ignored: true means only that no managed
+		/// As in CreatePDF, true only when Tiff2Rtf returns zero and no managed
 		/// exception was raised.
 		/// </summary>
 		private bool CreateRTF(ArrayList fileList,string outputFile,IrisFXDefs.PdfQuality pdfQuality, IrisFXDefs.PdfLanguages language, bool doOCR)
@@ -263,7 +263,7 @@ namespace Velneto.IrisFX
 				Console.WriteLine("\nException in Tiff2RTF: {0}", e);
 				return false;
 			}
-			return true;
+			return (retVal == 0);
 		}
 
 		/// <summary>
