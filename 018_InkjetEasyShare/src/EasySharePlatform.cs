@@ -220,7 +220,7 @@ namespace Inkjet.EasyShare
                 else
                 {
                     // Create a new album if a name was specified.
-                    if (albumName.Length < 1)
+                    if (string.IsNullOrEmpty(albumName))
                     {
                         // use the name of the last album by default.
                         album = MyCollection.LastAcquired;
