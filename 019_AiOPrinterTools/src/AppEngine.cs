@@ -7,6 +7,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters;
+using System.Security.Principal;
 
 using Inkjet.Core;
 using Inkjet.Core.Regions;
@@ -277,8 +278,8 @@ namespace AiOPrinterTools
             IDictionary props = new Hashtable();
             props["name"] = ServiceChannelName;
             props["portName"] = ServiceChannelName;
-            props["authorizedGroup"] = Inkjet.Localization.Localization.GetEveryoneValueForMachine();
-            props["exclusiveAddressUse"] = false;
+            props["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
+            props["exclusiveAddressUse"] = true;
 
             BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
