@@ -180,7 +180,7 @@ namespace AiOPrinterTools
             try
             {
                 // Opening HKLM for write needs admin rights. Without them the exception is logged
-                // and the dialog still closes with OK.
+                // and the dialog stays open.
                 using (var rk = Registry.LocalMachine.OpenSubKey(Check4UpdateKey,true))
                 {
                     if (rk == null)
@@ -197,6 +197,7 @@ namespace AiOPrinterTools
             catch (Exception ex)
             {
                 LoggerManager.Write(ex, LogLevel.Error, this);
+                return;
             }
 
 
@@ -221,8 +222,8 @@ namespace AiOPrinterTools
             }
 
 
-            // OK is reported even when a write failed inside a catch, so callers cannot tell
-            // whether the values were saved.
+            // OK is reported even when the firmware write failed inside its catch, so callers
+            // cannot tell whether that value was saved.
             DialogResult = DialogResult.OK;
             Close();
         }
