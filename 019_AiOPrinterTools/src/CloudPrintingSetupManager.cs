@@ -107,7 +107,7 @@ namespace AiOPrinterTools
 
             // The loop repeats the check after each prompt, but OK and Cancel both break out, so
             // it runs at most once while the main form exists. Without the main form, the
-            // connection type never changes, so the loop never ends.
+            // connection type never changes, so the loop stops at once.
             while (returnTouse)
             {
                 Control mainfrom = ServiceLocator.Current.GetService<Control>("MainForm");
@@ -121,6 +121,10 @@ namespace AiOPrinterTools
                     {
                         break;
                     }
+                }
+                else
+                {
+                    break;
                 }
                 returnTouse = !IsPrinterConnectedToNetwork(connectionType);
             }
@@ -529,13 +533,13 @@ namespace AiOPrinterTools
         /// </summary>
         private bool IsFWUpdateAvailable(String printerName)
         {
-            IAiOSDK aiOSDK = SDKService.SelectUsingPrinterName(printerName);
-            CheckSDKVersion(aiOSDK);            
-            // This runs outside the try block, so an exception from SelectPrinter reaches the
-            // caller.
-            aiOSDK.SelectPrinter(printerName);
             try
             {
+                IAiOSDK aiOSDK = SDKService.SelectUsingPrinterName(printerName);
+                CheckSDKVersion(aiOSDK);            
+                // This runs inside the try block, so an exception from SelectPrinter is logged
+                // and gives false.
+                aiOSDK.SelectPrinter(printerName);
                 PrinterFWInfos fwInfos = null;
                 if ((m_PrinterFWInfos != null))
                 {
