@@ -366,7 +366,7 @@ namespace AiOPrinterTools
 
         private void ContainerForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            var workbench = ServiceLocator.Current.GetAllServices<IWorkBench>() as IWorkBench;
+            var workbench = ServiceLocator.Current.GetService<IWorkBench>();
             // A workflow that refuses to end keeps the window open.
             if (workbench != null && !workbench.EndAllWorkflows())
             {
