@@ -258,7 +258,8 @@ namespace AiOPrinterTools
                 content,
                 caption,
                 MessageBoxButtons.OK,
-                MessageFormDefaultButton.Default);
+                MessageFormDefaultButton.Default,
+                icon);
         }
 
         /// <summary>
@@ -520,6 +521,11 @@ namespace AiOPrinterTools
                 m_MessageBoxButtons = messageBoxButtons,
                 TopMost = isTopMost
             };
+
+            if (icon != null)
+            {
+                form.Icon = icon;
+            }
 
             form.SetButtonPanelVisible();
             form.SetDefaultButton();
