@@ -144,8 +144,8 @@ namespace AiOPrinterTools
                     mutexAppInstance.SetAccessControl(ms);
                     Trace.WriteLine("Updated mutex security.");
                     mutexAppInstance = Mutex.OpenExisting(mutexName);
-                    // Calls ReleaseMutex on a handle this thread has not waited on.
-                    mutexAppInstance.ReleaseMutex();
+                    // This thread does not own the mutex, so the handle is only closed here.
+                    mutexAppInstance.Close();
                 }
                 catch (UnauthorizedAccessException x)
                 {
