@@ -291,8 +291,8 @@ namespace AiOPrinterTools
         private void DoNavigateButtonAction(Button button)
         {
             // The check and the set happen under one lock, so a second click that arrives while an
-            // action is running returns here and is ignored. The flag is cleared again only after
-            // DoActionWithNoWorkflow returns.
+            // action is running returns here and is ignored. The flag is cleared again when this
+            // method leaves, whether or not an action ran.
             lock (m_ObjectLock)
             {
                 if (SuspendNavigateAction)
@@ -303,14 +303,20 @@ namespace AiOPrinterTools
                 SuspendNavigateAction = true;
             }
 
-            var action = button.Tag as CustomAction;
-            if (action == null)
+            try
             {
-                return;
-            }
+                var action = button.Tag as CustomAction;
+                if (action == null)
+                {
+                    return;
+                }
 
-            action.DoActionWithNoWorkflow();
-            SuspendNavigateAction = false;
+                action.DoActionWithNoWorkflow();
+            }
+            finally
+            {
+                SuspendNavigateAction = false;
+            }
         }
 
         private void RefreshConnectionState()
