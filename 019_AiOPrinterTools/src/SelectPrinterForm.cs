@@ -312,7 +312,8 @@ namespace AiOPrinterTools
             {
                 // Items are matched by the printer instance stored in Tag, not by name.
                 ListViewItem listViewItem = GetListViewItem(printer);
-                UpdateListViewItem(listViewItem, printer);
+                if (listViewItem != null)
+                    UpdateListViewItem(listViewItem, printer);
             }
         }
 
@@ -325,7 +326,8 @@ namespace AiOPrinterTools
             foreach (AiOPrinter printer in args.Printers)
             {
                 ListViewItem listViewItem = GetListViewItem(printer);
-                UpdateListViewItem(listViewItem, printer);
+                if (listViewItem != null)
+                    UpdateListViewItem(listViewItem, printer);
             }
         }
 
