@@ -181,6 +181,17 @@ namespace AiOPrinterTools
                 while (!uploadProcess.HasExited)
                 {
                     Thread.Sleep(400);
+                    if (this.m_UploadWorker.CancellationPending)
+                    {
+                        if (!uploadProcess.HasExited)
+                        {
+                            uploadProcess.Kill();
+                        }
+
+                        e.Cancel = true;
+                        return;
+                    }
+
                     this.AdvanceProgress(5);
                 }
 
