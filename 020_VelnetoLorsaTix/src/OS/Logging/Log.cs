@@ -212,8 +212,8 @@ namespace Velneto.LorsaTix.OS.Logging
 			else
 			{ // Check filters
 				blLogMessage = false;
-				string strCurrentNamespaceLower = strNameSpace.ToLowerInvariant();
-				string strCurrentNamespaceClassLower = strNameSpace.ToLowerInvariant() + "." + strClass.ToLowerInvariant();
+				string strCurrentNamespaceLower = (strNameSpace ?? "").ToLowerInvariant();
+				string strCurrentNamespaceClassLower = strCurrentNamespaceLower + "." + strClass.ToLowerInvariant();
 
 				try
 				{
@@ -280,7 +280,11 @@ namespace Velneto.LorsaTix.OS.Logging
 
 					// The writer is closed but not set to null; nothing more is written because
 					// ms_blHopeless is checked before any write.
-					ms_streamwriter.Close();
+					try
+					{
+						ms_streamwriter.Close();
+					}
+					catch{}
 					return;
 				}
 			}
@@ -305,7 +309,11 @@ namespace Velneto.LorsaTix.OS.Logging
 				// If there is an error (disk full, etc) write no more!
 				ms_blHopeless = true;
 
-				ms_streamwriter.Close();
+				try
+				{
+					ms_streamwriter.Close();
+				}
+				catch{}
 				return;
 			}
 
