@@ -188,9 +188,12 @@ namespace Velneto.LorsaTix.OS
 					br.Write(pfi.strVersion);
 					br.Write(pfi.strFilename);
 					br.Write(pfi.strInstallDir);
-					br.Write(pfi.lCreationTime);
-                    br.Write(pfi.lLastWriteTime);
-                    br.Write(pfi.lLastAccessTime);
+					if (m_strHeaderVersion != strHEADERVERSION1)
+					{
+						br.Write(pfi.lCreationTime);
+						br.Write(pfi.lLastWriteTime);
+						br.Write(pfi.lLastAccessTime);
+					}
 				}
 			}
 			catch
@@ -259,9 +262,12 @@ namespace Velneto.LorsaTix.OS
 
             // Record the Dates of Creation, Last  Write and Last Access times.
             // then Marshall them into Int64's (and write them as raw data)
-            pfi.lCreationTime = File.GetCreationTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
-            pfi.lLastWriteTime = File.GetLastWriteTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
-            pfi.lLastAccessTime = File.GetLastAccessTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
+            if (pfi.strLocalPath.Length > 0)
+            {
+                pfi.lCreationTime = File.GetCreationTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
+                pfi.lLastWriteTime = File.GetLastWriteTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
+                pfi.lLastAccessTime = File.GetLastAccessTimeUtc(pfi.strLocalPath).ToFileTimeUtc();
+            }
 
 			// Add it to the FileInfo data
 			m_alFileInfo.Add(pfi);
