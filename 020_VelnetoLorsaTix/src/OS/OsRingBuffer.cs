@@ -146,6 +146,9 @@ namespace Velneto.LorsaTix.OS {
                 Log.WriteMessage("memory already created or connected to");
                 return OsStatus.OsSts.Fail;
             }
+            if (this.m_osmem == null) {
+                this.m_osmem = new OsMem();
+            }
             this.m_ipMemory = this.m_osmem.SharedAlloc(OsMem.OsSharedAlloc.Open, a_strFile, 0x0, 0, 0, OsMem.OsSharedLock.Never);
             if (this.m_ipMemory == IntPtr.Zero) {
                 this.Close();
