@@ -698,8 +698,9 @@ namespace Velneto.LorsaTix.OS
 
         /// <summary>
         /// This writes the whole buffer in pieces, advancing the offset by what the ring buffer
-        /// accepted. It returns Success only when everything is written. On Timeout or Fail,
-        /// a_pi32Bytes is not updated, even if part of the data went out.
+        /// accepted. It returns Success only when everything is written. On Timeout, a_pi32Bytes
+        /// holds the bytes already written. On Fail it is not updated, even if part of the data
+        /// went out.
         /// </summary>
         private OsStatus.OsSts SharedMemoryWrite(byte[] a_abData, int a_i32Offset, int a_i32Size, ref int a_pi32Bytes, int a_i32Timeout)
         {
@@ -769,6 +770,7 @@ namespace Velneto.LorsaTix.OS
                             case OsStatus.OsSts.Success:
                                 break;
                             case OsStatus.OsSts.Timeout:
+                                a_pi32Bytes = i32TotalBytes;
                                 return OsStatus.OsSts.Timeout;
                             case OsStatus.OsSts.ProcessExited:
                                 return OsStatus.OsSts.Fail;
