@@ -92,17 +92,17 @@ namespace Velneto.LorsaTix.OS
     }
 
     /// <summary>
-    /// Two 32-bit fields, 8 bytes in total, passed by ref to clock_gettime and
+    /// Two 64-bit fields, 16 bytes in total, passed by ref to clock_gettime and
     /// pthread_cond_timedwait.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Pack = 4)]
+    [StructLayout(LayoutKind.Explicit, Pack = 8)]
     private struct Timespec
     {
       [FieldOffset(0)]
-      public UInt32 tv_sec;
+      public UInt64 tv_sec;
 
-      [FieldOffset(4)]
-      public UInt32 tv_nsec;
+      [FieldOffset(8)]
+      public UInt64 tv_nsec;
     }
 
 
@@ -580,7 +580,7 @@ namespace Velneto.LorsaTix.OS
             {
               Log.WriteMessage("sync>>> CreateGnuLink failed...");
               Close();
-              return OsStatus.OsSts.Success;
+              return OsStatus.OsSts.Fail;
             }
           }
         }
@@ -1860,7 +1860,7 @@ namespace Velneto.LorsaTix.OS
           // The claim stays Busy while the stored owner is out of range or the owner's object slot
           // still has a pid. Only after the stale sweep has zeroed a dead owner's slot can the
           // mutex be taken over.
-          if (((m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex < 1) || (m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex >= OS_MAX_OBJECTS) || (m_ossyncpublic.aossyncobject[m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex - 1].u64Pid != 0)))
+          if (((m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex < 1) || (m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex > OS_MAX_OBJECTS) || (m_ossyncpublic.aossyncobject[m_ossyncpublic.aossyncflag[a_iFlagIndex].vu64Mutex - 1].u64Pid != 0)))
           {
             return OsStatus.OsSts.Busy;
           }
@@ -1979,7 +1979,7 @@ namespace Velneto.LorsaTix.OS
         // WNOHANG never blocks. ECHILD only means the id is not a child of this process, so the
         // /proc checks decide. A return equal to the id means the child has exited and has now
         // been reaped.
-        iWaitStatus = waitpid((Int32)a_pthreadt, ref iStatus, WaitOptions.WNOHANG);
+        iWaitStatus = waitpid((Int32)a_pidt, ref iStatus, WaitOptions.WNOHANG);
         if (iWaitStatus == -1)
         {
           if (Marshal.GetLastWin32Error() != (Int32)errno.ECHILD)
@@ -1988,7 +1988,7 @@ namespace Velneto.LorsaTix.OS
             return false;
           }
         }
-        else if (iWaitStatus == (Int32)a_pthreadt)
+        else if (iWaitStatus == (Int32)a_pidt)
         {
           Log.WriteMessage("process has exited..." + a_pthreadt);
           return false;
