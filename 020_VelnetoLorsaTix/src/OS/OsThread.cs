@@ -29,7 +29,9 @@ namespace Velneto.LorsaTix.OS
         [Flags]
         private enum SysCallOption
         {
-            SYS_gettid = 224,    // the gettid system call number
+            SYS_gettid = 224,    // the gettid system call number on 32-bit x86 and ARM
+            SYS_gettid_x64 = 186,    // the gettid system call number on x86-64
+            SYS_gettid_arm64 = 178,    // the gettid system call number on ARM64
         }
         #endregion System Call Numbers
 
@@ -77,7 +79,12 @@ namespace Velneto.LorsaTix.OS
             }
             else
             {
-                return (syscall((Int32)SysCallOption.SYS_gettid));
+                SysCallOption gettid = SysCallOption.SYS_gettid;
+                if (RuntimeInformation.ProcessArchitecture == Architecture.X64)
+                    gettid = SysCallOption.SYS_gettid_x64;
+                else if (RuntimeInformation.ProcessArchitecture == Architecture.Arm64)
+                    gettid = SysCallOption.SYS_gettid_arm64;
+                return (syscall((Int32)gettid));
             }
         }
         #endregion getThreadID()
