@@ -52,6 +52,8 @@ namespace Velneto.LorsaTix.OS
             }
 
             DirectoryInfo diInfo = new DirectoryInfo(a_strDirPath);
+            char[] acDirSeparators = new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+            string strBaseDir = diInfo.FullName.TrimEnd(acDirSeparators);
             FileInfo[] fileInfo;
             fileInfo = diInfo.GetFiles("*.*", SearchOption.AllDirectories);
             
@@ -60,13 +62,13 @@ namespace Velneto.LorsaTix.OS
                 string strTmp = fichero.DirectoryName;
                 string strFinal;
 
-                if (strTmp == diInfo.FullName)
+                if (strTmp.TrimEnd(acDirSeparators) == strBaseDir)
                 {
                     strFinal = "";
                 }
                 else
                 {
-                    strFinal = strTmp.Substring(diInfo.FullName.Length + 1);
+                    strFinal = strTmp.Substring(strBaseDir.Length + 1);
                 }
 
                 #region Ignore Images
@@ -144,6 +146,7 @@ namespace Velneto.LorsaTix.OS
                 Log.WriteMessage("Failed to create package file: " + a_strFilePath);
                 Log.WriteMessage(ex.Message);
 				// File may have already been created, will have to catch it on the other side.
+				return false;
 			}
 
 			return true;
@@ -264,7 +267,9 @@ namespace Velneto.LorsaTix.OS
                                 int iCount = gzs.Read(abContent, iRead, abContent.Length - iRead);
                                 if (iCount <= 0)
                                 {
-                                    break;
+                                    gzs.Close();
+                                    fs.Close();
+                                    throw new Exception("Package file ended before entry data was complete: " + pinf.strFilename);
                                 }
                                 iRead += iCount;
                             }
