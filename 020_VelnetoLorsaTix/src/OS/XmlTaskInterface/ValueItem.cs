@@ -25,6 +25,8 @@ namespace Velneto.LorsaTix.OS.XmlTaskInterface
             m_strID = a_valueitemOther.ID;
             m_strValue = a_valueitemOther.Value;
             m_strText = a_valueitemOther.Text;
+            m_strCamera = a_valueitemOther.Camera;
+            m_strWindow = a_valueitemOther.Window;
         } // ValueItem()        
 
 
