@@ -193,6 +193,7 @@ namespace Velneto.LorsaTix.TwainGui {
         }
         protected override void ReportDeviceSelection(ReportDeviceSelectionArgs a_reportdeviceselectionargs) {
             base.ReportDeviceSelection(a_reportdeviceselectionargs);
+            m_listview.ItemSelectionChanged -= new ListViewItemSelectionChangedEventHandler(m_listview_ItemSelectionChanged);
             m_listview.Items.Clear();
             // The args behave as a cursor: setting Index selects which device Name, SerialNumber
             // and Connection describe.
@@ -203,8 +204,10 @@ namespace Velneto.LorsaTix.TwainGui {
                     a_reportdeviceselectionargs.Connection
                 }));
             }
-            // Throws when Count is 0, since there is no row 0.
-            m_listview.Items[0].Selected = true;
+            // Skipped when Count is 0, since there is no row 0.
+            if (m_listview.Items.Count > 0) {
+                m_listview.Items[0].Selected = true;
+            }
             iIndex = 0;
             iCount = a_reportdeviceselectionargs.Count;
             // Subscribed after row 0 is selected so that the initial selection does not pass
