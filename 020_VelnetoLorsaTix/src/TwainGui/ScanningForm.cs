@@ -123,6 +123,13 @@ namespace Velneto.LorsaTix.TwainGui
 			//
 			InitializeComponent();
 
+			m_arraylistLabels = new ArrayList();
+
+			m_arraylistLabels.Add("main_form");
+			m_arraylistLabels.Add("pages");
+			m_arraylistLabels.Add("cancel_scanning");
+			m_arraylistLabels.Add("button_cancel");
+
 			if (ShowInTaskbar != a_blShowInTaskbar) 
 			{
 				ShowInTaskbar = a_blShowInTaskbar;
