@@ -60,10 +60,9 @@ namespace Velneto.LorsaTix.UI.DriverForms
 		/// a value matching one of the possible ValueForChecked, ValueForUnchecked, ValueForIndeterminate, ValueForHiden, or ValueForShown.</param>
 		public void SetValue(ValueItem a_valueitem)
 		{
-			// Starting at Checked means the shown and hidden branches can still fall through to
-			// the state update below. If the last state was not Checked, they will also check the
-			// box.
-			CheckState checkstate = CheckState.Checked;
+			// Starting at the last state means the shown and hidden branches fall through to
+			// the state update below without changing the check state.
+			CheckState checkstate = m_checkstateLast;
 
 			if (a_valueitem == null)
 			{
@@ -118,8 +117,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
 			// driver.
 			if (checkstate != m_checkstateLast)
 			{
-				this.CheckState = checkstate;
 				m_checkstateLast = checkstate;
+				this.CheckState = checkstate;
 			}
 		}
 
