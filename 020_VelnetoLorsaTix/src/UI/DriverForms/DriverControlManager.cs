@@ -275,6 +275,14 @@ namespace Velneto.LorsaTix.UI.DriverForms
                 }
             }
 
+            if ((a_object is ToolStripDropDownItem) && ((ToolStripDropDownItem)a_object).HasDropDownItems)
+            {
+                foreach (ToolStripItem toolstripitem in ((ToolStripDropDownItem)a_object).DropDownItems)
+                {
+                    AddDriverControls(toolstripitem);
+                }
+            }
+
             // These checks are independent ifs, not else-ifs, because a control such as
             // DriverDropList implements IDriverControl, IDriverControlEnum and IDriverControlValue
             // at once and must appear in all three lists.
