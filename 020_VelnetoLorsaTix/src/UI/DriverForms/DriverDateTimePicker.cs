@@ -132,32 +132,47 @@ namespace Velneto.LorsaTix.UI.DriverForms
 				return System.DateTime.Now;
 			}
 
-			// The third time field is passed to the DateTime constructor as seconds, although it
-			// is stored in iMilliseconds. For example, "2020/01/02 03:04:05.678" gives 03:04:05
-			// and the fraction is dropped.
-			if (strArrayTime.Length > 2)
+			try
 			{
-				// With four colon-separated fields, the third is used and the fourth is dropped.
-				if (strArrayTime.Length == 4)
+				// The third time field is passed to the DateTime constructor as seconds, although it
+				// is stored in iMilliseconds. For example, "2020/01/02 03:04:05.678" gives 03:04:05
+				// and the fraction is dropped.
+				if (strArrayTime.Length > 2)
 				{
-					iMilliseconds = Convert.ToInt32(strArrayTime[2]);
-				}
-				else
-				{
-					strArrayMS = strArrayTime[2].Split(new char[] {'.'});
-					if ((strArrayMS == null) || (strArrayMS.Length == 1))
+					// With four colon-separated fields, the third is used and the fourth is dropped.
+					if (strArrayTime.Length == 4)
 					{
 						iMilliseconds = Convert.ToInt32(strArrayTime[2]);
 					}
 					else
 					{
-						iMilliseconds = Convert.ToInt32(strArrayMS[0]);
+						strArrayMS = strArrayTime[2].Split(new char[] {'.'});
+						if ((strArrayMS == null) || (strArrayMS.Length == 1))
+						{
+							iMilliseconds = Convert.ToInt32(strArrayTime[2]);
+						}
+						else
+						{
+							iMilliseconds = Convert.ToInt32(strArrayMS[0]);
+						}
 					}
 				}
-			}
 
-			// The date fields are taken in year, month, day order.
-			return new System.DateTime(Convert.ToInt32(strArrayDate[0]), Convert.ToInt32(strArrayDate[1]), Convert.ToInt32(strArrayDate[2]), Convert.ToInt32(strArrayTime[0]), Convert.ToInt32(strArrayTime[1]), iMilliseconds);
+				// The date fields are taken in year, month, day order.
+				return new System.DateTime(Convert.ToInt32(strArrayDate[0]), Convert.ToInt32(strArrayDate[1]), Convert.ToInt32(strArrayDate[2]), Convert.ToInt32(strArrayTime[0]), Convert.ToInt32(strArrayTime[1]), iMilliseconds);
+			}
+			catch (FormatException)
+			{
+				return System.DateTime.Now;
+			}
+			catch (OverflowException)
+			{
+				return System.DateTime.Now;
+			}
+			catch (ArgumentOutOfRangeException)
+			{
+				return System.DateTime.Now;
+			}
 		}
 
 		public DriverDateTimePicker()
