@@ -14,6 +14,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
         private string m_strSettingName;
         private string m_strAccess;
         private string m_strLast;
+        private bool m_blBinding;
 
         /// <summary>Constructor</summary>
         public DriverDropList()
@@ -50,11 +51,19 @@ namespace Velneto.LorsaTix.UI.DriverForms
             }
             else
             {
-                DataSource = a_enumitem.Options;
-                DisplayMember = "Text";
-                ValueMember = "Value";
+                m_blBinding = true;
+                try
+                {
+                    DataSource = a_enumitem.Options;
+                    DisplayMember = "Text";
+                    ValueMember = "Value";
+                }
+                finally
+                {
+                    m_blBinding = false;
+                }
                 // Sizing the drop-down to the option count shows every option without scrolling.
-                MaxDropDownItems = a_enumitem.Options.Count;
+                MaxDropDownItems = Math.Min(a_enumitem.Options.Count, 100);
             }
 
             // Rebinding DataSource can change the selection and raise OnSelectedValueChanged.
@@ -88,12 +97,12 @@ namespace Velneto.LorsaTix.UI.DriverForms
             string strValue = a_valueitem.Value;
 
             // Skipping an unchanged value avoids setting SelectedValue again. When the value is
-            // set, m_strLast has already been updated inside OnSelectedValueChanged, so the change
+            // set, m_strLast is updated before SelectedValue, so the change
             // made in code raises no SettingChanged.
             if (m_strLast != strValue)
             {
-                SelectedValue = strValue;
                 m_strLast = strValue;
+                SelectedValue = strValue;
             }
         }
 
@@ -122,7 +131,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
             base.OnSelectedValueChanged(a_eventargs);
 
             // A null selection, such as during rebinding or when no item matches, raises no event.
-            if (SelectedValue == null)
+            // Neither does a selection made while the options are being bound.
+            if ((SelectedValue == null) || m_blBinding)
             {
                 return;
             }
