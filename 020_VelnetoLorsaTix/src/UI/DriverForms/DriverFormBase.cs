@@ -956,8 +956,8 @@ public class DriverFormBase : Form
     }
 
     // "info" messages are modal message boxes answered at once. The listed status types open a
-    // shared non-modal message window instead. A new status message replaces the reference to any
-    // window already open.
+    // shared non-modal message window instead. A new status message closes any window already
+    // open and replaces it.
     switch (a_messageshowargs.MessageType) {
     case "info":
     {
@@ -1044,6 +1044,11 @@ public class DriverFormBase : Form
     case "warmupcalibration":
     {
       // The window's ClearEvent reports the clear back to the driver with the same message type.
+      if (ms_messageshowform != null) {
+        ms_messageshowform.ClearEvent = null;
+        ms_messageshowform.Close();
+        ms_messageshowform = null;
+      }
       ms_messageshowform = new MessageShowForm(a_messageshowargs.MessageType, a_messageshowargs.Text, a_messageshowargs.MessageTimeout, a_messageshowargs.ClearButtonText);
       ms_messageshowform.Text = Text;
       ms_messageshowform.ClearEvent = new MessageShowForm.ClearEventDelegate(m_messageshowform_ClearEvent);
