@@ -56,13 +56,19 @@ namespace Velneto.LorsaTix.UI.DriverForms
                         }
                     }
                 }
-                ExecuteTaskDelegate executeTaskDelegate = new ExecuteTaskDelegate(ExecuteTask);
-                object[] parameters = new object[1];
-                parameters[0] = a_task;
+                String strLogData = m_strLogData;
+                String strLogType = m_strLogType;
+                Image image = m_image;
                 // BeginInvoke does not wait, so the calling thread returns before the UI thread
                 // handles the task. The re-entry takes the else branch because InvokeRequired is
                 // false there.
-                BeginInvoke( executeTaskDelegate, parameters );
+                BeginInvoke( (MethodInvoker)delegate
+                {
+                    m_strTaskLogData = strLogData;
+                    m_strTaskLogType = strLogType;
+                    m_imageTask = image;
+                    ExecuteTask( a_task );
+                } );
             }
             else
             {
@@ -151,9 +157,9 @@ namespace Velneto.LorsaTix.UI.DriverForms
                                         break;
 
                                     case "reportimage":
-                                        // Hands over the image that the non-UI pass already stored
-                                        // in m_image through ReportImage(ReportImageArgs).
-                                        ReportImage( m_image );
+                                        // Hands over the image that the non-UI pass already fetched
+                                        // for this task through ReportImage(ReportImageArgs).
+                                        ReportImage( m_imageTask );
                                         break;
 
                                     case "reportinquiry":
@@ -167,7 +173,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
                                     case "reportlog":
                                         // Hands over the log text and type that the non-UI pass
                                         // already stored.
-                                        ReportLog( m_strLogData, m_strLogType );
+                                        ReportLog( m_strTaskLogData, m_strTaskLogType );
                                         break;
 
                                     case "reportlogdirectory":
@@ -528,8 +534,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
         }
 
         /// <summary>
-        /// Starts a watchdog after Application.Exit. If the worker's completion handler still runs
-        /// 5 seconds later, it ends the process with exit code -33.
+        /// Starts a watchdog after Application.Exit. If the process is still running 5 seconds
+        /// later, the worker ends it with exit code -33.
         /// </summary>
         protected virtual void UIExit()
         {
@@ -683,6 +689,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
             // Give the GUI 5 seconds to shutdown... if it hasn't, force it!
             Thread.Sleep( 5000 );
             a_doworkeventargs.Result = 1;
+            Log.WriteMessage( "VERY BAD: APP DIDN'T CLOSE, SO FORCE IT!!!" );
+            Environment.Exit( -33 );
         }
 
         private void RunWorkerCompleted( Object a_objectSender, RunWorkerCompletedEventArgs a_runworkercompletedeventargs )
@@ -708,6 +716,9 @@ namespace Velneto.LorsaTix.UI.DriverForms
         private String m_strLogData;
         private String m_strLogType;
         private Image m_image;
+        private String m_strTaskLogData;
+        private String m_strTaskLogType;
+        private Image m_imageTask;
         private long m_lTaskMakeVisible = Task.INVALID_TASK_ID;
         private long m_lTaskUIReady = Task.INVALID_TASK_ID;
         private BackgroundWorker m_backgroundworker = null;
