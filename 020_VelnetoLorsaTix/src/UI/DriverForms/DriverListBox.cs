@@ -37,9 +37,17 @@ namespace Velneto.LorsaTix.UI.DriverForms
 			{
 				// DataSource is assigned before DisplayMember and ValueMember are set. Each option
 				// must expose Text and Value properties.
-				DataSource = a_enumitem.Options;
-				DisplayMember = "Text";
-				ValueMember = "Value";
+				m_bBinding = true;
+				try
+				{
+					DataSource = a_enumitem.Options;
+					DisplayMember = "Text";
+					ValueMember = "Value";
+				}
+				finally
+				{
+					m_bBinding = false;
+				}
 			}
 			// The last value is reset so that the next SetValue always applies its selection to
 			// the new list.
@@ -67,12 +75,12 @@ namespace Velneto.LorsaTix.UI.DriverForms
 				return;
 			}
 			string strValue = a_valueitem.Value;
-			// m_strLast is set right after SelectedValue, so the change event raised by this
+			// m_strLast is set right before SelectedValue, so the change event raised by this
 			// assignment does not report back.
 			if (m_strLast != strValue)
 			{
-				SelectedValue = strValue;
 				m_strLast = strValue;
+				SelectedValue = strValue;
 			}
 		}
 
@@ -117,7 +125,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
 			base.OnSelectedValueChanged(a_eventargs);
 			// Clearing or rebinding the list can leave nothing selected, and that must not be sent
 			// to the driver.
-			if (SelectedValue == null)
+			if (m_bBinding || SelectedValue == null)
 				return;
 			string strValue = SelectedValue.ToString();
 			if (m_strLast == strValue)
@@ -133,5 +141,6 @@ namespace Velneto.LorsaTix.UI.DriverForms
 		private string m_strSettingName;
 		private string m_strAccess;
 		private string m_strLast;
+		private bool m_bBinding;
 	}
 }
