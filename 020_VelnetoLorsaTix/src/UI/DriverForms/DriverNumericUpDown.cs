@@ -222,7 +222,9 @@ namespace Velneto.LorsaTix.UI.DriverForms
 					// The driver reports "disabled" by sending the disable value. The checkbox
 					// shows the opposite of that.
 					bool blDisabled = (m_iCurrentFromDriver == m_rangeitem.Disable);
+					m_checkboxDisabled.CheckedChanged -= new EventHandler(m_checkboxDisabled_CheckChanged);
 					m_checkboxDisabled.Checked = !blDisabled;
+					m_checkboxDisabled.CheckedChanged += new EventHandler(m_checkboxDisabled_CheckChanged);
 					Enabled = !blDisabled;
 					if (!blDisabled)
 						m_iCurrentForDisplay = m_iCurrentFromDriver;
