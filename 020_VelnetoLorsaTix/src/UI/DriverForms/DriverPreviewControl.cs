@@ -97,8 +97,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
             switch(a_rangeitem.ID)
             {
                 case "imageoffsetx":
-                    // Steps arrive as range Step values cast to int. A step left at zero makes the
-                    // modulo snapping in OnSelectionChanged throw.
+                    // Steps arrive as range Step values cast to int. A step left at zero skips the
+                    // modulo snapping in OnSelectionChanged.
                     m_iStepX = (int)a_rangeitem.Step;
                     break;
 
@@ -538,7 +538,10 @@ namespace Velneto.LorsaTix.UI.DriverForms
                     w = To1200ths(a_selectionchangedeventargs.Rectangle.Width, true);
                     
                     // This is specified as 1200ths of an inch
-                    w -= (w % m_iStepWidth);
+                    if (m_iStepWidth != 0)
+                    {
+                        w -= (w % m_iStepWidth);
+                    }
 
                     NotifySettingChanged("imagewidth", w.ToString());
                 }
@@ -547,7 +550,10 @@ namespace Velneto.LorsaTix.UI.DriverForms
                     h = To1200ths(a_selectionchangedeventargs.Rectangle.Height, false);
 
                     // This is specified as 1200ths of an inch
-                    h -= (h % m_iStepHeight);
+                    if (m_iStepHeight != 0)
+                    {
+                        h -= (h % m_iStepHeight);
+                    }
 
                     NotifySettingChanged("imageheight", h.ToString());
                 }
@@ -556,7 +562,10 @@ namespace Velneto.LorsaTix.UI.DriverForms
                 {
                     x = To1200ths(a_selectionchangedeventargs.Rectangle.X, true);
                     // This is specified as dots in the range values
-                    x -= (x % m_iStepX);
+                    if (m_iStepX != 0)
+                    {
+                        x -= (x % m_iStepX);
+                    }
 
                     // Never right of the picture
 					x = (int)Math.Max(x, GetMinXOffset(y, w, h, a));
@@ -568,7 +577,10 @@ namespace Velneto.LorsaTix.UI.DriverForms
                 {
                     y = To1200ths(a_selectionchangedeventargs.Rectangle.Y, false);
                     // This is specified as dots in the range values
-                    y -= (y % m_iStepY);
+                    if (m_iStepY != 0)
+                    {
+                        y -= (y % m_iStepY);
+                    }
 
                     // Never under the picture
 					y = (int)Math.Max(y, GetMinYOffset(x, w, h, a));
