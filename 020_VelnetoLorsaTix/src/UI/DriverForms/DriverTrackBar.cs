@@ -210,9 +210,11 @@ namespace Velneto.LorsaTix.UI.DriverForms
             base.OnMouseUp(a_mouseeventargs);
             // Focus is taken on mouse release so keyboard changes that follow go to this bar.
             Focus();
-            // The reported value is rounded down to a multiple of Step. For example, Value 17 with
-            // Step 5 reports 15.
-            int i = Value - Value % (int)m_rangeitem.Step;
+            // The reported value is rounded down to Min plus a multiple of Step, or to Disable below
+            // Min. For example, Value 17 with Min 0 and Step 5 reports 15.
+            int i = (int)m_rangeitem.Disable;
+            if (Value >= (int)m_rangeitem.Min)
+                i = Value - (Value - (int)m_rangeitem.Min) % (int)m_rangeitem.Step;
             OnSettingChanged(new SettingChangedEventArgs(SettingName, i.ToString()));
         }
 
