@@ -73,7 +73,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
       {
         this.m_buttonClear.Visible = false;
       }
-      else if( a_strButtonText != "" )
+      else if( a_strButtonText != null )
       {
         this.m_buttonClear.Text = a_strButtonText;
       }
