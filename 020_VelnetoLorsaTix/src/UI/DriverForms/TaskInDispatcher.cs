@@ -269,7 +269,7 @@ namespace Velneto.LorsaTix.UI.DriverForms
 
         while (iFullTaskCharacterCount > 0)
         {
-          string strTask = Encoding.UTF8.GetString(abyTaskacquire,0,100);
+          string strTask = Encoding.UTF8.GetString(abyTaskacquire,0,Math.Min(100, iFullTaskCharacterCount));
           string strTaskCharacterCount;
 
           try
