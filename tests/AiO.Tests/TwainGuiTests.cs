@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using Stubs.TwainDriver;
 using Velneto.LorsaTix.OS.XmlTaskInterface;
 using Velneto.LorsaTix.TwainGui;
+using Velneto.LorsaTix.UI;
 using Velneto.LorsaTix.UI.DriverForms;
 using Xunit;
 
@@ -169,6 +170,20 @@ namespace AiO.Tests
             // Turned, 14040 wide would leave the 10200-wide bed.
             Assert.Equal(before, s.Count("setvalue"));
             Assert.Equal("10200", s.Driver.Value("imagewidth"));
+        }
+
+        [Fact]
+        public void SelectionWindow_TurnedPastTheBed_StopsAtTheLastAngleThatFits()
+        {
+            // A long thin window turned 45 degrees would leave a 200 x 100 bed; a smaller turn fits.
+            float angle = (float)s.Form.Invoke((Func<float>)(() =>
+            {
+                using (Panel bed = new Panel { Size = new Size(200, 100) })
+                {
+                    return new SelectionFrame(bed, "1", new Rectangle(20, 40, 160, 20), 0).RotateTo(45);
+                }
+            }));
+            Assert.InRange(angle, 1f, 44.9f);
         }
 
         [Fact]

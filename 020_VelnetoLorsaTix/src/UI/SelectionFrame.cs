@@ -53,6 +53,10 @@ namespace Velneto.LorsaTix.UI
 		{
 			get
 			{
+				if (m_graphicspath == null)
+				{
+					return Rectangle.Empty;
+				}
 				return GetBoundingRectangle(m_graphicspath.GetBounds());
 			}
 		}
@@ -1083,7 +1087,7 @@ namespace Velneto.LorsaTix.UI
 			{
 				// Across the 3-to-0 wrap, the quadrant numbers no longer show the direction, so
 				// those two cases are set explicitly above.
-				blRotatingLeft = iQuadrantTo > iQuadrantFrom;
+				blRotatingLeft = iQuadrantTo > iQuadrantFrom || (iQuadrantTo == iQuadrantFrom && a_fAngle > m_fAngle);
 			}
 
 			float fSaveAngle = m_fAngle;
