@@ -362,14 +362,20 @@ namespace Inkjet.NavigatorBar.Winform
 				this.SuspendNavigateAction = true;
 			}
 
-			if (!(button.Tag is NavigateCommand command))
+			try
 			{
-				return;
-			}
+				if (!(button.Tag is NavigateCommand command))
+				{
+					return;
+				}
 
-			command.Execute(m_NavigationService.CurrentWorkflow);
-			// The flag is cleared only after Execute returns.
-			this.SuspendNavigateAction = false;
+				command.Execute(m_NavigationService.CurrentWorkflow);
+			}
+			finally
+			{
+				// The flag is cleared once Execute has finished, whether or not it threw.
+				this.SuspendNavigateAction = false;
+			}
 
 		}
 
