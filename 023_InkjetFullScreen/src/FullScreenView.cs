@@ -361,6 +361,11 @@ namespace Inkjet.FullScreen
             // shown image.
             if (e.Cancelled)
                 return;
+            if (e.Error != null)
+            {
+                LoggerManager.Write(e.Error, Diagnostics.Logging.LogLevel.Fatal, this);
+                return;
+            }
             lock (m_ObjectLock)
             { 
                 Bitmap updateImage = e.Result as Bitmap;
