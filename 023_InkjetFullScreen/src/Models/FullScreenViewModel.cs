@@ -24,8 +24,10 @@ namespace Inkjet.FullScreen.Models {
 			// references to MediaElements held elsewhere stay valid; a null value makes AddRange
 			// throw after Clear.
 			set {
-				this.m_MediaElements.Clear();
-				this.m_MediaElements.AddRange(value);
+				if (value != this.m_MediaElements) {
+					this.m_MediaElements.Clear();
+					this.m_MediaElements.AddRange(value);
+				}
 				this.RaisePropertyChanged("MediaElements");
 			}
 		}
