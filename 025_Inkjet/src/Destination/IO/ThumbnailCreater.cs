@@ -84,6 +84,8 @@ namespace Inkjet.Destination.IO
 				}
 				else
 				{
+					try
+					{
 					// The thumbnail is scaled before the JFIF header is written so that both the
 					// header and the embedded thumbnail use the same scaled size.
 					Bitmap thumbnailForExif = this.GetThumbnailForExif(thumbnail);
@@ -132,13 +134,14 @@ namespace Inkjet.Destination.IO
 					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 271, this.GetCompanyName());
 					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 305, this.GetProductName());
 					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 306, ExifConvert.ToExifDateTime(DateTime.Now));
-					// The handle is closed only after WriteInfo succeeds.
+					// The handle is closed in the finally block, whether or not WriteInfo succeeds.
 					num3 = ThumbnailCreater.WriteInfo(num2);
 					if (num3 != 0)
 					{
 						LoggerManager.Default.WriteLog("WriteInfo failed(" + num3 + ")", LogLevel.Warnning, LogCategory.HandledException, this);
 					}
-					else
+					}
+					finally
 					{
 						ThumbnailCreater.CloseExifHandle(num2);
 					}
