@@ -106,6 +106,7 @@ namespace Inkjet.IO.UI
         private int m_MyCompletedNum; 
         private int m_TimerElapseNum;
         private int m_HelperTimeoutNum;
+        private int m_HelperMemoryoutNum;
         public static bool OutOfMemorySignal;
 
         /// <summary>
@@ -206,10 +207,14 @@ namespace Inkjet.IO.UI
                             // errors.
                             try
                             {
-                                Type t1 = typeof(IPCAdapter);
-                                string s = string.Format("ipc://{0}/{1}", "VelnetoService" + "_BB0F5758B5E6", t1.Name);
-                                IPCAdapter p1 = Activator.GetObject(t1, s) as IPCAdapter;
-                                p1.HelperMemoryoutEvent += new EventHandler(aioHelper_HelperMemoryoutEvent);
+                                if (m_HelperMemoryoutNum == 0)
+                                {
+                                    Type t1 = typeof(IPCAdapter);
+                                    string s = string.Format("ipc://{0}/{1}", "VelnetoService" + "_BB0F5758B5E6", t1.Name);
+                                    IPCAdapter p1 = Activator.GetObject(t1, s) as IPCAdapter;
+                                    p1.HelperMemoryoutEvent += new EventHandler(aioHelper_HelperMemoryoutEvent);
+                                    m_HelperMemoryoutNum++;
+                                }
                             }
                             catch (Exception exceeption)
                             {
@@ -272,7 +277,10 @@ namespace Inkjet.IO.UI
         {
             LoggerManager.Write("HelperTimeoutEvent", LogCategory.BB, LogCategory.Warning, typeof(ProgressBar));
             SaveToFileAction.RemoteTimeout = true;
-            Close();            
+            if (InvokeRequired)
+                BeginInvoke(new MethodInvoker(Close));
+            else
+                Close();            
         }
 
         /// <summary>
