@@ -46,8 +46,8 @@ namespace Inkjet.Scanning.Hippo
             //This should get in the wrapper dll's GetHippoInstance, but static CallConv has problems with passing strings
 
             this.m_HippoHandle = GetHippoInstance(keyFile);
-            // ToInt32 throws in a 64-bit process when the handle exceeds 32 bits.
-            LoggerManager.Default.WriteLog("Got hippo handle-->> " + this.m_HippoHandle.ToInt32(),
+            // ToInt64 holds the handle value in both 32-bit and 64-bit processes.
+            LoggerManager.Default.WriteLog("Got hippo handle-->> " + this.m_HippoHandle.ToInt64(),
                 LogLevel.Info, LogCategory.System, this);
         }
         #endregion
@@ -76,11 +76,16 @@ namespace Inkjet.Scanning.Hippo
 
         #region IDisposable implementation
         /// <summary>
-        /// Calling Dispose twice destroys the same handle twice, since the handle is not cleared.
+        /// Calling Dispose again does nothing, since the handle is cleared after it is destroyed.
         /// </summary>
         public void Dispose()
         {
+            if (this.m_HippoHandle == IntPtr.Zero)
+            {
+                return;
+            }
             DestroyHippoInterface(this.m_HippoHandle);
+            this.m_HippoHandle = IntPtr.Zero;
             LoggerManager.Default.WriteLog("Destroy hippo handle", LogLevel.Info, LogCategory.System, this);
         }
         #endregion
