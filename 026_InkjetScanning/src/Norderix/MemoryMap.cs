@@ -411,7 +411,7 @@ namespace Inkjet.Scanning.Norderix
             // ----------------------------------------------------
             string uniqueName = string.Format(
                     "{0}_{1}_{2}", this.GetType().FullName,
-                    Process.GetCurrentProcess().Id, MemoryMapCount++);
+                    Process.GetCurrentProcess().Id, System.Threading.Interlocked.Increment(ref m_MemoryMapCount));
             // A maximum size of 0 and 0 sizes the mapping object to the current file size, so an
             // empty file makes this call fail. The name combines the type, the process id and the
             // counter so that two instances in one process never open the same named object.
@@ -505,6 +505,7 @@ namespace Inkjet.Scanning.Norderix
                     {
                         UnmapViewOfFile(startPointer);
                     }
+                    this.m_MemoryMapRecord.Clear();
                 }
                 catch (Exception)
                 {
