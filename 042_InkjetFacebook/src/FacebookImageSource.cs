@@ -265,7 +265,7 @@ namespace Inkjet.Facebook
                 }
             }
             ITransferEventHandler handler = m_TransferHandlers[webClient];
-            if (handler != null && e.Cancelled)
+            if (handler != null)
             {
                 var eventArgs = new TransferCompletedEventArgs(mediaElement, e.Cancelled, e.Error);
                 handler.OnTransferCompleted(eventArgs);
