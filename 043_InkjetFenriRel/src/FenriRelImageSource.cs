@@ -234,9 +234,7 @@ namespace Inkjet.FenriRel {
 
             ITransferEventHandler eventHandler = m_TransferHandlers[webClient];
             if (eventHandler != null) {
-                if (e.Cancelled == true) {
-                    eventHandler.OnTransferCompleted(new TransferCompletedEventArgs(mediaElement, e.Cancelled, e.Error));
-                }
+                eventHandler.OnTransferCompleted(new TransferCompletedEventArgs(mediaElement, e.Cancelled, e.Error));
             }
         }
         #endregion // Event Handling
