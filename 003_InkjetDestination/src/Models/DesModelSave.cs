@@ -251,9 +251,9 @@ namespace Inkjet.Destination.Models
 
                 #region Save Statistics data
                 ImageFormatItem formatItem = ((ImageFormatItem)ParentModel.PossibleImageFormats[SaveImageFormatIndex].Value);
-                // Statistics record the image format for Word output and the OCR output type
+                // Statistics record the image format without OCR and the OCR output type
                 // otherwise.
-                string savedFormat = formatItem.OCROutput == OCRType.Word ? formatItem.ImageFormat.ToString() : formatItem.OCROutput.ToString();
+                string savedFormat = formatItem.OCROutput == OCRType.NoOCR ? formatItem.ImageFormat.ToString() : formatItem.OCROutput.ToString();
                 ImageSaveParameter saveParameter = new ImageSaveParameter(savedFormat, this.SaveCompression);
 
                 CollectSaveJobData(saveParameter, images.Count);
