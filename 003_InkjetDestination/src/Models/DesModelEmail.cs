@@ -143,9 +143,9 @@ namespace Inkjet.Destination.Models
 
                 {
                     ImageFormatItem imageFormatItem = (ImageFormatItem)ParentModel.PossibleImageFormats[EmailImageFormatIndex].Value;
-                    // The statistic records the image format only for searchable OCR output; for
-                    // any other OCR type it records the OCR type name instead.
-                    string outputFileType = (imageFormatItem.OCROutput == OCRType.Searchable
+                    // The statistic records the image format only without OCR; for any OCR type
+                    // it records the OCR type name instead.
+                    string outputFileType = (imageFormatItem.OCROutput == OCRType.NoOCR
                         ? imageFormatItem.ImageFormat.ToString()
                         : imageFormatItem.OCROutput.ToString());
                     ImageSaveParameter sparm = new ImageSaveParameter(outputFileType, 0);
