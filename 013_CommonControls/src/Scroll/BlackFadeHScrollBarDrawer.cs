@@ -69,7 +69,7 @@ namespace CommonControls.Scroll
       largeWidth = Math.Min(largeWidth, scrollBar.Width);
       scrollBoxRect.Width = Math.Max(ScrollBarEndDiameter, largeWidth);
 
-      int valueX = (int)Math.Round(scrollBar.Value * plotScale);
+      int valueX = (int)Math.Round((scrollBar.Value - scrollBar.Minimum) * plotScale);
       valueX = Math.Max(valueX, 0);
       scrollBoxRect.X = Math.Min(valueX, scrollBar.Width - scrollBoxRect.Width);
 
