@@ -746,8 +746,8 @@ namespace CommonControls.TextBox
 		/// <param name="e">Key press event args</param>
 		void m_TextBox_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			//Skip the length check when the backspace key is pressed.
-			if (e.KeyChar != 0x08)
+			//Skip the length check for backspace and other control characters, such as copy and select-all.
+			if (!char.IsControl(e.KeyChar))
 			{
 				//Verify that we have not exceeded the maxlength for this control.
 				if ((m_TextBox.Text.Length - m_TextBox.SelectionLength) >= m_MaxLength)
