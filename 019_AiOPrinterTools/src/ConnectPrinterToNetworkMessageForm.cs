@@ -185,12 +185,9 @@ namespace AiOPrinterTools
         {
             return Show(owner, content, caption, MessageBoxButtons.OK, CommonControls.Forms.MessageFormDefaultButton.Custom);
         }
-        /// <summary>
-        /// The icon argument is dropped here, as it is in the (owner, content, icon) overload.
-        /// </summary>
         public static DialogResult Show(IWin32Window owner, string content, string caption, Icon icon)
         {
-            return Show(owner, content, caption, MessageBoxButtons.OK, CommonControls.Forms.MessageFormDefaultButton.Custom);
+            return Show(owner, content, caption, MessageBoxButtons.OK, CommonControls.Forms.MessageFormDefaultButton.Custom, icon);
         }
 
         public static DialogResult Show(string content, string caption, MessageBoxButtons messageBoxButtons)
@@ -264,6 +261,8 @@ namespace AiOPrinterTools
             frm.m_DefaultButton = defaultButton;
             frm.m_MessageBoxButtons = messageBoxButtons;
             frm.TopMost = isTopMost;
+            if (icon != null)
+                frm.Icon = icon;
             
 
             frm.SetButtonPanelVisible();
