@@ -80,7 +80,9 @@ namespace Velneto.LorsaTix.UI.DriverForms
                     // With a disable check box, the disable value is shown by unchecking the box
                     // and disabling the bar instead of moving the thumb. This is because the range
                     // then runs Min..Max and may not include Disable.
+                    m_checkboxDisabled.CheckedChanged -= new EventHandler(m_checkboxDisabled_CheckChanged);
                     m_checkboxDisabled.Checked = !(n == m_rangeitem.Disable);
+                    m_checkboxDisabled.CheckedChanged += new EventHandler(m_checkboxDisabled_CheckChanged);
                     Enabled = !(n == m_rangeitem.Disable);
                     // The thumb keeps its last real position while the setting is disabled, so
                     // re-checking the box reports that position again.
