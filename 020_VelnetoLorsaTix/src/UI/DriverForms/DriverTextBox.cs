@@ -40,10 +40,10 @@ namespace Velneto.LorsaTix.UI.DriverForms
             // and move the caret while the user is typing.
             if (str == m_strLast)
                 return;
-            SetText(this, str);
-            // m_strLast is updated only after SetText. The TextChanged raised from inside SetText
-            // therefore still sees the old m_strLast and stores the new text there itself.
+            // m_strLast is updated before SetText, so the TextChanged raised from inside SetText
+            // sees no change and does not report the driver's value back.
             m_strLast = str;
+            SetText(this, str);
         }
 
 		/// <summary>
