@@ -117,6 +117,7 @@ namespace CommonControls
             // call Invalidate themselves.
             set
             {
+                value.Owner = this.owner;
                 items[index] = value;
                 this.owner.Invalidate();
             }
