@@ -293,22 +293,22 @@ namespace CommonControls.Menu
                         && !addedItems.Contains(item))
                         addedItems.Add(item);
                 }
-            }
-            if (addedItems.Count == 0)
-                return;
-            // This loop walks items rather than addedItems, so items already in the list or
-            // repeated are also given this owner.
-            if (Owner != null)
-            {
-                foreach (PopupMenuItem item in items)
+                if (addedItems.Count == 0)
+                    return;
+                // This loop walks items rather than addedItems, so items already in the list or
+                // repeated are also given this owner.
+                if (Owner != null)
                 {
-                    item.Owner = Owner;
+                    foreach (PopupMenuItem item in items)
+                    {
+                        item.Owner = Owner;
+                    }
                 }
+                // This append and the notification run while the lock is held.
+                m_InnerList.AddRange(addedItems);
+                if (Owner != null)
+                    Owner.OnItemsAdded(addedItems);
             }
-            // This append and the notification run after the lock has been released.
-            m_InnerList.AddRange(addedItems);
-            if (Owner != null)
-                Owner.OnItemsAdded(addedItems);
         }
         /// <summary>
         /// Only items found in the list are reported to the owner. Each is reported once even when
@@ -323,24 +323,25 @@ namespace CommonControls.Menu
             List<PopupMenuItem> removedItems = new List<PopupMenuItem>();
             lock (m_SyncRoot)
             {
-                foreach (PopupMenuItem item in items)
+                List<PopupMenuItem> inputItems = new List<PopupMenuItem>(items);
+                foreach (PopupMenuItem item in inputItems)
                 {
                     if (m_InnerList.Contains(item)
                         && !removedItems.Contains(item))
                         removedItems.Add(item);
                 }
+                if (removedItems.Count == 0)
+                    return;
+                // Every item passed in has its owner cleared, including ones that were never in
+                // this collection.
+                foreach (PopupMenuItem node in inputItems)
+                {
+                    m_InnerList.Remove(node);
+                    node.Owner = null;
+                }
+                if (Owner != null)
+                    Owner.OnNodesRemoved(removedItems);
             }
-            if (removedItems.Count == 0)
-                return;
-            // Every item passed in has its owner cleared, including ones that were never in this
-            // collection.
-            foreach (PopupMenuItem node in items)
-            {
-                m_InnerList.Remove(node);
-                node.Owner = null;
-            }
-            if (Owner != null)
-                Owner.OnNodesRemoved(removedItems);
         }
 
         #endregion
