@@ -477,38 +477,38 @@ namespace CommonControls.List
             exsitingNodes.Add(node);
           }
         }
-      }
 
-      if (exsitingNodes.Count == 0)
-      {
-        return;
-      }
-
-      // Nodes are moved out of their old parent and their Level is set.
-      foreach (TreeNode node in exsitingNodes)
-      {
-        if (node.Parent != null)
+        if (exsitingNodes.Count == 0)
         {
-          node.Parent.ChildNodes.Remove(node);
+          return;
         }
-        node.Owner = this.Owner;
-        node.Parent = this.Parent;
 
-        node.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
-      }
+        // Nodes are moved out of their old parent and their Level is set.
+        foreach (TreeNode node in exsitingNodes)
+        {
+          if (node.Parent != null)
+          {
+            node.Parent.ChildNodes.Remove(node);
+          }
+          node.Owner = this.Owner;
+          node.Parent = this.Parent;
 
-      // This step and the sort after it run outside the lock.
-      m_InnerList.AddRange(exsitingNodes);
-      this.SortNodes();
+          node.Level = this.Parent == null ? 0 : this.Parent.Level + 1;
+        }
 
-      foreach (TreeNode node in exsitingNodes)
-      {
-        node.ChildNodes.SortNodes();
-      }
+        // This step and the sort after it run while the lock is held.
+        m_InnerList.AddRange(exsitingNodes);
+        this.SortNodes();
 
-      if (this.Owner != null)
-      {
-        this.Owner.OnNodesAdded(exsitingNodes);
+        foreach (TreeNode node in exsitingNodes)
+        {
+          node.ChildNodes.SortNodes();
+        }
+
+        if (this.Owner != null)
+        {
+          this.Owner.OnNodesAdded(exsitingNodes);
+        }
       }
     }
 
@@ -533,24 +533,24 @@ namespace CommonControls.List
             existingNodes.Add(node);
           }
         }
-      }
 
-      if (existingNodes.Count == 0)
-      {
-        return;
-      }
+        if (existingNodes.Count == 0)
+        {
+          return;
+        }
 
-      // These removals run outside the lock that was used to collect the nodes.
-      foreach (TreeNode node in existingNodes)
-      {
-        m_InnerList.Remove(node);
-        node.Owner = null;
-        node.Parent = null;
-      }
+        // These removals run under the lock that was used to collect the nodes.
+        foreach (TreeNode node in existingNodes)
+        {
+          m_InnerList.Remove(node);
+          node.Owner = null;
+          node.Parent = null;
+        }
 
-      if (this.Owner != null)
-      {
-        this.Owner.OnNodesRemoved(existingNodes);
+        if (this.Owner != null)
+        {
+          this.Owner.OnNodesRemoved(existingNodes);
+        }
       }
     }
 
