@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using Inkjet.Core.Media;
 using Inkjet.Core.Media.Imaging;
 using Inkjet.Core.Media.VideoOperation;
@@ -96,6 +97,23 @@ namespace AiO.Tests
             Assert.IsType<NorderixImage>(image);
             Assert.Equal(Color.Blue.ToArgb(), image.Bitmap.GetPixel(7, 3).ToArgb());
             image.ElementSource.OnDispose(image);
+        }
+
+        [Fact]
+        public void GrayScanGivesAThumbnail()
+        {
+            string path = Path.Combine(m_Dir, "gray.norderix");
+            File.WriteAllBytes(path, Enumerable.Repeat((byte)200, 8 * 4).ToArray());
+            NorderixHelper.AppendImageInformation(path, new ImageInformation
+            {
+                Width = 8, Height = 4, XResolution = 300, YResolution = 300, SamplesPerPixel = 1, BitsPerSample = 8,
+            });
+            using (var file = new NorderixImageFile(path))
+            {
+                double zoom;
+                Bitmap thumbnail = file.GetZoomedImage(new Size(4, 4), out zoom);
+                Assert.Equal(new Size(4, 2), thumbnail.Size);
+            }
         }
 
         [Fact]

@@ -379,9 +379,9 @@ namespace Inkjet.Core.Media
             PixelFormat format = fullSizeBitmap.PixelFormat;
 
             Bitmap thumbnailBitmap;
-            // GDI+ cannot create a Graphics on an indexed-format image, so 1bpp sources are scaled
+            // GDI+ cannot create a Graphics on an indexed-format image, so indexed sources are scaled
             // by the Bitmap(Image, int, int) constructor instead.
-            if (fullSizeBitmap.PixelFormat == PixelFormat.Format1bppIndexed)
+            if ((fullSizeBitmap.PixelFormat & PixelFormat.Indexed) != 0)
             {
                 thumbnailBitmap = new Bitmap(fullSizeBitmap, (int)inWidth, (int)inHeight);
             }
