@@ -738,7 +738,7 @@ namespace Inkjet.Scanning.Norderix
 
 
         /// <summary>
-        /// Scales the image to fit the size while keeping its aspect ratio. 1 bpp images use the
+        /// Scales the image to fit the size while keeping its aspect ratio. Indexed images use the
         /// scaling Bitmap constructor, and other formats draw through Graphics, falling back to 8
         /// strips on OutOfMemoryException.
         /// </summary>
@@ -756,7 +756,7 @@ namespace Inkjet.Scanning.Norderix
 
             Bitmap output;
 
-            if (image.PixelFormat == PixelFormat.Format1bppIndexed)
+            if ((image.PixelFormat & PixelFormat.Indexed) != 0)
             {
                 output = new Bitmap(image, (int)newWidth, (int)newHeight);
             }
@@ -799,7 +799,7 @@ namespace Inkjet.Scanning.Norderix
             Byte[] buffer;
 
             // The buffer size assumes one byte per component with no row padding, using the
-            // approximate counts from ComponentsPerPixel.
+            // bytes per pixel from ComponentsPerPixel.
             int nPieceRowBufferByteCnt = image.Width * stripHeightOld * ComponentsPerPixel(image.PixelFormat);
 
 
@@ -825,7 +825,7 @@ namespace Inkjet.Scanning.Norderix
                     {
                         inputHandle = oldBitmapData.Scan0;
                         Marshal.Copy(inputHandle, buffer, 0,
-                                     nPieceRowBufferByteCnt);
+                                     Math.Min(nPieceRowBufferByteCnt, oldBitmapData.Stride * rows));
                         image.UnlockBits(oldBitmapData);
                     }
                     catch (Exception)
@@ -882,7 +882,7 @@ namespace Inkjet.Scanning.Norderix
         }
 
         /// <summary>
-        /// Byte-per-pixel estimate used only to size Split's buffer. Formats not listed count as 3.
+        /// Bytes per pixel, used only to size Split's buffer. Formats not listed count as 3.
         /// </summary>
         private static int ComponentsPerPixel(PixelFormat pixelformat)
         {
@@ -890,10 +890,12 @@ namespace Inkjet.Scanning.Norderix
             {
                 case PixelFormat.Format1bppIndexed:
                 case PixelFormat.Format8bppIndexed:
-                case PixelFormat.Format16bppGrayScale:
                     return 1;
                 case PixelFormat.Format16bppArgb1555:
+                case PixelFormat.Format16bppGrayScale:
+                    return 2;
                 case PixelFormat.Format32bppArgb:
+                case PixelFormat.Format32bppRgb:
                     return 4;
                 default:
                     return 3;
