@@ -82,7 +82,7 @@ namespace CommonControls.SimpleListView
 
             if (ItemAdded != null)
             {
-                ItemAdded(this, new EventArgs());
+                ItemAdded(value, new EventArgs());
             }
         }
 
