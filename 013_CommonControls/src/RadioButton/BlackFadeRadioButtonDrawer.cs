@@ -93,18 +93,18 @@ namespace CommonControls.RadioButton
             // An alignment outside these nine cases leaves the size at zero apart from the margin.
             switch (radioButton.CheckAlign)
             {
-                case ContentAlignment.TopLeft:
                 case ContentAlignment.TopCenter:
-                case ContentAlignment.TopRight:
-                case ContentAlignment.BottomLeft:
                 case ContentAlignment.BottomCenter:
-                case ContentAlignment.BottomRight:
                     prefSize.Width = Math.Max(stateBitmapSize.Width, contentSize.Width);
                     prefSize.Height = stateBitmapSize.Height + contentSize.Height + BitmapContentDistance;
                     break;
 
+                case ContentAlignment.TopLeft:
+                case ContentAlignment.TopRight:
                 case ContentAlignment.MiddleLeft:
                 case ContentAlignment.MiddleRight:
+                case ContentAlignment.BottomLeft:
+                case ContentAlignment.BottomRight:
                     prefSize.Width = stateBitmapSize.Width + contentSize.Width + BitmapContentDistance;
                     prefSize.Height = Math.Max(stateBitmapSize.Height, contentSize.Height);
                     break;
@@ -511,7 +511,7 @@ namespace CommonControls.RadioButton
 
         private static Image GetImage(CustomRadioButton radioButton)
         {
-            // An explicit Image wins over the ImageList. A non-null ImageKey wins over ImageIndex,
+            // An explicit Image wins over the ImageList. A non-empty ImageKey wins over ImageIndex,
             // even when that key finds nothing.
             if (radioButton.Image != null)
             {
@@ -525,7 +525,7 @@ namespace CommonControls.RadioButton
 
             try
             {
-                if (radioButton.ImageKey != null)
+                if (!string.IsNullOrEmpty(radioButton.ImageKey))
                 {
                     return radioButton.ImageList.Images[radioButton.ImageKey];
                 }
