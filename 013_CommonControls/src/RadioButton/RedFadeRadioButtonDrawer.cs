@@ -65,21 +65,21 @@ namespace CommonControls.RadioButton
             Size preferredSize = Size.Empty;
             switch (radioButton.CheckAlign)
             {
-                case ContentAlignment.TopLeft:
                 case ContentAlignment.TopCenter:
-                case ContentAlignment.TopRight:
-                case ContentAlignment.BottomLeft:
                 case ContentAlignment.BottomCenter:
-                case ContentAlignment.BottomRight:
                     {
                         preferredSize.Width = Math.Max(size.Width, size4.Width);
-                        // With top or bottom alignment the marker sits above or below the content,
-                        // so the heights add.
+                        // With top-centre or bottom-centre alignment the marker sits above or
+                        // below the content, so the heights add.
                         preferredSize.Height = ((size.Height + size4.Height) + 5);
                         break;
                     }
+                case ContentAlignment.TopLeft:
+                case ContentAlignment.TopRight:
                 case ContentAlignment.MiddleLeft:
                 case ContentAlignment.MiddleRight:
+                case ContentAlignment.BottomLeft:
+                case ContentAlignment.BottomRight:
                     {
                         // With middle-left or middle-right alignment the marker sits beside the
                         // content, so the widths add.
@@ -477,9 +477,9 @@ namespace CommonControls.RadioButton
             // Any exception from the image list lookup is swallowed and treated as no image.
             try
             {
-                // A non-null ImageKey is used even if it matches no entry. The index is then never
+                // A non-empty ImageKey is used even if it matches no entry. The index is then never
                 // tried.
-                if (radioButton.ImageKey != null)
+                if (!string.IsNullOrEmpty(radioButton.ImageKey))
                 {
                     return radioButton.ImageList.Images[radioButton.ImageKey];
                 }
