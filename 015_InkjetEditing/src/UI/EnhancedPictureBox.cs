@@ -190,6 +190,11 @@ namespace Inkjet.Editing.UI
                     m_TextPanel.InitialZoomRatio = m_PictureZoomRatio.Width;
                 }
 
+                m_SuspendScrollBarEvents = true;
+                UpdateScrollBarProperties();
+                SetCenterOffset(m_PictureCenterOffset);
+                UpdateScrollValue();
+                m_SuspendScrollBarEvents = false;
                 RefreshUi();
             }
         }
