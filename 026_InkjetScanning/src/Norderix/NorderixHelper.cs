@@ -54,7 +54,8 @@ namespace Inkjet.Scanning.Norderix
 
         /// <summary>
         /// Converts in strips. After a failure it restarts from row 0 with one more strip, so rows
-        /// already converted are converted again. An image with Height 0 does nothing.
+        /// already converted are converted again; a failure with one-row strips ends the method.
+        /// An image with Height 0 does nothing.
         /// </summary>
         public static void ConvertNorderixImageInPiece(ImageInformation imageInformation,
                                                   MemoryMap memoryMap,
@@ -102,6 +103,10 @@ namespace Inkjet.Scanning.Norderix
                     catch (Exception e)
                     {
                         LoggerManager.Write(e, (int)LogLevel.Normal, typeof(NorderixHelper));
+                        if (stripeHeight <= 1)
+                        {
+                            return;
+                        }
                         parsedRowCount = 0;
                         break;
                     }
