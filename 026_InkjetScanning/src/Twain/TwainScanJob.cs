@@ -271,7 +271,17 @@ namespace Inkjet.Scanning.Twain
             }
             else
             {
-                TwainStatus status = this.GetDSMStatus();
+                // The manager is not marked open here, so its status is read directly.
+                TwainStatus status = new TwainStatus();
+                try
+                {
+                    Twain32Api.DSMStatus(m_ApplicationIdentity, IntPtr.Zero, TwainDataGroup.Control,
+                        TwainDataArgumentType.Status, TwainMessage.Get, status);
+                }
+                catch (Exception ex)
+                {
+                    LoggerManager.Write(ex, "Failed in getting status of data source manager", LoggingLevel.Warn, this);
+                }
                 string message = "MSG_OPENDSM failed";
                 throw new ScanException(message, rc.ToString(), status.ConditionCode.ToString(), ScanErrorType.DSOperationError);
             }
@@ -461,6 +471,8 @@ namespace Inkjet.Scanning.Twain
             // A new list is created for each scan, so lists returned earlier by Images keep their
             // old contents.
             m_Images = new List<string>();
+            // The frames have been sent to the source, so a new list collects this scan's frames.
+            m_Frames = new List<Frame>();
         }
 
         /// <summary>
@@ -1281,9 +1293,8 @@ namespace Inkjet.Scanning.Twain
             // #Set frames for ImageInformation
             if (ScanSettings.DetectMultiplePictures)
             {
-                // Frames accumulate across transfers and are never cleared here. Because Frames is
-                // also what SetFrames sends on the next scan, a later scan reuses the detected
-                // areas unless the caller resets the list.
+                // Frames accumulate across transfers and are never cleared here. DoScan starts a
+                // new list for each scan after the frames have been sent.
                 m_Frames.AddRange(imageInformation.ExtendedImageInformationData.Frames);
             }
             else
@@ -1325,8 +1336,11 @@ namespace Inkjet.Scanning.Twain
             }
 
             // The buffer is one byte shorter than the reported item count, so the trailing
-            // terminator is left out; a reported count of zero makes the length negative and this
-            // allocation throws.
+            // terminator is left out; a reported count of zero yields no extended information.
+            if (extImageInfo.Info.NumItems <= 0)
+            {
+                return new byte[0];
+            }
             byte[] extensionBuffer = new byte[extImageInfo.Info.NumItems - 1];
 
             IntPtr ptr = new IntPtr(extImageInfo.Info.Item);
@@ -1482,7 +1496,14 @@ namespace Inkjet.Scanning.Twain
                     }
                     // Close also closes the manager, so Initialize must be called again before the
                     // next scan.
-                    this.Close();
+                    try
+                    {
+                        this.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerManager.Write(ex, LoggingLevel.Warn, this);
+                    }
                     // A close request with no images is reported as a cancel. Images that were
                     // already delivered leave this silent.
                     if (m_Images == null || m_Images.Count == 0)
