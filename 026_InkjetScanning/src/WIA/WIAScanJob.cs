@@ -455,6 +455,7 @@ namespace Inkjet.Scanning.WIA
                 LoggerManager.Default.WriteLog("Scan error type:" + e.ErrorType, LogLevel.Info, LogCategory.Device, this);
 			}
 			SaveFile();
+			m_Scanning = false;
 			FireScanEvent(e);
 		}
 
