@@ -61,34 +61,32 @@ namespace Inkjet.Scanning.WIA
                 //find current scanner.
                 if (sign.DriverID != null || sign.DeviceIP != null || sign.SerialNum != null || sign.PrinterName != null)
                 {
-                    // Each lookup runs only if its identifier differs from the previous settings
+                    // Each lookup runs only if its identifier is set
                     // and no earlier lookup found a scanner. The order is driver ID, serial
-                    // number, IP, then name. An identifier equal to the old one is skipped, even
-                    // when the old scanner is gone.
-                    if (sign.DriverID != m_ScanSetting.DriverID && tempScanner == null)
+                    // number, IP, then name. A null identifier is skipped.
+                    if (sign.DriverID != null && tempScanner == null)
                     {
                         LoggerManager.Default.WriteLog("Find scanner by DriverID -->>" + sign.DriverID, LoggerIndex.DEFAULT, LogCategory.Diagnostic, this);
-                        tempScanner = GetScannerByDriverIDNumber(sign.DriverID);
+                        tempScanner = GetScannerByDriverIDNumber(sign.DriverID.Length > 4 ? GetDriverIDNumber(sign.DriverID) : sign.DriverID);
                     }
-                    if (sign.SerialNum != m_ScanSetting.SerialNum && tempScanner == null)
+                    if (sign.SerialNum != null && tempScanner == null)
                     {
                         LoggerManager.Default.WriteLog("Find scanner by SerialNum -->>" + sign.SerialNum, LoggerIndex.DEFAULT, LogCategory.Diagnostic, this);
                         tempScanner = GetScannerBySerialNum(sign.SerialNum);
                     }
-                    if (sign.DeviceIP != m_ScanSetting.DeviceIP && tempScanner == null)
+                    if (sign.DeviceIP != null && tempScanner == null)
                     {
                         LoggerManager.Default.WriteLog("Find scanner by DeviceIP -->>" + sign.DeviceIP, LoggerIndex.DEFAULT, LogCategory.Diagnostic, this);
                         tempScanner = GetScannerByDeviceIP(sign.DeviceIP);
                     }
-                    if (sign.PrinterName != m_ScanSetting.PrinterName && tempScanner == null)
+                    if (sign.PrinterName != null && tempScanner == null)
                     {
                         LoggerManager.Default.WriteLog("Find scanner by PrinterName -->>" + sign.PrinterName, LoggerIndex.DEFAULT, LogCategory.Diagnostic, this);
                         tempScanner = GetScannerByName(sign.PrinterName);
                     }
 
                     // This replaces the scanner picked in the constructor, or by an earlier
-                    // assignment, even with null. It happens before the settings are stored, so
-                    // the lookups above can still compare against the old values.
+                    // assignment, even with null. It happens before the settings are stored.
                     CurrentScanner = tempScanner;
                 }
 
