@@ -151,12 +151,13 @@ namespace Inkjet.Windows.Workflow
         {
             // The subclass hook runs before the public event, so subscribers see any state the
             // subclass sets on completion.
-            OnActionComplete(e.Error, e.Cancelled, e.Result);
+            var result = (e.Error == null && !e.Cancelled) ? e.Result : null;
+            OnActionComplete(e.Error, e.Cancelled, result);
 
-            // e.Result is read here even after a failure. RunWorkerCompletedEventArgs.Result
+            // e.Result is read only after success. RunWorkerCompletedEventArgs.Result
             // throws the stored error or an InvalidOperationException when the job failed or was
-            // cancelled, so those paths throw before the event is raised.
-            var args = new DoActionCompletedEventArgs(e.Error, e.Cancelled, e.Result, e.UserState);
+            // cancelled, so those paths pass a null result instead.
+            var args = new DoActionCompletedEventArgs(e.Error, e.Cancelled, result, e.UserState);
             RaiseDoActionCompletedEvent(args);
         }
 
