@@ -80,8 +80,9 @@ namespace Inkjet.Windows.Workflow
         /// </summary>
         private void Reset()
         {
-            // Only flags and indexes are reset. The back stack and context stay as they are.
+            // Flags, indexes and the back stack are reset. The context stays as it is.
             m_IsRunning = false;
+            m_FormStack.Clear();
 
             m_CurrentFormIndex = -1;
             m_PreviousFormIndex = -1;
@@ -768,8 +769,7 @@ namespace Inkjet.Windows.Workflow
                     throw new InvalidOperationException("The workflow is not running.");
                 }
 
-                // Reset does not clear the back stack, so it is emptied only by Restart or by Back
-                // cancelling.
+                // Reset also clears the back stack, so a later run starts with empty history.
                 Reset();
                 if (WorkflowFinished != null)
                 {
@@ -822,6 +822,7 @@ namespace Inkjet.Windows.Workflow
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -833,10 +834,14 @@ namespace Inkjet.Windows.Workflow
         /// </param>
         protected virtual void Dispose(bool disposing)
         {
+            if (!disposing)
+            {
+                return;
+            }
             foreach (var form in m_NavigatableForms)
             {
-                // A form with a null Form throws NullReferenceException. The same loop also runs
-                // from the finalizer, where disposing is false.
+                // A form with a null Form throws NullReferenceException. The loop runs only when
+                // disposing is true.
                 form.Form.Dispose();
             }
         }
@@ -847,7 +852,7 @@ namespace Inkjet.Windows.Workflow
         /// </summary>
         ~WorkflowBase()
         {
-            // The finalizer runs on the finalizer thread and touches the forms' managed controls.
+            // The finalizer runs on the finalizer thread and leaves the forms' managed controls alone.
             Dispose(false);
         }
         #endregion
