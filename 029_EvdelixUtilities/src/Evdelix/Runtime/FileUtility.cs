@@ -68,7 +68,7 @@ namespace Evdelix.Runtime
         /// <param name="dwFlags"></param>
         /// <returns></returns>
         [DllImport("KERNEL32.DLL")]
-        static extern bool MoveFileEx(string lpExistingFileName, string lpNewFileName, long dwFlags);
+        static extern bool MoveFileEx(string lpExistingFileName, string lpNewFileName, int dwFlags);
 
 
         /// <summary> 
@@ -92,7 +92,7 @@ namespace Evdelix.Runtime
                 return false;
             }
 
-            string[] parts = path.Split(new[] { '\\' });
+            string[] parts = path.TrimEnd(new[] { '\\' }).Split(new[] { '\\' });
             for (int index = 1; index < parts.Length; index++)
             {
                 parts[index] = parts[index].TrimEnd(new[] { '.' });
@@ -265,7 +265,7 @@ namespace Evdelix.Runtime
             {
                 return false;
             }
-            return MoveFileEx(existingFileName, newFileName, (long)flags);
+            return MoveFileEx(existingFileName, newFileName, (int)flags);
         }
 
         /// <summary>
@@ -456,7 +456,9 @@ namespace Evdelix.Runtime
                 }
                 else  // Directory
                 {
-                    if (!string.Equals(srcEntry.FullName, originalDestination))
+                    if (!string.Equals(AppendTerminalBackslash(srcEntry.FullName),
+                            AppendTerminalBackslash(Path.GetFullPath(originalDestination)),
+                            StringComparison.OrdinalIgnoreCase))
                     {
                         CopyDirRecurse(srcEntry.FullName, destinationPath + srcEntry.Name, originalDestination, overwrite);
                     }
