@@ -445,6 +445,7 @@ namespace Evdelix.Utilities
             InputSignal[0] = _baseTime;
 
             oldaprioriEstimeteTime = _baseTime;
+            aprioriEstimeteTime = _baseTime;
             _oldExactInstallTime = _baseTime;
 
             _timeStopwatch.Reset();
