@@ -129,8 +129,8 @@ namespace Evdelix.Utilities
 		/// <param name="appending">append to an existing log file or delete old file</param>
 		private Logger (LogLevel minLevel, string logPath, bool appending)
 		{
-            // Every failure during construction is swallowed. A logger that failed to open has no
-            // writer, so later writes may throw instead of being skipped.
+            // Every failure during construction is swallowed. A logger that failed to open is
+            // disabled, so later writes are skipped.
             try
             {
                 //Create Mutex.
@@ -150,7 +150,7 @@ namespace Evdelix.Utilities
                 //open file handle
                 this.OpenWriter(appending);
             }
-            catch { }
+            catch { this.enableLog = 0; }
 		}
 
         /// <summary>
@@ -643,10 +643,11 @@ namespace Evdelix.Utilities
 			catch (AbandonedMutexException)
 			{
 				// On AbandonedMutexException the wait has already granted ownership, and the
-				// existing handle is kept, so the second WaitOne raises the ownership count by one
-				// more.
+				// existing handle is kept, so the extra count from the second WaitOne is released
+				// again.
 				CreateMutex();
 				writerMutex.WaitOne();
+				writerMutex.ReleaseMutex();
 			}
 		}
 
@@ -749,7 +750,14 @@ namespace Evdelix.Utilities
 				throw new ArgumentNullException("fileName", "FileName invalid!");
 
 			//set the global logger instance
-            GlobalInstance = new Logger(LogLevel.None, Path.Combine(DefaultLogPath, fileName), appending);
+            Logger logger = new Logger(LogLevel.None, DefaultLogPath, true);
+            logger.LogFileName = fileName;
+            try
+            {
+                logger.OpenWriter(appending);
+            }
+            catch { logger.enableLog = 0; }
+            GlobalInstance = logger;
 		}
 
 		/// <summary>
