@@ -168,7 +168,15 @@ namespace ShellLib
 			{
 				throw new ArgumentException("fullPidl can not be a null pointer.", "fullPidl");
 			}
-			Initialze(fullPidl);
+			try
+			{
+				Initialze(fullPidl);
+			}
+			catch
+			{
+				m_FullPidl = IntPtr.Zero;
+				throw;
+			}
 		}
 
 		/// <summary>
@@ -189,7 +197,15 @@ namespace ShellLib
 			{
 				throw new ArgumentException("parentFolder");
 			}
-			Initialze(relativePidl, parentFolder);
+			try
+			{
+				Initialze(relativePidl, parentFolder);
+			}
+			catch
+			{
+				m_RelativePidl = IntPtr.Zero;
+				throw;
+			}
 		}
 
 		/// <summary>
@@ -240,9 +256,9 @@ namespace ShellLib
 			}
 			// The parent folder was created here, so this item releases it.
 			m_ParentNeedDispose = true;
-			Initialze(relativePidl, parentFolder);
-			// Cleared only after initialisation succeeds; if it throws, the flag is still true.
+			// Cleared before initialisation, so a failure never frees the pointer into the full pidl.
 			m_RelatedPidlNeedRelease = false;
+			Initialze(relativePidl, parentFolder);
 		}
 
 		/// <summary>
@@ -823,7 +839,15 @@ namespace ShellLib
 			}
 			else
 			{
-				return new ShellItem(item);
+				try
+				{
+					return new ShellItem(item);
+				}
+				catch
+				{
+					Marshal.FreeCoTaskMem(item);
+					throw;
+				}
 			}
 		}
 
