@@ -111,7 +111,15 @@ namespace Inkjet.Statistics
                 // The region comes from CurrentCulture, not CurrentUICulture. A UI language of
                 // "en" with a US regional setting therefore yields English even when the UI
                 // culture is "en-GB".
-                RegionInfo regionInfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                RegionInfo regionInfo;
+                try
+                {
+                    regionInfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                }
+                catch (System.ArgumentException)
+                {
+                    regionInfo = RegionInfo.CurrentRegion;
+                }
                 // For these four languages the region decides the variant and overrides the table
                 // result. Other languages keep what the table gave.
                 switch (currentLanguage)
