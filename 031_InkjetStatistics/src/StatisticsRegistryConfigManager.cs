@@ -260,9 +260,17 @@ namespace Inkjet.Statistics
             try
             {
                 // CreateSubKey opens the key, creating it if absent, with write access. Writing
-                // under LocalMachine normally needs administrative rights. Without them the
-                // exception is wrapped below.
-                RegistryKey subKey = Registry.LocalMachine.CreateSubKey(StatisticsRegistrySubKeyPath);
+                // under LocalMachine normally needs administrative rights. Without them the key
+                // is opened read-only, so reads still work and writes fail when attempted.
+                RegistryKey subKey;
+                try
+                {
+                    subKey = Registry.LocalMachine.CreateSubKey(StatisticsRegistrySubKeyPath);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    subKey = Registry.LocalMachine.OpenSubKey(StatisticsRegistrySubKeyPath, false);
+                }
                 return subKey;
             }
             catch (ApplicationException)
