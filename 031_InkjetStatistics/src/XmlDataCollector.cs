@@ -36,10 +36,23 @@ namespace Inkjet.Statistics
                 throw new ArgumentException("Cannot be null or empty after trimming.", "dataFilePath");
             }
             m_DataCollectionFilePath = trimedDataFilePath;
-            // GetHashCode is case-sensitive, so the same file written with different case maps to
-            // a different mutex. The value is also not guaranteed stable across .NET runtime
-            // versions, so processes on different runtimes may not share the lock.
-            m_MutexName = string.Format(MutexNameFormat, trimedDataFilePath.GetHashCode());
+            // GetStableHash is case-sensitive, so the same file written with different case maps to
+            // a different mutex. The value depends only on the characters of the path, so every
+            // process derives the same name.
+            m_MutexName = string.Format(MutexNameFormat, GetStableHash(trimedDataFilePath));
+        }
+
+        private static int GetStableHash(string value)
+        {
+            int hash = 17;
+            unchecked
+            {
+                foreach (char c in value)
+                {
+                    hash = hash * 31 + c;
+                }
+            }
+            return hash;
         }
 
         public virtual string DataCollectionFilePath
@@ -343,12 +356,13 @@ namespace Inkjet.Statistics
             catch (AbandonedMutexException)
             {
                 // When the mutex was abandoned, WaitOne has already given this thread ownership.
-                // The second WaitOne takes it again recursively, so one ReleaseMutex leaves it
-                // still held.
+                // It is released once before waiting again, so one ReleaseMutex by the caller
+                // frees it.
                 CreateMutex();
                 // May be null if we fail to create the mutex using the name specified.
                 if (null != m_DataCollectionMutex)
                 {
+                    m_DataCollectionMutex.ReleaseMutex();
                     m_DataCollectionMutex.WaitOne();
                 }
             }
