@@ -176,7 +176,7 @@ namespace Inkjet.VideoPrinting.Controls
 
 			// COLORREF keeps red in the low byte. Example: A=0, R=0x0A, G=0x14, B=0x1E gives
 			// 0x001E140A.
-			return (int)color.A << 24 | (int)color.R | (int)color.G << 8 | (int)color.B << 16;
+			return (int)color.R | (int)color.G << 8 | (int)color.B << 16;
 
 		}
 
