@@ -133,8 +133,8 @@ namespace Inkjet.VideoPrinting.Controls
                 {
                     // Small images keep their size; the fit box starts at (36, 33) and is 330 by
                     // 200.
-                    x = 36f + (imgWidth / 2);
-                    y = 33f + (imgHeight / 2);
+                    x = 36f + (330f - imgWidth) / 2;
+                    y = 33f + (200f - imgHeight) / 2;
                     width = imgWidth;
                     height = imgHeight;
                 }
