@@ -54,6 +54,7 @@ namespace Inkjet.VideoPrinting.Controls
         private bool _isMarkMoving;
 
         private int     _start;
+        private int     _lastClientWidth;
         private bool    m_IsMouseDown;
         private IContainer components;
 
@@ -71,7 +72,13 @@ namespace Inkjet.VideoPrinting.Controls
             get { return _total; }
             set
             {
+                bool changed = value != _total;
                 _total = value;
+                if (changed)
+                {
+                    _markAPos = TimeSpanToPos(TimeSpan.Zero);
+                    _markBPos = TimeSpanToPos(value);
+                }
                 Invalidate();
             }
         }
@@ -103,6 +110,7 @@ namespace Inkjet.VideoPrinting.Controls
             get { return _segments; }
             set
             {
+                SegmentIndex = -1;
                 _segments = value;
                 Invalidate();
             }
@@ -331,8 +339,20 @@ namespace Inkjet.VideoPrinting.Controls
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            // After a resize, the thumb pixel is recomputed from Current, because the
-            // pixel-to-time mapping depends on the client width.
+            // After a resize, the mark pixels are rescaled to the new track width and the thumb
+            // pixel is recomputed from Current, because the pixel-to-time mapping depends on the
+            // client width.
+            if (_lastClientWidth > 0)
+            {
+                double oldTrack = _lastClientWidth - 1 - 31 - 31 - MarkMinInterval;
+                double newTrack = ClientRectangle.Width - 1 - 31 - 31 - MarkMinInterval;
+                if (oldTrack != 0)
+                {
+                    _markAPos = BarOffsetX + MarkHalfWidth + (_markAPos - BarOffsetX - MarkHalfWidth) * newTrack / oldTrack;
+                    _markBPos = BarOffsetX + MarkHalfWidth + (_markBPos - BarOffsetX - MarkHalfWidth) * newTrack / oldTrack;
+                }
+            }
+            _lastClientWidth = ClientRectangle.Width;
             ThumbPos = TimeSpanToPos(Current);
         }
 
@@ -465,7 +485,7 @@ namespace Inkjet.VideoPrinting.Controls
 
             // The hit area extends 4 pixels past the track end so a click at the far edge still
             // registers. A click in the bar both seeks and starts a thumb drag.
-            var barRect = new Rectangle(BarOffsetX, BarOffsetY, this.ClientRectangle.Width - 3 - 31 - 31 + MarkMinInterval / 2, BarOffsetY + BarHeight);
+            var barRect = new Rectangle(BarOffsetX, BarOffsetY, this.ClientRectangle.Width - 3 - 31 - 31 + MarkMinInterval / 2, BarHeight);
             if (barRect.Contains(e.X, e.Y))
             {
                 ThumbPos         = e.X;
