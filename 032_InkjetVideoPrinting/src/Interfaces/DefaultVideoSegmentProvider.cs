@@ -16,7 +16,7 @@ namespace Inkjet.VideoPrinting.Interfaces
         private TimeSpan m_videoTotalTimeSpan;
 
         /// <summary>
-        /// Never cleared, so a second call appends to the segments of the first one.
+        /// Cleared at the start of each call, so it holds only the segments of the latest video.
         /// </summary>
         private readonly List<VideoSegment> m_videoSegmentsList = new List<VideoSegment>();
         private Video m_videoObject;
@@ -35,10 +35,13 @@ namespace Inkjet.VideoPrinting.Interfaces
             IPlaybackControl playbackControl = factory.GetPlaybackControl();
 
             // Segments are built in the grab callback, so the handlers must be attached before
-            // Grab is called.
+            // Grab is called. The controls are shared, so a handler left by an earlier call is
+            // taken off first.
+            videoGrab.FrameGrabRender -= VideoGrab_FrameGrabRender;
             videoGrab.FrameGrabRender += VideoGrab_FrameGrabRender;
             videoGrab.FrameGrabFinished += VideoGrab_FrameGrabFinished;
             m_videoObject = video;
+            m_videoSegmentsList.Clear();
             try
             {
                 videoGrab.Open(video.Path);
