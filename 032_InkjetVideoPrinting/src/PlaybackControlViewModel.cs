@@ -835,11 +835,14 @@ namespace Inkjet.VideoPrinting
         private void _playbackDocument_PlayBackOpen(object sender, VideoOperation.PlaybackOpenEventArgs e)
         {
             // Each open resets the loop range to the whole video and clears the edit parameters
-            // and filters from the previous video. The end assignment is checked against the
-            // duration, so on a fresh open it can be rejected and the previous end kept.
+            // and filters from the previous video. The end is stored directly as the full
+            // duration, since the IntendEndTime setter excludes the duration itself.
             this.PlaybackStatus = Inkjet.Core.Media.VideoOperation.PlayStatus.Opened;
             IntendStartTime = new TimeSpan();
-            IntendEndTime = VideoDuration;
+            lock (_objectRender)
+            {
+                _playbackData.IntendEndTime = VideoDuration;
+            }
             _playbackData.FrameEditParameterList.ClearAll();
             _playbackData.FrameFilterList.Clear();
             var helper = PlayBackOpen;
