@@ -307,17 +307,20 @@ namespace Inkjet.VideoPrinting
         }
 
         /// <summary>
-        /// Swaps in new controls from the factory for this video, but the handlers stay on the old
-        /// controls because HookEvents is not run again and its flag is already set. If no factory
-        /// is found, the current control opens the path.
+        /// Swaps in new controls from the factory for this video and moves the handlers onto them.
+        /// If no factory is found, the current control opens the path.
         /// </summary>
         public void Open(Core.Media.Video video) {
             IVideoOperatorFactory factory = PlaybackService.Instance.GetFactory(video);
             if (factory != null) {
+                UnHookEvents();
                 _playbackControl = factory.GetPlaybackControl();
                 m_GrabControl = factory.GetGrabControl();
                 m_IsSoundSupported = PlaybackService.Instance.IsSoundSupported(factory);
+                HookEvents();
             }
+            _playbackData.Video = video;
+            m_videoSegment = null;
             _playbackControl.Open(video.Path);
         }
 
@@ -637,13 +640,15 @@ namespace Inkjet.VideoPrinting
 
         /// <summary>
         /// Runs once. Close comes before UnHookEvents so events raised while closing still reach
-        /// subscribers. The same steps run from the finalizer, where disposing is false and the
-        /// control may already be finalized.
+        /// subscribers. From the finalizer, where disposing is false, the control is neither
+        /// closed nor detached.
         /// </summary>
         private void Dispose(bool disposing) {
             if (!this.disposed) {
-                Close();
-                UnHookEvents();
+                if (disposing) {
+                    Close();
+                    UnHookEvents();
+                }
                 
                 // Set large fields to null.
                 if (_playbackData != null)
@@ -673,8 +678,7 @@ namespace Inkjet.VideoPrinting
         }
 
         /// <summary>
-        /// Backup for documents that are never disposed; it closes the control and detaches from
-        /// it.
+        /// Backup for documents that are never disposed; it only clears the references it holds.
         /// </summary>
         ~PlaybackDocument() {
             Dispose(false);
