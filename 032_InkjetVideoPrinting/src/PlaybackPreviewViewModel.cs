@@ -62,6 +62,12 @@ namespace Inkjet.VideoPrinting
             }
 
             CurrentShowFrame = bitmap;
+
+            EventHandler handler = RenderStillFrame;
+            if (handler != null)
+            {
+                handler(this, new EventArgs());
+            }
         }
 
         /// <summary>
