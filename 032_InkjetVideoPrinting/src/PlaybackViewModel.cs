@@ -398,8 +398,9 @@ namespace Inkjet.VideoPrinting
                             // it is null the exception is logged by the outer catch.
                             if (PlaybackBarPos >= Video.Duration)
                             {
-                                PlaybackBarPos = TimeSpan.Zero;
                                 m_IsPlaying = false;
+                                m_PlaybackPreviewViewModel.IsPlaying = false;
+                                PlaybackBarPos = TimeSpan.Zero;
                             }
                             else
                             {
@@ -971,7 +972,15 @@ namespace Inkjet.VideoPrinting
                 if (m_Bitmap != null)
                 {
                     m_PlaybackPreviewViewModel.RenderDynamicVideoFrame(m_Bitmap, false);
-                    this.PlaybackBarPos = m_PlaybackControlViewModel.VideoPosition;
+                    m_bInTimer = true;
+                    try
+                    {
+                        this.PlaybackBarPos = m_PlaybackControlViewModel.VideoPosition;
+                    }
+                    finally
+                    {
+                        m_bInTimer = false;
+                    }
                     lock (this)
                     {
                         if (Video != null && m_PlaybackControlViewModel != null)
@@ -1061,6 +1070,7 @@ namespace Inkjet.VideoPrinting
                 catch (Exception ex)
                 {
                     LoggerManager.Write(ex, 3, this);
+                    m_iIsGrabbing--;
                     PlaybackBarPos = TimeSpan.Zero;
                     if (Video != null)
                     {
