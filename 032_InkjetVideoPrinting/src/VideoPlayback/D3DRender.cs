@@ -232,9 +232,9 @@ namespace Inkjet.VideoPrinting.VideoPlayback
         /// <returns>Description corresponding to the given HRESULT.</returns>
         public static string D3D_TranslateError(int hr)
         {
-            // The builder starts with default capacity and the native call writes into it without
-            // a length argument, so the message must fit that capacity.
-            StringBuilder s = new StringBuilder();
+            // The builder is given room for a long description because the native call writes into
+            // it without a length argument, so the message must fit that capacity.
+            StringBuilder s = new StringBuilder(1024);
             TranslateError(hr, s);
             // Returns whatever text the native side wrote, which HRESULT.Check compares against
             // "D3D_OK".
