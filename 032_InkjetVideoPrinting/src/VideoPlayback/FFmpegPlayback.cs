@@ -359,9 +359,11 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 		{
 			m_decodeWaitHandle.Reset();
 
-			// At non-normal speeds the frames still queued are drained through the message loop
-			// before the refresh stops.
-			if (m_playbackContext.speed != PlaySpeed.PlaySpeed_Normal)
+			// At non-normal running speeds the frames still queued are drained through the message
+			// loop before the refresh stops. Single-step speeds have no refresh to drain them.
+			if (m_playbackContext.speed != PlaySpeed.PlaySpeed_Normal
+				&& m_playbackContext.speed != PlaySpeed.PlaySpeed_1Frame
+				&& m_playbackContext.speed != PlaySpeed.PlaySpeed_Back1Frame)
 				while (m_playbackContext.frameBuffer.Size > 0)
 					Application.DoEvents();
 
@@ -801,6 +803,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 					catch (Exception)
 					{
 						newFrameBitmap.UnlockBits(bitmapData);
+						newFrameBitmap.Dispose();
 
 						// A failed native decode drops this frame and retries with the next cycle.
 						// The finally block still releases waiters.
@@ -841,6 +844,8 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 						if (m_IsSeeking)
 							m_IsSeeking = false;
 					}
+					else
+						newFrameBitmap.Dispose();
 				}
 				catch (System.Exception ex)
 				{
