@@ -101,9 +101,9 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                             MFInvoke.GetFrameRate(out m_FrameRate);
                             // Trims one frame period off the reported length, in 100ns units. At
                             // 25 fps that is 1/25 * 10,000,000 = 400,000 ticks, so a 10 s file
-                            // reports 9.96 s. A frame rate of zero here makes the subtraction
-                            // infinite.
-                            duration -= (Int64)((1.0 / m_FrameRate) * 10000000);
+                            // reports 9.96 s. A frame rate of zero leaves the length untrimmed.
+                            if (m_FrameRate > 0)
+                                duration -= (Int64)((1.0 / m_FrameRate) * 10000000);
                             m_FrameTotalTimeSpan = new TimeSpan(duration);
                             // With no PlayBackOpen subscriber the open details are kept in
                             // m_OpenArgs, so a later Open of the same tried file can raise them
@@ -254,13 +254,18 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                 WaitState(PlayerState.Player_OpenPending, true);
             }
 
+            // A seek while playing with no pause asked for is applied at once; nothing would
+            // bring the Paused state to wait for.
+            bool playing = (m_PlayerState == PlayerState.Player_Started && !m_bPausePending);
+
             //Seek should not work on 'Ready' state
             if (m_PlayerState == PlayerState.Player_Ready)
             {
                 Pause();
             }
 
-            WaitState(PlayerState.Player_Paused, false);
+            if (!playing)
+                WaitState(PlayerState.Player_Paused, false);
             m_bIsSeeking = false;
 
             // The position is applied only if the wait ended in Started or Paused. In any other
@@ -851,6 +856,8 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
             try
             {
+                if (disposing)
+                    m_PlaybackTimer.Dispose();
                 if (m_bAvailable)
                 {
                     MFInvoke.Destroy();
