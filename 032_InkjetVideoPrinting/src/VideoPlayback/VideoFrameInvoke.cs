@@ -31,6 +31,8 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
 		[DllImport ("VideoFrame.dll", EntryPoint = "YccToRgbConversionToString")]
 		public static extern char[] YccToRgbConversionToString(IntPtr handle, YccToRgbConversionEnum YccToRgbConversion);
+		[DllImport ("VideoFrame.dll", EntryPoint = "YccToRgbConversionToString")]
+		private static extern IntPtr YccToRgbConversionToStringPtr(IntPtr handle, YccToRgbConversionEnum YccToRgbConversion);
 		[DllImport ("VideoFrame.dll", EntryPoint = "StringToYccToRgbConversion")]
 		public static extern YccToRgbConversionEnum StringToYccToRgbConversion(IntPtr handle, string pYccToRgbConversionString);
 		[DllImport ("VideoFrame.dll", EntryPoint = "NewInstance", CharSet = CharSet.Ansi)]
@@ -54,17 +56,17 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 		[DllImport ("VideoFrame.dll", EntryPoint = "SetYccToRgbConversionOverride")]
 		public static extern void SetYccToRgbConversionOverride(IntPtr handle, YccToRgbConversionEnum YccToRgbConversion);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetFormatReaderNames", CharSet = CharSet.Ansi)]
-		public static extern void GetFormatReaderNames(IntPtr handle, string [] FormatReaderNames);
+		public static extern void GetFormatReaderNames(IntPtr handle, [In, Out] string [] FormatReaderNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetFormatWriterNames")]
-		public static extern void GetFormatWriterNames(IntPtr handle, string [] FormatWriterNames);
+		public static extern void GetFormatWriterNames(IntPtr handle, [In, Out] string [] FormatWriterNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetVideoDecoderNames", CharSet = CharSet.Ansi)]
-		public static extern void GetVideoDecoderNames(IntPtr handle, string [] VideoDecoderNames);
+		public static extern void GetVideoDecoderNames(IntPtr handle, [In, Out] string [] VideoDecoderNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetVideoEncoderNames", CharSet = CharSet.Ansi)]
-		public static extern void GetVideoEncoderNames(IntPtr handle, string [] VideoEncoderNames);
+		public static extern void GetVideoEncoderNames(IntPtr handle, [In, Out] string [] VideoEncoderNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetAudioDecoderNames", CharSet = CharSet.Ansi)]
-		public static extern void GetAudioDecoderNames(IntPtr handle, string [] AudioDecoderNames);
+		public static extern void GetAudioDecoderNames(IntPtr handle, [In, Out] string [] AudioDecoderNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetAudioEncoderNames", CharSet = CharSet.Ansi)]
-		public static extern void GetAudioEncoderNames(IntPtr handle, string [] AudioEncoderNames);
+		public static extern void GetAudioEncoderNames(IntPtr handle, [In, Out] string [] AudioEncoderNames);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetFormatName", CharSet = CharSet.Ansi)]
 		public static extern void GetFormatName(IntPtr handle, StringBuilder formatName);
 		[DllImport ("VideoFrame.dll", EntryPoint = "GetCodecName", CharSet = CharSet.Ansi)]
@@ -134,7 +136,8 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 		public char[] YccToRgbConversionToString (YccToRgbConversionEnum YccToRgbConversion)
 		{
 			CheckHandle ();
-			return YccToRgbConversionToString (m_VIhandle, YccToRgbConversion);
+			string conversion = Marshal.PtrToStringAnsi (YccToRgbConversionToStringPtr (m_VIhandle, YccToRgbConversion));
+			return conversion == null ? null : conversion.ToCharArray ();
 		}
 
 		public YccToRgbConversionEnum StringToYccToRgbConversion (string pYccToRgbConversionString)
