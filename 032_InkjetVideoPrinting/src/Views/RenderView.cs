@@ -126,10 +126,11 @@ namespace Inkjet.VideoPrinting.Views
                 }
 
                 m_model = model;
-                // Subscribing unconditionally throws when model is null.
-                m_model.RenderStillFrame += m_model_RenderStillFrame;
+                // Subscribes only when a model is given; null detaches the current model.
+                if (m_model != null)
+                    m_model.RenderStillFrame += m_model_RenderStillFrame;
 
-                if (m_model.CurrentShowFrame != null)
+                if (m_model != null && m_model.CurrentShowFrame != null)
                 {
                     this.Refresh();
                 }
