@@ -57,7 +57,7 @@ namespace HighResolutionInterplate
 			// With no resolver, Load does not fetch external DTDs or entities.
 			document.XmlResolver = null;
 			document.Load(m_Stream);
-			XmlNode level1Node = document.FirstChild;
+			XmlNode level1Node = document.DocumentElement;
 			XmlNode level2Node = null;
 			level1Node = level1Node.FirstChild;
 
