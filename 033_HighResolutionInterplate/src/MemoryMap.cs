@@ -306,7 +306,7 @@ namespace HighResolutionInterplate
 			string mapMemory = "HighResolution.HRIntp.Interop.MemoryMap " + m_MemoryMapCount++;
 			// Zero high and low sizes make the mapping as large as the file. A zero-length file
 			// therefore makes CreateFileMapping fail.
-			m_Handle = CreateFileMapping(m_FileHandle, IntPtr.Zero, Page.ReadOnly, 0, 0, mapMemory);
+			m_Handle = CreateFileMapping(m_FileHandle, IntPtr.Zero, Page.ReadOnly, 0, 0, null);
 			if (m_Handle == IntPtr.Zero)
 			{
 				throw new Exception(string.Format("MemoryMap.CreateFileMapping could not create file mapping error was {0}.", Marshal.GetLastWin32Error()));
