@@ -46,6 +46,7 @@ namespace Evdelix.Snowplow.Data
             _version = version;
             _status = status;
             _subSystemOwner = subSystemOwner;
+            this.Priority = priority;
 
             _elements = elements;
             _action = action;
@@ -121,12 +122,13 @@ namespace Evdelix.Snowplow.Data
 
         /// <summary>
         /// Runs elements in ascending numeric priority, and runs the component's own action once,
-        /// before the first element whose priority sorts below it.
+        /// before the first element whose priority sorts below it, or after all elements if none does.
         /// </summary>
         public override SNErrcode Snowplow()
         {
             SNErrcode ret = SNErrcode.None;
             bool brunned = false;
+            int actionPriority;
 
             Logger.WriteInfo(this, string.Format("***********************Component {0}  Start*********************", this._name));
 
@@ -143,8 +145,8 @@ namespace Evdelix.Snowplow.Data
             foreach (Element ele in _elements)
             {
 
-                if (!brunned && this._action!= null &&
-                    (String.Compare(this._action.Priority, ele.Priority) > 0))
+                if (!brunned && this._action!= null && Int32.TryParse(this._action.Priority, out actionPriority) &&
+                    (actionPriority.CompareTo(Int32.Parse(ele.Priority)) > 0))
                 {
                     brunned = true;
                     ret = this._action.Execute(this);
@@ -161,6 +163,11 @@ namespace Evdelix.Snowplow.Data
                 {
                     return ret;
                 }
+            }
+
+            if (!brunned && this._action != null)
+            {
+                ret = this._action.Execute(this);
             }
 
             return ret;
