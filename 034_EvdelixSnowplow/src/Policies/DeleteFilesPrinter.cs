@@ -220,7 +220,11 @@ namespace Evdelix.Snowplow.Policies
 							{
 								ret = SNEventHandler.ProcessException(cmd, ele, ex);
 								if (ret == SNErrcode.Abort)
+								{
+									//restore system32 redirection
+									Wow64RevertWow64FsRedirection(ptr);
 									return ret;
+								}
 								else if (ret == SNErrcode.Retry)
 									retry = true;
 								else if (ret == SNErrcode.Ignore)
