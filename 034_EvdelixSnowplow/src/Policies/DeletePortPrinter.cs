@@ -35,6 +35,7 @@ namespace Evdelix.Snowplow.Policies
                         string printePortName = printerPort["Name"].ToString();
                         printerPort.Delete();
                         Logger.WriteInfo(this, string.Format("Delete Printer Port{0} Executed!", printePortName));
+                        flag = false;
                     }
                     catch (Exception e)
                     {
