@@ -59,9 +59,16 @@ namespace Evdelix.Snowplow.Policies
                         process.StartInfo.RedirectStandardOutput = true;
                         process.StartInfo.RedirectStandardError = true;
                         process.StartInfo.CreateNoWindow = true;
-                        // The process is started but not awaited, so success is recorded as soon
-                        // as it launches, whatever its exit code.
+                        // The process is awaited, and a non-zero exit code is raised as an error.
                         process.Start();
+                        string output = process.StandardOutput.ReadToEnd();
+                        string error = process.StandardError.ReadToEnd();
+                        process.WaitForExit();
+                        if (process.ExitCode != 0)
+                        {
+                            throw new InvalidOperationException(string.Format("UninstallGAC {0} failed with exit code {1}: {2}{3}",
+                                gac.Name, process.ExitCode, output, error));
+                        }
 
                         cmd.CmdRet = CommandResult.ExecutedSucceed;
                         Logger.WriteInfo(this, string.Format("UninstallGAC {0} Executed!", gac.Name));
