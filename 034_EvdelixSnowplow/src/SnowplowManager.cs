@@ -189,7 +189,8 @@ namespace Evdelix.Snowplow
                         }
 
                         //Get Snowplow_SPAio2DriverStore
-                        if (-1 != str.IndexOf("spaio2", StringComparison.InvariantCultureIgnoreCase))
+                        if (-1 != str.IndexOf("spaio2", StringComparison.InvariantCultureIgnoreCase)
+                            && -1 == str.IndexOf("spaio2xps", StringComparison.InvariantCultureIgnoreCase))
                         {
                             InstallData.Default.Properties["SP_SPAIO2DRIVERSTORE"] = str;
                         }
