@@ -35,6 +35,7 @@ namespace NetworkPrinterDiscovery {
         /// </summary>
         public override void LoadParameters() {
             base.LoadParameters();
+            m_IsUSBDetected = false;
 
             // Get model type
             ModelTypeParameter modelTypeParam = WorkflowContext.GetParameter<ModelTypeParameter>(WFParameters.MODEL_TYPE_PARAM);
