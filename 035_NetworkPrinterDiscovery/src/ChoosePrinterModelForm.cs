@@ -50,6 +50,8 @@ namespace NetworkPrinterDiscovery
         {
             base.LoadParameters();
 
+            m_IsUSBDetected = false;
+
             // Register the event
             RegisterUSBConnectEvent();
         }
