@@ -1064,8 +1064,8 @@ namespace NetworkPrinterDiscovery
         }
 
         /// <summary>
-        /// Back returns to whichever selection page opened the no-driver page, since the driver
-        /// check can be reached from either page.
+        /// Back returns to whichever page opened the no-driver page, since the driver
+        /// check can be reached from several pages.
         /// </summary>
         private void NoDriverDetectedFormBackHandler()
         {
@@ -1078,6 +1078,10 @@ namespace NetworkPrinterDiscovery
             else if (PreviousForm is TORTAZASelectVelnetoPrinterForm)
             {
                 targetType = typeof(TORTAZASelectVelnetoPrinterForm);
+            }
+            else if (PreviousForm is PrinterNotSupportWiFiForm)
+            {
+                targetType = typeof(PrinterNotSupportWiFiForm);
             }
 
             LocateAction locateAction = new LocateAction(targetType);
@@ -1249,8 +1253,9 @@ namespace NetworkPrinterDiscovery
             }
             else
             {
-                // Values not listed here are only logged, and no target page is chosen.
+                // Values not listed here are logged, and Back returns to connection type.
                 LoggerManager.Write(string.Format("The workflow has no defination of the LastPage={0}for back actio of ConnectUSBCableForm.", lastPage),LogType.Debug, LogCategory.Desktop, this);
+                targetFormType = typeof(TORTAZAChooseConnectTypeForm);
             }
 
             INavigateAction locateAction = new LocateAction(targetFormType);
