@@ -188,6 +188,10 @@ namespace NetworkPrinterDiscovery
                 {
                     LoggerManager.Default.WriteException(ex, this);
                 }
+                catch (FormatException ex)
+                {
+                    LoggerManager.Default.WriteException(ex, this);
+                }
             }
         }
 
