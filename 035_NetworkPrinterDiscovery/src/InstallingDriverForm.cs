@@ -356,8 +356,8 @@ namespace NetworkPrinterDiscovery
                 filename = alternateFile;
             }
                 
-            // A failure to start is only logged here. Exited then never fires, so the wizard does
-            // not move on from this path.
+            // A failure to start is logged and rethrown here. Exited then never fires, so callers
+            // catch it and navigate on.
             try
             {
                 Process firmwareUpdater = new Process();
@@ -370,6 +370,7 @@ namespace NetworkPrinterDiscovery
             catch (Exception ex)
             {
                 LoggerManager.Default.WriteException(ex, this);
+                throw;
             }
         }
 
