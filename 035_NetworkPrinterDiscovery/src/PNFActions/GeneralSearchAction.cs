@@ -256,6 +256,12 @@ namespace NetworkPrinterDiscovery.PNFActions
 
         void m_TroubleshootWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                LoggerManager.Write(e.Error, LogLevel.Info, this);
+                NavigateFormsDic.TryGetValue(SearchingNavigateType.TroubleshootingFailed, out m_TroubleshootNavigatePage);
+            }
+
             // Clears the block so the wait loop in DoAction can end.
             m_TroubleshootingBlockEvent.Reset();
         }
