@@ -76,9 +76,13 @@ namespace NetworkPrinterDiscovery.PNFActions
             BRADERIA5000IPAddrType printerIPAddress;
             BRADERIA5000IPAddrType printerSubnetMask;
 
-            // If the SDK calls fail, both values stay as their defaults, and the subnet test runs
-            // on those.
+            // If the SDK calls fail, both values stay as their defaults, and the subnet test is
+            // skipped.
             GetPrinterIPAdd(sdk, out printerIPAddress, out printerSubnetMask);
+            if (printerSubnetMask.n1 == 0 && printerSubnetMask.n2 == 0 && printerSubnetMask.n3 == 0 && printerSubnetMask.n4 == 0)
+            {
+                return false;
+            }
 
             IPAddress hostIPAddr = new IPAddress(new byte[] { printerIPAddress.n1, printerIPAddress.n2, printerIPAddress.n3, printerIPAddress.n4 });
             IPAddress hostMask = new IPAddress(new byte[] { printerSubnetMask.n1, printerSubnetMask.n2, printerSubnetMask.n3, printerSubnetMask.n4 });
