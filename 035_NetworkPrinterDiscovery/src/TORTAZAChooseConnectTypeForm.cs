@@ -130,6 +130,7 @@ namespace NetworkPrinterDiscovery
         public override void LoadParameters()
         {
             base.LoadParameters();
+            m_IsUSBDetected = false;
 
             // The model type comes from a different source per workflow. TORTAZA works it out from
             // the model name, while EVRERA reads a stored ModelTypeParameter. If neither applies,
