@@ -995,9 +995,9 @@ namespace NetworkPrinterDiscovery
             }
             else
             {
-                // An unmapped marker is only logged. lastPageFormType stays null and is still
-                // handed to LocateAction.
+                // An unmapped marker is logged, and Back falls back to the connection-type page.
                 LoggerManager.Write("The workflow has no defination of the LastPage=" + lastPage + "for back actio of ConnectUSBCableForm.", LogLevels.Debug, LogCategory.Task, this);
+                lastPageFormType = typeof(TORTAZAChooseConnectTypeForm);
             }
 
             LocateAction backAction = new LocateAction(lastPageFormType);
@@ -1101,15 +1101,18 @@ namespace NetworkPrinterDiscovery
         private void NaviagateToInstalledForm()
         {
             // The connection type is set to USB before the installed page is shown. The installing
-            // device is built from the troubleshoot printer's model and serial number.
+            // device is built from the troubleshoot printer's model and serial number, when one was chosen.
             ConnectionTypeParameter connectionTypeParam = new ConnectionTypeParameter(ConnectinoType.USB);
             Context.SetParameter(typeof(ConnectionTypeParameter), 0, connectionTypeParam);
             TroubleshootPrinterParameter targetPrinterParam = Context.GetParameter<TroubleshootPrinterParameter>(0);
-            USBDiscoveryManager.Device device = new USBDiscoveryManager.Device();
-            device.Model = targetPrinterParam.ModelName;
-            device.SerialNumber = targetPrinterParam.SerialNum;
-            InstallingDeviceParameter installParam = new InstallingDeviceParameter(device);
-            Context.SetParameter(typeof(InstallingDeviceParameter), 0, installParam);
+            if (targetPrinterParam != null)
+            {
+                USBDiscoveryManager.Device device = new USBDiscoveryManager.Device();
+                device.Model = targetPrinterParam.ModelName;
+                device.SerialNumber = targetPrinterParam.SerialNum;
+                InstallingDeviceParameter installParam = new InstallingDeviceParameter(device);
+                Context.SetParameter(typeof(InstallingDeviceParameter), 0, installParam);
+            }
             LocateAction nextAction = new LocateAction(typeof(InstalledForm));
             nextAction.DoAction(this);
         }
@@ -1137,6 +1140,7 @@ namespace NetworkPrinterDiscovery
             {
               
                 LoggerManager.Default.WriteLog("InstallingNetworkDeviceParamter is null",LogLevels.Debug,LogCategory.Task,this);
+                return;
             }
             FamilyMapElement family = ModelConfigurationHelper.GetFamilyConfigurationByModelName(targetPrinterParam.NetworkPrinter.Model);
             // A model with no family configuration counts as non-legacy and goes on to driver
