@@ -72,17 +72,15 @@ namespace NetworkPrinterDiscovery.Utility
             {
                 if (modelInfoList[i].SeriesName != null && modelInfoList[i].SeriesName != string.Empty)
                 {
-                    // Removing index j shifts only the items after j, so i can point past the end
-                    // of the shrunk list. When it does, the outer loop's next decrement skips one
-                    // entry.
+                    // Removing index j shifts the items after j down by one, so i is decremented
+                    // to keep pointing at the same item.
                     for (int j = i - 1; j >= 0; j--)
                     {
                         if (modelInfoList[i].SeriesName.Equals(modelInfoList[j].SeriesName))
                         {
-                            // Remove takes the first item equal to the argument, not the item at
-                            // position j. If ModelInfo overrides Equals, a different item may be
-                            // removed.
-                            modelInfoList.Remove(modelInfoList[j]);
+                            // Removes the item at position j.
+                            modelInfoList.RemoveAt(j);
+                            i--;
                         }
 
                     }
@@ -369,8 +367,8 @@ namespace NetworkPrinterDiscovery.Utility
             {
                 return null;
             }
-            // If reading the port fails, the default struct stays in place. Its null fields can
-            // still equal a discovered printer's null field, which would then count as a match.
+            // If reading the port fails, the default struct stays in place. Its null fields never
+            // count as a match.
             Win32.PORT_DATA_1 printerPort = new Win32.PORT_DATA_1();
             try
             {
@@ -401,7 +399,7 @@ namespace NetworkPrinterDiscovery.Utility
                 {
                     // Compares in both directions, host name against IP and IP against host name,
                     // because a port may be set up with either.
-                    if (printerPort.HostAddress == networkPrinter.InetName || printerPort.IPAddress == networkPrinter.IPAddress || printerPort.HostAddress == networkPrinter.IPAddress || printerPort.IPAddress == networkPrinter.HostName || printerPort.HostAddress == networkPrinter.HostName)
+                    if (SameAddress(printerPort.HostAddress, networkPrinter.InetName) || SameAddress(printerPort.IPAddress, networkPrinter.IPAddress) || SameAddress(printerPort.HostAddress, networkPrinter.IPAddress) || SameAddress(printerPort.IPAddress, networkPrinter.HostName) || SameAddress(printerPort.HostAddress, networkPrinter.HostName))
                     {
                         return networkPrinter;
                     }
@@ -411,6 +409,11 @@ namespace NetworkPrinterDiscovery.Utility
                 }
             }
             return null;
+        }
+
+        private static bool SameAddress(string portValue, string printerValue)
+        {
+            return portValue != null && portValue == printerValue;
         }
 
         /// <summary>
