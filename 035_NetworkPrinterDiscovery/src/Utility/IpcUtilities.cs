@@ -105,9 +105,8 @@ namespace NetworkPrinterDiscovery.Utility
                     Trace.WriteLine(@"Updated mutex security.");
                     hasAccess = Mutex.OpenExisting(mutexName);
 
-                    // ReleaseMutex throws if this thread does not own the mutex, and only
-                    // UnauthorizedAccessException is caught here.
-                    hasAccess.ReleaseMutex();
+                    // The reopened handle is only closed here; ownership is probed below.
+                    hasAccess.Close();
                 }
                 catch (UnauthorizedAccessException ex)
                 {
