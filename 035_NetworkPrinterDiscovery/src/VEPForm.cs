@@ -52,15 +52,14 @@ namespace NetworkPrinterDiscovery
             VEPParameter parameter = WorkflowContext.GetParameter(typeof(VEPParameter), 0) as VEPParameter;
             if (parameter != null)
             {
-                // This check is separate from the chain below, so a 3400 error also reaches the
-                // final else branch and CloseVEPForm fires twice.
+                // This check starts the chain below, so a 3400 error raises CloseVEPForm once.
                 if (parameter.VEPError == VEPError.e3400)
                 {
                     LoggerManager.Default.WriteLog("3400 VEP Error, Command not understood...VEP workflow cancel.", (int)LoggingLevel.debug, LogCategory.Application, this);
                     if (CloseVEPForm != null)
                         CloseVEPForm(this, null);
                 }
-                if (parameter.VEPError == VEPError.e4102)
+                else if (parameter.VEPError == VEPError.e4102)
                 {
                     // The label text is used as a format string; after the first call the
                     // placeholder is gone, so a repeated load keeps the first port value.
