@@ -15,7 +15,7 @@ namespace NetworkPrinterDiscovery.VPNDetection
         /// buffer.
         /// </summary>
         public int dwSize;
-        public IntPtr hrasconn;
+        public int rasconnstate;
         public int dwError;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
         public string szDeviceType;
