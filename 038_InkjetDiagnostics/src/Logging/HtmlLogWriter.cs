@@ -215,9 +215,15 @@ namespace Inkjet.Diagnostics.Logging
 		private void FlushWriter()
 		{
 			ObtainMutex();
-			m_LogWriter.Flush();
-			m_LogStream.Flush();
-			ReleaseMutex();
+			try
+			{
+				m_LogWriter.Flush();
+				m_LogStream.Flush();
+			}
+			finally
+			{
+				ReleaseMutex();
+			}
 		}
 
 
