@@ -135,9 +135,15 @@ namespace Inkjet.Diagnostics.Logging
         private void FlushWriter()
         {
 			ObtainMutex();
-			m_LogWriter.Flush();
-			m_LogStream.Flush();
-			ReleaseMutex();
+			try
+			{
+				m_LogWriter.Flush();
+				m_LogStream.Flush();
+			}
+			finally
+			{
+				ReleaseMutex();
+			}
         }
         private void CloseWriter()
         {
@@ -182,7 +188,8 @@ namespace Inkjet.Diagnostics.Logging
             }
             catch (Exception exception)
             {
-                //caught all exceptions and ignores
+                //passed on so the caller keeps the current log when no backup was made
+                throw;
             }
         }
 
