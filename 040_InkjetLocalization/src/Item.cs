@@ -7,7 +7,9 @@ namespace Inkjet.Localization
 
         public override int GetHashCode()
         {
-            return base.GetHashCode ();
+            string valueText = this.Value == null ? null : this.Value.ToString();
+            int hash = valueText == null ? 0 : valueText.GetHashCode();
+            return unchecked(hash * 31 + (this.FriendlyName == null ? 0 : this.FriendlyName.GetHashCode()));
         }
 
         public override string ToString()
