@@ -70,9 +70,12 @@ namespace Inkjet.DeviceSettings
 
         public override int GetHashCode()
         {
-            // This throws when Path is null. It also hashes with case, while Equals ignores case,
-            // so two paths that differ only in case can get different hashes.
-            return this.Path.GetHashCode() + 1;
+            // Hashes the full path with case ignored, matching Equals; empty or null paths hash to a constant.
+            if (String.IsNullOrEmpty(this.Path))
+            {
+                return 0;
+            }
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(new FileInfo(this.Path).FullName) + 1;
         }
 
         public static bool operator ==(Application lhs, Application rhs)
