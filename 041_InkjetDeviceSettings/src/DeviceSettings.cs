@@ -450,6 +450,7 @@ namespace Inkjet.DeviceSettings
             }
             catch (AbandonedMutexException)
             {
+                ReleaseMutex();
                 CreateMutex();
                 try
                 {
@@ -1189,6 +1190,7 @@ namespace Inkjet.DeviceSettings
             // ReSharper restore EmptyGeneralCatchClause
             {
                 LoggerManager.Write(ex, LogCategory.Error, typeof(DeviceSettings));
+                document = null;
             }
             finally
             {
@@ -1197,14 +1199,19 @@ namespace Inkjet.DeviceSettings
                     settingStream.Close();
                 }
 
-                if (document != null)
+                try
                 {
-                    // As in SetInitialScanSettings, the document is saved in the finally block
-                    // even when loading or updating threw.
-                    document.Save(settingsFile);
+                    if (document != null)
+                    {
+                        // The document is saved only when loading and updating completed
+                        // without an exception.
+                        document.Save(settingsFile);
+                    }
                 }
-
-                UnLock();
+                finally
+                {
+                    UnLock();
+                }
             }
         }
 
