@@ -227,11 +227,14 @@ namespace Inkjet.FenriRel.Api
 
             LocaleInfo locale = new LocaleInfo(language, country);
             RequestUrl requestUrl;
-            Instances.TryGetValue(locale, out requestUrl);
-            if (requestUrl == null)
+            lock (Instances)
             {
-                requestUrl = new RequestUrl(language, country);
-                Instances[locale] = requestUrl;
+                Instances.TryGetValue(locale, out requestUrl);
+                if (requestUrl == null)
+                {
+                    requestUrl = new RequestUrl(language, country);
+                    Instances[locale] = requestUrl;
+                }
             }
 
             return requestUrl;
