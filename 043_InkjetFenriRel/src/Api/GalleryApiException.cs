@@ -32,6 +32,7 @@ namespace Inkjet.FenriRel.Api {
         /// <param name="innerException">Exception object.</param>
         public GalleryApiException(String status, String message, Exception innerException) : base(message, innerException) {
             Status = status;
+            ErrorMessage = message;
         }
 
         /// <summary>
