@@ -345,7 +345,13 @@ namespace Inkjet.FenriRel.Api {
         private static String EscapeUnicodeChars(String xmlText) {
             StringBuilder result = new StringBuilder();
             Char[] buffer = new Char[1];
-            foreach (Char ch in xmlText) {
+            for (int i = 0; i < xmlText.Length; i++) {
+                Char ch = xmlText[i];
+                if (Char.IsHighSurrogate(ch) && i + 1 < xmlText.Length && Char.IsLowSurrogate(xmlText[i + 1])) {
+                    result.Append("&#" + Char.ConvertToUtf32(ch, xmlText[i + 1]) + ";");
+                    i++;
+                    continue;
+                }
                 buffer[0] = ch;
                 int byteCount = RequestEncoding.GetByteCount(buffer);
                 if (byteCount == 1) {
@@ -497,15 +503,23 @@ namespace Inkjet.FenriRel.Api {
         #region WebClient callbacks
 
         private void m_WebClient_UploadDataCompleted(object sender, UploadDataCompletedEventArgs e) {
-            m_WebClient.UploadProgressChanged -= this.m_WebClient_UploadProgressChanged;
-            m_WebClient.UploadDataCompleted -= this.m_WebClient_UploadDataCompleted;
+            lock (ObjectLock) {
+                m_WebClient.UploadProgressChanged -= this.m_WebClient_UploadProgressChanged;
+                m_WebClient.UploadDataCompleted -= this.m_WebClient_UploadDataCompleted;
+                m_WebClient = null;
+            }
 
             RequestCompletedEventArgs requestCompletedArgs
                 = new RequestCompletedEventArgs(e.Error, e.Cancelled, e.UserState);
 
             if (e.Error == null) {
-                String responseContent = DecodeResponse(e.Result);
-                requestCompletedArgs.Response = ConstructResponse(responseContent);
+                try {
+                    String responseContent = DecodeResponse(e.Result);
+                    requestCompletedArgs.Response = ConstructResponse(responseContent);
+                } catch (Exception ex) {
+                    requestCompletedArgs = new RequestCompletedEventArgs(ex, e.Cancelled, e.UserState);
+                    requestCompletedArgs.Response = null;
+                }
             } else {
                 requestCompletedArgs.Response = null;
             }
