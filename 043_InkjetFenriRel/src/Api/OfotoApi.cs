@@ -19,6 +19,10 @@ namespace Inkjet.FenriRel.Api
 		public const int ThumbnailWidth = 256;
 		public const int ThumbnailHeight = 256;
 
+		// Serializers built with overrides are kept, since each one generates its own assembly.
+		private static XmlSerializer rearrangeDeserializer;
+		private static XmlSerializer copyDeserializer;
+
 		/// <summary>
 		/// Returns a session whose last access time is set right away, so its timeout is counted
 		/// from login.
@@ -452,11 +456,16 @@ namespace Inkjet.FenriRel.Api
 			XmlNode photoStatusSetNode = documentElement.SelectSingleNode("rearranged_photo_status_set");
 			// The root element is overridden so PhotoStatusSet can read the
 			// rearranged_photo_status_set node.
-			XmlAttributes xmlAttributes = new XmlAttributes();
-			xmlAttributes.XmlRoot = new XmlRootAttribute("rearranged_photo_status_set");
-			XmlAttributeOverrides xmlOverrides = new XmlAttributeOverrides();
-			xmlOverrides.Add(typeof(PhotoStatusSet), xmlAttributes);			
-			XmlSerializer deserializer = new XmlSerializer(typeof(PhotoStatusSet), xmlOverrides);
+			XmlSerializer deserializer = rearrangeDeserializer;
+			if (deserializer == null)
+			{
+				XmlAttributes xmlAttributes = new XmlAttributes();
+				xmlAttributes.XmlRoot = new XmlRootAttribute("rearranged_photo_status_set");
+				XmlAttributeOverrides xmlOverrides = new XmlAttributeOverrides();
+				xmlOverrides.Add(typeof(PhotoStatusSet), xmlAttributes);
+				deserializer = new XmlSerializer(typeof(PhotoStatusSet), xmlOverrides);
+				rearrangeDeserializer = deserializer;
+			}
 			XmlNodeReader reader       = new XmlNodeReader(photoStatusSetNode);
 			PhotoStatusSet photoStatusSet = (PhotoStatusSet)deserializer.Deserialize(reader);
 			if (photoStatusSet.PhotoStatuses == null)
@@ -495,14 +504,19 @@ namespace Inkjet.FenriRel.Api
 			XmlNode photoStatusSetNode = documentElement.SelectSingleNode("copy_status_set");
 			// Both the root and the array element name are overridden so PhotoStatusSet reads
 			// copy_status_set and its copy_status items.
-			XmlAttributes xmlAttributes = new XmlAttributes();
-			xmlAttributes.XmlRoot = new XmlRootAttribute("copy_status_set");
-			XmlAttributes arrayAttributes = new XmlAttributes();
-			arrayAttributes.XmlElements.Add(new XmlElementAttribute("copy_status"));
-			XmlAttributeOverrides xmlOverrides = new XmlAttributeOverrides();
-			xmlOverrides.Add(typeof(PhotoStatusSet), xmlAttributes);
-			xmlOverrides.Add(typeof(PhotoStatusSet), "PhotoStatuses", arrayAttributes);
-			XmlSerializer deserializer = new XmlSerializer(typeof(PhotoStatusSet), xmlOverrides);
+			XmlSerializer deserializer = copyDeserializer;
+			if (deserializer == null)
+			{
+				XmlAttributes xmlAttributes = new XmlAttributes();
+				xmlAttributes.XmlRoot = new XmlRootAttribute("copy_status_set");
+				XmlAttributes arrayAttributes = new XmlAttributes();
+				arrayAttributes.XmlElements.Add(new XmlElementAttribute("copy_status"));
+				XmlAttributeOverrides xmlOverrides = new XmlAttributeOverrides();
+				xmlOverrides.Add(typeof(PhotoStatusSet), xmlAttributes);
+				xmlOverrides.Add(typeof(PhotoStatusSet), "PhotoStatuses", arrayAttributes);
+				deserializer = new XmlSerializer(typeof(PhotoStatusSet), xmlOverrides);
+				copyDeserializer = deserializer;
+			}
 			XmlNodeReader reader      = new XmlNodeReader(photoStatusSetNode);
 			PhotoStatusSet photoStatusSet = (PhotoStatusSet)deserializer.Deserialize(reader);
 			if (photoStatusSet.PhotoStatuses == null)
