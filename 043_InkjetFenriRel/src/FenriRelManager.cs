@@ -745,11 +745,23 @@ namespace Inkjet.FenriRel
         private string GetDefaultCountry()
         {
             GeographyUtility.GEOID geoId = GeographyUtility.GetUserGeoID(GeographyUtility.GEOCLASS.NATION);
-            // An id outside the enum falls back to "US"; a defined id yields the enum member name,
-            // not an ISO code.
+            // An id outside the enum falls back to "US"; a defined id yields its two-letter ISO
+            // code, the enum name of that length (CANADA and UNITED_STATES are only aliases).
             return Enum.IsDefined(typeof(GeographyUtility.GEOID), geoId) ?
-                    geoId.ToString() :
+                    GetIso2Country(geoId) :
                     "US";
+        }
+
+        private static string GetIso2Country(GeographyUtility.GEOID geoId)
+        {
+            foreach (string name in Enum.GetNames(typeof(GeographyUtility.GEOID)))
+            {
+                if (name.Length == 2 && (GeographyUtility.GEOID)Enum.Parse(typeof(GeographyUtility.GEOID), name) == geoId)
+                {
+                    return name;
+                }
+            }
+            return "US";
         }
 
         /// <summary>
