@@ -664,6 +664,10 @@ namespace Inkjet.Browse
                         {
                             existing[key].Dispose();
                         }
+                        else
+                        {
+                            m_ItemContainer[key] = existing[key];
+                        }
                     }	
 
                     // The wait cursor is reset to Default in the BrowseCompleted handler.
@@ -814,10 +818,14 @@ namespace Inkjet.Browse
                 {
                     foreach (MediaFile arg in e.OldItems)
                     {
-                        // Removal looks the thumbnail up through m_ItemContainer by FullPath, so
-                        // every removed file must have a cached entry under that key.
-                        int index = m_BrowseThumbnailViewer.Items.IndexOf(m_ItemContainer[arg.FullPath]);
-                        m_BrowseThumbnailViewer.Items.RemoveAt(index);
+                        // Removal looks the thumbnail up through m_ItemContainer by FullPath; files
+                        // without a cached entry, or not shown in the viewer, are skipped.
+                        CommonControls.ThumbnailViewer.ThumbnailItem removedItem;
+                        if (!m_ItemContainer.TryGetValue(arg.FullPath, out removedItem))
+                            continue;
+                        int index = m_BrowseThumbnailViewer.Items.IndexOf(removedItem);
+                        if (index >= 0)
+                            m_BrowseThumbnailViewer.Items.RemoveAt(index);
                     }
                 }
                 else if (e.Action == NotifyCollectionChangedAction.Reset)
