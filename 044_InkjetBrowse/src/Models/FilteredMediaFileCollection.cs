@@ -15,6 +15,7 @@ namespace Inkjet.Browse.Models
     {
         private IMediaFileCollection m_FileCollection;
         private readonly Predicate<MediaFile> m_Predicate;
+        private readonly HashSet<MediaFile> m_Watched = new HashSet<MediaFile>();
 
         public FilteredMediaFileCollection(IMediaFileCollection files, Predicate<MediaFile> filter)
         {
@@ -34,6 +35,7 @@ namespace Inkjet.Browse.Models
                 // Every source file is watched, not just matching ones, so a file that later comes
                 // to match can be added.
                 mF.PropertyChanged += this.MediaFile_PropertyChanged;
+                m_Watched.Add(mF);
 
                 if (m_Predicate(mF))
                 {
@@ -101,6 +103,7 @@ namespace Inkjet.Browse.Models
                     foreach (MediaFile mf in e.NewItems)
                     {
                         mf.PropertyChanged += this.MediaFile_PropertyChanged;
+                        m_Watched.Add(mf);
 
                         if (m_Predicate(mf))
                         {
@@ -121,6 +124,7 @@ namespace Inkjet.Browse.Models
                     foreach (MediaFile mf in e.OldItems)
                     {
                         mf.PropertyChanged -= this.MediaFile_PropertyChanged;
+                        m_Watched.Remove(mf);
                     }
 
                     this.RemoveRange(e.OldItems);
@@ -146,12 +150,13 @@ namespace Inkjet.Browse.Models
             {
                 m_FileCollection.CollectionChanged -= this.FileCollection_CollectionChanged;
 
-                foreach (MediaFile mediaFile in m_FileCollection)
+                foreach (MediaFile mediaFile in m_Watched)
                 {
                     mediaFile.PropertyChanged -= this.MediaFile_PropertyChanged;
                 }
             }
 
+            m_Watched.Clear();
             this.Initialize();
 
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
