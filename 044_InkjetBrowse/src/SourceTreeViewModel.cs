@@ -70,6 +70,7 @@ namespace Inkjet.Browse
                 if (m_SelectedItem != value)
                 {
                     m_SelectedItem = value;
+                    RaisePropertyChanged("SelectedItem");
                 }
             }
         }
