@@ -135,19 +135,21 @@ namespace TorraTo
 
         public void WaitOne()
         {
+            EventWaitHandle holdEvent;
             lock (m_ObjectLock)
             {
-                try
-                {
-                    if (m_HoldPromptionEvent != null)
-                    {
-                        // Blocks without a timeout while the hold event is reset, and holds
-                        // m_ObjectLock meanwhile, so NeedToPrompt on this instance waits as well.
-                        m_HoldPromptionEvent.WaitOne();
-                    }
-                }
-                catch { }
+                holdEvent = m_HoldPromptionEvent;
             }
+            try
+            {
+                if (holdEvent != null)
+                {
+                    // Blocks without a timeout while the hold event is reset; m_ObjectLock is
+                    // not held meanwhile, so NeedToPrompt on this instance is not kept waiting.
+                    holdEvent.WaitOne();
+                }
+            }
+            catch { }
         }
         public void Dispose()
         {
