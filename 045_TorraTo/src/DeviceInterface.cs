@@ -333,6 +333,8 @@ namespace TorraTo
                     return false;
                     // Fatal error: unable to free handle
                 }
+
+                dbgmonConnected = false;
             }
 
             return true;
