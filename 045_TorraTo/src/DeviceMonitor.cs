@@ -209,7 +209,7 @@ namespace TorraTo
                     else
                     {
                         result.Response = "DISCONNECTED : Unable to connect to selected USB Printer.";
-                        result.Status = ResponseStatus.TRYING;
+                        result.Status = ResponseStatus.FAILED;
                         request.Fire(result);
                         return;
                     }
@@ -410,9 +410,11 @@ namespace TorraTo
                     LoggerManager.Write("thread sleep", 3, LogCategory.Hardware, this);
                 }
 
-                // Throws if GetStatus gave null. This line is outside the try, so the exception
-                // ends the worker thread.
-                LoggerManager.Write(messageRequest.Tag + " UsbFlag: " + printer_status.UsbFlag, 3, LogCategory.Hardware, this);
+                // Logged only when GetStatus gave a status.
+                if (printer_status != null)
+                {
+                    LoggerManager.Write(messageRequest.Tag + " UsbFlag: " + printer_status.UsbFlag, 3, LogCategory.Hardware, this);
+                }
                 try
                 {
                     // Polls once a second with no limit until State is 1. If the printer never
