@@ -81,6 +81,8 @@ namespace TorraTo
                 // It will acquire Lock on the queue object.
                 lock (m_Queue.SyncRoot)
                 {
+                    if (m_Queue.Count == 0) return null;
+
                     // read the data from first position.
                     obj = (Object)m_Queue[0];
 
@@ -118,6 +120,7 @@ namespace TorraTo
                 lock (m_Queue.SyncRoot)
                 {
                     // read the data from last position.
+                    if (m_Queue.Count == 0) return null;
                     obj = (Object)m_Queue[m_Queue.Count - 1];
 
                     // Remove the data.
@@ -153,7 +156,7 @@ namespace TorraTo
                 lock (m_Queue.SyncRoot)
                 {
                     // read the data from first position.
-                    obj = (Object)m_Queue[0];
+                    if (m_Queue.Count > 0) obj = (Object)m_Queue[0];
 
                     //if queue doesn't have the data then it will unset the queue event.
                     if (m_Queue.Count == 0)
