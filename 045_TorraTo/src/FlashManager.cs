@@ -671,6 +671,7 @@ namespace TorraTo
                 return;
             }
 
+            m_CommandRow = null;
             foreach (DataRow row in newCommandSet.CommandTable.Rows)
             {
                 if ((string)row[PRINTER_MODEL] == printerFWInfos.ModelName)
@@ -929,7 +930,7 @@ namespace TorraTo
             Log("CheckPrinterReadiness");
 
             IPrinterStatus pStatus;
-            IAiOSDK sdk = SDKService.Select(printerFWInfos.ModelName);
+            IAiOSDK sdk = SDKService.SelectUsingPrinterName(printerFWInfos.PrinterName);
             sdk.SelectPrinter(printerFWInfos.PrinterName);
             sdk.GetStatus(out pStatus, ComSDK.TimeOut);
             if (pStatus.ErrNum != 0u)
@@ -986,6 +987,13 @@ namespace TorraTo
             }
             sdk.SelectPrinter(m_CurrentSelectedPrinterName);
             var printerInfo = m_PrinterFWInfos[printerName];
+            if (printerInfo.LatestWebVersionInfo == null)
+            {
+                LoggerManager.Default.WriteLog("No web version info for " + printerInfo.ModelName,
+                    LogCategory.Error, LogCategory.Warning, this);
+                TaskProgressChange(TaskProgress.UPDATE_NOTAVAILABLE);
+                return;
+            }
             var appVersion = new Version(Application.ProductVersion);
             var minAppVersion = new Version(printerInfo.LatestWebVersionInfo.TOOL_MIN_VERSION);
             Log("Printer's firmware version" + printerInfo.PaddedVersion + " Latest firmware version:" +
