@@ -714,9 +714,9 @@ namespace TorraTo
                 }
                 if (InvokeRequired)
                 {
-                    // A call from a worker thread is routed to ErrorHandler, not back into this
-                    // method, so it follows ErrorHandler's display rules.
-                    BeginInvoke(new ErrorEventHandler(ErrorHandler), new object[] { message, errortype, errorCode });
+                    // A call from a worker thread is re-queued into this method on the UI thread,
+                    // so it follows the same display rules.
+                    BeginInvoke(new ErrorEventHandler(m_FlashManager_EventErrorOccur), new object[] { message, errortype, errorCode });
                 }
                 else
                 {
