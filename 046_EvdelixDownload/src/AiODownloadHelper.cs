@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Evdelix.Download
 {
@@ -81,7 +82,7 @@ namespace Evdelix.Download
                                                             string proxyUser, string proxyPassword);
 
         [DllImport("KDownload.dll", CharSet = CharSet.Unicode)]
-        private static extern bool KDownload_GetOption(IntPtr hInstance, string key, ref string buffer, uint bufferLength);
+        private static extern bool KDownload_GetOption(IntPtr hInstance, string key, StringBuilder buffer, uint bufferLength);
 
         [DllImport("KDownload.dll", CharSet = CharSet.Unicode)]
         private static extern bool KDownload_SetOption(IntPtr hInstance, string key, string value);
@@ -238,7 +239,13 @@ namespace Evdelix.Download
 
         public bool GetOption(string key, ref string buffer, uint bufferLength)
         {
-            return KDownload_GetOption(m_hDownloadInstance, key, ref buffer, bufferLength);
+            StringBuilder valueBuffer = new StringBuilder((int)bufferLength);
+            bool result = KDownload_GetOption(m_hDownloadInstance, key, valueBuffer, bufferLength);
+            if (result)
+            {
+                buffer = valueBuffer.ToString();
+            }
+            return result;
         }
 
         public bool SetOption(string key, string value)
