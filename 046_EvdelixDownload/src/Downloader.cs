@@ -217,7 +217,7 @@ namespace Evdelix.Download
 
                                     // Files are matched by position, so the order of job.Items has
                                     // to follow the order the files were added to the BITS job.
-                                    if (targetFilePath.CompareTo(job.Items[fileIndex].TargetName) == 0)
+                                    if (fileIndex < job.Items.Count && targetFilePath.CompareTo(job.Items[fileIndex].TargetName) == 0)
                                         CreateSourcePathAndFile = true;
                                 }
                             }
