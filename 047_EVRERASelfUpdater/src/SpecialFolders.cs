@@ -10,11 +10,16 @@ namespace EVRERASelfUpdater
     public class SpecialFolders
     {
         /// <summary>
-        /// These keys are only set by the private constructor. Nothing shown creates an instance,
-        /// so properties that read them return null.
+        /// These keys are set by the private constructor, which the static constructor runs once.
+        /// Properties that read them return null when a key could not be opened.
         /// </summary>
         private static RegistryKey shellFolders;
         private static RegistryKey commonShellFolders;
+
+        static SpecialFolders()
+        {
+            new SpecialFolders();
+        }
 
         public static string AppData
         {
