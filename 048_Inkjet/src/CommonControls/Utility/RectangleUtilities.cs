@@ -147,9 +147,10 @@ namespace CommonControls.Utility
             bool isOnLeftSide = (point.X == rectangle.Left);
             bool isOnRightSide = (point.X == rectangle.Right);
 
-            // The border test runs first, so any point lying on an edge's line returns 0, even
-            // when it lies beyond the rectangle's extent along that line.
-            if (isOnTop || isOnBottom || isOnLeftSide || isOnRightSide)
+            // The border test runs first, so a point lying on an edge within the rectangle's
+            // extent along that edge returns 0.
+            if (((isOnTop || isOnBottom) && point.X >= rectangle.Left && point.X <= rectangle.Right) ||
+                ((isOnLeftSide || isOnRightSide) && point.Y >= rectangle.Top && point.Y <= rectangle.Bottom))
             {
                 return 0;
             }
