@@ -561,9 +561,13 @@ namespace Inkjet.Scan.PresentationModel
         public ScanData GetDefaultScanData()
         {
             ScanData scanDataClone = new ScanData();
-            // Set while the clone is still in its initial mode, so the list lands in that mode's
-            // slot before ScanMode is set to picture.
-            scanDataClone.Resolutions = Resolutions;
+            // Set while the clone is still in its initial mode, and only when that mode matches
+            // this instance's, so a copy of the list lands in the same mode's slot before ScanMode
+            // is set to picture.
+            if (scanDataClone.ScanMode == ScanMode)
+            {
+                scanDataClone.Resolutions = new List<int>(Resolutions);
+            }
             scanDataClone.ScanMode = ScanMode.Picture;
             scanDataClone.ScanType = ScanType.AutoDetection;
             scanDataClone.CurrentPrinter = CurrentPrinter;
