@@ -118,15 +118,17 @@ namespace Inkjet.Scan.PresentationModel
         }
 
         /// <summary>
-        /// Copies the frame references into a new list, not the Frame objects. In-place edits to a
-        /// Frame, such as the swap in ExecuteRotateFrameCommand, therefore also show up in the
-        /// backup.
+        /// Copies each Frame into a new list, so in-place edits to a Frame, such as the swap in
+        /// ExecuteRotateFrameCommand, do not show up in the backup.
         /// </summary>
         private void BackupFixData(ScanData scanData)
         {
             BackupScanData = new ScanData();
             BackupScanData.IsPerfectPageChecked = scanData.IsPerfectPageChecked;
-            BackupScanData.Frames.AddRange(scanData.Frames);
+            foreach (Frame frame in scanData.Frames)
+            {
+                BackupScanData.Frames.Add(new Frame(frame));
+            }
             BackupScanData.CurrentResolution = scanData.CurrentResolution;
             m_BackupSelectSizeIndex = SizeSelectIndex;
             m_BackupSelectFrameIndex = SelelctFrameIndex;
@@ -141,7 +143,10 @@ namespace Inkjet.Scan.PresentationModel
         {
             m_ScanData.IsPerfectPageChecked = BackupScanData.IsPerfectPageChecked;
             m_ScanData.Frames.Clear();
-            m_ScanData.Frames.AddRange(BackupScanData.Frames);
+            foreach (Frame frame in BackupScanData.Frames)
+            {
+                m_ScanData.Frames.Add(new Frame(frame));
+            }
             RaiseFramesChangedEvent();
             m_ScanData.CurrentResolution = BackupScanData.CurrentResolution;
             SelelctFrameIndex = m_BackupSelectFrameIndex;
@@ -336,8 +341,8 @@ namespace Inkjet.Scan.PresentationModel
         }
 
         /// <summary>
-        /// Swaps width and height in place. The Frame object is shared with the backup list, so the
-        /// backup sees the same values.
+        /// Swaps width and height in place. The backup list holds its own copies, so it keeps the
+        /// original values.
         /// </summary>
         public void ExecuteRotateFrameCommand()
         {
