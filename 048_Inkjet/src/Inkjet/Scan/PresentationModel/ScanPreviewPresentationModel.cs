@@ -131,6 +131,11 @@ namespace Inkjet.Scan.PresentationModel
                 m_ScanManager.ScanCompleteEvent += new EventHandler<BoolFlagEventArgs>(m_ScanManager_PreviewScanCompleteEvent);
                 m_ScanManager.Preview();
             }
+            else
+            {
+                var mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
+                mainForm.Enabled = true;
+            }
         }
 
         public void DoExcuteScanCommand()
@@ -161,13 +166,13 @@ namespace Inkjet.Scan.PresentationModel
         {
             m_ScanManager.ScanCompleteEvent -= new EventHandler<BoolFlagEventArgs>(m_ScanManager_PreviewScanCompleteEvent);
 
+            var mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
+            mainForm.Enabled = true;
+
             if (!e.Flag)
             {
                 return;
             }
-
-            var mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
-            mainForm.Enabled = true;
 
             m_ScanData.Frames.Clear();
             m_ScanData.Frames.AddRange(m_ScanManager.Frames); //cache the frames of the current page
