@@ -179,7 +179,7 @@ namespace Inkjet._3DPrinting
             {
                 //cancel only once
               
-                if (m_3DPrintingService.CancelCurrentOperation != true)
+                if (m_3DPrintingService == null || m_3DPrintingService.CancelCurrentOperation != true)
                 {
                     m_CancelLabel.Visible = true;
                     m_CreatingPairsAnd3DPictureLabel.Visible = false;
@@ -303,6 +303,12 @@ namespace Inkjet._3DPrinting
             m_3DPrintingService.GetImagePairs(ref xPairsFound,
                                               ref yPicturesNotFound);
 
+            if (m_3DPrintingService.CancelCurrentOperation)
+            {
+                e.Cancel = true;
+                return;
+            }
+
             // Stored in a field rather than e.Result; RunWorkerCompleted reads it only after
             // DoWork has returned.
             m_PairsCount = new Point(xPairsFound, yPicturesNotFound);
@@ -423,6 +429,11 @@ namespace Inkjet._3DPrinting
             if (m_3DPrintingService == null) return;
 
             m_3DPrintingService.Creating3DImages();
+
+            if (m_3DPrintingService.CancelCurrentOperation)
+            {
+                e.Cancel = true;
+            }
         }
 
         //GUI thread
@@ -437,6 +448,12 @@ namespace Inkjet._3DPrinting
                     m_3DPrintingService.CancelCurrentOperation = false;
                 }
 
+                return;
+            }
+
+            if (e.Error != null)
+            {
+                Close();
                 return;
             }
 
@@ -508,6 +525,10 @@ namespace Inkjet._3DPrinting
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && m_3DPrintingService != null)
+            {
+                m_3DPrintingService.ProcessingPercentageChagned -= new EventHandler(m_3DPrintingService_ProcessingPercentageChagned);
             }
             base.Dispose(disposing);
         } 
