@@ -148,8 +148,7 @@ namespace Inkjet._3DPrinting
                         }
                         // The right image's bitmap is released after every comparison, matched or
                         // not, to keep memory bounded while the loop runs over the tray. A later
-                        // pass that uses the same element as the right image will hit a null
-                        // Bitmap, fail the size check, and count as a failure.
+                        // read of Image.Bitmap loads it again from its source.
                         rightImage.Bitmap.Dispose();
                         rightImage.Bitmap = null;
                         GC.Collect();
