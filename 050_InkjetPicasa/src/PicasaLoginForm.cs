@@ -638,9 +638,9 @@ namespace Inkjet.Picasa
                 LoggerManager.Write(e.Error, LogLevel.Warn, this);
             }
 
-            // Result is read only after the error was logged; on failure the cast gives null and
+            // Result is read only when there was no error; on failure captcha is null and
             // the ErrorImage is shown.
-            var captcha = e.Result as Image;
+            var captcha = e.Error == null ? e.Result as Image : null;
             m_CaptchaPictureBox.Image = captcha ?? m_CaptchaPictureBox.ErrorImage;
 
             Cursor = Cursors.Arrow;
