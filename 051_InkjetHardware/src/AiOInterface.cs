@@ -487,8 +487,9 @@ namespace Inkjet.Hardware
 
 		private static string GetSmartAgentValueString(byte[] arr, int len)
 		{
-			IntPtr ptr = Marshal.AllocHGlobal(len);
+			IntPtr ptr = Marshal.AllocHGlobal(len + 1);
 			Marshal.Copy(arr, 0, ptr, len);
+			Marshal.WriteByte(ptr, len, 0);
 			// The text stops at the first zero byte.
 			string result = Marshal.PtrToStringAnsi(ptr);
 			Marshal.FreeHGlobal(ptr);
@@ -514,8 +515,9 @@ namespace Inkjet.Hardware
 
 			for (int i = 0; i < arrayLength; i++)
 			{
-				IntPtr ptr = Marshal.AllocHGlobal(8);
+				IntPtr ptr = Marshal.AllocHGlobal(9);
 				Marshal.Copy(arr, i * 8, ptr, 8);
+				Marshal.WriteByte(ptr, 8, 0);
 				string result = Marshal.PtrToStringAnsi(ptr);
 				Marshal.FreeHGlobal(ptr);
 
@@ -544,8 +546,9 @@ namespace Inkjet.Hardware
 
 			for (int i = 0; i < arrayLength; i++)
 			{
-				IntPtr ptr = Marshal.AllocHGlobal(4);
+				IntPtr ptr = Marshal.AllocHGlobal(5);
 				Marshal.Copy(arr, i * 4, ptr, 4);
+				Marshal.WriteByte(ptr, 4, 0);
 				string result = Marshal.PtrToStringAnsi(ptr);
 				Marshal.FreeHGlobal(ptr);
 
