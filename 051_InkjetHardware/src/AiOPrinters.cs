@@ -95,9 +95,9 @@ namespace Inkjet.Hardware
                 IList<AiOPrinter> result;
                 lock (m_ObjectLock)
                 {
-                    // The wrapper is made under the lock but still views the live list, so it
-                    // reflects later additions and removals.
-                    result = new ReadOnlyCollection<AiOPrinter>(m_InstalledPrinters);
+                    // The wrapper is made under the lock over a copy of the list, so later
+                    // additions and removals do not affect it.
+                    result = new ReadOnlyCollection<AiOPrinter>(new List<AiOPrinter>(m_InstalledPrinters));
                 }
                 return result;
             }
@@ -172,11 +172,12 @@ namespace Inkjet.Hardware
             {
                 // A second call returns early, keeping the first identifier and avoiding a second
                 // subscription to the watcher events.
-                if (IsInitialized)
+                if (IsInitialized || m_WatcherStarted)
                 {
                     return;
                 }
 
+                m_WatcherStarted = true;
                 m_InitialPrinterIdentifier = printerIdetifier;
             }
             // Events are subscribed before the watcher starts, so the first RefreshCompleted is
@@ -248,6 +249,7 @@ namespace Inkjet.Hardware
         private readonly List<AiOPrinter> m_InstalledPrinters = new List<AiOPrinter>();
         private AiOPrinter m_CurrentPrinter;
         private bool m_Initialized;
+        private bool m_WatcherStarted;
         private string m_InitialPrinterIdentifier;
 
         private void InitialCurrentPrinter(string initIdentifier)
