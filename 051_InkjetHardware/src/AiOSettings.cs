@@ -513,7 +513,7 @@ namespace Inkjet.Hardware
 									{
 										bytes[i] = 0;
 									}
-									string newString = bytes.ToString();
+									string newString = Encoding.Default.GetString(bytes, 0, 5);
 									sdk.SetWirelessSecurityKey(1, newString);
 									sdk.SetWirelessAuthentication(WirelessAuthTypeEnum.Shared);
 									break;
@@ -530,7 +530,7 @@ namespace Inkjet.Hardware
 									{
 										bytes[i] = 0;
 									}
-									sdk.SetWirelessSecurityKey(1, bytes.ToString());
+									sdk.SetWirelessSecurityKey(1, Encoding.Default.GetString(bytes, 0, 13));
 									sdk.SetWirelessAuthentication(WirelessAuthTypeEnum.Shared);
 									break;
 							}
