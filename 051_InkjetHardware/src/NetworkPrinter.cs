@@ -20,6 +20,7 @@ namespace Inkjet.Hardware
             Port = port;
             Product = product;
             Model = model;
+            Manufacturer = manufactor;
         }
         /// <summary>
         /// Lists every public property, inherited ones included, as one "Name: value" line each; a
@@ -41,5 +42,6 @@ namespace Inkjet.Hardware
         public uint Port { get; set; }
         public string Product { get; set; }
         public string Model { get; set; }
+        public string Manufacturer { get; set; }
     }
 }
