@@ -274,11 +274,12 @@ namespace Inkjet.Hardware
                 return new List<NetworkPrinter>();
             }
 
+            bool hasMutex = false;
             try
             {
-                // The wait result is not checked: after 8 seconds the file is read whether or not
-                // the discovery service still holds the mutex.
-                mutex.WaitOne(MutexWait, false);
+                // After 8 seconds the file is read whether or not the discovery service still
+                // holds the mutex.
+                hasMutex = mutex.WaitOne(MutexWait, false);
                 XPathDocument document;
                 // Encoding.Default is the system ANSI code page, which must match how the
                 // discovery service writes the file.
@@ -365,9 +366,11 @@ namespace Inkjet.Hardware
             }
             finally
             {
-                // ReleaseMutex throws if this thread does not own the mutex, which happens when
-                // the wait above timed out.
-                mutex.ReleaseMutex();
+                // ReleaseMutex is called only when the wait above acquired the mutex.
+                if (hasMutex)
+                {
+                    mutex.ReleaseMutex();
+                }
                 mutex.Close();
             }
 
@@ -411,9 +414,10 @@ namespace Inkjet.Hardware
                 return new List<NetworkScanner>();
             }
 
+            bool hasMutex = false;
             try
             {
-                mutex.WaitOne(MutexWait, false);
+                hasMutex = mutex.WaitOne(MutexWait, false);
                 XPathDocument document;
                 using (StreamReader reader = new StreamReader(this.DevicesXmlFile, Encoding.Default))
                 {
@@ -453,7 +457,10 @@ namespace Inkjet.Hardware
             }
             finally
             {
-                mutex.ReleaseMutex();
+                if (hasMutex)
+                {
+                    mutex.ReleaseMutex();
+                }
                 mutex.Close();
             }
 
