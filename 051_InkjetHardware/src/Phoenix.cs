@@ -208,9 +208,12 @@ namespace Inkjet.Hardware
 		/// <param name="outStatus">Output-block data such as job queue length and paper type.</param>
 		public void GetStatus(out IPrinterStatus outStatus)
 		{
-			// This overload uses the class-wide TimeOut and discards the success flag, so a failed
-			// read still yields a status object.
-			GetStatus(out outStatus, TimeOut);
+			// This overload uses the class-wide TimeOut and throws when the read fails, like the
+			// other wrappers.
+			if(!GetStatus(out outStatus, TimeOut))
+			{
+				throw new Exception("PhoenixSDK.GetStatus returned: false");
+			}
 		}
 
 		/// <summary>
@@ -597,10 +600,11 @@ namespace Inkjet.Hardware
 			// allowed twice the normal timeout.
 			for(uint i = 0; i < PhoenixSDK.BRADERIA5000_MAX_QUICKDIAL_BUTTONS_PUMA; i++)
 			{
-				// The return value of each per-slot call is ignored, so a slot that fails to read
-				// keeps whatever the scratch array held at that moment.
-				PhoenixSDK.GetQuickDialButton(i, addrs, Phoenix.TimeOut * 2);
-				validFaxNumbers[i] = addrs[0];
+				// A slot that fails to read is left as an empty entry.
+				if(PhoenixSDK.GetQuickDialButton(i, addrs, Phoenix.TimeOut * 2))
+				{
+					validFaxNumbers[i] = addrs[0];
+				}
 			}
 			// The result is a fresh copy of the gathered slots, so the caller never holds the
 			// working array.
@@ -2652,9 +2656,9 @@ namespace Inkjet.Hardware
 			}
 			for(int i = 0; i < rawHostList.Length; i++)
 			{
-				// Only names that contain a form feed after the first character are trimmed. The
+				// Only names whose first form feed comes after the first character are trimmed. The
 				// first character is dropped, then everything from the next form feed on. For
-				// example, "\fhost\fextra" becomes "host". Null, empty and form-feed-free names
+				// example, "xhost\fextra" becomes "host". Null, empty and form-feed-free names
 				// pass through unchanged.
 				if(!String.IsNullOrEmpty(rawHostList[i].HostName) && (rawHostList[i].HostName.IndexOf('\f') > 0))
 				{
