@@ -97,8 +97,8 @@ namespace Inkjet.Hardware
         public bool UpdatePrinterStatus { get; set; }
 
         /// <summary>
-        /// Returns a read-only wrapper over the live list, not a copy, so later refreshes show
-        /// through it after the lock is released.
+        /// Returns a read-only copy of the list taken under the reader lock, so later refreshes
+        /// do not change it.
         /// </summary>
         public IList<AiOPrinter> InstalledPrinters
         {
@@ -107,7 +107,7 @@ namespace Inkjet.Hardware
                 m_PrinterListLock.AcquireReaderLock(Timeout.Infinite);
                 try
                 {
-                    return new ReadOnlyCollection<AiOPrinter>(m_InstalledPrinters);
+                    return new ReadOnlyCollection<AiOPrinter>(new List<AiOPrinter>(m_InstalledPrinters));
                 }
                 finally
                 {
@@ -230,8 +230,8 @@ namespace Inkjet.Hardware
 
         void m_RefreshWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Checks e.Cancel, not CancellationPending, so the loop exit shown here depends on
-            // what that flag holds.
+            // Checks e.Cancel and IsRunning, not CancellationPending, so the loop exit shown here
+            // depends on what those hold.
             while (true)
             {
                 try
@@ -250,7 +250,7 @@ namespace Inkjet.Hardware
                     {
                         break;
                     }
-                    if (e.Cancel)
+                    if (e.Cancel || !IsRunning)
                     {
                         break;
                     }
@@ -436,17 +436,24 @@ namespace Inkjet.Hardware
             }
 
             // Removed printers are taken out only when nothing was added; in a pass with both,
-            // stale entries stay until a later pass. This removal runs after the writer lock has
-            // been released.
+            // stale entries stay until a later pass. This removal takes the writer lock again.
             if (printerListChangedEventArgs.AddedPrinters.Count != 0)
             {
                 FirePrinterListChangedEvent(printerListChangedEventArgs);
             }
             else if (printerListChangedEventArgs.RemovedPrinters.Count != 0)
             {
-                foreach (AiOPrinter printer in printerListChangedEventArgs.RemovedPrinters)
+                m_PrinterListLock.AcquireWriterLock(Timeout.Infinite);
+                try
                 {
-                    m_InstalledPrinters.Remove(printer);
+                    foreach (AiOPrinter printer in printerListChangedEventArgs.RemovedPrinters)
+                    {
+                        m_InstalledPrinters.Remove(printer);
+                    }
+                }
+                finally
+                {
+                    m_PrinterListLock.ReleaseWriterLock();
                 }
 
                 FirePrinterListChangedEvent(printerListChangedEventArgs);
@@ -732,11 +739,11 @@ namespace Inkjet.Hardware
             foreach (NetworkPrinter printer in printers)
             {
                 // Returns the first discovered printer that matches by either host name, IP
-                // address or inet name. A null on both sides compares equal.
-                if (string.Compare(printer.HostName, simpleHostName, true) == 0 ||
-                    string.Compare(printer.HostName, hostName, true) == 0 ||
-                    string.Compare(printer.IPAddress, ipAddress, true) == 0 ||
-                    string.Compare(printer.InetName, hostName, true) == 0)
+                // address or inet name. A port value that is null or empty matches nothing.
+                if ((!string.IsNullOrEmpty(simpleHostName) && string.Compare(printer.HostName, simpleHostName, true) == 0) ||
+                    (!string.IsNullOrEmpty(hostName) && string.Compare(printer.HostName, hostName, true) == 0) ||
+                    (!string.IsNullOrEmpty(ipAddress) && string.Compare(printer.IPAddress, ipAddress, true) == 0) ||
+                    (!string.IsNullOrEmpty(hostName) && string.Compare(printer.InetName, hostName, true) == 0))
                 {
                     return printer.SerialNumber;
                 }
@@ -904,6 +911,7 @@ namespace Inkjet.Hardware
         {
             lock (m_ObjectLock)
             {
+                StopStatusWatcher();
                 UninitializeRefreshWorker();
                 m_RefreshWorker.Dispose();
 

@@ -30,8 +30,8 @@ namespace AiO.Tests
     }
 
     /// <summary>
-    /// Stops the status watcher thread an AiOPrinters started: its Dispose leaves the watcher's loop
-    /// running, which in the program ends with the process; in the test host the thread would
+    /// Stops the status watcher thread of an AiOPrinters that nothing disposes, whose loop in the
+    /// program ends with the process; in the test host the thread would
     /// outlive the test and hold up the unload of the test domain at the end of the run.
     /// </summary>
     public static class PrinterWatcher
