@@ -19,8 +19,8 @@ namespace Inkjet.Hardware
         private static readonly Dictionary<string, GetSdkDelegate> m_GetSdkDelegates = new Dictionary<string, GetSdkDelegate>();
 
         /// <summary>
-        /// Keyed by managed thread id, so each thread gets its own ComSDK. The dictionary has no
-        /// lock of its own.
+        /// Keyed by managed thread id, so each thread gets its own ComSDK. Access is guarded by
+        /// locking the dictionary itself.
         /// </summary>
         private static readonly Dictionary<int, ComSDK> m_ThreadComSdkDictionary = new Dictionary<int, ComSDK>();
 
@@ -99,11 +99,14 @@ namespace Inkjet.Hardware
             // return the same object.
             int threadId = Thread.CurrentThread.ManagedThreadId;
             ComSDK result;
-            if (!m_ThreadComSdkDictionary.TryGetValue(threadId, out result) ||
-                (result == null))
+            lock (m_ThreadComSdkDictionary)
             {
-                result = new ComSDK();
-                m_ThreadComSdkDictionary[threadId] = result;
+                if (!m_ThreadComSdkDictionary.TryGetValue(threadId, out result) ||
+                    (result == null))
+                {
+                    result = new ComSDK();
+                    m_ThreadComSdkDictionary[threadId] = result;
+                }
             }
 
             return result;
