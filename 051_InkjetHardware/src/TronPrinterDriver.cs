@@ -22,7 +22,7 @@ namespace Inkjet.Hardware
             var os = System.Environment.OSVersion;
             var ver = os.Version;
             // Windows 7: Version 6.1.x, Windows 8: Version 6.2.x
-            if (ver.Major >= 6 && ver.Minor >= 1)
+            if (ver.Major > 6 || (ver.Major == 6 && ver.Minor >= 1))
             {
                 m_InfFile = m_InfXPSFile;
                 m_AMD64DriverFile = m_AMD64DriverXPSFile;
