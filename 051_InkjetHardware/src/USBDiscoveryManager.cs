@@ -104,6 +104,29 @@ namespace Inkjet.Hardware
 			}
 		}
 
+		private void QueueDeviceWork(Device device, bool connected)
+		{
+			// Each message gets its own STA thread, as each worker run had, so the SDK's COM
+			// objects keep their apartment.
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					if (connected)
+						OnPrinterConnected(device);
+					else
+						OnPrinterDisconnected(device);
+				}
+				catch (Exception ex)
+				{
+					LoggerManager.Write(ex, LogPriority.Medium, this);
+				}
+			});
+			thread.IsBackground = true;
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+		}
+
 		#region Public Events
 
 		/// <summary>
@@ -921,14 +944,12 @@ namespace Inkjet.Hardware
 						case DBT_DEVICEARRIVAL:
 							DEV_BROADCAST_DEVICEINTERFACE inf1 = (DEV_BROADCAST_DEVICEINTERFACE)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_DEVICEINTERFACE));
 							Device device = this.GetDeviceName(inf1);
-							// Set on the UI thread before the worker starts so
-							// m_BackgroundWorker_DoWork routes this device to OnPrinterConnected.
+							// Set on the UI thread; the queued work item below is routed to
+							// OnPrinterConnected by its own argument, not by this flag.
 							m_Parent.m_ConnectedFlag = true;
-							// The arrival and removal messages share one worker and the single
-							// m_ConnectedFlag; the worker handler reads the flag when it runs, so
-							// the flag must be set before RunWorkerAsync and a second event can
-							// change it for a run still pending.
-							m_Parent.m_BackgroundWorker.RunWorkerAsync(device);
+							// Each arrival or removal message queues its own work item with its
+							// own device and direction, so later events cannot change it.
+							m_Parent.QueueDeviceWork(device, true);
 							break;
 						// Device has been removed
 						case DBT_DEVICEREMOVECOMPLETE:
@@ -937,7 +958,7 @@ namespace Inkjet.Hardware
 							// False routes the worker to OnPrinterDisconnected, which only raises
 							// the event for a device that already has an installed printer queue.
 							m_Parent.m_ConnectedFlag = false;
-							m_Parent.m_BackgroundWorker.RunWorkerAsync(device1);
+							m_Parent.QueueDeviceWork(device1, false);
 							break;
 						default: break;
 					}
