@@ -33,9 +33,10 @@ namespace Velneto.Statistics
                 var uploadWorker = new BackgroundWorker();
                 uploadWorker.DoWork += new DoWorkEventHandler(uploadWorker_DoWork);
                 uploadWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(uploadWorker_RunWorkerCompleted);
-                // The worker is started before the message loop, so RunWorkerCompleted is raised
-                // back on this STA thread once Application.Run() has installed its synchronization
-                // context.
+                // The worker is started before the message loop, so the Windows Forms
+                // synchronization context is installed first; RunWorkerCompleted is then queued
+                // back to this STA thread and handled once Application.Run() pumps messages.
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 uploadWorker.RunWorkerAsync(args);
                 // Application.Run() with no form keeps the message loop alive until
                 // Application.Exit() is called, which happens when the worker completes or when an
