@@ -314,8 +314,9 @@ namespace Velneto.Statistics
                 }
 
                 // The software data went out with every uploaded printer's data, so it is cleared
-                // once, after all printers; with no upload it stays for the next run.
-                if (m_UploadedPrinters.Count != 0)
+                // once, after all printers; with no upload (or a collect-only run) it stays for
+                // the next run.
+                if (m_UploadedPrinters.Count != 0 && !m_JustCollectFwData)
                 {
                     this.ClearSwData(swDataFiles);
                 }
@@ -504,8 +505,8 @@ namespace Velneto.Statistics
                 }
             }
 
-            // Returns before aggregation and upload. ProcessArgs only ever sets this flag to
-            // false, so that happens only if it is set elsewhere.
+            // Returns before aggregation and upload. ProcessArgs sets this flag when the
+            // collect-only option is given.
             if (m_JustCollectFwData)
             {
                 return result;
@@ -874,7 +875,7 @@ namespace Velneto.Statistics
 
                         break;
                     case "-c":
-                        m_JustCollectFwData = false;
+                        m_JustCollectFwData = true;
                         break;
                     case "-name":
                         ++i;
