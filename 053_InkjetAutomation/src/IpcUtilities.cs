@@ -95,6 +95,7 @@ namespace Inkjet.Automation
 				catch (AbandonedMutexException)
 				{
 					// The wait completed because a thread exited
+					m.ReleaseMutex();
 				}
 				m.Close();
 			}
@@ -135,7 +136,7 @@ namespace Inkjet.Automation
 					m.SetAccessControl(ms);
 					Trace.WriteLine("Updated mutex security.");
 					m = Mutex.OpenExisting(mutexName);
-					m.ReleaseMutex();
+					m.Close();
 				}
 				catch (UnauthorizedAccessException ex)
 				{
