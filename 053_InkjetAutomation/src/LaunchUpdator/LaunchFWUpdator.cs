@@ -399,8 +399,8 @@ namespace Inkjet.Automation.LaunchUpdator
 
                 if (regKey != null)
                 {
-                    // SetValue is given the enum; it is stored through its string form.
-                    regKey.SetValue(RegKeyCheckState, state);
+                    // SetValue is given the enum's int value, so it is stored as a DWORD.
+                    regKey.SetValue(RegKeyCheckState, (int)state);
 
                     return true;
                 }
