@@ -48,10 +48,9 @@ namespace Inkjet.Utilities
                 DirectoryInfo dirMyMusic = new DirectoryInfo(
                     System.Environment.GetFolderPath(
                     System.Environment.SpecialFolder.MyMusic));
-                // Matching uses EndsWith on the name, so any path ending in that name (for example
-                // "D:\Backup\Music") is also replaced; order decides the result when names
-                // overlap.
-                if (specialFolderName.EndsWith(dirMyMusic.Name)
+                // Matching uses the exact name, so other paths ending in that name (for example
+                // "D:\Backup\Music") are kept; order decides the result when names overlap.
+                if (specialFolderName == dirMyMusic.Name
                     || specialFolderName == "|MyMusicFolder|")
                 {
                     return System.Environment.GetFolderPath(
@@ -67,7 +66,7 @@ namespace Inkjet.Utilities
                 DirectoryInfo dirMyPictures = new DirectoryInfo(
                     System.Environment.GetFolderPath(
                     System.Environment.SpecialFolder.MyPictures));
-                if (specialFolderName.EndsWith(dirMyPictures.Name)
+                if (specialFolderName == dirMyPictures.Name
                     || specialFolderName == "|MyPicturesFolder|")
                 {
                     return System.Environment.GetFolderPath(
@@ -83,7 +82,7 @@ namespace Inkjet.Utilities
                 DirectoryInfo dirMyDocuments = new DirectoryInfo(
                         System.Environment.GetFolderPath(
                         System.Environment.SpecialFolder.Personal));
-                if (specialFolderName.EndsWith(dirMyDocuments.Name)
+                if (specialFolderName == dirMyDocuments.Name
                     || specialFolderName == "|MyDocumentsFolder|")
                 {
                     return System.Environment.GetFolderPath(
@@ -99,7 +98,7 @@ namespace Inkjet.Utilities
                 DirectoryInfo dirMyDesktop = new DirectoryInfo(
                         System.Environment.GetFolderPath(
                         System.Environment.SpecialFolder.Desktop));
-                if (specialFolderName.EndsWith(dirMyDesktop.Name)
+                if (specialFolderName == dirMyDesktop.Name
                     || specialFolderName == "|DesktopFolder|")
                 {
                     return System.Environment.GetFolderPath(
