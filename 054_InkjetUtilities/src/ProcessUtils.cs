@@ -957,7 +957,7 @@ namespace Inkjet.Utilities
 
         int dataSize = Marshal.SizeOf(typeof(TerminalServices.WTS_SESSION_INFO));
         // Entries are read one structure size apart, starting at the returned array.
-        int current = (int)sessionInfo;
+        long current = sessionInfo.ToInt64();
 
         if (result)
         {
