@@ -11,10 +11,10 @@ namespace Inkjet.Printing
         private static uint gElementInfosIndex = 0;
         /// <summary>
         /// This is a static registry, so a change to AddBorder can notify every live instance. The
-        /// finalizer removes each entry, but the dictionary itself holds a reference to every
+        /// finalizer removes each entry, and the dictionary holds only a weak reference to every
         /// instance.
         /// </summary>
-        private static readonly Dictionary<uint, ElementInfo> gElementInfos = new Dictionary<uint, ElementInfo>();
+        private static readonly Dictionary<uint, WeakReference> gElementInfos = new Dictionary<uint, WeakReference>();
         private PointF m_Offset;
         private int m_ZoomValue;
         private int m_UserRotateValue;
@@ -31,13 +31,19 @@ namespace Inkjet.Printing
 
         public ElementInfo()
         {
-            m_Index = gElementInfosIndex++;
-            gElementInfos.Add(m_Index, this);
+            lock (gElementInfos)
+            {
+                m_Index = gElementInfosIndex++;
+                gElementInfos.Add(m_Index, new WeakReference(this));
+            }
         }
 
         ~ElementInfo()
         {
-            gElementInfos.Remove(m_Index);
+            lock (gElementInfos)
+            {
+                gElementInfos.Remove(m_Index);
+            }
         }
 
         public static bool AddBorder
@@ -49,11 +55,17 @@ namespace Inkjet.Printing
                 if (gbAddBorder != value)
                 {
                     gbAddBorder = value;
-                    foreach (KeyValuePair<uint, ElementInfo> item in gElementInfos)
+                    List<WeakReference> items;
+                    lock (gElementInfos)
                     {
-                        if (item.Value.ElementInfoChanged != null)
+                        items = new List<WeakReference>(gElementInfos.Values);
+                    }
+                    foreach (WeakReference item in items)
+                    {
+                        ElementInfo info = item.Target as ElementInfo;
+                        if (info != null && info.ElementInfoChanged != null)
                         {
-                            item.Value.ElementInfoChanged(item.Value);
+                            info.ElementInfoChanged(info);
                         }
                     }
                 }
