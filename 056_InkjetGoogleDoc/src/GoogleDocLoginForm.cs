@@ -129,7 +129,7 @@ namespace Inkjet.GoogleDoc
                 Diagnostics.Logging.LoggerManager.Write(e.Error, Diagnostics.Logging.LogLevel.Error, this);
             }
 
-            var downloadedImage = e.Result as Image;
+            var downloadedImage = e.Error == null ? e.Result as Image : null;
             // A null result, such as bytes that are not an image, shows the picture box's
             // ErrorImage instead of leaving the loading picture up.
             m_CaptchaPictureBox.Image = downloadedImage ?? m_CaptchaPictureBox.ErrorImage;
