@@ -126,8 +126,8 @@ namespace Inkjet.GoogleDoc
                 DialogResult result = Window.ShowDialog(loginForm);
 
                 // Throwing is the only way this handler reports a cancelled sign-in; the exception
-                // propagates out of the manager's NewSession call in NewGoogleDocsSession, past
-                // UpdateGoogleDocsSettingsUi.
+                // is caught and logged in the manager's NewSession, so NewGoogleDocsSession then
+                // runs UpdateGoogleDocsSettingsUi.
                 if (result != DialogResult.OK)
                 {
                     throw new Exception("Cancel login");
