@@ -45,6 +45,11 @@ namespace Inkjet.GoogleDoc
         /// </summary>
         private Thread m_UploadThread;
 
+        /// <summary>
+        /// Set by the worker when the upload throws; cleared before each upload starts.
+        /// </summary>
+        private volatile bool m_UploadFailed;
+
         #endregion
 
         #region public APIs
@@ -204,12 +209,13 @@ namespace Inkjet.GoogleDoc
                 // branch and the combo box selection is unused.
                 string newDocName = ProductConfigService.Instance.ResolveString(Properties.Resources.UploadFolder);
                 
-                // When the session check fails, no upload runs, but the code below still marks
-                // images as sent and reports the count.
+                // Images are marked as sent and the count reported only when the upload completed.
+                bool uploaded = false;
                 if (m_GoogleDocManager.SessionCheck())
                 {
                     using (SendToGoogleDocProgressForm progressForm = new SendToGoogleDocProgressForm())
                     {
+                        m_UploadFailed = false;
                         m_UploadThread = new Thread(delegate()
                         {
                             Upload(newDocName);
@@ -224,6 +230,7 @@ namespace Inkjet.GoogleDoc
                         DialogResult result = Window.ShowDialog(progressForm , this);
                         if (result == DialogResult.OK)
                         {
+                            uploaded = !m_UploadFailed;
                             // Enable the next command which will bring up the website.
                             INavigationService navigationService = ServiceLocator.Current.GetService<INavigationService>();
                             // Assumes the last navigator command opens the website.
@@ -238,15 +245,17 @@ namespace Inkjet.GoogleDoc
                     }
                 }
 
-                // Runs even after a cancel or an upload failure, so every selected image is
-                // flagged as sent.
-                foreach (Inkjet.Core.Media.Image image in m_GoogleDocManager.GetSelectedImages())
+                // Runs only after a completed upload, so every selected image is flagged as sent.
+                if (uploaded)
                 {
-                    image.Sent = true;
-                }
+                    foreach (Inkjet.Core.Media.Image image in m_GoogleDocManager.GetSelectedImages())
+                    {
+                        image.Sent = true;
+                    }
 
-                string finishedMessage = string.Format(Properties.Resources.NotifyDestinationSendToGoogleDocFinished, m_GoogleDocManager.FinishedImageCount.ToString());
-                ErrorHandler.NotifyUser(this, finishedMessage);
+                    string finishedMessage = string.Format(Properties.Resources.NotifyDestinationSendToGoogleDocFinished, m_GoogleDocManager.FinishedImageCount.ToString());
+                    ErrorHandler.NotifyUser(this, finishedMessage);
+                }
                 // The count is reset after the report, so the next upload starts counting from
                 // zero.
                 m_GoogleDocManager.FinishedImageCount = 0;
@@ -297,6 +306,7 @@ namespace Inkjet.GoogleDoc
             }
             catch (Exception ex)
             {
+                m_UploadFailed = true;
                 // Errors are caught here so they don't end the worker thread unhandled. The user
                 // message is built on the UI thread.
                 MethodInvoker method = new MethodInvoker(() =>
