@@ -325,8 +325,8 @@ namespace Inkjet.Tools
                 Rectangle newRect = new Rectangle(location, this.Size);
 
                 Control mainForm = GetMainForm();
-                // The clamp uses the main form's screen, which may differ from the owner's screen.
-                Screen screen = Screen.FromControl(mainForm);
+                // The clamp uses the main form's screen, or the owner's when there is no main form.
+                Screen screen = Screen.FromControl(mainForm ?? owner);
                 Rectangle rectSceen = screen.WorkingArea;
                 // Shifts the rectangle back inside the working area; e.g. 30 px past the right
                 // edge moves it 30 px left. If the form is larger than the area, the left or top
