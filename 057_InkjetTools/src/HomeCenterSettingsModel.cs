@@ -54,14 +54,21 @@ namespace Inkjet.Tools
                 {
                     if (v is IHCSettings)
                     {
-                        ((IHCSettings)v).SaveSetting();
+                        try
+                        {
+                            ((IHCSettings)v).SaveSetting();
+                        }
+                        catch (Exception ex)
+                        {
+                            // A failing view is logged and the remaining views are still saved.
+                            LoggerManager.Write(ex, LogCategory.Error, this);
+                        }
                     }
                 }
             }
             catch (Exception ex)
             {
-                // A failure stops the loop, so views after the failing one are not saved and the
-                // error is logged only.
+                // A failure to reach the settings region stops saving and the error is logged only.
                 LoggerManager.Write(ex, LogCategory.Error, this);
             }
         }        
