@@ -453,7 +453,7 @@ namespace Inkjet.Flickr
                                  OwnerId = photoset.OwnerId, 
                                  PhotosetSmallUrl = photoset.PhotosetSmallUrl,
                                  PhotosetSquareThumbnailUrl = photoset.PhotosetSquareThumbnailUrl, 
-                                 PhotosetThumbnailUrl = photoset.PhotosetSquareThumbnailUrl, 
+                                 PhotosetThumbnailUrl = photoset.PhotosetThumbnailUrl, 
                                  PhotosetUrl = photoset.Url, 
                                  PrimaryPhotoId = photoset.PrimaryPhotoId
                              };

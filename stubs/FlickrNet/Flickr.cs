@@ -61,6 +61,7 @@ namespace FlickrNet
         public string Url { get; internal set; }
         public string PhotosetSmallUrl { get; internal set; }
         public string PhotosetSquareThumbnailUrl { get; internal set; }
+        public string PhotosetThumbnailUrl { get; internal set; }
         public Photo[] PhotoCollection { get; internal set; }
     }
 
@@ -231,7 +232,8 @@ namespace FlickrNet
                 PrimaryPhotoId = photos.Length > 0 ? m_Store.IdOf(photos[0]) : string.Empty,
                 Url = LocalPhotoStore.Url(folder),
                 PhotosetSmallUrl = cover,
-                PhotosetSquareThumbnailUrl = cover
+                PhotosetSquareThumbnailUrl = cover,
+                PhotosetThumbnailUrl = cover
             };
         }
 
