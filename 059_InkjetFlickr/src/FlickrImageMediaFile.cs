@@ -65,9 +65,10 @@ namespace Inkjet.Flickr
 
         public override MediaElement CreateMediaElement()
         {
-            // The thumbnail is cloned so the element owns its own bitmap; this needs
-            // CreateThumbnail to have produced a non-null one.
-            Core.Media.Image image = new Core.Media.Image(Name, FullPath, (Bitmap) Thumbnail.Clone(), m_FlickrImageSource);
+            // The thumbnail is cloned so the element owns its own bitmap; when CreateThumbnail
+            // produced none, the element gets no bitmap.
+            var thumbnail = Thumbnail;
+            Core.Media.Image image = new Core.Media.Image(Name, FullPath, thumbnail == null ? null : (Bitmap) thumbnail.Clone(), m_FlickrImageSource);
             image.Properties[PhotoPropertyName] = Photo;
             image.Properties[PhotoSizesPropertyName] = PhotoSizes;
             return image;
