@@ -283,8 +283,10 @@ namespace Inkjet.Flickr
                     {
                         // Decoding and saving re-encodes the data; a failure is logged and leaves
                         // the photo not transferred, but the handler is still notified.
-                        System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
-                        image.Save(filePath);
+                        using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+                        {
+                            image.Save(filePath);
+                        }
                         // La descarga se ha completado de forma correcta.
                         m_TransferredPhotoIds[photoId] = filePath;
                     }
