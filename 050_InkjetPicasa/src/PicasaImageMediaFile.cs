@@ -37,8 +37,9 @@ namespace Inkjet.Picasa
         public override MediaElement CreateMediaElement()
         {
             // Hands the image a clone of the thumbnail so it does not share the bitmap this file
-            // holds.
-            var image = new Image(Name, FullPath, (System.Drawing.Bitmap)Thumbnail.Clone() , m_PicasaImageSource);
+            // holds; when CreateThumbnail produced none, the image gets no bitmap.
+            var thumbnail = Thumbnail;
+            var image = new Image(Name, FullPath, thumbnail == null ? null : (System.Drawing.Bitmap)thumbnail.Clone() , m_PicasaImageSource);
             image.Properties[PhotoPropertyName] = Photo;
             return image;
         }
