@@ -42,9 +42,10 @@ namespace Inkjet.Facebook
 
         public override MediaElement CreateMediaElement()
         {
-            // The thumbnail is cloned so the element owns its own bitmap. Thumbnail must already
-            // be set here.
-            var image = new Core.Media.Image(Name, FullPath, (Bitmap)Thumbnail.Clone(), m_FacebookImageSource);
+            // The thumbnail is cloned so the element owns its own bitmap; when CreateThumbnail
+            // produced none, the element gets no bitmap.
+            var thumbnail = Thumbnail;
+            var image = new Core.Media.Image(Name, FullPath, thumbnail == null ? null : (Bitmap)thumbnail.Clone(), m_FacebookImageSource);
             image.Properties[PhotoPropertyName] = Photo;
             return image;
         }
