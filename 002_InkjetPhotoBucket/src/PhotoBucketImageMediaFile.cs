@@ -32,9 +32,10 @@ namespace Inkjet.PhotoBucket
 
         public override MediaElement CreateMediaElement()
         {
-            // The thumbnail is cloned so the element holds its own bitmap, and it must already
-            // exist.
-            var element = new Core.Media.Image(Name, FullPath, (Bitmap)Thumbnail.Clone(), m_PhotoBucketImageSource);
+            // The thumbnail is cloned so the element holds its own bitmap; when CreateThumbnail
+            // produced none, the element gets no bitmap.
+            var thumbnail = Thumbnail;
+            var element = new Core.Media.Image(Name, FullPath, thumbnail == null ? null : (Bitmap)thumbnail.Clone(), m_PhotoBucketImageSource);
             element.Properties[PhotoPropertyName] = Photo;
 
             return element;
