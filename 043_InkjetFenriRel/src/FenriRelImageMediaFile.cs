@@ -33,9 +33,10 @@ namespace Inkjet.FenriRel
 
 		public override MediaElement CreateMediaElement()
 		{
-			// The thumbnail is cloned so the image owns its own bitmap; this throws if Thumbnail
-			// is null.
-			Inkjet.Core.Media.Image image = new Inkjet.Core.Media.Image(Name, FullPath, (Bitmap) Thumbnail.Clone(), m_FenriRelImageSource);
+			// The thumbnail is cloned so the image owns its own bitmap; when CreateThumbnail
+			// produced none, the image gets no bitmap.
+			var thumbnail = Thumbnail;
+			Inkjet.Core.Media.Image image = new Inkjet.Core.Media.Image(Name, FullPath, thumbnail == null ? null : (Bitmap) thumbnail.Clone(), m_FenriRelImageSource);
             image.Properties[PhotoPropertyName] = Photo;
 			return image;
 		}
