@@ -278,10 +278,9 @@ namespace Inkjet.Scanning.Norderix
         /// </summary>
         private void DoLoadBitmap()
         {
-            // Height * Width is multiplied as int before widening to long, so large scans can
-            // overflow here. With the zero threshold, every positive count takes the memory-map
-            // path.
-            long pixels = m_ImageInformation.Height * m_ImageInformation.Width;
+            // Height * Width is multiplied as long, so large scans do not overflow here. With the
+            // zero threshold, every positive count takes the memory-map path.
+            long pixels = (long)m_ImageInformation.Height * m_ImageInformation.Width;
             if (pixels > 0)
             {
                 LoadBitmapUsingMemoryMap();
@@ -293,8 +292,9 @@ namespace Inkjet.Scanning.Norderix
         }
 
         /// <summary>
-        /// Only the last release disposes the bitmap and unmaps the view. Pointer and bitmap are
-        /// cleared even if unmapping throws, so a later load starts fresh.
+        /// Only the last release disposes the bitmap and unmaps the view or frees the copied
+        /// memory. Pointer and bitmap are cleared even if releasing throws, so a later load starts
+        /// fresh.
         /// </summary>
         public void ReleaseBitmap()
         {
@@ -312,8 +312,11 @@ namespace Inkjet.Scanning.Norderix
                 {
                     m_Bitmap.Dispose();
                     // The bitmap wraps this memory without copying it, so it must be disposed
-                    // before the view is unmapped.
-                    m_MemoryMap.UnmapView(m_Scan0Ptr);
+                    // before the memory is released.
+                    if (m_BitmapLoadingMethod == 1 /*Read to Memory*/)
+                        Marshal.FreeHGlobal(m_Scan0Ptr);
+                    else
+                        m_MemoryMap.UnmapView(m_Scan0Ptr);
                 }
                 catch (Exception e)
                 {
@@ -406,7 +409,10 @@ namespace Inkjet.Scanning.Norderix
                 catch (Exception e)
                 {
                     if (m_Scan0Ptr != IntPtr.Zero)
+                    {
                         Marshal.FreeHGlobal(m_Scan0Ptr);
+                        m_Scan0Ptr = IntPtr.Zero;
+                    }
 
                     throw new NorderixFileException(
                         string.Format("Load norderix file failed. Path: \"{0}\"", m_FileFullname), e);
@@ -428,8 +434,8 @@ namespace Inkjet.Scanning.Norderix
         {
             lock (m_ObjectLock)
             {
-                // Stride * Height is multiplied as int before widening to long.
-                long bytes = m_ImageInformation.Stride * m_ImageInformation.Height;
+                // Stride * Height is multiplied as long.
+                long bytes = (long)m_ImageInformation.Stride * m_ImageInformation.Height;
 
                 if (bytes <= 3.5496e+07)
                 {
@@ -552,7 +558,7 @@ namespace Inkjet.Scanning.Norderix
 
         /// <summary>
         /// Maps and draws one horizontal strip at a time so the whole file is never mapped at once.
-        /// On any failure it retries with twice as many strips, with no upper bound.
+        /// On any failure it retries with twice as many strips, until there are as many strips as rows.
         /// </summary>
         private Bitmap SplitUseMemoryMap(int splitCount, int width, int height)
         {
@@ -565,7 +571,9 @@ namespace Inkjet.Scanning.Norderix
             int parsedRowCountOld = 0;
             int parsedRowCountNew = 0;
 
-            var bitmap = new Bitmap(width, height, m_ImageInformation.PixelFormat);
+            var bitmap = new Bitmap(width, height,
+                (m_ImageInformation.PixelFormat & PixelFormat.Indexed) != 0
+                    ? PixelFormat.Format32bppArgb : m_ImageInformation.PixelFormat);
 
             try
             {
@@ -597,6 +605,14 @@ namespace Inkjet.Scanning.Norderix
                         var thumbnail = new Bitmap(
                             m_ImageInformation.Width, rows,
                             m_ImageInformation.Stride, m_ImageInformation.PixelFormat, scan0);
+                        // The strip carries no palette, so 8 bpp gets the same grey ramp as the full bitmap.
+                        if (m_ImageInformation.PixelFormat == PixelFormat.Format8bppIndexed)
+                        {
+                            ColorPalette palette = thumbnail.Palette;
+                            for (int p = 0; p < palette.Entries.Length; p++)
+                                palette.Entries[p] = Color.FromArgb(p, p, p);
+                            thumbnail.Palette = palette;
+                        }
 
                         var destRect = new Rectangle(0, parsedRowCountNew, width, newRows);
                         graphics.DrawImage(thumbnail, destRect);
@@ -614,6 +630,8 @@ namespace Inkjet.Scanning.Norderix
             catch (Exception e)
             {
                 LoggerManager.Write(e, (int)LogLevel.Normal, this);
+                if (splitCount >= m_ImageInformation.Height)
+                    throw;
                 return SplitUseMemoryMap(splitCount * 2, width, height);
             }
 
