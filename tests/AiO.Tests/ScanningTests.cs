@@ -196,5 +196,31 @@ namespace AiO.Tests
             Assert.Throws<NorderixFileException>(() => new NorderixImageFile(path));
             Assert.Throws<InvalidDataException>(() => HRInterplate.ReadRAWImageInfo(path));
         }
+
+        [Fact]
+        public void Large_gray_scan_gives_a_gray_preview()
+        {
+            // 6000 x 6000 grey pixels are too many to thumbnail from the full bitmap, so the preview is drawn in strips.
+            string path = Path.Combine(m_Folder, "gray.norderix");
+            byte[] rows = new byte[6000 * 6000];
+            for (int i = 0; i < rows.Length; i++)
+            {
+                rows[i] = 200;
+            }
+            File.WriteAllBytes(path, rows);
+            NorderixHelper.AppendImageInformation(path, new Inkjet.Scanning.ImageInformation
+            {
+                Width = 6000, Height = 6000, XResolution = 600, YResolution = 600, SamplesPerPixel = 1, BitsPerSample = 8,
+            });
+
+            using (NorderixImageFile file = new NorderixImageFile(path))
+            {
+                double zoom;
+                using (Bitmap preview = file.GetZoomedImage(new Size(100, 100), out zoom))
+                {
+                    Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), preview.GetPixel(50, 50).ToArgb());
+                }
+            }
+        }
     }
 }

@@ -176,5 +176,25 @@ namespace AiO.Tests
             Assert.NotEmpty(value("HC_VER"));
             Assert.Equal("2", upload.SelectSingleNode("/transmissionDetails/transmissionId").InnerText);
         }
+
+        [Fact]
+        public void LanguageCodeMap_CultureWithoutRegion_TakesLanguageFromUICulture()
+        {
+            // A system without regional settings (the C locale) runs under the invariant culture, which has no region.
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            System.Globalization.CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de");
+
+                Assert.Equal("German", LocaleCodeUtility.LanguageCodeMap(0));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
+        }
     }
 }
