@@ -165,6 +165,7 @@ namespace Evdelix.Snowplow.Policies
 				bool retry = false;
 				do
 				{
+					retry = false;
 					try
 					{
 						if (File.Exists(targetFile))
@@ -206,6 +207,7 @@ namespace Evdelix.Snowplow.Policies
 						bool retry = false;
 						do
 						{
+							retry = false;
 							try
 							{
 								if (File.Exists(targetFile))
@@ -245,6 +247,7 @@ namespace Evdelix.Snowplow.Policies
 				bool retry = false;
 				do
 				{
+					retry = false;
 					try
 					{
 						if (Directory.Exists(filename))
