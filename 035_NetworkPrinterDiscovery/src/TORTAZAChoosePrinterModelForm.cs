@@ -48,6 +48,7 @@ namespace NetworkPrinterDiscovery
         public override void LoadParameters()
         {
             base.LoadParameters();
+            m_IsUSBDetected = false;
 
             // Register the event
             RegisterUSBConnectEvent();
