@@ -178,6 +178,7 @@ namespace NetworkPrinterDiscovery
 		public override void LoadParameters()
 		{
 			base.LoadParameters();
+			m_IsUSBDetected = false;
 			// Each load adds one more handler, and each removal takes off only one, so loads and
 			// unsubscribes must stay paired or a single plug-in would navigate more than once.
 			RegisterUSBConnectEvent();
