@@ -52,6 +52,7 @@ namespace NetworkPrinterDiscovery
         public override void LoadParameters()
         {
             base.LoadParameters();
+            m_IsUSBDetected = false;
             // The USB handler is hooked before the list is built, so plugging in a printer while
             // this page is open jumps straight to the driver installer.
             this.RegisterUSBConnectEvent();
