@@ -240,6 +240,10 @@ namespace NetworkPrinterDiscovery
                 {
                     LoggerManager.Default.WriteException(ex, Severity.Error, this);
                 }
+                catch (System.FormatException ex)
+                {
+                    LoggerManager.Default.WriteException(ex, Severity.Error, this);
+                }
             }
         }
 
