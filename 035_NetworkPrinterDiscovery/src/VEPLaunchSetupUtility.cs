@@ -233,8 +233,8 @@ namespace NetworkPrinterDiscovery
             tortazaStyleSetupUtility.StartPosition = FormStartPosition.Manual;
 
             // The position is applied only when both X and Y are present. Values that cannot be
-            // converted are logged and the position is left unchanged. A FormatException or
-            // OverflowException from Convert is not caught here.
+            // converted are logged and the position is left unchanged. An OverflowException from
+            // Convert is not caught here.
             if (this.Properties.ContainsKey("X") && this.Properties.ContainsKey("Y"))
             {
                 try
@@ -247,6 +247,10 @@ namespace NetworkPrinterDiscovery
                     tortazaStyleSetupUtility.Location = location;
                 }
                 catch (InvalidCastException ex)
+                {
+                    LoggerManager.Default.WriteException(ex, (int)LoggingLevel.Information, this);
+                }
+                catch (FormatException ex)
                 {
                     LoggerManager.Default.WriteException(ex, (int)LoggingLevel.Information, this);
                 }
