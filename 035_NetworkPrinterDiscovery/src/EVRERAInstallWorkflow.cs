@@ -1417,16 +1417,17 @@ namespace NetworkPrinterDiscovery
 
             // Save the install device parameter
             TroubleshootPrinterParameter installedModelPara = Context.GetParameter<TroubleshootPrinterParameter>(Workflow.Parameters.TroubleshootPrinter);
-            USBDiscoveryManager.Device installedDevice = new USBDiscoveryManager.Device();
-            
-            // Only the model and serial number are copied from the troubleshooting choice. The
-            // parameter must exist, since it is not null-checked.
-            installedDevice.Model = installedModelPara.ModelName;
-            installedDevice.SerialNumber = installedModelPara.SerialNum;
+            if (installedModelPara != null)
+            {
+                USBDiscoveryManager.Device installedDevice = new USBDiscoveryManager.Device();
 
-            
-            InstallingDeviceParameter installDevicePara = new InstallingDeviceParameter(installedDevice);
-            Context.SetParameter(typeof(InstallingDeviceParameter), Workflow.Parameters.InstallingDevice, installDevicePara);
+                // Only the model and serial number are copied from the troubleshooting choice.
+                installedDevice.Model = installedModelPara.ModelName;
+                installedDevice.SerialNumber = installedModelPara.SerialNum;
+
+                InstallingDeviceParameter installDevicePara = new InstallingDeviceParameter(installedDevice);
+                Context.SetParameter(typeof(InstallingDeviceParameter), Workflow.Parameters.InstallingDevice, installDevicePara);
+            }
 
             INavigateAction locateInstalledForm = new LocateAction(typeof(InstalledForm));
             locateInstalledForm.DoAction(this);
