@@ -1560,8 +1560,8 @@ namespace NetworkPrinterDiscovery
 
         /// <summary>
         /// Ends troubleshooting as a USB install: the connection type becomes USB and a device is
-        /// built from the troubleshooting model and serial number for the success page. The
-        /// troubleshooting parameter must be set or this throws.
+        /// built from the troubleshooting model and serial number for the success page, when a
+        /// troubleshooting printer was chosen.
         /// </summary>
         void NaviagateToInstalledForm()
         {
@@ -1569,11 +1569,14 @@ namespace NetworkPrinterDiscovery
             this.Context.SetParameter(typeof(ConnectionTypeParameter), 0, parameter);
 
             TroubleshootPrinterParameter trblParam = Context.GetParameter<TroubleshootPrinterParameter>(0);
-            USBDiscoveryManager.Device device = new USBDiscoveryManager.Device();
-            device.Model = trblParam.ModelName;
-            device.SerialNumber = trblParam.SerialNum;
-            InstallingDeviceParameter printerParam = new InstallingDeviceParameter(device);
-            this.Context.SetParameter(typeof(InstallingDeviceParameter), 0, printerParam);
+            if (trblParam != null)
+            {
+                USBDiscoveryManager.Device device = new USBDiscoveryManager.Device();
+                device.Model = trblParam.ModelName;
+                device.SerialNumber = trblParam.SerialNum;
+                InstallingDeviceParameter printerParam = new InstallingDeviceParameter(device);
+                this.Context.SetParameter(typeof(InstallingDeviceParameter), 0, printerParam);
+            }
 
             LocateAction action = new LocateAction(typeof(InstalledForm));
 
