@@ -1351,13 +1351,13 @@ namespace NetworkPrinterDiscovery
                     formType = typeof(ChoosePrinterForPNFForm);
                     break;
                 }
-                // An unmapped last page is logged, and the LocateAction below is then built with
-                // no form type.
+                // An unmapped last page is logged, and Back falls back to connect type selection.
                 default:
                 {
                     LoggerManager.Write(
                         "The workflow has no defination of the LastPage=" + page + "for back actio of ConnectUSBCableForm.",
                         LogLevel.Error, LogCategory.Application, this);
+                    formType = typeof(ChooseConnectTypeForm);
                     break;
                 }
             }
