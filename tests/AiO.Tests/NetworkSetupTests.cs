@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Resources;
 using Inkjet.Configuration.AiO;
 using Inkjet.Hardware;
+using Inkjet.Localization;
 using Inkjet.Windows;
 using Microsoft.Win32;
 using NetworkPrinterDiscovery;
@@ -190,6 +194,47 @@ namespace AiO.Tests
 
             Assert.Equal(VEPError.e4103, info.ErrorCode);
             Assert.Equal("5357", info.ErrorPort);
+        }
+
+        [Fact]
+        public void TheModelListShowsASeriesOfThreeModelsOnce()
+        {
+            ProductResourceService.Instance.Register(SeriesResources.Instance);
+            List<ModelMapElement> models = new List<ModelMapElement>();
+            for (int i = 1; i <= 3; i++)
+            {
+                ModelMapElement model = new ModelMapElement();
+                model.Name = SeriesResources.Series + " " + i;
+                models.Add(model);
+                ModelConfigurationService.Instance.Register(model);
+            }
+            try
+            {
+                DataTable table = DiscoveryUtility.GetModelGroupConfig().Tables[0];
+
+                Assert.Single(table.Select("Name = '" + SeriesResources.Series + "'"));
+            }
+            finally
+            {
+                foreach (ModelMapElement model in models)
+                {
+                    ModelConfigurationService.Instance.MapElementList.Remove(model);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives every model named after the series that series name, as the product resources do.
+        /// </summary>
+        private sealed class SeriesResources : ResourceManager
+        {
+            public const string Series = "AiO.Tests series";
+            public static readonly SeriesResources Instance = new SeriesResources();
+
+            public override string GetString(string name, CultureInfo culture)
+            {
+                return name.StartsWith(Series, StringComparison.Ordinal) ? Series : null;
+            }
         }
     }
 }
