@@ -320,7 +320,8 @@ namespace Inkjet.Diagnostics.Logging
 			}
 			catch (Exception exception)
 			{
-				//caught all exceptions and ignores
+				//passed on so the caller keeps the current log when no backup was made
+				throw;
 			}
 		}
 
