@@ -883,6 +883,11 @@ namespace Inkjet.DeviceSettings
 
                 document.DocumentElement.AppendChild(scanToApplicationsNode);
             }
+            catch
+            {
+                document = null;
+                throw;
+            }
             finally
             {
                 if (settingStream != null)
@@ -892,14 +897,19 @@ namespace Inkjet.DeviceSettings
                     settingStream.Close();
                 }
 
-                if (document != null)
+                try
                 {
-                    // The document is saved even after an exception in the try block. If loading
-                    // failed, the document may be empty or partly changed.
-                    document.Save(settingsXmlFile);
+                    if (document != null)
+                    {
+                        // The document is saved only when loading and updating completed
+                        // without an exception.
+                        document.Save(settingsXmlFile);
+                    }
                 }
-
-                UnLock();
+                finally
+                {
+                    UnLock();
+                }
             }
         }
 
