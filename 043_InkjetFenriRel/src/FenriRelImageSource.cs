@@ -108,7 +108,7 @@ namespace Inkjet.FenriRel {
         /// <param name="element">MediaElement object.</param>
         /// <param name="eventHandler">ITransferEventHandler object.</param>
         public void BeginTransfer(MediaElement element, ITransferEventHandler eventHandler) {
-            if (!m_TransferredPhotoIds.ContainsKey(element.Path)) {
+            if (m_TransferredPhotoIds.ContainsKey(element.Path)) {
                 return;
             }
 
