@@ -137,6 +137,24 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void GalleryDefaultCountryOfACanadianUserIsTheTwoLetterCode()
+        {
+            // The GetUserGeoID stand-in takes the nation from the POSIX locale.
+            string locale = Environment.GetEnvironmentVariable("LC_ALL");
+            Environment.SetEnvironmentVariable("LC_ALL", "en_CA.UTF-8");
+            try
+            {
+                Type managerType = typeof(Inkjet.FenriRel.FenriRelPackage).Assembly.GetType("Inkjet.FenriRel.FenriRelManager");
+                object manager = managerType.GetField("Instance").GetValue(null);
+                Assert.Equal("CA", managerType.GetMethod("GetDefaultCountry", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", locale);
+            }
+        }
+
+        [Fact]
         public void DocumentsUploadTheTrayIntoANewFolderAndRefuseAFileOver2MB()
         {
             string webPhotos = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
