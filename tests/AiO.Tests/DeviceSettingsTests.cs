@@ -51,6 +51,19 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void ScanSettingsSavedWhileAnotherProgramHoldsTheFileLeaveItAsItWas()
+        {
+            ScanSettingsToFile settings = DeviceSettings.GetScanSettings(m_File);
+            string text = File.ReadAllText(m_File);
+            settings.PictureBaseName = "Holiday";
+            using (File.Open(m_File, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                DeviceSettings.SetScanSettings(settings, m_File);
+            }
+            Assert.Equal(text, File.ReadAllText(m_File));
+        }
+
+        [Fact]
         public void WithoutOcrADocumentPdfChoiceReadsAsJpegWithoutOcr()
         {
             Assert.False(Installed.Ocr());
