@@ -134,7 +134,7 @@ namespace TorraTo
             m_StepsForm.Size = new Size(m_StepsForm.Width, ClientSize.Height - m_HeadingForm.Height - m_NavigateForm.Height);
 
             m_CurrentMainForm.Location = new Point(m_StepsForm.Width, m_HeadingForm.Height);
-            m_CurrentMainForm.Size = new Size(ClientSize.Width, ClientSize.Height - m_HeadingForm.Height - m_NavigateForm.Height);
+            m_CurrentMainForm.Size = new Size(ClientSize.Width - m_StepsForm.Width, ClientSize.Height - m_HeadingForm.Height - m_NavigateForm.Height);
 
             m_NavigateForm.Location = new Point(0, ClientSize.Height - m_NavigateForm.Height);
             m_NavigateForm.Size = new Size(ClientSize.Width, m_NavigateForm.Height);
