@@ -27,8 +27,7 @@ namespace TorraTo
     }
 
     /// <summary>
-    /// TRYING is an interim status. Other values end a request, except that a failed init after
-    /// connect is also reported as TRYING.
+    /// TRYING is an interim status. Other values end a request.
     /// </summary>
     public enum ResponseStatus
     {
