@@ -227,8 +227,7 @@ namespace Inkjet.Scan.PresentationModel
             if (m_ScanManager.Initialize(m_ScanData, hWnd))
             {
                 Form mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
-                // The main window stays disabled until a successful preview; a failed scan returns
-                // early and leaves it disabled.
+                // The main window stays disabled until the preview ends.
                 mainForm.Enabled = false;
                 m_ScanManager.ScanCompleteEvent += new EventHandler<BoolFlagEventArgs>(m_ScanManager_PreviewScanCompleteEvent);
                 m_ScanManager.Preview();
@@ -241,12 +240,12 @@ namespace Inkjet.Scan.PresentationModel
             // The handler unhooks first so that a new scan manager from a later preview does not
             // call it twice.
             m_ScanManager.ScanCompleteEvent -= m_ScanManager_PreviewScanCompleteEvent;
+            Form mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
+            mainForm.Enabled = true;
             if (!e.Flag)
             {
                 return;
             }
-            Form mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
-            mainForm.Enabled = true;
             m_ScanData.Frames.Clear();
             m_ScanData.Frames.AddRange(m_ScanManager.Frames);
             var imageList = GetKImageList(m_ScanManager.Images);
