@@ -115,6 +115,25 @@ namespace AiO.Tests
             }
         }
 
+        [Fact]
+        public void Failed_preview_on_the_preview_page_gives_the_main_form_back()
+        {
+            PutPhotosOnPlaten();
+            StartScanWorkflow();
+            ScanNoImagePresenter noImage = (ScanNoImagePresenter)m_Scan.Pages["ScanNoImage"].Content;
+            noImage.View.PresentationModel.ExecutePreviewScanCommand();
+            Assert.Equal("ScanPreview", m_Scan.CurrentPage.Name);
+
+            // The platen now holds a page the scanner can't read, and the preview page's Preview
+            // button is pressed again: the preview fails.
+            string unreadable = Path.Combine(m_Folder, "unreadable.png");
+            File.WriteAllText(unreadable, "not a picture");
+            Environment.SetEnvironmentVariable("AIO_SCANNER_IMAGE", unreadable);
+            ScanPreviewPresenter preview = (ScanPreviewPresenter)m_Scan.Pages["ScanPreview"].Content;
+            preview.View.PresentationModel.ExecutePreviewScanCommand();
+            Assert.True(m_Shell.Form.Enabled, "main form enabled");
+        }
+
         /// <summary>The printer as the scan button names it: USB, its model's ids, the scanner's driver number.</summary>
         private const string Device = "<devicelist><device><usb><vid>1A2B</vid><pid>5250</pid><sn>SN0001</sn><DriverId>0001</DriverId></usb></device></devicelist>";
 
