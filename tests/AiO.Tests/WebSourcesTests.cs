@@ -127,5 +127,52 @@ namespace AiO.Tests
             settings["PhotoBucketConfigured"] = true;
             BrowseAndDownload(photoBucket, "pb-user");
         }
+
+        /// <summary>
+        /// A Picasa sign-in that meets a captcha whose picture cannot be fetched: the dialog shows
+        /// the picture box's error image and goes on.
+        /// </summary>
+        [Fact]
+        public void PicasaCaptchaThatCannotBeFetchedShowsTheErrorImage()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "Picasa"));
+            File.WriteAllText(Path.Combine(Root, "Picasa", "captcha.txt"), "answer");
+            Exception error = null;
+            bool errorImageShown = false;
+            UiThread.Run(() =>
+            {
+                System.Windows.Forms.Application.ThreadException += (s, e) => error = e.Exception;
+                using (var form = new Inkjet.Picasa.PicasaLoginForm())
+                {
+                    form.Show();
+                    form.Controls.Find("m_EmailTextBox", true)[0].Text = "picasa-user";
+                    form.Controls.Find("m_PasswordTextBox", true)[0].Text = "secret";
+                    // Mono posts a worker's completion to the first window thread of the process,
+                    // which an earlier test has ended; the program has only this one.
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(new FormContext(form));
+                    ((System.Windows.Forms.IButtonControl)form.Controls.Find("m_SignInButton", true)[0]).PerformClick();
+                    var picture = (System.Windows.Forms.PictureBox)form.Controls.Find("m_CaptchaPictureBox", true)[0];
+                    var loading = picture.Image;
+                    DateTime end = DateTime.Now.AddSeconds(10);
+                    while (picture.Image == loading && error == null && DateTime.Now < end)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(20);
+                    }
+                    errorImageShown = picture.Image == picture.ErrorImage;
+                }
+            });
+            Assert.Null(error);
+            Assert.True(errorImageShown);
+        }
+
+        private sealed class FormContext : System.Threading.SynchronizationContext
+        {
+            private readonly System.Windows.Forms.Control m_Form;
+
+            public FormContext(System.Windows.Forms.Control form) { m_Form = form; }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { m_Form.BeginInvoke(d, state); }
+        }
     }
 }
