@@ -282,7 +282,7 @@ namespace Inkjet.Printing
                         // part.
                         if (dm.dmDriverExtra > privateDevModeSize)
                         {
-                            pPrivateDevMode = (new IntPtr(pDevModeLock.ToInt32() + dm.dmSize + privateDevModeSize));
+                            pPrivateDevMode = (new IntPtr(pDevModeLock.ToInt64() + dm.dmSize + privateDevModeSize));
                         }
                         if (pPrivateDevMode != IntPtr.Zero)
                         {
@@ -301,7 +301,7 @@ namespace Inkjet.Printing
                             {
                                 // The driver returns an offset measured from the start of the
                                 // private block.
-                                System.IntPtr pMultipageFlag = new IntPtr(pPrivateDevMode.ToInt32() + offsetToMultipage);
+                                System.IntPtr pMultipageFlag = new IntPtr(pPrivateDevMode.ToInt64() + offsetToMultipage);
                                 short privateValue = Marshal.ReadInt16(pMultipageFlag);
                                 switch (capabilityFlag)
                                 {
@@ -434,7 +434,7 @@ namespace Inkjet.Printing
             var dm = (Win32.DevMode)Marshal.PtrToStructure(pDevMode, typeof(Win32.DevMode));
             if (dm.dmDriverExtra > Marshal.SizeOf(typeof(Win32.UNIDRV_PRIVATE_DEVMODE)))
             {
-                var pPrivateDevmode = (new IntPtr(pDevMode.ToInt32() + dm.dmSize));
+                var pPrivateDevmode = (new IntPtr(pDevMode.ToInt64() + dm.dmSize));
                 var pPrivateExtraHeader = (Win32.UNIDRV_PRIVATE_DEVMODE)Marshal.PtrToStructure(pPrivateDevmode, typeof(Win32.UNIDRV_PRIVATE_DEVMODE));
                 return pPrivateExtraHeader.wSize;
             }
