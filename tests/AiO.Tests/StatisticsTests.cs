@@ -196,5 +196,38 @@ namespace AiO.Tests
                 Thread.CurrentThread.CurrentUICulture = uiCulture;
             }
         }
+
+        [Fact]
+        public void StatisticsProgram_CollectOnly_UploadsNothingAndKeepsHomeCenterData()
+        {
+            string diagnostics = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Velneto AiO", "Diagnostics");
+            string homeCenterData = Path.Combine(diagnostics, "HomeCenterDiagnosticsData.xml");
+            string uploads = Path.Combine(m_Dir, "uploads");
+            Directory.CreateDirectory(diagnostics);
+            File.WriteAllText(homeCenterData, "<transmissionDetails><transmissionValue><dataElementName>NUM_HC_LAUNCH</dataElementName>"
+                + "<dataElementValue>7</dataElementValue></transmissionValue></transmissionDetails>");
+
+            ProcessStartInfo start = new ProcessStartInfo("mono", "UpdateServer.exe http://127.0.0.1:8765/ UpdateServerFeed \"" + uploads + "\"");
+            start.WorkingDirectory = Bin;
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            using (Process server = Process.Start(start))
+            {
+                try
+                {
+                    Assert.StartsWith("serving", server.StandardOutput.ReadLine());
+                    RunStatistics("-c -l uninstall");
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+
+            bool kept = File.Exists(homeCenterData);
+            File.Delete(homeCenterData);
+            Assert.True(!Directory.Exists(uploads) || Directory.GetFiles(uploads).Length == 0);
+            Assert.True(kept);
+        }
     }
 }
