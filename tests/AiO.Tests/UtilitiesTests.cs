@@ -269,6 +269,14 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void StoredFolderNamedLikePicturesKeepsItsPath()
+        {
+            string pictures = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures)).Name;
+            string folder = Path.Combine(Path.GetTempPath(), "util-backup", pictures);
+            Assert.Equal(folder, PathOperator.GetFullPath(folder));
+        }
+
+        [Fact]
         public void DisplayNameOfAFolderIsItsName()
         {
             string dir = Path.Combine(Path.GetTempPath(), "util-display-" + Guid.NewGuid().ToString("N"));
