@@ -40,12 +40,12 @@ namespace AiO.Tests
 
         // One second of red, then one of blue, at 10 frames a second (made with ffmpeg, H.264:
         // the thumbnail maker refuses MPEG-4 part 2).
-        private static string MakeVideo()
+        private static string MakeVideo(string codec = "libx264")
         {
             string path = Path.Combine(Path.GetTempPath(), "video-test-" + Guid.NewGuid().ToString("N") + ".mp4");
             ProcessStartInfo info = new ProcessStartInfo("ffmpeg",
                 "-v error -f lavfi -i color=c=red:s=64x48:r=10:d=1 -f lavfi -i color=c=blue:s=64x48:r=10:d=1 " +
-                "-filter_complex \"[0:v][1:v]concat=n=2:v=1\" -c:v libx264 -pix_fmt yuv420p \"" + path + "\"");
+                "-filter_complex \"[0:v][1:v]concat=n=2:v=1\" -c:v " + codec + " -pix_fmt yuv420p \"" + path + "\"");
             info.UseShellExecute = false;
             using (Process p = Process.Start(info))
             {
@@ -72,6 +72,27 @@ namespace AiO.Tests
                 Assert.True(c.B > 200 && c.R < 60, c.ToString());
                 Color first = grab.GetFramebyFrameNumber(2).GetPixel(32, 24);
                 Assert.True(first.R > 200 && first.B < 60, first.ToString());
+                File.Delete(path);
+            });
+        }
+
+        [Fact]
+        public void PauseAfterFrameStepsReturns()
+        {
+            OnWindowThread(() =>
+            {
+                // MPEG-4 part 2, which goes to the FFmpeg player (H.264 goes to Media Foundation).
+                string path = MakeVideo("mpeg4");
+                IPlaybackControl player = PlaybackService.Instance.GetDataExtractor(new VideoMediaFile("clip.avi", path)).GetPlaybackControl();
+                player.Open(path);
+                player.StepForward();
+                player.StepForward();
+                // The decoder fills its buffer meanwhile; nothing shows frames in step mode.
+                System.Threading.Thread.Sleep(500);
+                System.Threading.Thread pause = new System.Threading.Thread(player.Pause) { IsBackground = true };
+                pause.Start();
+                Assert.True(pause.Join(5000));
+                player.Close();
                 File.Delete(path);
             });
         }
@@ -189,6 +210,27 @@ namespace AiO.Tests
                 Assert.True(c.B > 200 && c.R < 60, c.ToString());
                 Assert.True(page.CanGoNext);
                 Assert.Equal(captured + 1, FramesCaptured());
+                page.Hide();
+                page.Reset();
+                File.Delete(path);
+            });
+        }
+
+        [Fact]
+        public void PlayAtTheEndRewindsAndStaysPaused()
+        {
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo();
+                PlaybackPresenter page = PlaybackPage(new ErrorLog(), path);
+                Assert.True(page.OnShowing());
+                page.Show();
+                PlaybackViewModel model = page.VideoModel;
+                model.PlaybackBarPos = model.VideoLength;
+                model.IsPlaying = true;
+                Assert.False(model.IsPlaying);
+                Assert.Equal(TimeSpan.Zero, model.PlaybackBarPos);
+                Assert.False(model.PreviewViewModel.IsPlaying);
                 page.Hide();
                 page.Reset();
                 File.Delete(path);
