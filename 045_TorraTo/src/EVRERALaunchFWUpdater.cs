@@ -218,15 +218,19 @@ namespace TorraTo
                 try
                 {
                     Point point = new Point();
-                    // Convert.ToInt32 can also throw FormatException or OverflowException, and
-                    // only InvalidCastException is caught here; the others reach Execute's outer
-                    // handler.
+                    // Convert.ToInt32 can also throw OverflowException, which is not caught here
+                    // (only InvalidCastException and FormatException are); it reaches Execute's
+                    // outer handler.
                     point.X = Convert.ToInt32(this.Properties["X"]);
                     point.Y = Convert.ToInt32(this.Properties["Y"]);
                     tortazaStyleFwUpdater.StartPosition = FormStartPosition.Manual;
                     tortazaStyleFwUpdater.Location = point;
                 }
                 catch ( InvalidCastException ex )
+                {
+                    LoggerManager.Default.WriteException(ex, (int)LogPriority.High, this);
+                }
+                catch ( FormatException ex )
                 {
                     LoggerManager.Default.WriteException(ex, (int)LogPriority.High, this);
                 }
