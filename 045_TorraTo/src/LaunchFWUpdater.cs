@@ -234,6 +234,10 @@ namespace TorraTo
                 {
                     LoggerManager.Default.WriteException(exception, LogLevel.ERROR, this);
                 }
+                catch (FormatException exception)
+                {
+                    LoggerManager.Default.WriteException(exception, LogLevel.ERROR, this);
+                }
             }
         }
 
