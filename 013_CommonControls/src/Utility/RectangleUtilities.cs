@@ -90,13 +90,14 @@ namespace CommonControls.Utility
         /// <returns>返回-1表示在其外部，返回0表示在其边界上，返回1表示在其内部。</returns>
         public static int PointRelationship(RectangleF rectangle, PointF point)
         {
-            // An exact match with an edge line counts as a boundary point, even when the other
-            // coordinate lies outside the rectangle.
+            // An exact match with an edge line counts as a boundary point when the other
+            // coordinate lies within the rectangle's extent along that edge.
             bool inRedundantTop = (point.Y == rectangle.Top);
             bool inRedundantBottom = (point.Y == rectangle.Bottom);
             bool inRedundantLeft = (point.X == rectangle.Left);
             bool inRedundantRight = (point.X == rectangle.Right);
-            if (inRedundantTop || inRedundantBottom || inRedundantLeft || inRedundantRight)
+            if (((inRedundantTop || inRedundantBottom) && point.X >= rectangle.Left && point.X <= rectangle.Right) ||
+                ((inRedundantLeft || inRedundantRight) && point.Y >= rectangle.Top && point.Y <= rectangle.Bottom))
             {
                 return 0;
             }
