@@ -87,6 +87,7 @@ namespace AiOPrinterTools
                     // The process crashed and did do release mutex.  This is
                     // an unexpected occurrence, but does not really matter in
                     // the context of this code
+                    mutexAppInstance.ReleaseMutex();
                 }
 
                 // We are done with our handle to the mutex
