@@ -60,6 +60,7 @@ namespace NetworkPrinterDiscovery.Utility
                 catch (AbandonedMutexException)
                 {
                     // User work-flow inconvenience, but still considered closed.
+                    hasAccess.ReleaseMutex();
                 }
                 hasAccess.Close();
             }
