@@ -215,9 +215,9 @@ namespace AiOPrinterTools
                 var desireBounds = new Rectangle(center, Size);
 
                 var mainForm = GetMainForm();
-                // The screen is taken from the main form, not the owner, so the clamp follows the
-                // main window's monitor.
-                Screen screen = Screen.FromControl(mainForm);
+                // The screen is taken from the main form, or the owner when there is no main form,
+                // so the clamp follows the main window's monitor.
+                Screen screen = Screen.FromControl(mainForm ?? owner);
                 var workingArea = screen.WorkingArea;
                 // Shifts the form back inside the working area on each axis. If the form is larger
                 // than that area, its left and top edges win.
