@@ -320,7 +320,7 @@ namespace Inkjet.Core.Media.Imaging
 
         void DoLoadBitmap()
         {
-            long pixels = m_ImageInformation.Height * m_ImageInformation.Width;
+            long pixels = (long)m_ImageInformation.Height * m_ImageInformation.Width;
             if (pixels > m_MaxPixelsUsingMemory)
             {
                 LoadBitmapUsingMemoryMap();
@@ -355,8 +355,15 @@ namespace Inkjet.Core.Media.Imaging
                 {
                     m_Bitmap.Dispose();
                     // The bitmap is disposed first because it points straight into this memory.
-                    // Unmapping first would leave it reading released memory.
-                    m_MemoryMap.UnmapView(m_Scan0Ptr);
+                    // Releasing the memory first would leave it reading released memory.
+                    if (m_BitmapLoadingMethod == 1 /*By Memory*/)
+                    {
+                        Marshal.FreeHGlobal(m_Scan0Ptr);
+                    }
+                    else
+                    {
+                        m_MemoryMap.UnmapView(m_Scan0Ptr);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -473,6 +480,7 @@ namespace Inkjet.Core.Media.Imaging
                     if (m_Scan0Ptr != IntPtr.Zero)
                     {
                         Marshal.FreeHGlobal(m_Scan0Ptr);
+                        m_Scan0Ptr = IntPtr.Zero;
                     }
                     throw new NorderixFileException(string.Format("Load norderix file failed. Path: \"{0}\"", m_FileFullname), ex);
                 }
@@ -491,7 +499,7 @@ namespace Inkjet.Core.Media.Imaging
                 // Images whose raw size is at most this limit are thumbnailed from the full
                 // bitmap. Larger ones, or a failed load, fall through to the reduced preview
                 // paths.
-                long allocMemoryBytes = m_ImageInformation.Stride * m_ImageInformation.Height;
+                long allocMemoryBytes = (long)m_ImageInformation.Stride * m_ImageInformation.Height;
                 if (allocMemoryBytes <= 35496000)
                 {
                     if (this.m_Bitmap == null)
@@ -616,7 +624,9 @@ namespace Inkjet.Core.Media.Imaging
             int scan0Pos = 0;
             int heightPos = 0;
 
-            Bitmap bitmap = new Bitmap(width, height, m_ImageInformation.PixelFormat);
+            Bitmap bitmap = new Bitmap(width, height,
+                (m_ImageInformation.PixelFormat & PixelFormat.Indexed) != 0
+                    ? PixelFormat.Format32bppArgb : m_ImageInformation.PixelFormat);
 
             try
             {
@@ -641,7 +651,7 @@ namespace Inkjet.Core.Media.Imaging
                         var intptrTemp = m_MemoryMap.MapViewPartOfFile(prenextAddress, region);
                         // This skips the padding added by the rounding, so the strip bitmap starts
                         // exactly at its first row.
-                        IntPtr intptrTemp2 = new IntPtr(intptrTemp.ToInt32() + offsetInPage);
+                        IntPtr intptrTemp2 = new IntPtr(intptrTemp.ToInt64() + offsetInPage);
 
                         var bitmapTemp = new Bitmap(
                             m_ImageInformation.Width,
@@ -649,6 +659,16 @@ namespace Inkjet.Core.Media.Imaging
                             m_ImageInformation.Stride,
                             m_ImageInformation.PixelFormat,
                             intptrTemp2);
+                        // The strip carries no palette, so 8 bpp gets the same grey ramp as the full bitmap.
+                        if (m_ImageInformation.PixelFormat == PixelFormat.Format8bppIndexed)
+                        {
+                            ColorPalette palette = bitmapTemp.Palette;
+                            for (int p = 0; p < palette.Entries.Length; ++p)
+                            {
+                                palette.Entries[p] = Color.FromArgb(p, p, p);
+                            }
+                            bitmapTemp.Palette = palette;
+                        }
 
                         var dstRect = new Rectangle(0, heightPos, width, heightTemp);
                         graphics.DrawImage(bitmapTemp, dstRect);
@@ -666,7 +686,12 @@ namespace Inkjet.Core.Media.Imaging
             {
                 LoggerManager.Write(ex, LogPriority.Unknown, this);
                 // On failure, for example when the address space is too small for one view, the
-                // whole image is redrawn with twice as many strips, each half as large.
+                // whole image is redrawn with twice as many strips, each half as large, until there
+                // are as many strips as rows.
+                if (splitCount >= m_ImageInformation.Height)
+                {
+                    throw;
+                }
                 return SplitUseMemoryMap(splitCount * 2, width, height);
             }
 
