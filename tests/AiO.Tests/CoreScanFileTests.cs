@@ -117,6 +117,23 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void LargeGrayScanPreviewStaysGray()
+        {
+            // 6000 x 6000 grey pixels are too many to thumbnail from the full bitmap, so the preview is drawn in strips.
+            string path = Path.Combine(m_Dir, "large-gray.norderix");
+            File.WriteAllBytes(path, Enumerable.Repeat((byte)200, 6000 * 6000).ToArray());
+            NorderixHelper.AppendImageInformation(path, new ImageInformation
+            {
+                Width = 6000, Height = 6000, XResolution = 600, YResolution = 600, SamplesPerPixel = 1, BitsPerSample = 8,
+            });
+            var image = (Image)new ImageMediaFile("large-gray.norderix", path).CreateMediaElement();
+            double zoom;
+            Bitmap preview = image.CreateThumbnail(new Size(1024, 1024), out zoom);
+            Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), preview.GetPixel(512, 512).ToArgb());
+            image.ElementSource.OnDispose(image);
+        }
+
+        [Fact]
         public void BrokenRawFileIsReported()
         {
             string path = Path.Combine(m_Dir, "broken.norderix");
