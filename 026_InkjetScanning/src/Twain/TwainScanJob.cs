@@ -272,16 +272,7 @@ namespace Inkjet.Scanning.Twain
             else
             {
                 // The manager is not marked open here, so its status is read directly.
-                TwainStatus status = new TwainStatus();
-                try
-                {
-                    Twain32Api.DSMStatus(m_ApplicationIdentity, IntPtr.Zero, TwainDataGroup.Control,
-                        TwainDataArgumentType.Status, TwainMessage.Get, status);
-                }
-                catch (Exception ex)
-                {
-                    LoggerManager.Write(ex, "Failed in getting status of data source manager", LoggingLevel.Warn, this);
-                }
+                TwainStatus status = this.ReadDSMStatus();
                 string message = "MSG_OPENDSM failed";
                 throw new ScanException(message, rc.ToString(), status.ConditionCode.ToString(), ScanErrorType.DSOperationError);
             }
@@ -790,6 +781,11 @@ namespace Inkjet.Scanning.Twain
                 throw new InvalidOperationException("The data source manager has not been opened.");
             }
 
+            return ReadDSMStatus();
+        }
+
+        private TwainStatus ReadDSMStatus()
+        {
             TwainStatus status = new TwainStatus();
             try
             {
