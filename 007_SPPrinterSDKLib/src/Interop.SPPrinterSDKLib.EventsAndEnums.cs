@@ -3,9 +3,10 @@ namespace SPPrinterSDKLib
     using System.Runtime.InteropServices;
     using System.Runtime.CompilerServices;
 
-    // The parts of the type library that the callers use and the first two halves lack: the
-    // event interfaces (IIDs as the providers ask for them), their delegates, IUtilities, the
-    // coclass interface MonitorData and the enums the IPrinterCommand methods take.
+    // The parts of the type library that the callers use and that Interop.SPPrinterSDKLib.cs
+    // and IPrinterCommand.cs lack: the event interfaces (IIDs as the providers ask for them),
+    // their delegates, IUtilities, the coclass interface MonitorData and the enums the
+    // IPrinterCommand methods take.
 
     [ComImport()]
     [Guid("64D3B6C2-B1FE-4FCC-9E72-96BEA2A894A1")]
@@ -138,7 +139,7 @@ namespace SPPrinterSDKLib
 
     /// <summary>
     /// The printer SDK's utility interface; the same class as IPrinterCommand gives it. Its IID is
-    /// not in the imported halves, so it carries one of our own.
+    /// not in the imported files, so it carries one of our own.
     /// </summary>
     [ComImport()]
     [Guid("0D6F3E5A-7C41-4B8E-9E2A-3B57C1A4D902")]
