@@ -389,21 +389,21 @@ namespace Inkjet.Hardware
                 Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, "");
                 LoggerManager.Default.WriteLog(string.Format("Write Enviroment viriable KDS_EXACTMATCHUNICODE in Process viriables-->>{0}", envVal), LogLevel.Error, LogCategory.None, this);
                 Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, envVal, EnvironmentVariableTarget.Process);
-                string t = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.Process);
-                LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE Process viriables-->>{0}", t), LogLevel.Error, LogCategory.None, this);
+                string readBackValue = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.Process);
+                LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE Process viriables-->>{0}", readBackValue), LogLevel.Error, LogCategory.None, this);
 
                 // Each target is read back and compared; on a mismatch the next wider scope is
                 // tried: process, then user, then machine.
-                if (t != envVal)
+                if (readBackValue != envVal)
                 {
                     Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, "");
                     LoggerManager.Default.WriteLog("Set KDS_EXACTMATCHUNICODE to Process viriable failed, set it in user viraiable", LogLevel.Error, LogCategory.None, this);
                     LoggerManager.Default.WriteLog(string.Format("Write Enviroment viriable KDS_EXACTMATCHUNICODE in User viriables-->>{0}", envVal), LogLevel.Error, LogCategory.None, this);
                     Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, envVal, EnvironmentVariableTarget.User);
-                    t = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.User);
-                    LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE in User viriables-->>{0}", t), LogLevel.Error, LogCategory.None, this);
+                    readBackValue = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.User);
+                    LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE in User viriables-->>{0}", readBackValue), LogLevel.Error, LogCategory.None, this);
 
-                    if (t != envVal)
+                    if (readBackValue != envVal)
                     {
                         Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, "");
                         LoggerManager.Default.WriteLog("Set KDS_EXACTMATCHUNICODE to user viriable failed, set it in system viraiable", LogLevel.Error, LogCategory.None, this);
@@ -411,10 +411,10 @@ namespace Inkjet.Hardware
                         
                         LoggerManager.Default.WriteLog(string.Format("Write Enviroment viriable KDS_EXACTMATCHUNICODE in Machine viriables-->>{0}", envVal), LogLevel.Error, LogCategory.None, this);
                         Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, envVal, EnvironmentVariableTarget.Machine);
-                        t = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.Machine);
-                        LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE in Machine viriables-->>{0}", t), LogLevel.Error, LogCategory.None, this);
+                        readBackValue = Environment.GetEnvironmentVariable(Settings.Default.TwainEnvironVarName, EnvironmentVariableTarget.Machine);
+                        LoggerManager.Default.WriteLog(string.Format("Read Enviroment viriable KDS_EXACTMATCHUNICODE in Machine viriables-->>{0}", readBackValue), LogLevel.Error, LogCategory.None, this);
 
-                        if (t != envVal)
+                        if (readBackValue != envVal)
                         {
                             Environment.SetEnvironmentVariable(Settings.Default.TwainEnvironVarName, "");
                             LoggerManager.Default.WriteLog("Set KDS_EXACTMATCHUNICODE failed.", LogLevel.Error, LogCategory.Default, this);

@@ -3370,11 +3370,11 @@ namespace Inkjet.Hardware
                 // SNMP status is turned off for the created port.
                 port.SetPropertyValue("SNMPEnabled", false);
 
-                System.Management.PutOptions options2 = new System.Management.PutOptions();
-                options2.UseAmendedQualifiers = true;
+                System.Management.PutOptions putOptions = new System.Management.PutOptions();
+                putOptions.UseAmendedQualifiers = true;
                 // UpdateOrCreate overwrites an existing port of the same name instead of failing.
-                options2.Type = System.Management.PutType.UpdateOrCreate;
-                port.Put(options2);
+                putOptions.Type = System.Management.PutType.UpdateOrCreate;
+                port.Put(putOptions);
 
                 assignedPortName = port.GetPropertyValue("Name").ToString();
             }

@@ -474,8 +474,8 @@ namespace Inkjet.Hardware
 
 			foreach(var model in models)
 			{
-				var vidPidStr1 = string.Format("VID_{0}&PID_{1}", model.Vid, model.Pid);
-				if (string.Compare(deviceVidPidStr, vidPidStr1, true)==0)
+				var modelVidPidStr = string.Format("VID_{0}&PID_{1}", model.Vid, model.Pid);
+				if (string.Compare(deviceVidPidStr, modelVidPidStr, true)==0)
 					return true;
 			}
 			return false;
@@ -662,10 +662,10 @@ namespace Inkjet.Hardware
 				// Takes the text between "pid_" and the last backslash, so the example above gives
 				// "8503"; the PID stays null if there is no match.
 				string pidRegStr = @"pid_(.+)\\";
-				Match m2 = Regex.Match(deviceID, pidRegStr, RegexOptions.IgnoreCase);
-				if (m2.Success && m2.Groups.Count == 2)
+				Match pidMatch = Regex.Match(deviceID, pidRegStr, RegexOptions.IgnoreCase);
+				if (pidMatch.Success && pidMatch.Groups.Count == 2)
 				{
-					device.PID= m2.Groups[1].Value;
+					device.PID= pidMatch.Groups[1].Value;
 				}
 				device.Model = GetModelFromPid(device.PID);
 			}
@@ -942,8 +942,8 @@ namespace Inkjet.Hardware
 					{
 						// New device has just arrived
 						case DBT_DEVICEARRIVAL:
-							DEV_BROADCAST_DEVICEINTERFACE inf1 = (DEV_BROADCAST_DEVICEINTERFACE)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_DEVICEINTERFACE));
-							Device device = this.GetDeviceName(inf1);
+							DEV_BROADCAST_DEVICEINTERFACE arrivedInterface = (DEV_BROADCAST_DEVICEINTERFACE)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_DEVICEINTERFACE));
+							Device device = this.GetDeviceName(arrivedInterface);
 							// Set on the UI thread; the queued work item below is routed to
 							// OnPrinterConnected by its own argument, not by this flag.
 							m_Parent.m_ConnectedFlag = true;
@@ -953,12 +953,12 @@ namespace Inkjet.Hardware
 							break;
 						// Device has been removed
 						case DBT_DEVICEREMOVECOMPLETE:
-							DEV_BROADCAST_DEVICEINTERFACE inf2 = (DEV_BROADCAST_DEVICEINTERFACE)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_DEVICEINTERFACE));
-							Device device1 = this.GetDeviceName(inf2);
+							DEV_BROADCAST_DEVICEINTERFACE removedInterface = (DEV_BROADCAST_DEVICEINTERFACE)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_DEVICEINTERFACE));
+							Device removedDevice = this.GetDeviceName(removedInterface);
 							// False routes the worker to OnPrinterDisconnected, which only raises
 							// the event for a device that already has an installed printer queue.
 							m_Parent.m_ConnectedFlag = false;
-							m_Parent.QueueDeviceWork(device1, false);
+							m_Parent.QueueDeviceWork(removedDevice, false);
 							break;
 						default: break;
 					}
