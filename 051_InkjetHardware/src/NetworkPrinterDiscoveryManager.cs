@@ -641,8 +641,7 @@ namespace Inkjet.Hardware
                         Process installAppProcess = new Process();
                         string setupUtilityFileName = ProductConfigService.Instance.GetStringValue("SetupUtility64UtilFilename", string.Empty);
                         installAppProcess.StartInfo.FileName = System.IO.Path.Combine(Util.GetInstallDirectory(), setupUtilityFileName);
-                        string s = string.Format("Install on 64bit system, start process: {0} {1}", installAppProcess.StartInfo.FileName, param);
-                        LoggerManager.Write(s, LogPriority.Normal, LogCategory.General, this);
+                        LoggerManager.Write(string.Format("Install on 64bit system, start process: {0} {1}", installAppProcess.StartInfo.FileName, param), LogPriority.Normal, LogCategory.General, this);
 
                         installAppProcess.StartInfo.Arguments = param;
                         installAppProcess.StartInfo.UseShellExecute = false;
@@ -741,8 +740,7 @@ namespace Inkjet.Hardware
                     System.Threading.Thread.Sleep(4000);
                 }
 
-                string s1 = string.Format("Win32.IsPrinterInstalled return:{0}", printerInstalled);
-                LoggerManager.Write(s1, LogPriority.Normal, LogCategory.Trace, this);
+                LoggerManager.Write(string.Format("Win32.IsPrinterInstalled return:{0}", printerInstalled), LogPriority.Normal, LogCategory.Trace, this);
             }
             catch (System.Exception e)
             {
@@ -825,8 +823,7 @@ namespace Inkjet.Hardware
                         string param = string.Format("/wia /wi \"{0}\" /hid \"{1}\"", installerPrinter.WiaInfFile, hid);
                         string setupUtilityFileName = ProductConfigService.Instance.GetStringValue("SetupUtility64UtilFilename", string.Empty);
                         string binaryFilename = Path.Combine(Util.GetInstallDirectory(), setupUtilityFileName);
-                        string s = string.Format("Install on 64bit system, start process: {0} {1}", binaryFilename, param);
-                        LoggerManager.Write(s, LogPriority.Normal, LogCategory.General, this);
+                        LoggerManager.Write(string.Format("Install on 64bit system, start process: {0} {1}", binaryFilename, param), LogPriority.Normal, LogCategory.General, this);
 
                         Process installAppProcess = new Process();
                         installAppProcess.StartInfo.FileName = binaryFilename;
@@ -864,8 +861,7 @@ namespace Inkjet.Hardware
                     // systems use the 64-bit utility name regardless of rights.
                     string setupUtilityFileName = ProductConfigService.Instance.GetStringValue("SetupUtilityFilename", string.Empty);
                     string binaryFilename = Path.Combine(Util.GetInstallDirectory(), setupUtilityFileName);
-                    string s = string.Format("Install under non-Admin session, start process: {0} {1}", binaryFilename, param);
-                    LoggerManager.Write(s, LogPriority.Normal, LogCategory.General, this);
+                    LoggerManager.Write(string.Format("Install under non-Admin session, start process: {0} {1}", binaryFilename, param), LogPriority.Normal, LogCategory.General, this);
 
                     Process installAppProcess = new Process();
                     installAppProcess.StartInfo.FileName = binaryFilename;
