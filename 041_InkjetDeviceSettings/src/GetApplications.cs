@@ -169,13 +169,13 @@ namespace Inkjet.DeviceSettings
 
             //add other apps to the tree using the HKEY_CLASSES_ROOT\Applications registry key
             //but be sure to ignore the ones already listed in the Recommended Programs key
-            Application app2 = new Application();
-            app2.Nickname = ProductResourceService.Instance.GetString("OtherPrograms");
-            app2.Tag = null;
-            TreeNode treeNode2 = new TreeNode(app2.Nickname);
-            treeNode2.Tag = app2;
-            treeNode2.Text = app2.Nickname;
-            nodes.Add(treeNode2);
+            Application otherPrograms = new Application();
+            otherPrograms.Nickname = ProductResourceService.Instance.GetString("OtherPrograms");
+            otherPrograms.Tag = null;
+            TreeNode otherProgramsNode = new TreeNode(otherPrograms.Nickname);
+            otherProgramsNode.Tag = otherPrograms;
+            otherProgramsNode.Text = otherPrograms.Nickname;
+            nodes.Add(otherProgramsNode);
 
             //clear the applicationList
             applicationList.Clear();
@@ -205,7 +205,7 @@ namespace Inkjet.DeviceSettings
             }
 
             //builds tree nodes - "Other Programs"
-            BuildTreeNode(ref applicationList, ref treeNode2, ref appNames);
+            BuildTreeNode(ref applicationList, ref otherProgramsNode, ref appNames);
 
             // Clean up
             appNames.Clear();
