@@ -57,8 +57,7 @@ namespace Inkjet.Utilities
 
               foreach (string valueName in valueNames)
               {
-                const string productCode1 = ProductCode;
-                if (valueName.Equals(productCode1))
+                if (valueName.Equals(ProductCode))
                 {
                   // A value that is not a string gives null here. Null never equals a non-null
                   // productCode, so that entry is skipped.
