@@ -17,8 +17,7 @@ namespace Inkjet.Utilities
   public class ProcessUtils
   {
     /// <summary>
-    /// Raw Win32 access rights passed to the imports below. GetCurrentUserToken passes the same
-    /// three token rights as literal numbers.
+    /// Raw Win32 access rights passed to the imports below.
     /// </summary>
     public const int TOKEN_DUPLICATE = 2;
     public const int TOKEN_QUERY = 8;
@@ -1009,7 +1008,7 @@ namespace Inkjet.Utilities
         }
 
         // Invoke API to get current user token
-        result = ProcessUtils.OpenProcessToken(hUserToken, 0x00000008 | 0x00000004 | 0x00000002, ref token);
+        result = ProcessUtils.OpenProcessToken(hUserToken, TOKEN_QUERY | TOKEN_IMPERSONATE | TOKEN_DUPLICATE, ref token);
 
 
         // The requested rights are 8, 4 and 2, that is query, impersonate and duplicate, as named
