@@ -43,10 +43,10 @@ namespace NetworkPrinterDiscovery
             Initialize();
             LoggerManager.Default.WriteLog("EVRERA Action - LaunchSetupUtility starting...", LoggerSettings.Default.ProductLogCategory, this);
 
-            AppDomain local = AppDomain.CurrentDomain;
+            AppDomain currentDomain = AppDomain.CurrentDomain;
             // Added before any package is loaded so dependencies beside this assembly can be
             // found; removed in the finally block.
-            local.AssemblyResolve += new ResolveEventHandler(currentDomain_AssemblyResolve);
+            currentDomain.AssemblyResolve += new ResolveEventHandler(currentDomain_AssemblyResolve);
 
             try
             {
@@ -94,7 +94,7 @@ namespace NetworkPrinterDiscovery
             }
             finally
             {
-                local.AssemblyResolve -= new ResolveEventHandler(currentDomain_AssemblyResolve);
+                currentDomain.AssemblyResolve -= new ResolveEventHandler(currentDomain_AssemblyResolve);
                 LoggerManager.Default.WriteLog("EVRERA Action - LaunchSetupUtility ending...", LoggerSettings.Default.ProductLogCategory, this);
                 Uninitialize();
             }

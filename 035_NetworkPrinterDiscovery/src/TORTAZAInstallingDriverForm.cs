@@ -216,11 +216,11 @@ namespace NetworkPrinterDiscovery
             start = new TimeSpan(DateTime.Now.Ticks);
             LoggerManager.Default.WriteLog(string.Format("Start installing driver @ {0}", DateTime.Now.ToString()), LoggingLevel.Normal, LogCategory.Application, this);
             Workflow.InstallingDeviceParameter param = WorkflowContext.GetParameter<Workflow.InstallingDeviceParameter>(0);
-            Workflow.InstallingNetworkDeviceParamter param2 = WorkflowContext.GetParameter<Workflow.InstallingNetworkDeviceParamter>(0);
-            Workflow.ConnectionTypeParameter param3 = WorkflowContext.GetParameter<Workflow.ConnectionTypeParameter>(0);
+            Workflow.InstallingNetworkDeviceParamter networkDeviceParam = WorkflowContext.GetParameter<Workflow.InstallingNetworkDeviceParamter>(0);
+            Workflow.ConnectionTypeParameter connectionTypeParam = WorkflowContext.GetParameter<Workflow.ConnectionTypeParameter>(0);
             // The connection type decides the path: USB waits for the manager's completion event,
             // anything else runs the background installer.
-            m_ConnType = param3.ConnType;
+            m_ConnType = connectionTypeParam.ConnType;
             if (ConnectinoType.USB == m_ConnType)
             {
                 if (param != null)
@@ -242,14 +242,14 @@ namespace NetworkPrinterDiscovery
             else
             {
                 m_NetworkDiscoveryManager = ApplicationManager.ServiceProvider.GetService<NetworkPrinterDiscoveryManager>() as NetworkPrinterDiscoveryManager;
-                if (param2 != null)
+                if (networkDeviceParam != null)
                 {
-                    m_InstallingDriversFound.Text = string.Format(Properties.Resources.DetectedPrinter, param2.NetworkPrinter.FriendlyName);
+                    m_InstallingDriversFound.Text = string.Format(Properties.Resources.DetectedPrinter, networkDeviceParam.NetworkPrinter.FriendlyName);
                     // The busy check keeps a reload while an install is running from starting the
                     // worker a second time.
                     if (!m_InstallerWorker.IsBusy)
                     {
-                        m_InstallerWorker.RunWorkerAsync(param2.NetworkPrinter);
+                        m_InstallerWorker.RunWorkerAsync(networkDeviceParam.NetworkPrinter);
                     }
                 }
                 else

@@ -180,13 +180,13 @@ namespace NetworkPrinterDiscovery
         {
             // The simple name is the part before the first comma, for example "Foo" from "Foo,
             // Version=..., Culture=neutral".
-            string text = args.Name.Split(new char[] { ',' })[0];
-            bool flag;
+            string assemblyName = args.Name.Split(new char[] { ',' })[0];
+            bool isResolving;
             lock (this.m_ObjectLock)
             {
-                flag = this.m_AssemblyResolving;
+                isResolving = this.m_AssemblyResolving;
             }
-            if (!flag)
+            if (!isResolving)
             {
                 lock (this.m_ObjectLock)
                 {
@@ -216,7 +216,7 @@ namespace NetworkPrinterDiscovery
             string location = thisAssembly.Location;
             FileInfo fileInfo = new FileInfo(location);
             string fullName = fileInfo.Directory.FullName;
-            string path = string.Format("{0}\\{1}.dll", fullName, text);
+            string path = string.Format("{0}\\{1}.dll", fullName, assemblyName);
             Assembly result = null;
             try
             {

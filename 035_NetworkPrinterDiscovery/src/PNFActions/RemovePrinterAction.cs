@@ -236,10 +236,10 @@ namespace NetworkPrinterDiscovery.PNFActions
                                 continue;
                             }
 
-                            int index1 = id.LastIndexOf('&');
+                            int lastAmpersand = id.LastIndexOf('&');
                             // Drops the last "&" segment of the matching instance name. This
                             // becomes the ParentIdPrefix searched for under the exact vid/pid key.
-                            requestId = id.Substring(0, index1);
+                            requestId = id.Substring(0, lastAmpersand);
                         }
 
                         if (requestId != null)
