@@ -321,7 +321,7 @@ namespace NetworkPrinterDiscovery
                 // it, case-insensitive, so a fax driver installed alongside is never chosen.
                 for (int i = installedPrinterNames.Count - 1; i >= 0; i--)
                 {
-                    string name = (string)(installedPrinterNames[i]);
+                    string name = installedPrinterNames[i];
                     if (!name.ToLower().Contains("fax")) //Check to make sure that we are not using Fax driver as a default printer driver
                     {
                         driverName = installedPrinterNames[i];

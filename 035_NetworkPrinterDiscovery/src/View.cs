@@ -50,7 +50,7 @@ namespace NetworkPrinterDiscovery
         private void m_CancelButton_Click(object sender, EventArgs e)
         {
             //Close the main form
-            ServiceProvider serviceProvider = (ServiceProvider)(object)ApplicationManager.ServiceProvider;
+            ServiceProvider serviceProvider = ApplicationManager.ServiceProvider;
             IWindowManager windowManager = serviceProvider.GetService<IWindowManager>();
             Form mainForm = windowManager.MainForm;
             mainForm.Close();
@@ -460,7 +460,7 @@ namespace NetworkPrinterDiscovery
 
             // A missing discovery manager stops the page from loading instead of showing an empty
             // list.
-            m_NetworkDiscoveryManager = (((Inkjet.Windows.ServiceProvider)(object)ApplicationManager.ServiceProvider).GetService<Inkjet.Hardware.NetworkPrinterDiscoveryManager>());
+            m_NetworkDiscoveryManager = ApplicationManager.ServiceProvider.GetService<Inkjet.Hardware.NetworkPrinterDiscoveryManager>();
             if (m_NetworkDiscoveryManager == null)
             {
                 throw new ArgumentNullException("Select Printer Form: m_NetworkDiscoveryManager is null");
