@@ -774,8 +774,7 @@ namespace NetworkPrinterDiscovery.Utility
         {
             TronPrinterDriver tronDriver = new TronPrinterDriver();
             PhoenixPrinterDriver phoenixDriver = new PhoenixPrinterDriver();
-            bool blankValue = File.Exists(tronDriver.DriverFile) && File.Exists(phoenixDriver.DriverFile);
-            return blankValue;
+            return File.Exists(tronDriver.DriverFile) && File.Exists(phoenixDriver.DriverFile);
         }
        
     }
