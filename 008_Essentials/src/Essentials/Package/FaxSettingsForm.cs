@@ -33,9 +33,9 @@ namespace Essentials.Package
     public partial class FaxSettingsForm : WorkflowForm
     {
         /// <summary>
-        /// CarTree 47920 TS3-5 Windows: In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
+        /// In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
         /// To check defect with the UI.
-        /// Adding code as per TS3 that maintains the settings during form switching.
+        /// Adding code that maintains the settings during form switching.
         /// </summary>
         bool m_ErrorOnGetSettings = false;
         Exception m_SettingsException = null; // when m_ErrorOnGetSettings is true, this will be the exception that caused the problem
@@ -290,7 +290,7 @@ namespace Essentials.Package
                     Inkjet.Diagnostics.ErrorCode.PrinterBusy,
                     Resources.PrinterBusyTryAgainLater,exc);
 
-                // CarTree 47920 TS3-5 Windows: In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
+                // In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
                 // To check defect with the UI.
                 m_SettingsException = exc;
                 // OnFormSwitchingIn returns the inverse of this flag, so a failed read reports the
@@ -303,7 +303,7 @@ namespace Essentials.Package
                     Inkjet.Diagnostics.ErrorCode.CouldNotObtainFaxNumber, 
                     Resources.ErrorOccurredInSettings, exception);
 
-                // CarTree 47920 TS3-5 Windows: In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
+                // In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
                 // To check defect with the UI.
                 m_SettingsException = exception;
                 m_ErrorOnGetSettings = true;
@@ -935,7 +935,7 @@ namespace Essentials.Package
             m_IsSamePrinterConnected = true;
             this.m_OpalDeleteButton.Enabled = false;
             this.Cursor = Cursors.Arrow;
-            // CarTree 47920 TS3-5 Windows: In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
+            // In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
             // To check defect with the UI.
             return !ErrorOnGetSettings;
         }
@@ -1427,7 +1427,7 @@ namespace Essentials.Package
 
         #endregion
 
-        // CarTree 47920 TS3-5 Windows: In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
+        // In Task-Specific project, the message "printer is busy.... try again later." pops up after clicking on each button in the Fax Menu
         // To check defect with the UI.
         // following code added to return settings: if Error has been triggered by last query
         #region "Return error - if generated"
