@@ -57,9 +57,9 @@ namespace AiOPrinterTools
         /// </summary>
         public bool CheckInternetStatus()
         {
-            bool returnTouse = false;
-            returnTouse = !EnsureInternetStatus();          
-            return returnTouse;
+            bool stopSetup = false;
+            stopSetup = !EnsureInternetStatus();          
+            return stopSetup;
         }
 
         /// <summary>
@@ -68,13 +68,13 @@ namespace AiOPrinterTools
         /// </summary>
         public bool CheckFirmwareUpdate(String printerName)
         {
-            bool returnTouse = false;
+            bool stopSetup = false;
             // The folder must be set before RefreshPrinterInfos, because the version list is
             // downloaded into it and read back from it.
             InitializeDownloadFolder();
             RefreshPrinterInfos();
-            returnTouse = IsFWUpdateAvailable(printerName);
-            if (returnTouse)
+            stopSetup = IsFWUpdateAvailable(printerName);
+            if (stopSetup)
             {
                 Control mainfrom = ServiceLocator.Current.GetService<Control>("MainForm");
                 if (mainfrom != null)
@@ -93,7 +93,7 @@ namespace AiOPrinterTools
                     }
                 }
             }
-            return returnTouse;
+            return stopSetup;
         }
 
         /// <summary>
@@ -102,13 +102,13 @@ namespace AiOPrinterTools
         /// </summary>
         public bool CheckPrinterNetworkStatus(ConnectionType connectionType)
         {
-            bool returnTouse = false;
-            returnTouse = !IsPrinterConnectedToNetwork(connectionType);            
+            bool stopSetup = false;
+            stopSetup = !IsPrinterConnectedToNetwork(connectionType);            
 
             // The loop repeats the check after each prompt, but OK and Cancel both break out, so
             // it runs at most once while the main form exists. Without the main form, the
             // connection type never changes, so the loop stops at once.
-            while (returnTouse)
+            while (stopSetup)
             {
                 Control mainfrom = ServiceLocator.Current.GetService<Control>("MainForm");
                 if (mainfrom != null)
@@ -126,9 +126,9 @@ namespace AiOPrinterTools
                 {
                     break;
                 }
-                returnTouse = !IsPrinterConnectedToNetwork(connectionType);
+                stopSetup = !IsPrinterConnectedToNetwork(connectionType);
             }
-            return returnTouse;
+            return stopSetup;
         }
 
         /// <summary>
@@ -137,9 +137,9 @@ namespace AiOPrinterTools
         /// </summary>
         public bool CheckPrinterCloudEnabled(String printerName, out bool isPrinterConnectedToCloud)
         {
-            bool returnTouse = false;
-            returnTouse = !IsPrinterCloudEnabled(printerName, out isPrinterConnectedToCloud);
-            if (returnTouse)
+            bool stopSetup = false;
+            stopSetup = !IsPrinterCloudEnabled(printerName, out isPrinterConnectedToCloud);
+            if (stopSetup)
             {                
                 Control mainfrom = ServiceLocator.Current.GetService<Control>("MainForm");
                 if (mainfrom != null)
@@ -160,7 +160,7 @@ namespace AiOPrinterTools
                     }
                 }                
             }
-            return returnTouse;
+            return stopSetup;
         }
 
         /// <summary>
@@ -434,9 +434,9 @@ namespace AiOPrinterTools
                         File.Move(xmlBackup, xmlOriginal);
                     }
                 }
-                catch (Exception exception1)
+                catch (Exception restoreException)
                 {
-                    LoggerManager.Write(exception1, LogLevel.WARNING, this);
+                    LoggerManager.Write(restoreException, LogLevel.WARNING, this);
                 }
                 return false;
             }
@@ -734,11 +734,11 @@ namespace AiOPrinterTools
                 LoggerManager.Write(exception, LogLevel.WARNING, this);
             }
             CheckSDKVersion(aiOSDK);
-            bool f = false;
+            bool succeeded = false;
             try
             {
                 aiOSDK.GetGCPConfigured(out isPrinterConnectedToCloud);
-                f = true;
+                succeeded = true;
             }
             catch (Exception exception)
             {
@@ -747,9 +747,9 @@ namespace AiOPrinterTools
                 int err = Marshal.GetLastWin32Error();
                 LoggerManager.Write("lastError: " + err.ToString(), LogLevel.WARNING, LogCategory.Job, this);
                 LoggerManager.Write(exception, LogLevel.WARNING, this);
-                isPrinterConnectedToCloud = f = false;
+                isPrinterConnectedToCloud = succeeded = false;
             }            
-            return f;
+            return succeeded;
         }
 
         private void TakeToProxySetup()
