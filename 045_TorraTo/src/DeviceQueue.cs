@@ -84,7 +84,7 @@ namespace TorraTo
                     if (m_Queue.Count == 0) return null;
 
                     // read the data from first position.
-                    obj = (Object)m_Queue[0];
+                    obj = m_Queue[0];
 
                     // Remove the data.
                     m_Queue.RemoveAt(0);
@@ -121,7 +121,7 @@ namespace TorraTo
                 {
                     // read the data from last position.
                     if (m_Queue.Count == 0) return null;
-                    obj = (Object)m_Queue[m_Queue.Count - 1];
+                    obj = m_Queue[m_Queue.Count - 1];
 
                     // Remove the data.
                     m_Queue.RemoveAt(m_Queue.Count - 1);
@@ -156,7 +156,7 @@ namespace TorraTo
                 lock (m_Queue.SyncRoot)
                 {
                     // read the data from first position.
-                    if (m_Queue.Count > 0) obj = (Object)m_Queue[0];
+                    if (m_Queue.Count > 0) obj = m_Queue[0];
 
                     //if queue doesn't have the data then it will unset the queue event.
                     if (m_Queue.Count == 0)
