@@ -86,7 +86,7 @@ namespace TorraTo
         /// </summary>
         private void GetUSBPrinters()
         {
-            string tempProduct = "Product: \"Scan\"";
+            string scanProductTag = "Product: \"Scan\"";
             int result = m_Interface.USBDeviceList();
             if (result == 0)
             {
@@ -117,7 +117,7 @@ namespace TorraTo
                             manufacturer = item;
                             manufacturer = manufacturer.Replace("\"", "");
                         }
-                        if (item.IndexOf(tempProduct) >= 0)
+                        if (item.IndexOf(scanProductTag) >= 0)
                         {
                             product = item;
                             product = product.Replace("\"", "");
@@ -261,21 +261,20 @@ namespace TorraTo
         private void Interface_SendBoardCommand(MessageRequest request)
         {
             MessageResponse result = new MessageResponse(request, null, ResponseStatus.FAILED);
-            string responseString;
             string CalledString = request.Command;
-            string tempString = "";
+            string responseString = "";
             bool sucess = true;
             LoggerManager.Write("Sending Command: " + CalledString, 3, LogCategory.Hardware, this);
             LoggerManager.Default.WriteLog(String.Format("Sending command: {0}.", CalledString),3, LogCategory.Upgrade, null);
-            tempString = m_Interface.SendBoardCommand(CalledString);
-            result.Response = tempString;
-            LoggerManager.Write("Result: " + tempString, 3, LogCategory.Hardware, this);
-            LoggerManager.Default.WriteLog(String.Format("Received: {0}.", tempString), 3, LogCategory.Upgrade, null);
+            responseString = m_Interface.SendBoardCommand(CalledString);
+            result.Response = responseString;
+            LoggerManager.Write("Result: " + responseString, 3, LogCategory.Hardware, this);
+            LoggerManager.Default.WriteLog(String.Format("Received: {0}.", responseString), 3, LogCategory.Upgrade, null);
 
             // Any known error text wins over the per-type checks below and always gives FAILED.
             foreach (string str in m_Interface.DbgmonErrorStrings)
             {
-                if (tempString.Contains(str))
+                if (responseString.Contains(str))
                 {
                     result.Response = "Command Failed...Close and Trying again";
                     result.Status = ResponseStatus.FAILED;
@@ -294,18 +293,18 @@ namespace TorraTo
             switch (request.Message)
             {
                 case MessageType.Load:
-                    if (tempString.Contains("loaded"))
+                    if (responseString.Contains("loaded"))
                     {
                         result.Status = ResponseStatus.LOADED;
                     }
                     else
                     {
-                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + tempString, 1, LogCategory.Upgrade, this);
+                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + responseString, 1, LogCategory.Upgrade, this);
                         result.Status = ResponseStatus.CRITICAL_ERROR;
                     }
                     break;
                 case MessageType.Flash:
-                    if (tempString.Contains("restart"))
+                    if (responseString.Contains("restart"))
                     {
                         result.Status = ResponseStatus.FLASHED;
                     }
@@ -315,24 +314,24 @@ namespace TorraTo
                     }
                     break;
                 case MessageType.ReadNVMVerify:
-                    if (!tempString.Contains("Failed"))
+                    if (!responseString.Contains("Failed"))
                     {
                         result.Status = ResponseStatus.NVMREAD;
                     }
                     else
                     {
-                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + tempString, 1, LogCategory.Upgrade, this);
+                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + responseString, 1, LogCategory.Upgrade, this);
                         result.Status = ResponseStatus.CRITICAL_ERROR;
                     }
                     break;
                 case MessageType.ReadNVM:
-                    if (tempString.Contains("done"))
+                    if (responseString.Contains("done"))
                     {
                         result.Status = ResponseStatus.NVMREAD;
                     }
                     else
                     {
-                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + tempString, 1, LogCategory.Upgrade, this);
+                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + responseString, 1, LogCategory.Upgrade, this);
                         result.Status = ResponseStatus.CRITICAL_ERROR;
                     }
                     break;
@@ -341,14 +340,14 @@ namespace TorraTo
                     break;
                 case MessageType.EnterUpgradeMode:
                 case MessageType.ExitUpgradeMode:
-                    if (tempString.Contains("result"))
+                    if (responseString.Contains("result"))
                     {
                         result.Status = ResponseStatus.SUCCESS;
 
                     }
                     else
                     {
-                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + tempString, 1, LogCategory.Upgrade, this);
+                        LoggerManager.Default.WriteLog("Messsage Type-->" + request.Message.ToString() + "\nResult-->" + responseString, 1, LogCategory.Upgrade, this);
                         result.Status = ResponseStatus.CRITICAL_ERROR;
                     }
                     break;
@@ -423,10 +422,10 @@ namespace TorraTo
                     while (true)
                     {
                         driver.SelectPrinter(messageRequest.Tag as string);
-                        IPrinterStatus status_2;
-                        driver.GetStatus(out status_2, 0);
-                        LoggerManager.Write(messageRequest.Tag + " State:  " + status_2.State.ToString(), 3, LogCategory.Hardware, this);
-                        if (status_2.State == 1)
+                        IPrinterStatus polledStatus;
+                        driver.GetStatus(out polledStatus, 0);
+                        LoggerManager.Write(messageRequest.Tag + " State:  " + polledStatus.State.ToString(), 3, LogCategory.Hardware, this);
+                        if (polledStatus.State == 1)
                         {
                             break;
                         }
@@ -491,8 +490,8 @@ namespace TorraTo
         public void DeviceStatus(MessageRequestCompleteEventHandler eventHandler)
         {
             // The Status reply is parsed by Interface_DeviceStatus, which looks for "handle_job".
-            string tempString = "sy sys.job_get_first type_mask_job=0xffff";
-            m_RequestQueue.Write(new MessageRequest(MessageType.Status, eventHandler, tempString,"Status"));
+            string command = "sy sys.job_get_first type_mask_job=0xffff";
+            m_RequestQueue.Write(new MessageRequest(MessageType.Status, eventHandler, command,"Status"));
         }
 
         public void ProcessRequest(MessageRequest request)
