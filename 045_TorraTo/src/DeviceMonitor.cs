@@ -236,8 +236,7 @@ namespace TorraTo
         {
             MessageResponse result = new MessageResponse(request, null, ResponseStatus.FAILED);
             string responseString;
-            string tempString = request.Command;
-            responseString = m_Interface.SendBoardCommand(tempString);
+            responseString = m_Interface.SendBoardCommand(request.Command);
             result.Response = responseString;
             if (responseString.IndexOf("handle_job") >= 0)
             {
