@@ -185,8 +185,8 @@ namespace TorraTo
         {
             status = Win32.GetPrinterStatus(printerName);
             // A missing status counts as offline, so the printer is not stable.
-            ConnectionStatus status1 = status != null ? Win32.GetConnectionStatus(status) : ConnectionStatus.Offline;
-            return status1 == ConnectionStatus.OnlineStable;
+            ConnectionStatus connectionStatus = status != null ? Win32.GetConnectionStatus(status) : ConnectionStatus.Offline;
+            return connectionStatus == ConnectionStatus.OnlineStable;
         }
 
         private string GetReleaseNoteUri(List<VersionInfo> versionList, IAiOSDK sdk, string modelName)
@@ -468,18 +468,18 @@ namespace TorraTo
             string directory = fileInfo.Directory.FullName;
             string path = string.Format("{0}\\{1}.dll", directory, stringArray[0]);
 
-            Assembly result1 = null;
+            Assembly result = null;
 
             try
             {
                 // Load failures return null, letting the runtime report the assembly as not found.
-                result1 = Assembly.LoadFile(path);
+                result = Assembly.LoadFile(path);
             }
             catch (Exception)
             {
             }
 
-            return result1;
+            return result;
         }
     }
 }

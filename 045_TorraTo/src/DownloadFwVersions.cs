@@ -191,8 +191,8 @@ namespace TorraTo
                 }
             }
             
-            Assembly assembly1 = typeof(LaunchFWUpdater).Assembly;
-            string assemblyLocation = assembly1.Location;
+            Assembly updaterAssembly = typeof(LaunchFWUpdater).Assembly;
+            string assemblyLocation = updaterAssembly.Location;
             FileInfo fileInfo = new FileInfo(assemblyLocation);
             string queryPath = fileInfo.Directory.FullName;
 

@@ -390,17 +390,17 @@ namespace TorraTo
 
             m_PrinterFWInfos.Clear();
 
-            int np = 0;
+            int onlinePrinterCount = 0;
             foreach (AiOPrinter printer in m_AiOPrinters.InstalledPrinters)
             {
                 if (printer.ConnectionStatus == Inkjet.Hardware.ConnectionStatus.Online)
                 {
-                    np++;
+                    onlinePrinterCount++;
                 }
             }
 
             // if network printer has been removed, need loop all the printers list
-            if (np > 0)
+            if (onlinePrinterCount > 0)
             {
                 if (!InternetStatus.IsConnectedToInternet())
                 {
@@ -421,12 +421,12 @@ namespace TorraTo
 
                 StopTimer();
 
-                np = 0;
+                onlinePrinterCount = 0;
                 foreach (AiOPrinter printer in m_AiOPrinters.InstalledPrinters)
                 {
                     if (printer.ConnectionStatus == Inkjet.Hardware.ConnectionStatus.Online)
                     {
-                        np++;
+                        onlinePrinterCount++;
                         PrinterFWInfos printerFWInfos = new PrinterFWInfos();
                         IAiOSDK sdk = SDKService.Select(printer.DriverName);
                         try
@@ -505,7 +505,7 @@ namespace TorraTo
                 }
             }
 
-            if (0 == np)
+            if (0 == onlinePrinterCount)
             {
                 Error(string.Format(Resources.ConnectedNone, Environment.NewLine), ErrorType.APPLICATION, ErrorCode.NoPrintersConnected);
             }
