@@ -283,9 +283,9 @@ namespace Inkjet.Statistics
 
                     // Payload length is the record length minus its own 4-byte header; the check
                     // above guarantees this is zero or more.
-                    int len1 = hdrfld.uiLenNum - 4;
-                    byte[] buf1 = new byte[len1];
-                    streamBin.Read(buf1, 0, len1);
+                    int payloadLength = hdrfld.uiLenNum - 4;
+                    byte[] payload = new byte[payloadLength];
+                    streamBin.Read(payload, 0, payloadLength);
                     // The position advances by the declared record length, which must match the
                     // bytes just read, because the next record is read from the current stream
                     // position.
@@ -304,24 +304,24 @@ namespace Inkjet.Statistics
                         case FieldIDs.FIELD_ID_ProductName:
                         case FieldIDs.FIELD_ID_ROUTER_MANUF:
                         case FieldIDs.FIELD_ID_ROUTER_MODEL:
-                            wVal = GetSmartAgentValueString(buf1, hdrfld.uiLenNum - 4);
+                            wVal = GetSmartAgentValueString(payload, hdrfld.uiLenNum - 4);
                             break;
 
                         case FieldIDs.FIELD_ID_MaterialNbr:
-                            wVal = GetSmartAgentValueMaterialNbrString(buf1, hdrfld.uiLenNum - 4);
+                            wVal = GetSmartAgentValueMaterialNbrString(payload, hdrfld.uiLenNum - 4);
                             break;
 
                         case FieldIDs.FIELD_ID_MaterialRev:
-                            wVal = GetSmartAgentValueMaterialRevString(buf1, hdrfld.uiLenNum - 4);
+                            wVal = GetSmartAgentValueMaterialRevString(payload, hdrfld.uiLenNum - 4);
                             break;
 
                         case FieldIDs.FIELD_ID_NumInkTankBlack:
                         case FieldIDs.FIELD_ID_NumInkTankColor:
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 2, (hdrfld.uiLenNum - 4) / 2);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 2, (hdrfld.uiLenNum - 4) / 2);
                             break;
 
                         case FieldIDs.FIELD_ID_FirmwareVer:
-                            wVal = GetSmartAgentFwVersionString(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
+                            wVal = GetSmartAgentFwVersionString(payload, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
                         case FieldIDs.FIELD_ID_InkTankManfTime:
@@ -340,30 +340,30 @@ namespace Inkjet.Statistics
                         case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE2:
                         case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_ID_DIE3:
                         case FieldIDs.FIELD_ID_PRINTHEAD_INSTALL_PAGE_COUNT:
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
                         case FieldIDs.FIELD_ID_INK_TANK_BPM_START:
                         case FieldIDs.FIELD_ID_INK_TANK_BPM_END:
                         case FieldIDs.FIELD_ID_INK_TANK_BPM_DC:
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 4, (hdrfld.uiLenNum - 4) / 4);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 4, (hdrfld.uiLenNum - 4) / 4);
                             break;
 
                         case FieldIDs.FIELD_ID_INK_TANK_NUM_NON_BPM_PAGES:
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 2, (hdrfld.uiLenNum - 4) / 2);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 2, (hdrfld.uiLenNum - 4) / 2);
                             break;
 
                         case FieldIDs.FIELD_ID_INK_TANK_BPM_COLOR:
                         case FieldIDs.FIELD_ID_INK_TANK_NUM_BPM_PAGES:
                         case FieldIDs.FIELD_ID_INK_TANK_BPM_EXIT:
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 1, (hdrfld.uiLenNum - 4) / 1);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 1, (hdrfld.uiLenNum - 4) / 1);
                             break;
 
                         case FieldIDs.FIELD_ID_ErrorArray:
                             // Each error record is 8 bytes. Codes go to ERROR_ARRAY, and their
                             // timestamps go to ERROR_TIME_ARRAY as a separate entry in the same
                             // order.
-                            var errorCodes = GetSmartAgentValueErrorArray(buf1, (hdrfld.uiLenNum - 4) / 8);
+                            var errorCodes = GetSmartAgentValueErrorArray(payload, (hdrfld.uiLenNum - 4) / 8);
                             wVal = errorCodes[0];
                             retValue["ERROR_TIME_ARRAY"] = errorCodes[1];
                             break;
@@ -371,13 +371,13 @@ namespace Inkjet.Statistics
                         case FieldIDs.FIELD_ID_INK_TANK_SERIAL_NUM:
                             // Serial numbers are 8-byte values shown in hexadecimal without
                             // leading zeros.
-                            wVal = GetSmartAgentValueIntegerArray(buf1, 8, (hdrfld.uiLenNum - 4) / 8, true);
+                            wVal = GetSmartAgentValueIntegerArray(payload, 8, (hdrfld.uiLenNum - 4) / 8, true);
                             break;
 
                         default:
                             // Unlisted fields are read as one integer. Only payloads of 1, 2, 4 or
                             // 8 bytes give a value; any other size gives an empty string.
-                            wVal = GetSmartAgentValueIntegerOf(buf1, hdrfld.uiLenNum - 4);
+                            wVal = GetSmartAgentValueIntegerOf(payload, hdrfld.uiLenNum - 4);
                             break;
                     }
 
