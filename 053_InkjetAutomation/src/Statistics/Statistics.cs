@@ -168,11 +168,11 @@ namespace Inkjet.Automation.Statistics
 		{
 			string commonAppDataFolder =
 				Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-		    string temp = ProductConfigService.Instance.GetStringValue("SoftwareCommonAppData", string.Empty);
-		    string temp2 = Path.Combine(temp, "Diagnostics");
+		    string softwareAppDataSubfolder = ProductConfigService.Instance.GetStringValue("SoftwareCommonAppData", string.Empty);
+		    string diagnosticsSubfolder = Path.Combine(softwareAppDataSubfolder, "Diagnostics");
 		    // The configured relative path plus "Diagnostics" is placed under the machine-wide
 		    // common application data folder.
-		    string dataFolder = Path.Combine(commonAppDataFolder, temp2);
+		    string dataFolder = Path.Combine(commonAppDataFolder, diagnosticsSubfolder);
 			return dataFolder;
 		}
 		#endregion
