@@ -156,10 +156,10 @@ namespace TorraTo.TORTAZAForm
         {
             Graphics g = e.Graphics;
             Rectangle rc = new Rectangle(0, 0, Width, Height);
-            Color color1 = Color.FromArgb(104, 104, 102);
-            Color color2 = Color.FromArgb(26, 26, 26);
+            Color lightColor = Color.FromArgb(104, 104, 102);
+            Color darkColor = Color.FromArgb(26, 26, 26);
 
-            LinearGradientBrush lgb = new LinearGradientBrush(rc, color1, color2, LinearGradientMode.Vertical);
+            LinearGradientBrush lgb = new LinearGradientBrush(rc, lightColor, darkColor, LinearGradientMode.Vertical);
             Blend blend = new Blend();
             // Blends from the lighter colour at the top to the darker one at 28% of the height,
             // then stays dark. For a form 200 px tall, the gradient covers the top 56 px.
