@@ -436,7 +436,7 @@ namespace Inkjet.Automation.Scan
         /// <summary>
         /// Session changes are not forwarded and always return 1.
         /// </summary>
-        int IScanTo3.OnSessionChange(int a, int b)
+        int IScanTo3.OnSessionChange(int lSession_Change, int lParam)
         {
             return 1;
         }
