@@ -211,11 +211,11 @@ namespace Inkjet.Automation.Scan
                 int value = (int)ReturnValue.S_OK;
                 if (!IpcUtilities.IsAiOHostServiceRunning(IpcUtilities.ServiceGetCurrentUserName()))
                 {
-                    int value2 = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
-                    if (value2 != (int)ReturnValue.S_OK)
+                    int launchResult = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
+                    if (launchResult != (int)ReturnValue.S_OK)
                     {
                         Log("Launch AiOHostService fail", -1);
-                        return value2;
+                        return launchResult;
                     }
                 }
 
@@ -237,11 +237,11 @@ namespace Inkjet.Automation.Scan
                 int value = (int)ReturnValue.S_OK;
                 if (!IpcUtilities.IsAiOHostServiceRunning(IpcUtilities.ServiceGetCurrentUserName()))
                 {
-                    int value2 = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
-                    if (value2 != (int)ReturnValue.S_OK)
+                    int launchResult = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
+                    if (launchResult != (int)ReturnValue.S_OK)
                     {
                         Log("Launch AiOHostService fail", -1);
-                        return value2;
+                        return launchResult;
                     }
                 }
 
@@ -285,11 +285,11 @@ namespace Inkjet.Automation.Scan
                 int value = (int)ReturnValue.S_OK;
                 if (!IpcUtilities.IsAiOHostServiceRunning(IpcUtilities.ServiceGetCurrentUserName()))
                 {
-                    int value2 = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
-                    if (value2 != (int)ReturnValue.S_OK)
+                    int launchResult = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
+                    if (launchResult != (int)ReturnValue.S_OK)
                     {
                         Log("Launch AiOHostService fail", -1);
-                        return value2;
+                        return launchResult;
                     }
                 }
 
@@ -326,11 +326,11 @@ namespace Inkjet.Automation.Scan
                 int value = (int)ReturnValue.S_OK;
                 if (!IpcUtilities.IsAiOHostServiceRunning(IpcUtilities.ServiceGetCurrentUserName()))
                 {
-                    int value2 = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
-                    if (value2 != (int)ReturnValue.S_OK)
+                    int launchResult = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
+                    if (launchResult != (int)ReturnValue.S_OK)
                     {
                         Log("Launch AiOHostService fail", -1);
-                        return value2;
+                        return launchResult;
                     }
                 }
 
@@ -352,11 +352,11 @@ namespace Inkjet.Automation.Scan
                 int value = (int)ReturnValue.S_OK;
                 if (!IpcUtilities.IsAiOHostServiceRunning(IpcUtilities.ServiceGetCurrentUserName()))
                 {
-                    int value2 = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
-                    if (value2 != (int)ReturnValue.S_OK)
+                    int launchResult = LaunchAiOHostService(true, "-AsBackGround", IpcUtilities.SyncEvent_AiOHostService);
+                    if (launchResult != (int)ReturnValue.S_OK)
                     {
                         Log("Launch AiOHostService fail", -1);
-                        return value2;
+                        return launchResult;
                     }
                 }
 
