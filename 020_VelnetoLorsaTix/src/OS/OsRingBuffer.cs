@@ -242,25 +242,25 @@ namespace Velneto.LorsaTix.OS {
                 Log.WriteDebugMessage("not enough free space, need to retry");
                 return OsStatus.OsSts.NoData;
             }
-            int num = a_i32Size;
+            int i32Bytes = a_i32Size;
             // Blocks larger than the free space are truncated, so the caller must check the
             // returned byte count and write the rest later.
-            if (num > (this.m_ringbufferheadermemory.i32FreeSpace - this.m_i32HeaderSizeData)) {
-                num = this.m_ringbufferheadermemory.i32FreeSpace - this.m_i32HeaderSizeData;
+            if (i32Bytes > (this.m_ringbufferheadermemory.i32FreeSpace - this.m_i32HeaderSizeData)) {
+                i32Bytes = this.m_ringbufferheadermemory.i32FreeSpace - this.m_i32HeaderSizeData;
             }
             int length = 0;
             // Data may wrap: the first part fills to the end of memory, the rest continues just
             // past the memory header.
-            if ((ptr.ToInt64() + num) > (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
+            if ((ptr.ToInt64() + i32Bytes) > (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
                 length = ((int) (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) - ((int) ptr.ToInt64());
                 OsMem.Cpy(ptr, 0, a_abData, a_i32Offset, length);
                 ptr = new IntPtr(this.m_ipMemory.ToInt64() + this.m_i32HeaderSizeMemory);
             }
-            OsMem.Cpy(ptr, 0, a_abData, a_i32Offset + length, num - length);
-            this.m_ringbufferheaderdata.i32Bytes = num;
+            OsMem.Cpy(ptr, 0, a_abData, a_i32Offset + length, i32Bytes - length);
+            this.m_ringbufferheaderdata.i32Bytes = i32Bytes;
             // The next slot starts on an 8-byte boundary, e.g. 13 bytes written after a wrap
             // advances the pointer by 16.
-            ptr = new IntPtr(ptr.ToInt64() + this.RoundUp(num - length));
+            ptr = new IntPtr(ptr.ToInt64() + this.RoundUp(i32Bytes - length));
             if (ptr.ToInt64() >= (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
                 ptr = new IntPtr(this.m_ipMemory.ToInt64() + this.m_i32HeaderSizeMemory);
             }
@@ -268,17 +268,17 @@ namespace Velneto.LorsaTix.OS {
             // Free space drops by the header plus the rounded size, matching what Read gives back
             // once the block is fully consumed.
             this.m_ringbufferheadermemory.i32FreeSpace -= this.m_i32HeaderSizeData;
-            this.m_ringbufferheadermemory.i32FreeSpace -= this.RoundUp(num);
+            this.m_ringbufferheadermemory.i32FreeSpace -= this.RoundUp(i32Bytes);
             this.m_ringbufferheadermemory.i32OffsetWriter = (int) (ptr.ToInt64() - this.m_ipMemory.ToInt64());
             // The byte counter wraps at 256; Read compares it to its own count to skip locking
             // when nothing new was written.
             this.m_ringbufferheadermemory.bWriteCounter += 1;
             this.WriteRingBufferHeaderMemory();
             this.m_osmem.SharedUnlock();
-            Log.WriteDebugMessage("wrote " + num + " bytes to memory");
+            Log.WriteDebugMessage("wrote " + i32Bytes + " bytes to memory");
             // Comparing an int with null is always false here, so the count is always returned.
             if (!a_pi32Bytes.Equals(null)) {
-                a_pi32Bytes = num;
+                a_pi32Bytes = i32Bytes;
             }
             return OsStatus.OsSts.Success;
         }
@@ -324,19 +324,19 @@ namespace Velneto.LorsaTix.OS {
             if (ptr.ToInt64() >= (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
                 ptr = new IntPtr((ptr.ToInt64() - this.m_ringbufferheadermemory.i32Size) + this.m_i32HeaderSizeMemory);
             }
-            int num = this.m_ringbufferheaderdata.i32Bytes - this.m_ringbufferheaderdata.i32BytesRead;
-            if (num > a_i32Size) {
-                num = a_i32Size;
+            int i32Bytes = this.m_ringbufferheaderdata.i32Bytes - this.m_ringbufferheaderdata.i32BytesRead;
+            if (i32Bytes > a_i32Size) {
+                i32Bytes = a_i32Size;
             }
             int length = 0;
-            if ((ptr.ToInt64() + num) > (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
+            if ((ptr.ToInt64() + i32Bytes) > (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) {
                 length = ((int) (this.m_ipMemory.ToInt64() + this.m_ringbufferheadermemory.i32Size)) - ((int) ptr.ToInt64());
                 OsMem.Cpy(a_abData, a_i32Offset, ptr, 0, length);
                 ptr = new IntPtr(this.m_ipMemory.ToInt64() + this.m_i32HeaderSizeMemory);
             }
-            OsMem.Cpy(a_abData, a_i32Offset + length, ptr, 0, num - length);
-            this.m_ringbufferheaderdata.i32BytesRead += num;
-            int num2;
+            OsMem.Cpy(a_abData, a_i32Offset + length, ptr, 0, i32Bytes - length);
+            this.m_ringbufferheaderdata.i32BytesRead += i32Bytes;
+            int i32BytesLeft;
             // Only when a block is fully consumed is its slot released and the reader offset
             // advanced; partial reads only update BytesRead in the block header.
             if (this.m_ringbufferheaderdata.i32BytesRead == this.m_ringbufferheaderdata.i32Bytes) {
@@ -352,7 +352,7 @@ namespace Velneto.LorsaTix.OS {
                 this.m_ringbufferheadermemory.i32FreeSpace += length;
                 this.m_ringbufferheadermemory.i32OffsetReader = (int) (ptr.ToInt64() - this.m_ipMemory.ToInt64());
                 this.WriteRingBufferHeaderMemory();
-                num2 = 0;
+                i32BytesLeft = 0;
                 // One completed block matches one writer increment, keeping both counters in step.
                 this.m_bWriteCounter = (byte) (this.m_bWriteCounter + 1);
             }
@@ -360,15 +360,15 @@ namespace Velneto.LorsaTix.OS {
                 this.WriteRingBufferHeaderDataReader();
                 // Bytes still waiting in the current block, reported so the caller can keep
                 // reading it.
-                num2 = this.m_ringbufferheaderdata.i32Bytes - this.m_ringbufferheaderdata.i32BytesRead;
+                i32BytesLeft = this.m_ringbufferheaderdata.i32Bytes - this.m_ringbufferheaderdata.i32BytesRead;
             }
             this.m_osmem.SharedUnlock();
-            Log.WriteDebugMessage("read " + num + " bytes from memory");
+            Log.WriteDebugMessage("read " + i32Bytes + " bytes from memory");
             if (!a_pi32Bytes.Equals(null)) {
-                a_pi32Bytes = num;
+                a_pi32Bytes = i32Bytes;
             }
             if (!a_pi32BytesLeft.Equals(null)) {
-                a_pi32BytesLeft = num2;
+                a_pi32BytesLeft = i32BytesLeft;
             }
             return OsStatus.OsSts.Success;
         }
