@@ -97,7 +97,7 @@ namespace Velneto.LorsaTix.OS {
                 return OsStatus.OsSts.Fail;
             }
             // Keeps the requested size plus overhead within a signed int.
-            if (a_i32Size > (0x7fffffff - this.BufferOverhead())) {
+            if (a_i32Size > (i32MAXSIZE - this.BufferOverhead())) {
                 Log.WriteMessage("requested size too large");
                 return OsStatus.OsSts.Fail;
             }
@@ -117,8 +117,8 @@ namespace Velneto.LorsaTix.OS {
             // Sets only the creator's offset; the other side stays zero until that process
             // connects.
             this.ReadRingBufferHeaderMemory();
-            this.m_ringbufferheadermemory.bVersionMajor = 1;
-            this.m_ringbufferheadermemory.bVersionMinor = 1;
+            this.m_ringbufferheadermemory.bVersionMajor = bRING_BUFFER_VERSION_MAJOR;
+            this.m_ringbufferheadermemory.bVersionMinor = bRING_BUFFER_VERSION_MINOR;
             this.m_ringbufferheadermemory.i32Size = (int) length;
             this.m_i32Size = (int) length;
             this.m_ringbufferheadermemory.i32FreeSpace = ((int)length) - this.m_i32HeaderSizeMemory;
@@ -164,13 +164,13 @@ namespace Velneto.LorsaTix.OS {
             this.InitRingBufferHeaderMemory();
             this.ReadRingBufferHeaderMemory();
             // Only major version 1 is understood; minor versions are not checked.
-            if (this.m_ringbufferheadermemory.bVersionMajor > 1) {
+            if (this.m_ringbufferheadermemory.bVersionMajor > bRING_BUFFER_VERSION_MAJOR) {
                 this.Close();
                 Log.WriteMessage("version number not compatible");
                 return OsStatus.OsSts.Fail;
             }
             switch (this.m_ringbufferheadermemory.bVersionMajor) {
-                case 1:
+                case bRING_BUFFER_VERSION_MAJOR:
                     this.m_i32HeaderSizeMemory = OsMem.SizeOf(typeof(RingBufferHeaderMemory));
                     this.m_i32HeaderSizeData = OsMem.SizeOf(typeof(RingBufferHeaderData));
                     this.m_i32UserAreaSize = ms_i32UserAreaSize;
