@@ -223,7 +223,7 @@ namespace Velneto.LorsaTix.TwainGui {
 			// Runs on every show and hide, so Cancel, not Save, is the active control each time
 			// the dialog appears.
 			base.OnVisibleChanged (e);
-			//Set Focus on "No" (in the input file), issue bug 680877
+			//Set Focus on "No" (in the input file)
 			this.ActiveControl = m_buttonCancel;
 		}
 	}
