@@ -253,7 +253,7 @@ namespace HighResolutionInterplate
 			int quality)
 		{
 			ImageInformation norderixFileInfomation = ReadRAWImageInfo(norderixFilePath);
-			bool result = SaveToTarget(
+			return SaveToTarget(
 				norderixFilePath,
 				targetPath,
 				(int)norderixFileInfomation.Width,
@@ -265,7 +265,6 @@ namespace HighResolutionInterplate
 				targetImageFormat,
 				quality,
 				new OnProgressReporter(OnProgressReport));
-			return result;
 		}
 
 		/// <summary>
@@ -280,7 +279,7 @@ namespace HighResolutionInterplate
 			float yDesResolution)
 		{
 			ImageInformation norderixFileInfomation = ReadRAWImageInfo(norderixFilePath);
-			bool result = SaveToScaleTiff(
+			return SaveToScaleTiff(
 				norderixFilePath,
 				targetPath,
 				(int)norderixFileInfomation.Width,
@@ -294,7 +293,6 @@ namespace HighResolutionInterplate
 				targetImageFormat,
 				quality,
 				new OnProgressReporter(OnProgressReport));
-			return result;
 		}
 
 		public bool RawImageInpter(
