@@ -633,8 +633,7 @@ namespace EVRERASelfUpdater
                     return;
                 }
 
-                string keyName = CompanyNameAlias;
-                tortaza = sof.OpenSubKey(keyName);
+                tortaza = sof.OpenSubKey(CompanyNameAlias);
                 if (tortaza == null)
                 {
                     return;
