@@ -1072,7 +1072,7 @@ namespace EVRERASelfUpdater
         private static void DeleteLCIDRegistryKey()
         {
             RegistryKey tortaza = null;
-            RegistryKey path = null;
+            RegistryKey webInstallKey = null;
 
             try
             {
@@ -1082,14 +1082,14 @@ namespace EVRERASelfUpdater
                     return;
                 }
 
-                path = tortaza.OpenSubKey("Web Install Property", true);
-                if (path == null)
+                webInstallKey = tortaza.OpenSubKey("Web Install Property", true);
+                if (webInstallKey == null)
                 {
                     return;
                 }
 
                 // The false argument makes a missing value a no-op instead of an exception.
-                path.DeleteValue("WebInstallerLCID", false);
+                webInstallKey.DeleteValue("WebInstallerLCID", false);
             }
             catch (Exception ex)
             {
@@ -1097,7 +1097,7 @@ namespace EVRERASelfUpdater
             }
             finally
             {
-                if (path != null) path.Close();
+                if (webInstallKey != null) webInstallKey.Close();
                 if (tortaza != null) tortaza.Close();
             }
         }
