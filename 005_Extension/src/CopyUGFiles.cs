@@ -73,7 +73,7 @@ namespace Extension
             if (!(bool)this.Properties[InstallContext.Installed] ||
                 this.Properties[InstallContext.REINSTALL] as string == "ALL" ||
                 this.Properties[InstallContext.Update].ToString().ToLower() == "true" ||
-                (bool)(object)Evdelix.Runtime.InstallData.Default.Properties["MediaDifferentVersion"])
+                (bool)Evdelix.Runtime.InstallData.Default.Properties["MediaDifferentVersion"])
             {
                 CopyFiles();
                 CreateShortcuts();
