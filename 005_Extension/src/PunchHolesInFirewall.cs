@@ -72,16 +72,16 @@ namespace Extension
                 return;
             }
 
-            string relativepath1 = "AiO\\Center\\AiOPrintManager.exe";
-            string relativepath2 = "AiO\\Center\\Quavilor.Statistics.exe";
-            string relativepath3 = "AiO\\Center\\NetworkPrinterDiscovery.exe";
-            string relativepath4 = "AiO\\Firmware\\QuavilorAiOUpdater.exe";
-            string relativepath6 = "Setup.exe";
-            _list.Add("Quavilor.AiO.PrintManager", Path.Combine(target, relativepath1));
-            _list.Add("Quavilor.AiO.Statistics", Path.Combine(target, relativepath2));
-            _list.Add("Quavilor.AiO.SetupUtility", Path.Combine(target, relativepath3));
-            _list.Add("Quavilor.AiO.FwUpdater", Path.Combine(target, relativepath4));
-            _list.Add("Quavilor.AiO.Installer", Path.Combine(setup, relativepath6));
+            string printManagerRelativePath = "AiO\\Center\\AiOPrintManager.exe";
+            string statisticsRelativePath = "AiO\\Center\\Quavilor.Statistics.exe";
+            string networkDiscoveryRelativePath = "AiO\\Center\\NetworkPrinterDiscovery.exe";
+            string firmwareUpdaterRelativePath = "AiO\\Firmware\\QuavilorAiOUpdater.exe";
+            string setupExeRelativePath = "Setup.exe";
+            _list.Add("Quavilor.AiO.PrintManager", Path.Combine(target, printManagerRelativePath));
+            _list.Add("Quavilor.AiO.Statistics", Path.Combine(target, statisticsRelativePath));
+            _list.Add("Quavilor.AiO.SetupUtility", Path.Combine(target, networkDiscoveryRelativePath));
+            _list.Add("Quavilor.AiO.FwUpdater", Path.Combine(target, firmwareUpdaterRelativePath));
+            _list.Add("Quavilor.AiO.Installer", Path.Combine(setup, setupExeRelativePath));
         }
 
         private void AddToFw()
