@@ -50,13 +50,13 @@ namespace Extension
 
                             processInfo.WorkingDirectory = Directory.GetParent(utilityPath).FullName;
                             processInfo.Arguments = "ACTOR=1" + " " + "ConnectType=" + InstallData.Default.Properties["ConnectionType"];
-                            var rhcs = new Process();
+                            var utilityProcess = new Process();
                             processInfo.UseShellExecute = false;
-                            rhcs.StartInfo = processInfo;
-                            rhcs.Start();
+                            utilityProcess.StartInfo = processInfo;
+                            utilityProcess.Start();
                             // Waits with no timeout; the result is read only after the utility has
                             // exited.
-                            rhcs.WaitForExit();
+                            utilityProcess.WaitForExit();
                             //Read the config result after done.
                             var result = ProcessCommunication.ReadObjectFromMemoryMappedFile(ProcessCommunication.MemoryMappedID, typeof(WirelessConfigResult));
                             var config_result = result as WirelessConfigResult;
