@@ -58,8 +58,7 @@ namespace Extension
                             // exited.
                             utilityProcess.WaitForExit();
                             //Read the config result after done.
-                            var result = ProcessCommunication.ReadObjectFromMemoryMappedFile(ProcessCommunication.MemoryMappedID, typeof(WirelessConfigResult));
-                            var config_result = result as WirelessConfigResult;
+                            var config_result = ProcessCommunication.ReadObjectFromMemoryMappedFile(ProcessCommunication.MemoryMappedID, typeof(WirelessConfigResult)) as WirelessConfigResult;
                             // No readable result sends the user back to the connection type
                             // dialog.
                             if (config_result == null)
