@@ -57,13 +57,13 @@ namespace Extension
             try
             {
 
-                foreach (ManagementObject disk in searcher.Get())
+                foreach (ManagementObject processObject in searcher.Get())
                 {
                     ManagementBaseObject inPar = null;
                     ManagementBaseObject outPar = null;
 
-                    inPar = disk.GetMethodParameters("GetOwner");
-                    outPar = disk.InvokeMethod("GetOwner", inPar, null);
+                    inPar = processObject.GetMethodParameters("GetOwner");
+                    outPar = processObject.InvokeMethod("GetOwner", inPar, null);
 
                     if (outPar != null)
                         userName = outPar["User"].ToString();
