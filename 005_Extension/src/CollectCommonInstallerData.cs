@@ -42,14 +42,14 @@ namespace Extension
                 ProductRegister.GetInstallationType();
                 // Filled in by GetInstallationType just above, so the order of these two lines
                 // matters.
-                string ipLastSeason = InstallData.Default.Properties["InstallationType"].ToString();
+                string previousInstallationType = InstallData.Default.Properties["InstallationType"].ToString();
                 // Full forces HC to be selected, Essential clears it, and any other value leaves
                 // it unchanged.
-                if (ipLastSeason == "Full")
+                if (previousInstallationType == "Full")
                 {
                     InstallData.Default.Properties["HCUserSelection"] = "True";
                 }
-                else if (ipLastSeason == "Essential")
+                else if (previousInstallationType == "Essential")
                 {
                     InstallData.Default.Properties["HCUserSelection"] = string.Empty;
                 }
