@@ -27,16 +27,16 @@ namespace Extension
 
             try
             {
-                var setupFilepath = Path.Combine(this.Properties[Resources.TargetDir] as String, this.Properties[Resources.HomeCenterRelativePath] as String);
-                sb.AppendFormat("{0:MM/dd/yy hh:mm:ss}: HomeCenter={1}\r\n", DateTime.Now, setupFilepath);
-                if (File.Exists(setupFilepath))
+                var homeCenterPath = Path.Combine(this.Properties[Resources.TargetDir] as String, this.Properties[Resources.HomeCenterRelativePath] as String);
+                sb.AppendFormat("{0:MM/dd/yy hh:mm:ss}: HomeCenter={1}\r\n", DateTime.Now, homeCenterPath);
+                if (File.Exists(homeCenterPath))
                 {
                     sb.AppendFormat("{0:MM/dd/yy hh:mm:ss}: Launch....\r\n", DateTime.Now);
                     bool isCurrentUserAsSystem = (bool)Evdelix.Runtime.InstallData.Default.Properties["IsCurrentUserAsSystem"];
                     if (!isCurrentUserAsSystem)
                     {
-                        var info = new ProcessStartInfo(setupFilepath);
-                        info.WorkingDirectory = Directory.GetParent(setupFilepath).FullName;
+                        var info = new ProcessStartInfo(homeCenterPath);
+                        info.WorkingDirectory = Directory.GetParent(homeCenterPath).FullName;
                         info.Arguments = "";
                         var process = new Process();
                         info.UseShellExecute = false;
@@ -45,7 +45,7 @@ namespace Extension
                     }
                     else
                     {
-                        Inkjet.Utilities.ProcessUtils.LaunchProcessAsCurrentUser(setupFilepath, "");
+                        Inkjet.Utilities.ProcessUtils.LaunchProcessAsCurrentUser(homeCenterPath, "");
                     }
                  
                     sb.AppendFormat("{0:MM/dd/yy hh:mm:ss}: Launch home center successfully!\r\n", DateTime.Now);
