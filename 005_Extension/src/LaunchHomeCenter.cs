@@ -41,7 +41,7 @@ namespace Extension
                         var process = new Process();
                         info.UseShellExecute = false;
                         process.StartInfo = info;
-                        bool b = process.Start();
+                        process.Start();
                     }
                     else
                     {
