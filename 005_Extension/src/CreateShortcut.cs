@@ -27,16 +27,14 @@ namespace Extension
             if (!Directory.Exists(folderName))
             {
                 Directory.CreateDirectory(folderName);
-                string message1 = "Folder [" + folderName + "] has been created.";
-                Logger.WriteInfo(this, message1);
+                Logger.WriteInfo(this, "Folder [" + folderName + "] has been created.");
             }
             // Any existing shortcut is removed first, so the new link replaces it instead of
             // mixing old settings.
             if (File.Exists(destinationPath))
             {
                 File.Delete(destinationPath);
-                string message2 = "Shortcut [" + destinationPath + "] has been deleted.";
-                Logger.WriteInfo(this, message2);
+                Logger.WriteInfo(this, "Shortcut [" + destinationPath + "] has been deleted.");
             }
 
             IWshRuntimeLibrary.IWshShell wShell = new IWshRuntimeLibrary.WshShellClass();
@@ -60,8 +58,7 @@ namespace Extension
             
 
             shortCutLink.Save();
-            string message3 = "Shortcut [" + destinationPath + "] has been created.";
-            Logger.WriteInfo(this, message3);
+            Logger.WriteInfo(this, "Shortcut [" + destinationPath + "] has been created.");
         }
 
         public override string ToString()
