@@ -15,7 +15,7 @@ namespace Extension
             // Retreive data to create shortcut
             string folderName = InstallData.Default.Properties[InstallContext.AllDesktop] as string;
             string shortcutName = "Torritix Imaging Toolbox.lnk";
-            string targetDir = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center\Torritix Inkjet Toolbox.exe");
+            string targetPath = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center\Torritix Inkjet Toolbox.exe");
             string workingDir = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center");
             string iconLocation = InstallCore.Resolve(@"[TARGETDIR]\[ProductName]\Printer\Center\Torritix Inkjet Toolbox.exe");
             string arguments = "";
@@ -40,7 +40,7 @@ namespace Extension
             IWshRuntimeLibrary.IWshShell wShell = new IWshRuntimeLibrary.WshShellClass();
             IWshRuntimeLibrary.IWshShortcut shortCutLink = 
                 (IWshRuntimeLibrary.IWshShortcut)wShell.CreateShortcut(destinationPath);
-            shortCutLink.TargetPath = targetDir;
+            shortCutLink.TargetPath = targetPath;
             shortCutLink.WorkingDirectory = workingDir;
             shortCutLink.Arguments = arguments;
             shortCutLink.Description = description;
