@@ -3008,8 +3008,7 @@ public class DriverFormBase : Form
       // Rows are copied one at a time, because Stride is padded to a multiple of 4 while the
       // driver data is packed with no padding.
       BitmapData bitmapdata = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
-      PixelFormat pixelformat2 = bitmapdata.PixelFormat;
-      switch (pixelformat2) {
+      switch (bitmapdata.PixelFormat) {
       case PixelFormat.Format24bppRgb: {
         unsafe
         {
