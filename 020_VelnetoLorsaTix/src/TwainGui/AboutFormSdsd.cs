@@ -465,7 +465,7 @@ namespace Velneto.LorsaTix.TwainGui
         /// of them.
         /// </summary>
         private void bounce_ClockTick (object sender, System.EventArgs e) {
-            bool bl = false;
+            bool rebounded = false;
             int x1 = DesktopLocation.X;
             int y1 = DesktopLocation.Y;
             int x2 = x1 + Size.Width;
@@ -477,22 +477,22 @@ namespace Velneto.LorsaTix.TwainGui
             if (!Screen.GetBounds(this).Contains(xx1
                                                 , y1)) {
                 bounceXvector *= -1;
-                bl = true;
+                rebounded = true;
             }
             if (!Screen.GetBounds(this).Contains(x1
                                                 , yy1)) {
                 bounceYvector *= -1;
-                bl = true;
+                rebounded = true;
             }
             if (!Screen.GetBounds(this).Contains(xx2
                                                 , y2)) {
                 bounceXvector *= -1;
-                bl = true;
+                rebounded = true;
             }
             if (!Screen.GetBounds(this).Contains(x1
                                                 , yy2)) {
                 bounceYvector *= -1;
-                bl = true;
+                rebounded = true;
             }
 
             // Target position after any rebound from the screen edge.
@@ -510,7 +510,7 @@ namespace Velneto.LorsaTix.TwainGui
                         if (Cursor.Position.X < x1) {
                             if (Cursor.Position.X >= xxx1) {
                                 bounceXvector *= -1;
-                                bl = true;
+                                rebounded = true;
                             }
                         }
                     }
@@ -518,7 +518,7 @@ namespace Velneto.LorsaTix.TwainGui
                         if (Cursor.Position.X > x2) {
                             if (Cursor.Position.X <= xxx2) {
                                 bounceXvector *= -1;
-                                bl = true;
+                                rebounded = true;
                             }
                         }
                     }
@@ -528,7 +528,7 @@ namespace Velneto.LorsaTix.TwainGui
                         if (Cursor.Position.Y < y1) {
                             if (Cursor.Position.Y >= yyy1) {
                                 bounceYvector *= -1;
-                                bl = true;
+                                rebounded = true;
                             }
                         }
                     }
@@ -536,7 +536,7 @@ namespace Velneto.LorsaTix.TwainGui
                         if (Cursor.Position.Y > y2) {
                             if (Cursor.Position.Y <= yyy2) {
                                 bounceYvector *= -1;
-                                bl = true;
+                                rebounded = true;
                             }
                         }
                     }
@@ -554,7 +554,7 @@ namespace Velneto.LorsaTix.TwainGui
                 Location = new Point (100, 100);
             }
             if (bounceBell == true) {
-                if (bl == true) {
+                if (rebounded == true) {
                     SystemSounds.Beep.Play ();
                 }
             }
