@@ -317,7 +317,7 @@ namespace Inkjet.AdminUtility
         {
             IntPtr hODevInfo;
             uint ulResult;
-            System.Text.StringBuilder sMachineName = new System.Text.StringBuilder("");
+            System.Text.StringBuilder classNameBuffer = new System.Text.StringBuilder("");
             uint iSizeB = 0;
             Guid Guid = System.Guid.Empty;
             ulResult = CM_Enumerate_Classes(classIndex, ref Guid, 0);
@@ -337,12 +337,12 @@ namespace Inkjet.AdminUtility
             }
             // Two-call pattern: the first call, with size 0, only reports the required size in
             // iSizeB. The second call fills the buffer once it has that capacity.
-            sMachineName.Capacity = 0;
-            SetupDiClassNameFromGuidA(ref Guid, sMachineName, iSizeB, ref iSizeB);
+            classNameBuffer.Capacity = 0;
+            SetupDiClassNameFromGuidA(ref Guid, classNameBuffer, iSizeB, ref iSizeB);
             if (iSizeB > 0)
             {
-                sMachineName.Capacity = (int)iSizeB;
-                SetupDiClassNameFromGuidA(ref Guid, sMachineName, iSizeB, ref iSizeB);
+                classNameBuffer.Capacity = (int)iSizeB;
+                SetupDiClassNameFromGuidA(ref Guid, classNameBuffer, iSizeB, ref iSizeB);
             }
             hODevInfo = SetupDiGetClassDevsA(ref Guid, 0, IntPtr.Zero, DIGCF_PRESENT);
             // The value -1 is the invalid handle value. The class then counts as having no present
@@ -350,30 +350,30 @@ namespace Inkjet.AdminUtility
             if (hODevInfo.ToInt64() == -1)
             {
                 devicePresent = false;
-                className = sMachineName.ToString();
+                className = classNameBuffer.ToString();
 
                 return CR_SUCCESS;
             }
 
-            IntPtr hODsk = SetupDiOpenClassRegKeyExA(ref Guid, MAXIMUM_ALLOWED, DIOCR_INSTALLER, IntPtr.Zero, 0);
+            IntPtr hClassKey = SetupDiOpenClassRegKeyExA(ref Guid, MAXIMUM_ALLOWED, DIOCR_INSTALLER, IntPtr.Zero, 0);
             // Same invalid-handle check for the installer class key. The class is reported as not
             // present instead of aborting the scan.
-            if (hODsk.ToInt32() == -1)
+            if (hClassKey.ToInt32() == -1)
             {
                 devicePresent = false;
-                className = sMachineName.ToString();
+                className = classNameBuffer.ToString();
 
                 return CR_SUCCESS;
             }
 
-            uint dType = 1000;
+            uint descriptionSize = 1000;
             System.Text.StringBuilder ResultStr = new System.Text.StringBuilder("");
             classDescription.Capacity = 1000;
-            uint lpcbData = RegQueryValueA(hODsk, 0, classDescription, ref dType);
-            if (lpcbData != 0)
+            uint queryResult = RegQueryValueA(hClassKey, 0, classDescription, ref descriptionSize);
+            if (queryResult != 0)
                 classDescription = new System.Text.StringBuilder("");
             SetupDiDestroyDeviceInfoList(hODevInfo);
-            className = sMachineName.ToString();
+            className = classNameBuffer.ToString();
             devicePresent = true;
 
             return CR_SUCCESS;
