@@ -404,10 +404,10 @@ namespace CommonControls.ComboBox
         public void OnItemsAdded(List<object> itemsAdded)
         {
             List<PopupMenuItem> list = new List<PopupMenuItem>();
-            foreach (object obj2 in itemsAdded)
+            foreach (object itemAdded in itemsAdded)
             {
-                PopupMenuItem item = new PopupMenuItem(obj2.ToString());
-                item.Tag = obj2;
+                PopupMenuItem item = new PopupMenuItem(itemAdded.ToString());
+                item.Tag = itemAdded;
                 list.Add(item);
             }
             m_PopupMenu.Items.AddRange(list);
@@ -423,11 +423,11 @@ namespace CommonControls.ComboBox
             PopupMenuItem item = null;
             // The loop does not stop at a match, so when several tags are equal the last one is
             // removed.
-            foreach (PopupMenuItem item2 in m_PopupMenu.Items)
+            foreach (PopupMenuItem menuItem in m_PopupMenu.Items)
             {
-                if (item2.Tag.Equals(itemRemoved))
+                if (menuItem.Tag.Equals(itemRemoved))
                 {
-                    item = item2;
+                    item = menuItem;
                 }
             }
             m_PopupMenu.Items.Remove(item);
@@ -441,13 +441,13 @@ namespace CommonControls.ComboBox
         public void OnItemsRemoved(List<object> itemsRemoved)
         {
             List<PopupMenuItem> items = new List<PopupMenuItem>();
-            foreach (object obj2 in itemsRemoved)
+            foreach (object itemRemoved in itemsRemoved)
             {
                 // Only the first matching entry is taken for each object, so one equal object
                 // removes one entry.
                 foreach (PopupMenuItem item in m_PopupMenu.Items)
                 {
-                    if (item.Tag.Equals(obj2))
+                    if (item.Tag.Equals(itemRemoved))
                     {
                         items.Add(item);
                         break;

@@ -557,8 +557,8 @@ namespace CommonControls.Crop
 
         private void SetCursor()
         {
-            Point mouseLocation1 = this.PointToClient(Cursor.Position);
-            PointF mouseLocation = new PointF(mouseLocation1.X, mouseLocation1.Y);
+            Point clientPoint = this.PointToClient(Cursor.Position);
+            PointF mouseLocation = new PointF(clientPoint.X, clientPoint.Y);
             // Hit testing uses a scale of 1, the same as SetOperation, so the cursor shape matches
             // the operation a press would start.
             ReticalPointRelation mousePointRelation = m_CropRetical.GetPointRelation(mouseLocation, 1.0F); //relation to Retical

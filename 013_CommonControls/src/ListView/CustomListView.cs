@@ -211,9 +211,9 @@ namespace CommonControls.ListView
         {
             if (showScrollBarHandler != null)
             {
-                bool flag = false;
-                Win32.SCROLLINFO info = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_HORZ, out flag);
-                showScrollBarHandler(new ShowScrollBarEventArgs(Win32.ScrollBarDirection.SB_HORZ, info, flag, this.View));
+                bool visible = false;
+                Win32.SCROLLINFO info = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_HORZ, out visible);
+                showScrollBarHandler(new ShowScrollBarEventArgs(Win32.ScrollBarDirection.SB_HORZ, info, visible, this.View));
             }
         }
 
@@ -222,10 +222,10 @@ namespace CommonControls.ListView
             // Skipped in List view, where only the horizontal bar is reported.
             if ((showScrollBarHandler != null) && (View != View.List))
             {
-                bool flag = false;
-                Win32.SCROLLINFO info = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_VERT, out flag);
+                bool visible = false;
+                Win32.SCROLLINFO info = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_VERT, out visible);
                 
-                showScrollBarHandler(new ShowScrollBarEventArgs(Win32.ScrollBarDirection.SB_VERT, info, flag, this.View));
+                showScrollBarHandler(new ShowScrollBarEventArgs(Win32.ScrollBarDirection.SB_VERT, info, visible, this.View));
             }
         }
 
@@ -320,9 +320,9 @@ namespace CommonControls.ListView
                 args.PresenatationInfo = new ListViewPresentationInfo(item, DrawType.ItemGridLine);
                 (PresentationManager.Instance as PresentationManager).Draw(this, (int)this.View, args);
             }
-            catch (Exception except1)
+            catch (Exception ex)
             {
-                LoggerManager.Write(except1, LogLevel.ERROR, this);
+                LoggerManager.Write(ex, LogLevel.ERROR, this);
             }
         }
 
@@ -334,9 +334,9 @@ namespace CommonControls.ListView
                 args.PresenatationInfo = new ListViewPresentationInfo(null, DrawType.NoItemGridLine);
                 (PresentationManager.Instance as PresentationManager).Draw(this, (int)this.View, args);
             }
-            catch (Exception except1)
+            catch (Exception ex)
             {
-                LoggerManager.Write(except1, LogLevel.ERROR, this);
+                LoggerManager.Write(ex, LogLevel.ERROR, this);
             }
         }
 
@@ -366,9 +366,9 @@ namespace CommonControls.ListView
                 }
 
             }
-            catch (Exception except1)
+            catch (Exception ex)
             {
-                LoggerManager.Write(except1, LogLevel.ERROR, this);
+                LoggerManager.Write(ex, LogLevel.ERROR, this);
             }
         }
 
@@ -529,7 +529,7 @@ namespace CommonControls.ListView
         /// </summary>
         protected bool HandleNotify(ref Message m)
         {
-            bool flag = false;
+            bool handled = false;
             Win32.NMHEADER structure = (Win32.NMHEADER)m.GetLParam(typeof(Win32.NMHEADER));
             switch (structure.nhdr.code) 
             { 
@@ -558,7 +558,7 @@ namespace CommonControls.ListView
                             {
                                 this.OwnBeginDragHeaderDivider(sender, new HeaderEventArgs(structure.iItem, structure.iButton));
                             }
-                            flag = true;
+                            handled = true;
                         }
                         break;
                     }
@@ -570,19 +570,19 @@ namespace CommonControls.ListView
                         if (structure.iItem >= 0 && structure.iItem < this.Columns.Count)
                         {
                             Win32.HDITEM item = (Win32.HDITEM)Marshal.PtrToStructure(structure.pHDITEM, typeof(Win32.HDITEM));
-                            CustomColumn column2 = this.Columns[structure.iItem];
+                            CustomColumn column = this.Columns[structure.iItem];
                             // Clamps the width being requested to [MinimumWidth, MaximumWidth] and
                             // writes it back into the native item, so a drag can never leave a
                             // column out of range. A MaximumWidth of -1 means no upper limit. For
                             // example, with min 20 and max 200, a request of 5 becomes 20 and a
                             // request of 260 becomes 200.
-                            if (item.cxy < column2.MinimumWidth)
+                            if (item.cxy < column.MinimumWidth)
                             {
-                                item.cxy = column2.MinimumWidth;
+                                item.cxy = column.MinimumWidth;
                             }
-                            else if ((column2.MaximumWidth != -1) && (item.cxy > column2.MaximumWidth))
+                            else if ((column.MaximumWidth != -1) && (item.cxy > column.MaximumWidth))
                             {
-                                item.cxy = column2.MaximumWidth;
+                                item.cxy = column.MaximumWidth;
                             }
                             // fDeleteOld is false because the native side owns the memory at
                             // pHDITEM; this only overwrites the struct in place.
@@ -608,27 +608,27 @@ namespace CommonControls.ListView
                                 this.OwnDragHeaderDivider(this.Columns[structure.iItem], new HeaderEventArgs(structure.iItem, structure.iButton));
                             }
 
-                            Win32.HDITEM hditem1 = (Win32.HDITEM)Marshal.PtrToStructure(structure.pHDITEM, typeof(Win32.HDITEM));
+                            Win32.HDITEM item = (Win32.HDITEM)Marshal.PtrToStructure(structure.pHDITEM, typeof(Win32.HDITEM));
                             CustomColumn column = this.Columns[structure.iItem];
                             // Bit 1 of the mask means cxy carries a width. Other changes, such as
                             // text or format, pass through and leave column.Width alone.
-                            if ((hditem1.mask & 1) == 1)
+                            if ((item.mask & 1) == 1)
                             {
-                                if (hditem1.cxy < column.MinimumWidth || 
-                                    ((column.MaximumWidth != -1) && (hditem1.cxy > column.MaximumWidth)))
+                                if (item.cxy < column.MinimumWidth || 
+                                    ((column.MaximumWidth != -1) && (item.cxy > column.MaximumWidth)))
                                 {
                                     // A nonzero result refuses the change, so an out-of-range
                                     // width never reaches the header, and column.Width keeps its
                                     // old value.
                                     m.Result = (IntPtr)1;
-                                    flag = true;
+                                    handled = true;
                                 }
                                 else
                                 {
                                     // Keeps the managed column width in step with the native one,
                                     // because GetAllColumnWidth and DrawHeader read column.Width,
                                     // not the header.
-                                    column.Width = hditem1.cxy;
+                                    column.Width = item.cxy;
                                 }
                             }                            
                         }
@@ -650,7 +650,7 @@ namespace CommonControls.ListView
                             {
                                 OwnEndDragHeaderDivider(this.Columns[structure.iItem], new HeaderEventArgs(structure.iItem, structure.iButton));
                             }
-                            flag = true;
+                            handled = true;
                         }
                         // Repaints even when the index is out of range, so the rows pick up the
                         // final column widths after the drag.
@@ -674,7 +674,7 @@ namespace CommonControls.ListView
                 case (-301):
                     break;
             }
-            return flag;
+            return handled;
         }
         
         /// <summary>
@@ -683,7 +683,7 @@ namespace CommonControls.ListView
         /// </summary>
         protected virtual bool HandleReflectNotify(ref Message m)
         {
-            bool flag = false;
+            bool handled = false;
             Win32.NMHDR structure = (Win32.NMHDR)m.GetLParam(typeof(Win32.NMHDR));
             switch (structure.code)
             {
@@ -691,10 +691,10 @@ namespace CommonControls.ListView
                     {
                         // The notification is read a second time as the larger scroll struct; the
                         // same lParam is first read as a plain NMHDR only to get the code.
-                        Win32.NMLVSCROLL nmlvscroll1 = (Win32.NMLVSCROLL)m.GetLParam(typeof(Win32.NMLVSCROLL));
+                        Win32.NMLVSCROLL nmlvscroll = (Win32.NMLVSCROLL)m.GetLParam(typeof(Win32.NMLVSCROLL));
                         // A horizontal scroll (dx) takes priority. When both dx and dy change,
                         // only the horizontal event is raised.
-                        if (nmlvscroll1.dx != 0)
+                        if (nmlvscroll.dx != 0)
                         {
                             if (this.scrollHandler != null)
                             {
@@ -703,7 +703,7 @@ namespace CommonControls.ListView
                                 this.scrollHandler(null, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.HORIZONTAL), ScrollOrientation.HorizontalScroll));
                             }
                         }
-                        else if ((nmlvscroll1.dy != 0) && (this.scrollHandler != null))
+                        else if ((nmlvscroll.dy != 0) && (this.scrollHandler != null))
                         {
                             this.scrollHandler(null, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.VERTICAL), ScrollOrientation.VerticalScroll));
                         }
@@ -720,19 +720,19 @@ namespace CommonControls.ListView
                         // Default processing runs before the custom draw handler, whose m.Result
                         // then replaces whatever the default set.
                         base.WndProc(ref m);
-                        flag = this.HandleCustomDraw(ref m);
+                        handled = this.HandleCustomDraw(ref m);
                         this.PostShowVScrollBar();
                         this.PostShowHScrollBar();
                         break;
                     }
             }
 
-            return flag;
+            return handled;
         }
 
         protected virtual bool HandleKeyDownAndUp(Keys key)
         {
-            bool flag = false;
+            bool handled = false;
 
             switch (key)
             {
@@ -744,7 +744,7 @@ namespace CommonControls.ListView
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.HORIZONTAL), ScrollOrientation.HorizontalScroll));
                         }
 
-                        flag = false;
+                        handled = false;
                         break;
                     }
                 case Keys.Up:
@@ -754,27 +754,27 @@ namespace CommonControls.ListView
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.VERTICAL), ScrollOrientation.VerticalScroll));
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.HORIZONTAL), ScrollOrientation.HorizontalScroll));
                         }
-                        flag = false;
+                        handled = false;
                         break;
                     }
                 case Keys.PageDown:
                     {
-                        flag = true;
+                        handled = true;
                         break;
                     }
                 case Keys.PageUp:
                     {
-                        flag = true;
+                        handled = true;
                         break;
                     }
                 case Keys.Home:
                     {
-                        flag = true;
+                        handled = true;
                         break;
                     }
                 case Keys.End:
                     {
-                        flag = true;
+                        handled = true;
                         break;
                     }
                 case Keys.Left:
@@ -784,7 +784,7 @@ namespace CommonControls.ListView
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.VERTICAL), ScrollOrientation.VerticalScroll));
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.HORIZONTAL), ScrollOrientation.HorizontalScroll));
                         }
-                        flag = false;
+                        handled = false;
                         break;
                     }
                 case Keys.Right:
@@ -794,12 +794,12 @@ namespace CommonControls.ListView
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.VERTICAL), ScrollOrientation.VerticalScroll));
                             this.scrollHandler(this, new ScrollEventArgs(ScrollEventType.EndScroll, Win32.GetScrollPos(this.Handle, (int)Win32.Orientation.HORIZONTAL), ScrollOrientation.HorizontalScroll));
                         }
-                        flag = false;
+                        handled = false;
                         break;
                     }
             }
 
-            return flag;
+            return handled;
         }
 
         protected virtual bool HandleCustomDraw(ref Message m)
@@ -812,8 +812,8 @@ namespace CommonControls.ListView
                         //If empty lv,just draw the grid lines
                         if (this.Items.Count == 0 && this.Columns.Count != 0)
                         {
-                            bool flag = false;
-                            Win32.SCROLLINFO scrollInfo = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_HORZ, out flag);
+                            bool visible = false;
+                            Win32.SCROLLINFO scrollInfo = this.GetListViewScrollInfo(Win32.ScrollBarDirection.SB_HORZ, out visible);
                             
                             // The rectangle starts at minus the horizontal scroll position so that
                             // the empty-view grid lines follow the columns when scrolled sideways.
@@ -823,9 +823,9 @@ namespace CommonControls.ListView
 
                             try
                             {
-                                using (Graphics graphics1 = Graphics.FromHdc(structure.nmcd.hdc))
+                                using (Graphics graphics = Graphics.FromHdc(structure.nmcd.hdc))
                                 {
-                                    this.DrawNoItemGridLines(graphics1, rectangle);
+                                    this.DrawNoItemGridLines(graphics, rectangle);
                                 }
                             }
                             catch (Exception)
@@ -844,17 +844,17 @@ namespace CommonControls.ListView
                     {
                         int index = structure.nmcd.dwItemSpec;
 
-                        ListViewItem item1 = this.Items[index];
+                        ListViewItem item = this.Items[index];
 
                         // The row rectangle starts 8 pixels left of the item position, the same
                         // shift used for the fill below the last row, and spans the sum of all
                         // column widths so that it covers every subitem.
-                        Rectangle rectangle = new Rectangle(item1.Position.X - 8, item1.Position.Y, this.GetAllColumnWidth(), this.RowHeight); 
+                        Rectangle rectangle = new Rectangle(item.Position.X - 8, item.Position.Y, this.GetAllColumnWidth(), this.RowHeight); 
                         try
                         {
-                            using (Graphics graphics1 = Graphics.FromHdc(structure.nmcd.hdc))
+                            using (Graphics graphics = Graphics.FromHdc(structure.nmcd.hdc))
                             {
-                                this.DrawRowItem(item1, graphics1, rectangle);
+                                this.DrawRowItem(item, graphics, rectangle);
                             }
                         }
                         finally
@@ -1281,12 +1281,12 @@ namespace CommonControls.ListView
             {
                 int scrollBarPos = Win32.GetScrollPos(Handle, (int)Win32.Orientation.HORIZONTAL);
 
-                int increase1 = -(scrollBarPos - value.nPos);
+                int dx = -(scrollBarPos - value.nPos);
 
                 Win32.SendMessage(
                     Handle, 
                     Win32.LVM_SCROLL, 
-                    new IntPtr(increase1), 
+                    new IntPtr(dx), 
                     new IntPtr((int)(0)));
             }
         }
@@ -1300,13 +1300,13 @@ namespace CommonControls.ListView
                 // The vertical position counts rows while LVM_SCROLL wants pixels, so the
                 // difference is multiplied by RowHeight. For example, going from row 3 to row 5 at
                 // height 20 scrolls 40 pixels.
-                int increase1 = -(scrollBarPos - value.nPos) * RowHeight;
+                int dy = -(scrollBarPos - value.nPos) * RowHeight;
 
                 Win32.SendMessage(
                     Handle,
                     Win32.LVM_SCROLL,
                     new IntPtr(0),
-                    new IntPtr(increase1));
+                    new IntPtr(dy));
             }
         }
 

@@ -61,17 +61,17 @@ namespace CommonControls.RadioButton
             Size textSize = !string.IsNullOrEmpty(radioButton.Text) ? TextRenderer.MeasureText(graphics, radioButton.Text, radioButton.Font) : Size.Empty;
             // The picture and caption share one area and may overlap, so only the larger of each
             // dimension counts.
-            Size size4 = new Size(Math.Max(imageSize.Width, textSize.Width), Math.Max(imageSize.Height, textSize.Height));
+            Size contentSize = new Size(Math.Max(imageSize.Width, textSize.Width), Math.Max(imageSize.Height, textSize.Height));
             Size preferredSize = Size.Empty;
             switch (radioButton.CheckAlign)
             {
                 case ContentAlignment.TopCenter:
                 case ContentAlignment.BottomCenter:
                     {
-                        preferredSize.Width = Math.Max(size.Width, size4.Width);
+                        preferredSize.Width = Math.Max(size.Width, contentSize.Width);
                         // With top-centre or bottom-centre alignment the marker sits above or
                         // below the content, so the heights add.
-                        preferredSize.Height = ((size.Height + size4.Height) + 5);
+                        preferredSize.Height = ((size.Height + contentSize.Height) + 5);
                         break;
                     }
                 case ContentAlignment.TopLeft:
@@ -83,14 +83,14 @@ namespace CommonControls.RadioButton
                     {
                         // With middle-left or middle-right alignment the marker sits beside the
                         // content, so the widths add.
-                        preferredSize.Width = ((size.Width + size4.Width) + 5);
-                        preferredSize.Height = Math.Max(size.Height, size4.Height);
+                        preferredSize.Width = ((size.Width + contentSize.Width) + 5);
+                        preferredSize.Height = Math.Max(size.Height, contentSize.Height);
                         break;
                     }
                 case ContentAlignment.MiddleCenter:
                     {
-                        preferredSize.Width = Math.Max(size.Width, size4.Width);
-                        preferredSize.Height = Math.Max(size.Height, size4.Height);
+                        preferredSize.Width = Math.Max(size.Width, contentSize.Width);
+                        preferredSize.Height = Math.Max(size.Height, contentSize.Height);
                         break;
                     }
             }

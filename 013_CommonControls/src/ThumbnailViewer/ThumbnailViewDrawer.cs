@@ -89,7 +89,7 @@ namespace CommonControls.ThumbnailViewer
 			
 			int y = displayMargin.Top;
 			int x = displayMargin.Left;
-			int row1 = 0;
+			int currentRow = 0;
 			int column = 0;
 
 			if(thumbnailView is ThumbnailView && (thumbnailView as ThumbnailView).IsVerticalEquiDistant )
@@ -102,7 +102,7 @@ namespace CommonControls.ThumbnailViewer
 						{
 							y =displayMargin.Top;
 							x = displayMargin.Left;
-							row1++;
+							currentRow++;
 							column = 0;
 						}
 
@@ -111,9 +111,9 @@ namespace CommonControls.ThumbnailViewer
 
 						ArrangeThumbnailComponents(thumbnailView, item, itemPresentationArea, itemPresentationInfos[item]);
 
-						// In this mode row1 counts up on every item and column stays at 0, so
+						// In this mode currentRow counts up on every item and column stays at 0, so
 						// items fill the matrix down its first column.
-						thumbnailViewPresentationInfo.ThumbnailItemMatrix[row1++][column] = item;
+						thumbnailViewPresentationInfo.ThumbnailItemMatrix[currentRow++][column] = item;
 						// Height comes from the arranged rectangle, which can be shorter than the
 						// nominal area when the thumbnail image is wider than it is tall.
 						y += itemPresentationInfos[item].ThumbnailItemRectangle.Height + distance.Height;
@@ -133,7 +133,7 @@ namespace CommonControls.ThumbnailViewer
         				{
         					y += thumbnailItemAreaWidth.Height + distance.Height;
         					x = displayMargin.Left;
-							row1++;
+							currentRow++;
 							column = 0;
         				}
 
@@ -142,7 +142,7 @@ namespace CommonControls.ThumbnailViewer
 
 						ArrangeThumbnailComponents(thumbnailView, itemPresentationArea, thumbnailView.ThumbnailSize, fontHeight, itemPresentationInfos[item]);
 
-						thumbnailViewPresentationInfo.ThumbnailItemMatrix[row1][column++] = item;
+						thumbnailViewPresentationInfo.ThumbnailItemMatrix[currentRow][column++] = item;
 						x += thumbnailItemAreaWidth.Width + distance.Width;
 					}
     			}
