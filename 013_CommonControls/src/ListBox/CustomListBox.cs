@@ -636,8 +636,7 @@ namespace CommonControls.ListBox
                 {
                     for (int i = start; i <= end; i++)
                     {
-                        ListViewItem item1 = this.m_Items[i];
-                        this.m_SelectedItems.Add(item1);
+                        this.m_SelectedItems.Add(this.m_Items[i]);
                     }
                 }
                 else
@@ -645,8 +644,7 @@ namespace CommonControls.ListBox
                     // 상단으로 선택 확대
                     for (int i = start; i >= end; i--)
                     {
-                        ListViewItem item1 = this.m_Items[i];
-                        this.m_SelectedItems.Add(item1);
+                        this.m_SelectedItems.Add(this.m_Items[i]);
                     }
                 }
 

@@ -1287,7 +1287,7 @@ namespace CommonControls.ListView
                     Handle, 
                     Win32.LVM_SCROLL, 
                     new IntPtr(dx), 
-                    new IntPtr((int)(0)));
+                    new IntPtr(0));
             }
         }
 
@@ -1348,7 +1348,7 @@ namespace CommonControls.ListView
             {
                 parent = m;
 
-                IntPtr hWnd = Win32.SendMessage((IntPtr)parent.Handle, Win32.LVM_GETHEADER, IntPtr.Zero, IntPtr.Zero);
+                IntPtr hWnd = Win32.SendMessage(parent.Handle, Win32.LVM_GETHEADER, IntPtr.Zero, IntPtr.Zero);
                 AssignHandle(hWnd);
             }
 

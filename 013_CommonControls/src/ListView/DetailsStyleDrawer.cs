@@ -111,8 +111,7 @@ namespace CommonControls.ListView
                 // high it is 5.
                 int vCenterStart = (int)((rectangle.Height - textSize.Height) / 2);
                 
-                Rectangle layoutRect1 = rectangle;
-                g.FillRectangle(new SolidBrush(listView.BackColor), layoutRect1);
+                g.FillRectangle(new SolidBrush(listView.BackColor), rectangle);
                
                 if (item.Selected)
                 {
