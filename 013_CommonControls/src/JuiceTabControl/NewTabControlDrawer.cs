@@ -14,8 +14,7 @@ namespace CommonControls.JuiceTabControl
         private const float m_RoundCornerEllipseWidth = 20f;
         private const int m_TabCoverHeight = 5;
         /// <summary>
-        /// Unselected tabs start this many pixels right of the selected one; the value is repeated
-        /// as a literal 20 in the methods.
+        /// Unselected tabs start this many pixels right of the selected one.
         /// </summary>
         private const int m_UnselectedTabIndent = 20;
         private static Color[][] m_BlueColors;
@@ -194,8 +193,8 @@ namespace CommonControls.JuiceTabControl
                     Rectangle rectangle = info.TabRegions[pages];
                     if (pages == tabControlPanel.SelectedTab)
                     {
-                        rectangle.X += 20;
-                        rectangle.Width -= 20;
+                        rectangle.X += m_UnselectedTabIndent;
+                        rectangle.Width -= m_UnselectedTabIndent;
                     }
                     graphics.DrawString(pages.Text, tabControlPanel.Font, brush, rectangle, format);
                 }
@@ -217,8 +216,8 @@ namespace CommonControls.JuiceTabControl
                     Rectangle rectangle = info.TabRegions[pages];
                     if (pages != tabControlPanel.SelectedTab)
                     {
-                        rectangle.X -= 20;
-                        rectangle.Width += 20;
+                        rectangle.X -= m_UnselectedTabIndent;
+                        rectangle.Width += m_UnselectedTabIndent;
                     }
                     Rectangle destRect = new Rectangle((rectangle.Left + ((rectangle.Width - size.Width) / 2)) + 8, rectangle.Top + ((rectangle.Height - size.Height) / 2), size.Width, size.Height);
                     graphics.DrawImage(pages.Image, destRect);
@@ -385,11 +384,11 @@ namespace CommonControls.JuiceTabControl
                 Rectangle rectangle = new Rectangle(left, top, tabSize.Width, tabSize.Height);
                 if (i != tabControlPanel.SelectedIndex)
                 {
-                    rectangle.X += 20;
-                    rectangle.Width -= 20;
+                    rectangle.X += m_UnselectedTabIndent;
+                    rectangle.Width -= m_UnselectedTabIndent;
                 }
                 info.TabRegions[tabPages[i]] = rectangle;
-                top += tabSize.Height - 5;
+                top += tabSize.Height - m_TabCoverHeight;
             }
         }
 
@@ -463,10 +462,10 @@ namespace CommonControls.JuiceTabControl
         {
             GraphicsPath path = new GraphicsPath();
             openPoints = new PointF[2];
-            float ellipseWidth = 20f + (layerIndex * 2f);
-            float ellipseHeight = 20f + (layerIndex * 2f);
-            float outsetEllipseWidth = 20f - (layerIndex * 2f);
-            float outsetEllipseHeight = 20f - (layerIndex * 2f);
+            float ellipseWidth = m_RoundCornerEllipseWidth + (layerIndex * 2f);
+            float ellipseHeight = m_RoundCornerEllipseHeight + (layerIndex * 2f);
+            float outsetEllipseWidth = m_RoundCornerEllipseWidth - (layerIndex * 2f);
+            float outsetEllipseHeight = m_RoundCornerEllipseHeight - (layerIndex * 2f);
             switch (rightTopCornerStyle)
             {
                 case CornerStyle.Inset:
@@ -522,10 +521,10 @@ namespace CommonControls.JuiceTabControl
         {
             openPoints = new PointF[2];
             GraphicsPath path = new GraphicsPath();
-            float ellipseWidth = 20f + (layerIndex * 2f);
-            float ellipseHeight = 20f + (layerIndex * 2f);
-            float outsetEllipseWidth = 20f - (layerIndex * 2f);
-            float outsetEllipseHeight = 20f - (layerIndex * 2f);
+            float ellipseWidth = m_RoundCornerEllipseWidth + (layerIndex * 2f);
+            float ellipseHeight = m_RoundCornerEllipseHeight + (layerIndex * 2f);
+            float outsetEllipseWidth = m_RoundCornerEllipseWidth - (layerIndex * 2f);
+            float outsetEllipseHeight = m_RoundCornerEllipseHeight - (layerIndex * 2f);
             switch (leftTopCornerStyle)
             {
                 case CornerStyle.Inset:
@@ -615,10 +614,10 @@ namespace CommonControls.JuiceTabControl
         {
             GraphicsPath path = new GraphicsPath();
             openPoints = new PointF[2];
-            float ellipseWidth = 20f + (layerIndex * 2f);
-            float ellipseHeight = 20f + (layerIndex * 2f);
-            float outsetEllipseWidth = 20f - (layerIndex * 2f);
-            float outsetEllipseHeight = 20f - (layerIndex * 2f);
+            float ellipseWidth = m_RoundCornerEllipseWidth + (layerIndex * 2f);
+            float ellipseHeight = m_RoundCornerEllipseHeight + (layerIndex * 2f);
+            float outsetEllipseWidth = m_RoundCornerEllipseWidth - (layerIndex * 2f);
+            float outsetEllipseHeight = m_RoundCornerEllipseHeight - (layerIndex * 2f);
             switch (rightTopCornerStyle)
             {
                 case CornerStyle.Inset:

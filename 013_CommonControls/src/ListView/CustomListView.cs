@@ -403,12 +403,12 @@ namespace CommonControls.ListView
         {
             switch (m.Msg)
             {
-                case 15:
+                case Win32.WM_PAINT:
                     {
                         base.WndProc(ref m);
                         break;
                     }
-                case 20:
+                case Win32.WM_ERASEBKGND:
                     {
                         break;
                     }
@@ -442,12 +442,12 @@ namespace CommonControls.ListView
                         base.WndProc(ref m);
                         break;
                     }
-                case 0x201:
+                case Win32.WM_LBUTTONDOWN:
                     {
                         base.WndProc(ref m);
                         break;
                     }
-                case 0x202:
+                case Win32.WM_LBUTTONUP:
                     {
                         base.WndProc(ref m);
                         break;

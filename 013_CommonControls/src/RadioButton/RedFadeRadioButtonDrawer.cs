@@ -71,7 +71,7 @@ namespace CommonControls.RadioButton
                         preferredSize.Width = Math.Max(size.Width, contentSize.Width);
                         // With top-centre or bottom-centre alignment the marker sits above or
                         // below the content, so the heights add.
-                        preferredSize.Height = ((size.Height + contentSize.Height) + 5);
+                        preferredSize.Height = ((size.Height + contentSize.Height) + BitmapContentDistance);
                         break;
                     }
                 case ContentAlignment.TopLeft:
@@ -83,7 +83,7 @@ namespace CommonControls.RadioButton
                     {
                         // With middle-left or middle-right alignment the marker sits beside the
                         // content, so the widths add.
-                        preferredSize.Width = ((size.Width + contentSize.Width) + 5);
+                        preferredSize.Width = ((size.Width + contentSize.Width) + BitmapContentDistance);
                         preferredSize.Height = Math.Max(size.Height, contentSize.Height);
                         break;
                     }
@@ -118,7 +118,7 @@ namespace CommonControls.RadioButton
                     presentationInfo.StateBitmapRectangle.Y = InnerMargin.Top;
                     // For example, with a 16-wide marker at X=30 on a 120-wide control, content
                     // starts at 30+16+5=51 and is 120-0-51=69 wide.
-                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + 5;
+                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + BitmapContentDistance;
                     contentArea.Y = InnerMargin.Top;
                     contentArea.Width = ((radioButton.Width - InnerMargin.Right) - contentArea.X);
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
@@ -130,7 +130,7 @@ namespace CommonControls.RadioButton
                     presentationInfo.StateBitmapRectangle.X = InnerMargin.Left + ((radioButton.Width - InnerMargin.Horizontal - stateBitmap.Width) / 2);
                     presentationInfo.StateBitmapRectangle.Y = InnerMargin.Top;
                     contentArea.X = InnerMargin.Left;
-                    contentArea.Y = presentationInfo.StateBitmapRectangle.Bottom + 5;
+                    contentArea.Y = presentationInfo.StateBitmapRectangle.Bottom + BitmapContentDistance;
                     contentArea.Width = radioButton.Width - InnerMargin.Horizontal;
                     // Content takes the height below the marker and its 5-pixel gap.
                     contentArea.Height = (radioButton.Height - InnerMargin.Bottom) - contentArea.Y;
@@ -143,14 +143,14 @@ namespace CommonControls.RadioButton
                     contentArea.Y = InnerMargin.Top;
                     // Content ends 5 pixels left of the marker. On a control narrower than the
                     // margins plus the marker, this width goes negative.
-                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - 5) - contentArea.X;
+                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - BitmapContentDistance) - contentArea.X;
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
                     break;
 
                 case ContentAlignment.MiddleLeft:
                     presentationInfo.StateBitmapRectangle.X = InnerMargin.Left;
                     presentationInfo.StateBitmapRectangle.Y = InnerMargin.Top + ((radioButton.Height - InnerMargin.Vertical - stateBitmap.Height) / 2);
-                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + 5;
+                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + BitmapContentDistance;
                     contentArea.Y = InnerMargin.Top;
                     contentArea.Width = ((radioButton.Width - InnerMargin.Right) - contentArea.X);
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
@@ -170,14 +170,14 @@ namespace CommonControls.RadioButton
                     presentationInfo.StateBitmapRectangle.Y = InnerMargin.Top + ((radioButton.Height - InnerMargin.Vertical - stateBitmap.Height) / 2);
                     contentArea.X = InnerMargin.Left;
                     contentArea.Y = InnerMargin.Top;
-                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - 5) - contentArea.X;
+                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - BitmapContentDistance) - contentArea.X;
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
                     break;
 
                 case ContentAlignment.BottomLeft:
                     presentationInfo.StateBitmapRectangle.X = InnerMargin.Left;
                     presentationInfo.StateBitmapRectangle.Y = (radioButton.Height - InnerMargin.Bottom) - stateBitmap.Height;
-                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + 5;
+                    contentArea.X = presentationInfo.StateBitmapRectangle.Right + BitmapContentDistance;
                     contentArea.Y = InnerMargin.Top;
                     contentArea.Width = ((radioButton.Width - InnerMargin.Right) - contentArea.X);
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
@@ -190,7 +190,7 @@ namespace CommonControls.RadioButton
                     contentArea.Y = InnerMargin.Top;
                     contentArea.Width = radioButton.Width - InnerMargin.Horizontal;
                     // Content takes the height above the marker and its 5-pixel gap.
-                    contentArea.Height = (presentationInfo.StateBitmapRectangle.Top - 5) - contentArea.Y;
+                    contentArea.Height = (presentationInfo.StateBitmapRectangle.Top - BitmapContentDistance) - contentArea.Y;
                     break;
 
                 case ContentAlignment.BottomRight:
@@ -198,7 +198,7 @@ namespace CommonControls.RadioButton
                     presentationInfo.StateBitmapRectangle.Y = (radioButton.Height - InnerMargin.Bottom) - stateBitmap.Height;
                     contentArea.X = InnerMargin.Left;
                     contentArea.Y = InnerMargin.Top;
-                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - 5) - contentArea.X;
+                    contentArea.Width = (presentationInfo.StateBitmapRectangle.Left - BitmapContentDistance) - contentArea.X;
                     contentArea.Height = radioButton.Height - InnerMargin.Vertical;
                     break;
 
