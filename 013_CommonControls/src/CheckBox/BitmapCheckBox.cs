@@ -179,7 +179,7 @@ namespace CommonControls.CheckBox
         {
             m_State = ButtonState.Normal;
 
-            // bug 12492 A hand-mouse cursor shows on the thumbnail viewer after the cursor leaved the checkbox.
+            // A hand-mouse cursor shows on the thumbnail viewer after the cursor leaved the checkbox.
             this.Cursor = Cursors.Arrow;
 
             HideTooltip();

@@ -30,7 +30,6 @@ namespace CommonControls.List
 
     private TreeList m_Owner;
     private TreeNode m_Parent;
-    // fix bug 67527
     private readonly List<TreeNode> m_InnerList = new List<TreeNode>();
     private readonly object m_SyncRoot = new object();
 
@@ -66,7 +65,6 @@ namespace CommonControls.List
     /// </summary>
     public IEnumerator<TreeNode> GetEnumerator()
     {
-      //fix bug 67527
       return m_InnerList.GetEnumerator();
     }
 

@@ -333,19 +333,17 @@ namespace CommonControls.ThumbnailViewer
 
     protected override void Dispose(bool disposing)
     {
-      // bug 73850
       var tempVisibleItem = m_VisibleItem;
 
       // This runs before base.Dispose, so a second Dispose call, which finds m_VisibleItem already
       // null, returns without calling the base again.
-      if (m_VisibleItem == null) // bug 64218: m_VisibleItem should not be null
+      if (m_VisibleItem == null) // m_VisibleItem should not be null
       {
         return;
       }
 
       m_VisibleItem.ThumbnailChanged -= new EventHandler(m_VisibleItem_ThumbnailChanged);
 
-      // bug 73850
       if (tempVisibleItem != null)
       {
         // The visible item is shared with clones, so it is disposed only when the last of them
