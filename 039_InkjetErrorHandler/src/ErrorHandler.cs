@@ -29,7 +29,7 @@ namespace Inkjet.ErrorHandler
       // value 5.
       String fullErrMsg = String.Format("Error [{0} {1}] {2}",
         (uint)errorCode, errorCode, errorMessage);
-      LoggerManager.Write(fullErrMsg, Priority.High, (LogCategory)(-2), sender);
+      LoggerManager.Write(fullErrMsg, Priority.High, LogCategory.Error, sender);
 
       // Dump failures are only logged, so the message form still appears.
       try
