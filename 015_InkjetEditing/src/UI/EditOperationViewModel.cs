@@ -546,29 +546,29 @@ namespace Inkjet.Editing.UI
                             // Every face gets the default level for automatic retouch. The array
                             // length follows CustomFacialRetouchLevel, so with no faces the array
                             // is empty.
-                            var level1 = new int[EditData.CustomFacialRetouchLevel.Length];
-                            for (int i = 0; i < level1.Length; i++)
+                            var defaultLevels = new int[EditData.CustomFacialRetouchLevel.Length];
+                            for (int i = 0; i < defaultLevels.Length; i++)
                             {
-                                level1[i] = (int)(FacialRetouchLevel.kDefaultLevel);
+                                defaultLevels[i] = (int)(FacialRetouchLevel.kDefaultLevel);
                             }
 
                             filter = new FacialRetouchFilter(
                                 this.EditData.AutoFacialRetouch,
-                                level1);
+                                defaultLevels);
                             break;
 
                         case "SelectedRetouchLevel":
                             // Choosing a level by hand ends automatic retouch before the filter is
                             // built, so the filter always receives false here.
                             this.EditData.AutoFacialRetouch = false;
-                            var level2 = new int[EditData.CustomFacialRetouchLevel.Length];
-                            for (int i = 0; i < level2.Length; i++)
+                            var customLevels = new int[EditData.CustomFacialRetouchLevel.Length];
+                            for (int i = 0; i < customLevels.Length; i++)
                             {
-                                level2[i] = (int)(EditData.CustomFacialRetouchLevel[i]);
+                                customLevels[i] = (int)(EditData.CustomFacialRetouchLevel[i]);
                             }
                             filter = new FacialRetouchFilter(
                                 this.EditData.AutoFacialRetouch,
-                                level2);
+                                customLevels);
                             break;
 
                         case "RedEye":

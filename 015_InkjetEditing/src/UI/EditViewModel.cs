@@ -477,12 +477,12 @@ namespace Inkjet.Editing.UI
         /// </summary>
         public void OnImageChanged()
         {
-            string ss=null;
+            string imagePath=null;
             if (Image != null)
             {
-                ss = Image.Path;
+                imagePath = Image.Path;
             }
-            LoggerManager.Default.WriteLog("OnImageChanged to "+ss,LogSeverity.Information,LogCategory.Application,this);
+            LoggerManager.Default.WriteLog("OnImageChanged to "+imagePath,LogSeverity.Information,LogCategory.Application,this);
             // Update EditViewModel.IsEnabled
             IsEnabled = Image != null;
 

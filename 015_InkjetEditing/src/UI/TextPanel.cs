@@ -262,7 +262,7 @@ namespace Inkjet.Editing.UI
             m_Timer = new Timer();
             // The caret blinks at the system caret-blink rate, so it matches other text fields.
             m_Timer.Interval = (int)Win32.GetCaretBlinkTime();
-            m_Timer.Tick += new EventHandler(myTimer1_Tick);
+            m_Timer.Tick += new EventHandler(Timer_Tick);
             this.EnabledChanged += new EventHandler(TextPanel_EnabledChanged);
             // Double buffering avoids flicker, since the caret timer repaints the whole panel on
             // every tick.
@@ -774,7 +774,7 @@ namespace Inkjet.Editing.UI
             }
         }
 
-        private void myTimer1_Tick(object sender, EventArgs e)
+        private void Timer_Tick(object sender, EventArgs e)
         {
 
             if (CurrentTextBoxContainer != null)

@@ -38,10 +38,10 @@ namespace Inkjet.Editing.Filters.RedEye
             // untouched and PairsFound keeps its previous value.
             if (NeedToApply)
             {
-                long num = 0L;
+                long pairsFound = 0L;
                 // A nonzero return is an error code; it is only traced, so PairsFound is still set
-                // from num below.
-                int error = IPLApiClass.AREA(ref image, ref num);
+                // from pairsFound below.
+                int error = IPLApiClass.AREA(ref image, ref pairsFound);
                 if (error != 0)
                 {
                     Trace.WriteLine(string.Format(
@@ -50,7 +50,7 @@ namespace Inkjet.Editing.Filters.RedEye
                         IPLApiClass.GetIPLErrorMessage(error)));
                 }
                 // Narrowing the long count to int; values above int.MaxValue are not guarded here.
-                this.PairsFound = (int)num;
+                this.PairsFound = (int)pairsFound;
             }
             return false;
         }

@@ -25,14 +25,14 @@ namespace Inkjet.Editing.Filters.Rotation
 
                 // Reduces any angle to a quarter-turn count; the C# remainder keeps the sign, so
                 // -90 gives -1 and becomes 3 below.
-                int num = ( Angle % 360 ) / 90;
+                int quarterTurns = ( Angle % 360 ) / 90;
                 // Negative counts are shifted into 0..3. Angles that are not multiples of 90
                 // truncate, so 135 becomes one quarter turn.
-                if ( num < 0 )
-                    num += 4;
+                if ( quarterTurns < 0 )
+                    quarterTurns += 4;
                 // A count of 0 (for example 360) falls through with no rotation. RotateFlip
                 // changes the bitmap in place.
-                switch ( num )
+                switch ( quarterTurns )
                 {
                     case 1:
                         image.RotateFlip( RotateFlipType.Rotate90FlipNone );
