@@ -233,9 +233,9 @@ namespace Inkjet.NavigatorBar.Winform
 			// to button 0.
 			for (int i = 0; i < m_Commands.Count; i++)
 			{
-				var m_Button = m_ButtonPool[m_Commands.Count - i - 1];
-				var m_Command = m_Commands[i];
-				BindCommand(m_Button, m_Command);
+				var navigateButton = m_ButtonPool[m_Commands.Count - i - 1];
+				var command = m_Commands[i];
+				BindCommand(navigateButton, command);
 			}
 
 			// Pool index 0 always holds the last command and is the right-most button, so it gets
