@@ -825,10 +825,10 @@ namespace Inkjet.VideoPrinting
             }
 
             this.RaisePropertyChanged("VideoPosition");
-            var helper1 = FrameRender;
-            if (helper1 != null)
+            var handler = FrameRender;
+            if (handler != null)
             {
-                helper1(this, e);
+                handler(this, e);
             }
         }
 

@@ -628,15 +628,15 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 			m_playbackContext.FrameRate = m_FrameInvoke.GetFrameRate();
 			checkInvokeStatus();
 
-			double to;
+			double totalSeconds;
 			// Duration is split into hours, minutes, seconds and milliseconds with rounding. For
 			// example, 4500 frames at 30 fps is 150 s, giving 0 h, 2 min, 30 s, 0 ms.
-			to = m_playbackContext.frameTotalCount / m_playbackContext.FrameRate;
-			int th = (int)((to + 0.5) / 3600);
-			int tm = (int)((to - th * 3600 + 0.5) / 60);
-			int ts = (int)(to - th * 3600 - tm * 60 + 0.5);
-			int tms = (int)((to - th * 3600 - tm * 60 - ts) * 1000);
-			m_playbackContext.frameTotalTimeSpan = new TimeSpan(0, th, tm, ts, tms);
+			totalSeconds = m_playbackContext.frameTotalCount / m_playbackContext.FrameRate;
+			int hours = (int)((totalSeconds + 0.5) / 3600);
+			int minutes = (int)((totalSeconds - hours * 3600 + 0.5) / 60);
+			int seconds = (int)(totalSeconds - hours * 3600 - minutes * 60 + 0.5);
+			int milliseconds = (int)((totalSeconds - hours * 3600 - minutes * 60 - seconds) * 1000);
+			m_playbackContext.frameTotalTimeSpan = new TimeSpan(0, hours, minutes, seconds, milliseconds);
 
 			m_playbackContext.VideoFullPath = videoFileName;
 
@@ -740,9 +740,9 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 						// is still shown.
 						int skip = (int)m_playbackContext.speed / -64;
 						targetFrameNumber = (int)m_playbackContext.DecodeFrameIndex;
-						int dfi2 = (int)m_playbackContext.DecodeFrameIndex - skip;
-						m_playbackContext.DecodeFrameIndex = (uint)dfi2;
-						if (targetFrameNumber > 0 && dfi2 < 0)
+						int newDecodeIndex = (int)m_playbackContext.DecodeFrameIndex - skip;
+						m_playbackContext.DecodeFrameIndex = (uint)newDecodeIndex;
+						if (targetFrameNumber > 0 && newDecodeIndex < 0)
 							m_playbackContext.DecodeFrameIndex = 0;
 					}
 					else
@@ -881,12 +881,12 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
 		VideoPlaybackFrame ConvertBitmapToFrame(uint framecount, Bitmap newFrameBitmap)
 		{
-			double dd = framecount / m_playbackContext.FrameRate;
-			int d = (int)((dd + 0.5) / 3600);
-			int dm = (int)((dd - d * 3600 + 0.5) / 60);
-			int ds = (int)(dd - d * 3600 - dm * 60 + 0.5);
-			int dms = (int)((dd - d * 3600 - dm * 60 - ds) * 1000);
-			VideoPlaybackFrame videoPlaybackFrame = new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), (uint)framecount, new TimeSpan(0, d, dm, ds, dms), 0, 0);
+			double totalSeconds = framecount / m_playbackContext.FrameRate;
+			int hours = (int)((totalSeconds + 0.5) / 3600);
+			int minutes = (int)((totalSeconds - hours * 3600 + 0.5) / 60);
+			int seconds = (int)(totalSeconds - hours * 3600 - minutes * 60 + 0.5);
+			int milliseconds = (int)((totalSeconds - hours * 3600 - minutes * 60 - seconds) * 1000);
+			VideoPlaybackFrame videoPlaybackFrame = new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), (uint)framecount, new TimeSpan(0, hours, minutes, seconds, milliseconds), 0, 0);
 			return videoPlaybackFrame;
 		}
 
@@ -1049,7 +1049,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 			StringBuilder errorMsgbuilder = new StringBuilder(5);//GetFrame returns errorMsg which size is 5
 
 			int frameNumber = startFrameIndex;
-			int frameCount_tmp = frameCount;
+			int framesLeft = frameCount;
 			try
 			{
 				m_decodeWaitHandle.Reset();
@@ -1062,7 +1062,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
 				ScheduleRefresher(-1);
 
-				while (frameCount_tmp > 0)
+				while (framesLeft > 0)
 				{
 					if (frameNumber >= m_playbackContext.frameTotalCount || frameNumber < 0)
 					{
@@ -1098,10 +1098,10 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 					m_prevGrabFrameTime = videoPlaybackFrame.FrameTime;
 					m_prevGrabFrameIndex = videoPlaybackFrame.FrameCount;
 
-					frameCount_tmp--;
+					framesLeft--;
 					frameNumber++;
 				}
-				frameCount = frameCount - frameCount_tmp;
+				frameCount = frameCount - framesLeft;
 			}
 			catch (Exception)
 			{
