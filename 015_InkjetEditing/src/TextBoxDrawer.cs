@@ -49,7 +49,7 @@ namespace Inkjet.Editing
                 
                 // The scale is applied after rotation, so it acts in the rotated frame
                 // coordinates.
-                graphics.ScaleTransform((float)zoomRatio, (float)zoomRatio);
+                graphics.ScaleTransform(zoomRatio, zoomRatio);
 
                 // The clip uses the rescaled rectangle, so text past the frame edges is not drawn.
                 graphics.SetClip(textBox.TextBounds.Rectangle);
