@@ -886,7 +886,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 			int minutes = (int)((totalSeconds - hours * 3600 + 0.5) / 60);
 			int seconds = (int)(totalSeconds - hours * 3600 - minutes * 60 + 0.5);
 			int milliseconds = (int)((totalSeconds - hours * 3600 - minutes * 60 - seconds) * 1000);
-			VideoPlaybackFrame videoPlaybackFrame = new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), (uint)framecount, new TimeSpan(0, hours, minutes, seconds, milliseconds), 0, 0);
+			VideoPlaybackFrame videoPlaybackFrame = new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), framecount, new TimeSpan(0, hours, minutes, seconds, milliseconds), 0, 0);
 			return videoPlaybackFrame;
 		}
 

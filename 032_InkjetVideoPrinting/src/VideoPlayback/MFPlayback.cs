@@ -707,7 +707,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
             MFInvoke.GetCurrentPosition(out pos);
             // Works out the frame index from the position. 20,000,000 ticks at 25 fps is 50.0,
             // rounded to frame 50.
-            double count = (double)pos * 1.0 * (double)m_FrameRate / 10000000;
+            double count = (double)pos * 1.0 * m_FrameRate / 10000000;
             return (uint)Math.Round(count);
         }
 
@@ -788,7 +788,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
             if (ret == MFPlayback.S_OK)
             {
-                VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / 10000000 * 1000).ToString(), (uint)Math.Round((double)time * (double)m_FrameRate / 10000000), new TimeSpan(time), 0, 0);
+                VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / 10000000 * 1000).ToString(), (uint)Math.Round((double)time * m_FrameRate / 10000000), new TimeSpan(time), 0, 0);
                 fv = new FrameRenderEventArgs(vpf.FrameBitmap, vpf.FrameCount, vpf.FrameTime);
             }
 
