@@ -1252,8 +1252,7 @@ namespace Inkjet.Editing.UI
             // Calculate the actual zoom ratio of the image displayed
             zoomRatio = new SizeF(displayWidth/imageSize.Width, 
                 displayHeight/imageSize.Height);
-            Size displaySize = new Size(displayWidth, displayHeight);
-            return displaySize;
+            return new Size(displayWidth, displayHeight);
         }
 
         #endregion
