@@ -886,8 +886,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 			int minutes = (int)((totalSeconds - hours * 3600 + 0.5) / 60);
 			int seconds = (int)(totalSeconds - hours * 3600 - minutes * 60 + 0.5);
 			int milliseconds = (int)((totalSeconds - hours * 3600 - minutes * 60 - seconds) * 1000);
-			VideoPlaybackFrame videoPlaybackFrame = new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), framecount, new TimeSpan(0, hours, minutes, seconds, milliseconds), 0, 0);
-			return videoPlaybackFrame;
+			return new VideoPlaybackFrame(newFrameBitmap, framecount.ToString(), framecount, new TimeSpan(0, hours, minutes, seconds, milliseconds), 0, 0);
 		}
 
 		void VideoDisplay()
@@ -1066,8 +1065,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 				{
 					if (frameNumber >= m_playbackContext.frameTotalCount || frameNumber < 0)
 					{
-						Exception ex = new InvalidOperationException("Illegal frame number.");
-						throw ex;
+						throw new InvalidOperationException("Illegal frame number.");
 					}
 
 					Bitmap newFrameBitmap = new Bitmap((int)m_playbackContext.DataFrameWidth, (int)m_playbackContext.DataFrameHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);

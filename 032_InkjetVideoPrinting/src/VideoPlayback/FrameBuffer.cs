@@ -49,8 +49,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                 // Returns the oldest frame without removing it, or null when the buffer is empty.
                 if (m_buffer.Count > 0)
                 {
-                    VideoPlaybackFrame frame = m_buffer[0];
-                    return frame;
+                    return m_buffer[0];
                 }
                 return null;
             }
@@ -77,8 +76,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                 // following Get may still return null.
                 lock (m_obj)
                 {
-                    var count = m_buffer.Count;
-                    return count;
+                    return m_buffer.Count;
                 }
             }
         }
