@@ -103,7 +103,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                             // 25 fps that is 1/25 * 10,000,000 = 400,000 ticks, so a 10 s file
                             // reports 9.96 s. A frame rate of zero leaves the length untrimmed.
                             if (m_FrameRate > 0)
-                                duration -= (Int64)((1.0 / m_FrameRate) * 10000000);
+                                duration -= (Int64)((1.0 / m_FrameRate) * MFInvoke.ONE_SECOND);
                             m_FrameTotalTimeSpan = new TimeSpan(duration);
                             // With no PlayBackOpen subscriber the open details are kept in
                             // m_OpenArgs, so a later Open of the same tried file can raise them
@@ -604,7 +604,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                         try
                         {
                             UInt32 ret = MFInvoke.Initialize(value);
-                            m_bAvailable = (ret == 0);
+                            m_bAvailable = (ret == S_OK);
                         }
                         catch (Exception ex)
                         {
@@ -686,7 +686,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
             {
                 // Converts the frame index to 100ns ticks. Frame 50 at 25 fps is 2 s, or
                 // 20,000,000 ticks.
-                long time = (Int64)((double)framecount / m_FrameRate * 10000000);
+                long time = (Int64)((double)framecount / m_FrameRate * MFInvoke.ONE_SECOND);
                 frameBitmap = new Bitmap((int)m_FrameWidth, (int)m_FrameHeight);
                 System.Drawing.Imaging.BitmapData fbd = frameBitmap.LockBits(new Rectangle(0, 0, (int)m_FrameWidth, (int)m_FrameHeight), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                 try
@@ -707,7 +707,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
             MFInvoke.GetCurrentPosition(out pos);
             // Works out the frame index from the position. 20,000,000 ticks at 25 fps is 50.0,
             // rounded to frame 50.
-            double count = (double)pos * 1.0 * m_FrameRate / 10000000;
+            double count = (double)pos * 1.0 * m_FrameRate / MFInvoke.ONE_SECOND;
             return (uint)Math.Round(count);
         }
 
@@ -730,7 +730,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
         public void Grab(Int32 startFrameIndex, ref Int32 frameCount)
         {
             WaitState(PlayerState.Player_OpenPending, true);
-            Int64 time = (long)((double)startFrameIndex / m_FrameRate * 10000000);
+            Int64 time = (long)((double)startFrameIndex / m_FrameRate * MFInvoke.ONE_SECOND);
 
             //get current frame
             Bitmap frameBitmap = new Bitmap((int)m_FrameWidth, (int)m_FrameHeight);
@@ -746,7 +746,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
             // The frame time string is in milliseconds, and the frame index here is truncated, not
             // rounded.
-            VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / 10000000 * 1000).ToString(), (uint)((double)time * m_FrameRate / 10000000), new TimeSpan(time), 0, 0);
+            VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / MFInvoke.ONE_SECOND * 1000).ToString(), (uint)((double)time * m_FrameRate / MFInvoke.ONE_SECOND), new TimeSpan(time), 0, 0);
 
             if (FrameGrabRender != null)
                 FrameGrabRender(this, new FrameRenderEventArgs(vpf.FrameBitmap, vpf.FrameCount, vpf.FrameTime));
@@ -788,7 +788,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
 
             if (ret == MFPlayback.S_OK)
             {
-                VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / 10000000 * 1000).ToString(), (uint)Math.Round((double)time * m_FrameRate / 10000000), new TimeSpan(time), 0, 0);
+                VideoPlaybackFrame vpf = new VideoPlaybackFrame(frameBitmap, ((double)time / MFInvoke.ONE_SECOND * 1000).ToString(), (uint)Math.Round((double)time * m_FrameRate / MFInvoke.ONE_SECOND), new TimeSpan(time), 0, 0);
                 fv = new FrameRenderEventArgs(vpf.FrameBitmap, vpf.FrameCount, vpf.FrameTime);
             }
 
