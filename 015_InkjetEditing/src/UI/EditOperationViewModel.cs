@@ -987,20 +987,20 @@ namespace Inkjet.Editing.UI
         /// corners for the turn direction, and the original corners are restored afterwards. The
         /// caller's bounds therefore end up unchanged.
         /// </summary>
-        public void GetNewBoundsForTextBox(Bounds CropBoxBounds, Bounds TextBoxBounds, double m_RotateAngle)
+        public void GetNewBoundsForTextBox(Bounds CropBoxBounds, Bounds TextBoxBounds, double rotateAngle)
         {
             var cropLeftTop = CropBoxBounds.RenderLeftTop;
             var cropLeftBottom = CropBoxBounds.RenderLeftBottom;
 
             // When the angle is exactly 0, neither branch runs, so the existing rendered corners
             // are used.
-            if (m_RotateAngle > 0)
+            if (rotateAngle > 0)
             {
                 CropBoxBounds.RenderLeftTop = new PointF(0, CropBoxBounds.Height);
                 CropBoxBounds.RenderLeftBottom = new PointF(CropBoxBounds.Width, CropBoxBounds.Height);
              
             }
-            else if (m_RotateAngle < 0)
+            else if (rotateAngle < 0)
             {
                 CropBoxBounds.RenderLeftTop = new PointF(CropBoxBounds.Width, 0);
                 CropBoxBounds.RenderLeftBottom = new PointF(0, 0);
