@@ -297,10 +297,10 @@ namespace Inkjet.NavigatorBar.Winform
 		/// Returns the largest Resolution among the tray's images of that type. Other elements and
 		/// nulls are skipped, and an empty tray gives 0.
 		/// </summary>
-		private int GetHighestResolution(IMediaElementTray m_MediaElementTray)
+		private int GetHighestResolution(IMediaElementTray tray)
 		{
 			List<NorderixImage> imageList = new List<NorderixImage>();
-			foreach (MediaElement element in m_MediaElementTray.MediaElements)
+			foreach (MediaElement element in tray.MediaElements)
 			{
 				if (element != null && element is NorderixImage)
 				{
