@@ -237,9 +237,9 @@ namespace Inkjet.FullScreen
                 mi();
         }
 
-        public void GetFullScreenViewModel(Models.FullScreenViewModel _FullScreenViewModel)
+        public void GetFullScreenViewModel(Models.FullScreenViewModel fullScreenViewModel)
         {
-            m_FullScreenViewModel = _FullScreenViewModel;
+            m_FullScreenViewModel = fullScreenViewModel;
             m_MediaElements = m_FullScreenViewModel.MediaElements;
             m_PreviewIndex = m_FullScreenViewModel.CurrentPreviewElementIndex;
 
