@@ -24,9 +24,9 @@ namespace Inkjet.FullScreen
 			m_FullScreenViewModel.MediaElements.AddRange(elements);
 			m_FullScreenViewModel.CurrentPreviewElementIndex = currentIndex;
             m_FullScreenView = new FullScreenView(enableAddToPictureTray);
-			m_FullScreenView.GetFullScreenViewModel(m_FullScreenViewModel);
+			m_FullScreenView.SetFullScreenViewModel(m_FullScreenViewModel);
 
-			LoggerManager.Write("m_FullScreenView.GetFullScreenViewModel(m_FullScreenViewModel);", LogPriority.Low, LogCategory.Information, this);
+			LoggerManager.Write("m_FullScreenView.SetFullScreenViewModel(m_FullScreenViewModel);", LogPriority.Low, LogCategory.Information, this);
 
 			m_FullScreenView.ShowFullScreenPreview();
 
@@ -54,7 +54,7 @@ namespace Inkjet.FullScreen
             m_FullScreenViewModel.MediaElements.AddRange(tray.MediaElements);
 			m_FullScreenViewModel.CurrentPreviewElementIndex = currentIndex;
 			m_FullScreenView = new FullScreenView(simplePlaybackControl);
-			m_FullScreenView.GetFullScreenViewModel(m_FullScreenViewModel);
+			m_FullScreenView.SetFullScreenViewModel(m_FullScreenViewModel);
 			m_FullScreenView.ShowFullScreenForm();
 
             // Restore happens only if the preview returns normally; an exception while showing
@@ -84,7 +84,7 @@ namespace Inkjet.FullScreen
             m_FullScreenViewModel.MediaElements.AddRange(elements);
             m_FullScreenViewModel.CurrentPreviewElementIndex = currentIndex;
             m_FullScreenView = new FullScreenView(simplePlaybackControl);
-            m_FullScreenView.GetFullScreenViewModel(m_FullScreenViewModel);
+            m_FullScreenView.SetFullScreenViewModel(m_FullScreenViewModel);
             // Set before showing the form so the view opens in video mode.
             m_FullScreenView.IsVideoPreview = true;
             m_FullScreenView.ShowFullScreenForm();

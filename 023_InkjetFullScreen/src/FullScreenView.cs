@@ -237,7 +237,7 @@ namespace Inkjet.FullScreen
                 mi();
         }
 
-        public void GetFullScreenViewModel(Models.FullScreenViewModel fullScreenViewModel)
+        public void SetFullScreenViewModel(Models.FullScreenViewModel fullScreenViewModel)
         {
             m_FullScreenViewModel = fullScreenViewModel;
             m_MediaElements = m_FullScreenViewModel.MediaElements;
