@@ -223,8 +223,7 @@ namespace Inkjet.Core.Packages
             if (File.Exists(dependentAssemblyFilename))
             {
 
-                var dd = Assembly.LoadFile(dependentAssemblyFilename);
-                return dd;
+                return Assembly.LoadFile(dependentAssemblyFilename);
             }
             else
             {

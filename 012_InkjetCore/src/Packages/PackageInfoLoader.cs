@@ -132,8 +132,7 @@ namespace Inkjet.Core.Packages
             string dependentAssemblyFilename = Path.Combine(directory.FullName, shortAssemblyName.Name + ".dll");
             if (File.Exists(dependentAssemblyFilename))
             {
-                var dd = Assembly.ReflectionOnlyLoadFrom(dependentAssemblyFilename);
-                return dd;
+                return Assembly.ReflectionOnlyLoadFrom(dependentAssemblyFilename);
             }
             else
             {
