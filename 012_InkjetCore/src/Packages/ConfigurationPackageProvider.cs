@@ -65,8 +65,8 @@ namespace Inkjet.Core.Packages
                         // Takes the simple name, the part before the first comma of the full name,
                         // and compares it case-insensitively with the configured package name. A
                         // package already loaded is not registered again.
-                        var dd = asm.FullName.Substring(0, asm.FullName.IndexOf(","));
-                        if (String.Equals(dd, packageElement.Name, StringComparison.OrdinalIgnoreCase))
+                        var simpleName = asm.FullName.Substring(0, asm.FullName.IndexOf(","));
+                        if (String.Equals(simpleName, packageElement.Name, StringComparison.OrdinalIgnoreCase))
                         {
                             isAssemblyLoaded = true;
                             break;
