@@ -316,7 +316,7 @@ namespace Inkjet.Core.Media
                     PhysicalDimension = m_Bitmap.PhysicalDimension;
                     // The thumbnail is rebuilt within a 128x128 box on every non-null assignment.
                     // That path reads the Bitmap property, so BitmapRequesting fires too.
-                    Thumbnail = CreateThumbnail(new System.Drawing.Size((int)128, (int)128));
+                    Thumbnail = CreateThumbnail(new System.Drawing.Size(128, 128));
                 }
             }
         }
@@ -391,7 +391,7 @@ namespace Inkjet.Core.Media
                 try
                 {
                     Graphics thumbnailGraph = Graphics.FromImage(thumbnailBitmap);
-                    thumbnailGraph.DrawImage((System.Drawing.Image)fullSizeBitmap, 0, 0, (int)inWidth, (int)inHeight);
+                    thumbnailGraph.DrawImage(fullSizeBitmap, 0, 0, (int)inWidth, (int)inHeight);
                     thumbnailGraph.Dispose();
                 }
                 catch (System.OutOfMemoryException oe)

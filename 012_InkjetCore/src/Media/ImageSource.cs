@@ -105,7 +105,7 @@ namespace Inkjet.Core.Media
                 try
                 {
                     // The ".norderix" extension is matched case-insensitively.
-                    if (!element.Path.EndsWith(".norderix", true, (CultureInfo)null))
+                    if (!element.Path.EndsWith(".norderix", true, null))
                     {
                         // The source image is disposed after it is copied, so the returned bitmap
                         // does not depend on it.

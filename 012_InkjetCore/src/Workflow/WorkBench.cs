@@ -371,7 +371,7 @@ namespace Inkjet.Core.Workflow
                 {
                     int workflowIndex = this.m_WorkflowStack.Count - 1;
 
-                    this.CurrentWorkflow = (IWorkflow)this.m_WorkflowStack[workflowIndex];
+                    this.CurrentWorkflow = this.m_WorkflowStack[workflowIndex];
                     this.CurrentWorkflow.Activate();
                 }
                 else
