@@ -256,7 +256,7 @@ namespace Inkjet.Core.Media
                 w += offset;
                 // The right margin of 3 is divided by the zoom ratio so it stays the same on
                 // screen; for example, at zoom 2 the margin is 1.5 units of the layout rectangle.
-                if (layoutRectangle.Width - w - 3/zoomRatio < 0)
+                if (layoutRectangle.Width - w - m_EdgeMargin/zoomRatio < 0)
                 {
                     // The break goes after the previous character, and the overflowing character
                     // starts the new line, so the width restarts at its own advance.

@@ -292,7 +292,7 @@ namespace Inkjet.Core.Media.Imaging
             // required it to exist.
             m_FileHandle = CreateFile(FilePath, FileAccess.GenericRead | FileAccess.GenericWrite, FileShare.Read | FileShare.Write, IntPtr.Zero, CreationDisposition.OpenAlways, FileAttributes.Normal, IntPtr.Zero);
             // CreateFile reports failure with INVALID_HANDLE_VALUE (-1), not with a zero handle.
-            if (m_FileHandle == new IntPtr(-1))
+            if (m_FileHandle == new IntPtr(INVALID_HANDLE))
             {
                 Int32 code = Marshal.GetLastWin32Error();
                 String msg = String.Format("Open the specified file failed with the error {0}.", code);
