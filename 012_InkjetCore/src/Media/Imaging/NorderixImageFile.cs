@@ -648,17 +648,17 @@ namespace Inkjet.Core.Media.Imaging
                         prenextAddress -= offsetInPage;
                         region += offsetInPage;
 
-                        var intptrTemp = m_MemoryMap.MapViewPartOfFile(prenextAddress, region);
+                        var viewAddress = m_MemoryMap.MapViewPartOfFile(prenextAddress, region);
                         // This skips the padding added by the rounding, so the strip bitmap starts
                         // exactly at its first row.
-                        IntPtr intptrTemp2 = new IntPtr(intptrTemp.ToInt64() + offsetInPage);
+                        IntPtr stripAddress = new IntPtr(viewAddress.ToInt64() + offsetInPage);
 
                         var bitmapTemp = new Bitmap(
                             m_ImageInformation.Width,
                             scan0Height,
                             m_ImageInformation.Stride,
                             m_ImageInformation.PixelFormat,
-                            intptrTemp2);
+                            stripAddress);
                         // The strip carries no palette, so 8 bpp gets the same grey ramp as the full bitmap.
                         if (m_ImageInformation.PixelFormat == PixelFormat.Format8bppIndexed)
                         {
@@ -675,7 +675,7 @@ namespace Inkjet.Core.Media.Imaging
 
                         // Each view is released after it is drawn, so only one strip is mapped at
                         // a time.
-                        m_MemoryMap.UnmapView(intptrTemp);
+                        m_MemoryMap.UnmapView(viewAddress);
 
                         scan0Pos += scan0Height;
                         heightPos += heightTemp;
