@@ -343,7 +343,7 @@ namespace Inkjet.Core.Media.Imaging
 
             // This is rounded division: 3000/8 gives 375, and 1001/8 gives 125.
             int splitHeight = (int)((double)(image.Height) * 1.0 / splitCount + 0.5);
-            int splitHeight2 = (int)((double)(height) * 1.0 / splitCount + 0.5);
+            int targetSplitHeight = (int)((double)(height) * 1.0 / splitCount + 0.5);
 
             Bitmap resizedBitmap = new Bitmap(width, height, pixelFormat);
             Graphics graph = Graphics.FromImage(resizedBitmap);
@@ -386,9 +386,9 @@ namespace Inkjet.Core.Media.Imaging
                         bmp.UnlockBits(orgData);
                     }
 
-                    int dstSplitHeight = Math.Min(splitHeight2, image.Height - hightLine);
+                    int dstSplitHeight = Math.Min(targetSplitHeight, image.Height - hightLine);
 
-                    Rectangle dstRect = new Rectangle(0, index * splitHeight2, width, dstSplitHeight);
+                    Rectangle dstRect = new Rectangle(0, index * targetSplitHeight, width, dstSplitHeight);
                     graph.DrawImage(bmp, dstRect);
 
                     tHightLine += splitHi;
@@ -502,7 +502,7 @@ namespace Inkjet.Core.Media.Imaging
             PixelFormat pixelFormat = image.PixelFormat;
 
             int nSplitHeight = (int)((double)(image.Height) * 1.0 / nSplitCount + 0.5);
-            int nSplitHeight2 = (int)((double)(height) * 1.0 / nSplitCount + 0.5);
+            int nTargetSplitHeight = (int)((double)(height) * 1.0 / nSplitCount + 0.5);
 
             Bitmap newImage = new Bitmap(width, height, pixelFormat);
             Graphics graph = Graphics.FromImage(newImage);
@@ -550,13 +550,13 @@ namespace Inkjet.Core.Media.Imaging
                         throw;
                     }
 
-                    int nSplitHi2 = Math.Min(nSplitHeight2, image.Height - hightLine);
+                    int nTargetSplitHi = Math.Min(nTargetSplitHeight, image.Height - hightLine);
 
-                    Rectangle dstRect = new Rectangle(0, i * nSplitHeight2, width, nSplitHi2);
+                    Rectangle dstRect = new Rectangle(0, i * nTargetSplitHeight, width, nTargetSplitHi);
                     graph.DrawImage(temp_Image, dstRect);
 
                     tHightLine += nSplitHi;
-                    hightLine += nSplitHi2;
+                    hightLine += nTargetSplitHi;
                 }
             }
             catch (OutOfMemoryException)
