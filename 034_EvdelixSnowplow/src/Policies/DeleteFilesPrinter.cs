@@ -282,17 +282,17 @@ namespace Evdelix.Snowplow.Policies
 		/// <param name="targetFiles">If found pending operation arleady existed, remvoe it from pending job.</param>
 		private void RemovePendingOperation(List<string> targetFiles)
 		{
-			RegistryKey rKey1 = Registry.LocalMachine;
+			RegistryKey localMachine = Registry.LocalMachine;
 			string subKey = @"SYSTEM\CurrentControlSet\Control\Session Manager";
-			RegistryKey rKey2 = null;
+			RegistryKey sessionManagerKey = null;
 			try
 			{
-				rKey2 = rKey1.OpenSubKey(subKey, true);
-				if (rKey2 != null)
+				sessionManagerKey = localMachine.OpenSubKey(subKey, true);
+				if (sessionManagerKey != null)
 				{
 					// GetValue returns null when the value is absent. In that case strs.Length
 					// throws, and the catch below logs it and returns.
-					string[] strs = (string[])rKey2.GetValue("PendingFileRenameOperations");
+					string[] strs = (string[])sessionManagerKey.GetValue("PendingFileRenameOperations");
 					Logger.WriteInfo(this, string.Format("PendingFileRenameOperations : {0} Succeed!", strs));
 					for (int i = 0; i < strs.Length; i++)
 					{
@@ -302,10 +302,10 @@ namespace Evdelix.Snowplow.Policies
 							// Only the file name after the last backslash is compared, as a
 							// substring of each target path. An entry with no backslash is
 							// compared whole.
-							string str2 = str.Substring(str.LastIndexOf(@"\")+1);
+							string fileName = str.Substring(str.LastIndexOf(@"\")+1);
 							foreach (string targetFilePath in targetFiles)
 							{
-								if (targetFilePath.Contains(str2))
+								if (targetFilePath.Contains(fileName))
 								{
 									Logger.WriteInfo(this, string.Format("Found Pending : {0} Succeed!", str));
 									// A matching entry is blanked rather than removed, so the
@@ -319,7 +319,7 @@ namespace Evdelix.Snowplow.Policies
 					}
 					// The value is written back even when nothing matched. SetValue with a string
 					// array stores a REG_MULTI_SZ.
-					rKey2.SetValue("PendingFileRenameOperations", strs);
+					sessionManagerKey.SetValue("PendingFileRenameOperations", strs);
 				}
 				else
 				{
@@ -334,9 +334,9 @@ namespace Evdelix.Snowplow.Policies
 			}
 			finally
 			{
-				if (rKey2 != null)
+				if (sessionManagerKey != null)
 				{
-					rKey2.Close();
+					sessionManagerKey.Close();
 				}
 			}
 		}
