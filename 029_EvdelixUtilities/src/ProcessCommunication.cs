@@ -172,17 +172,17 @@ namespace Evdelix.Utilities
         {
             // First 8 Bytes Present the Stream Length;
             void* pMap = hSafeViewOfFile.DangerousGetHandle().ToPointer();
-            byte* p1 = (byte*)pMap;
-            long l = *((long*)p1); // vbLong
+            byte* pSrc = (byte*)pMap;
+            long l = *((long*)pSrc); // vbLong
 
             // Let Stream Pointer Point to MemoryStream
-            p1 = (byte*)pMap;
-            p1 += 8; // vbLong Size
+            pSrc = (byte*)pMap;
+            pSrc += 8; // vbLong Size
             byte[] byteArray = new byte[l];
 
             fixed (byte* pb = byteArray)
             {
-                Win32Native.CopyMemory((IntPtr)pb, (IntPtr)p1, (int)(l + 0));
+                Win32Native.CopyMemory((IntPtr)pb, (IntPtr)pSrc, (int)(l + 0));
             }
 
             BinaryWriter binWriter = new BinaryWriter(stream);
