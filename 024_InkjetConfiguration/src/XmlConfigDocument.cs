@@ -236,8 +236,8 @@ namespace Inkjet.Configuration
             if (ret != 0)
             {
                 sb.EnsureCapacity((int)ret);
-                uint ret2 = ExpandEnvironmentStrings(inputString, sb, sb.Capacity);
-                if (ret2 != 0)
+                uint expandedLength = ExpandEnvironmentStrings(inputString, sb, sb.Capacity);
+                if (expandedLength != 0)
                 {
                     result = sb.ToString();
                 }
