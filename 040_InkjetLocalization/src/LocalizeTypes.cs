@@ -167,9 +167,9 @@ namespace Inkjet.Localization
             }
             if (cultureInfo.Parent != CultureInfo.InvariantCulture)
             {
-                string resourceName1 = "Inkjet.Localization.Types_" + cultureInfo.Parent.Name + ".xml";
-                stream = userAssembly.GetManifestResourceStream(resourceName1);
-                logMsg = string.Format("Could not load {0}, trying to load {1}.", languageResourceName, resourceName1);
+                string parentResourceName = "Inkjet.Localization.Types_" + cultureInfo.Parent.Name + ".xml";
+                stream = userAssembly.GetManifestResourceStream(parentResourceName);
+                logMsg = string.Format("Could not load {0}, trying to load {1}.", languageResourceName, parentResourceName);
                 LoggerManager.Default.WriteLog(logMsg, LogLevel.Debug, LogCategory.Publish, typeof(LocalizeTypes));
                 if (stream != null)
                 {
