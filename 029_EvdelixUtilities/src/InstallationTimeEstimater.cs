@@ -737,7 +737,7 @@ namespace Evdelix.Utilities
                 long totalExecuteTime;
                 float exactUpdateStep;
                 float error;
-                float temp1;
+                float elapsedDeviation;
                 float ratio;
 
                 lock (_Estimateobject)
@@ -756,11 +756,11 @@ namespace Evdelix.Utilities
                         exactInstallTime = _baseTime * _lowPassFilterCoef[0] + totalExecuteTime;
 
                         ratio = CurrentFinishedPercentage / 100.0f;
-                        temp1 = exactInstallTime * CurrentFinishedPercentage / 100.0f - totalExecuteTime;
+                        elapsedDeviation = exactInstallTime * CurrentFinishedPercentage / 100.0f - totalExecuteTime;
                         // Correction scaled by (3 - r)/(1 + r), where r is the completed fraction;
                         // it shrinks from 3 at 0% to 1 at 100%, so early deviations are weighted
                         // more.
-                        exactInstallTime = exactInstallTime - temp1 * (3 - ratio) / (1 + ratio);
+                        exactInstallTime = exactInstallTime - elapsedDeviation * (3 - ratio) / (1 + ratio);
 
 
                         exactInstallTime = _oldExactInstallTime * 0.6f + exactInstallTime * 0.4f;
@@ -807,10 +807,10 @@ namespace Evdelix.Utilities
 
                         exactInstallTime = _baseTime * (1 - CurrentFinishedPercentage / 100.0f) + totalExecuteTime;
 
-                        temp1 = exactInstallTime * CurrentFinishedPercentage / 100.0f - totalExecuteTime;
+                        elapsedDeviation = exactInstallTime * CurrentFinishedPercentage / 100.0f - totalExecuteTime;
 
 
-                        exactInstallTime = exactInstallTime + temp1;
+                        exactInstallTime = exactInstallTime + elapsedDeviation;
 
 
                         exactInstallTime = _oldExactInstallTime * 0.6f + exactInstallTime * 0.4f;
