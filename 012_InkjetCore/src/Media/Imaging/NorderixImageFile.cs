@@ -520,7 +520,7 @@ namespace Inkjet.Core.Media.Imaging
                         return bitmap;
                     }
                 }
-                double zoomRatio2;
+                double previewZoomRatio;
                 // If either side of the request fits in 1024, the cached 1024 × 1024 preview is
                 // scaled again instead of reading the file. Both ratios multiply: a preview at 0.1
                 // shrunk by 0.5 gives 0.05 of the original.
@@ -530,9 +530,9 @@ namespace Inkjet.Core.Media.Imaging
                     {
                         this.LoadZoomedBitmap();
                     }
-                    Bitmap result2 = Image.CreateThumbnail(size, out zoomRatio2, this.ZoomedBitmap);
-                    zoomRatio = zoomRatio2 * this.ZoomedBitmapZoomRatio;
-                    return result2;
+                    Bitmap thumbnail = Image.CreateThumbnail(size, out previewZoomRatio, this.ZoomedBitmap);
+                    zoomRatio = previewZoomRatio * this.ZoomedBitmapZoomRatio;
+                    return thumbnail;
                 }
                 // Larger requests are rendered directly from the file in strips. The result is not
                 // cached.
