@@ -515,9 +515,7 @@ namespace Inkjet.Core.Media.Imaging
                     }
                     if (this.m_Bitmap != null)
                     {
-                        Bitmap bitmap;
-                        bitmap = Image.CreateThumbnail(size, out zoomRatio, this.m_Bitmap);
-                        return bitmap;
+                        return Image.CreateThumbnail(size, out zoomRatio, this.m_Bitmap);
                     }
                 }
                 double previewZoomRatio;
