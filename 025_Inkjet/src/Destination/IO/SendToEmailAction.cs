@@ -93,7 +93,6 @@ namespace Inkjet.Destination.IO
 		{
 			Dictionary<string, Image> dictionary = SaveImages(images);
 			string text = string.Empty;
-			Dictionary<string, Image> dictionary2;
 			ArrayList arrayList;
 			string text2;
 			if (OCRType == OCRType.None)
@@ -108,8 +107,7 @@ namespace Inkjet.Destination.IO
 			else if (CombineMultiplePages)
 			{
 				arrayList = new ArrayList();
-				dictionary2 = dictionary;
-				foreach (KeyValuePair<string, Image> items2 in dictionary2)
+				foreach (KeyValuePair<string, Image> items2 in dictionary)
 				{
 					arrayList.Add(items2.Key);
 					RegisterTempFile(items2.Key);
@@ -123,8 +121,7 @@ namespace Inkjet.Destination.IO
 			}
 			else
 			{
-				dictionary2 = dictionary;
-				foreach (KeyValuePair<string, Image> items3 in dictionary2)
+				foreach (KeyValuePair<string, Image> items3 in dictionary)
 				{
 					arrayList = new ArrayList();
 					arrayList.Add(items3.Key);
@@ -140,7 +137,6 @@ namespace Inkjet.Destination.IO
 			if (text.Length > 0)
 			{
 				int num = SendTo.SendEmail(text, images);
-				dictionary2 = dictionary;
 				// Result 0 marks every page sent, 1 leaves them unsent without error, and any
 				// other value throws.
 				switch (num)
@@ -148,7 +144,7 @@ namespace Inkjet.Destination.IO
 				default:
 					throw new ExceptionEmailMapiError(num);
 				case 0:
-					foreach (KeyValuePair<string, Image> items4 in dictionary2)
+					foreach (KeyValuePair<string, Image> items4 in dictionary)
 					{
 						items4.Value.Sent = true;
 					}
