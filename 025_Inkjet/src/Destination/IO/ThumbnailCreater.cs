@@ -43,8 +43,8 @@ namespace Inkjet.Destination.IO
 			}
 			try
 			{
-				StringBuilder stringBuilder = new StringBuilder(1024);
-				StringBuilder stringBuilder2 = new StringBuilder(1024);
+				StringBuilder sourceDateTimeOriginal = new StringBuilder(1024);
+				StringBuilder sourceDateTimeDigitized = new StringBuilder(1024);
 				// Dates from the source file are read only when it is a JPEG. The source handle is
 				// opened read-only and closed in the finally block even if a read throws.
 				if (!string.IsNullOrEmpty(originalPath) && (originalPath.ToLower().EndsWith("jpg") || originalPath.ToLower().EndsWith("jpeg")))
@@ -52,20 +52,20 @@ namespace Inkjet.Destination.IO
 					int handle = 0;
 					try
 					{
-						int num = ThumbnailCreater.OpenExifHandle(originalPath, true, out handle);
-						if (num != 0)
+						int sourceResult = ThumbnailCreater.OpenExifHandle(originalPath, true, out handle);
+						if (sourceResult != 0)
 						{
-							LoggerManager.Default.WriteLog("OpenExifHandle failed(" + num + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+							LoggerManager.Default.WriteLog("OpenExifHandle failed(" + sourceResult + ")", LogLevel.Warnning, LogCategory.HandledException, this);
 						}
 						else
 						{
-							uint infoBufLen = (uint)stringBuilder.Capacity;
+							uint infoBufLen = (uint)sourceDateTimeOriginal.Capacity;
 							// Tags 36867 and 36868 in location 1 are read into 1024-character
 							// buffers. If a read fails, its buffer stays empty and that date is
 							// not copied later.
-							num = ThumbnailCreater.GetExifInfoString(handle, 1, 36867, stringBuilder, out infoBufLen);
-							infoBufLen = (uint)stringBuilder2.Capacity;
-							num = ThumbnailCreater.GetExifInfoString(handle, 1, 36868, stringBuilder2, out infoBufLen);
+							sourceResult = ThumbnailCreater.GetExifInfoString(handle, 1, 36867, sourceDateTimeOriginal, out infoBufLen);
+							infoBufLen = (uint)sourceDateTimeDigitized.Capacity;
+							sourceResult = ThumbnailCreater.GetExifInfoString(handle, 1, 36868, sourceDateTimeDigitized, out infoBufLen);
 						}
 					}
 					finally
@@ -76,11 +76,11 @@ namespace Inkjet.Destination.IO
 						}
 					}
 				}
-				int num2;
-				int num3 = ThumbnailCreater.OpenExifHandle(fullPath, false, out num2);
-				if (num3 != 0)
+				int targetHandle;
+				int result = ThumbnailCreater.OpenExifHandle(fullPath, false, out targetHandle);
+				if (result != 0)
 				{
-					LoggerManager.Default.WriteLog("OpenExifHandle failed(" + num3 + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+					LoggerManager.Default.WriteLog("OpenExifHandle failed(" + result + ")", LogLevel.Warnning, LogCategory.HandledException, this);
 				}
 				else
 				{
@@ -90,60 +90,60 @@ namespace Inkjet.Destination.IO
 					// header and the embedded thumbnail use the same scaled size.
 					Bitmap thumbnailForExif = this.GetThumbnailForExif(thumbnail);
 					// The resolution is cast to ushort, so values above 65535 wrap around.
-					num3 = ThumbnailCreater.AddJfifInfo(num2, (ushort)xResolution, (ushort)yResolution, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height);
-					byte b;
+					result = ThumbnailCreater.AddJfifInfo(targetHandle, (ushort)xResolution, (ushort)yResolution, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height);
+					byte numChannels;
 					// Unsupported pixel formats give null, and then no thumbnail is embedded.
-					byte[] array = this.PrepareThumbnailImageData(thumbnailForExif, out b);
-					if (array != null)
+					byte[] thumbnailData = this.PrepareThumbnailImageData(thumbnailForExif, out numChannels);
+					if (thumbnailData != null)
 					{
 						// The native call takes a raw pointer. The buffer is copied to unmanaged
 						// memory and always freed, even if the call throws.
-						IntPtr intPtr = Marshal.AllocHGlobal(array.Length);
+						IntPtr pThumbnailData = Marshal.AllocHGlobal(thumbnailData.Length);
 						try
 						{
-							Marshal.Copy(array, 0, intPtr, array.Length);
-							num3 = ThumbnailCreater.AddThumbnail(num2, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height, b, 8, intPtr, (uint)array.Length, true);
+							Marshal.Copy(thumbnailData, 0, pThumbnailData, thumbnailData.Length);
+							result = ThumbnailCreater.AddThumbnail(targetHandle, (ushort)thumbnailForExif.Width, (ushort)thumbnailForExif.Height, numChannels, 8, pThumbnailData, (uint)thumbnailData.Length, true);
 						}
 						finally
 						{
-							Marshal.FreeHGlobal(intPtr);
+							Marshal.FreeHGlobal(pThumbnailData);
 						}
 					}
 					// A new scan gets the given original time and the current time. A re-saved
 					// file keeps the dates copied from the source.
 					if (isNewScanedFile)
 					{
-						num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36867, ExifConvert.ToExifDateTime(dateTimeOriginal));
-						num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36868, ExifConvert.ToExifDateTime(DateTime.Now));
+						result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36867, ExifConvert.ToExifDateTime(dateTimeOriginal));
+						result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36868, ExifConvert.ToExifDateTime(DateTime.Now));
 					}
 					else
 					{
 						// A copied date is written only when its length matches a freshly
 						// formatted date. This drops empty or truncated reads.
-						if (stringBuilder.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
+						if (sourceDateTimeOriginal.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
 						{
-							num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36867, stringBuilder.ToString());
+							result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36867, sourceDateTimeOriginal.ToString());
 						}
-						if (stringBuilder2.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
+						if (sourceDateTimeDigitized.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
 						{
-							num3 = ThumbnailCreater.AddExifInfoString(num2, 1, 36868, stringBuilder2.ToString());
+							result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36868, sourceDateTimeDigitized.ToString());
 						}
 					}
-					num3 = ThumbnailCreater.AddExifInfoRational(num2, 0, 282, (float)xResolution);
-					num3 = ThumbnailCreater.AddExifInfoRational(num2, 0, 283, (float)yResolution);
-					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 271, this.GetCompanyName());
-					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 305, this.GetProductName());
-					num3 = ThumbnailCreater.AddExifInfoString(num2, 0, 306, ExifConvert.ToExifDateTime(DateTime.Now));
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, 0, 282, (float)xResolution);
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, 0, 283, (float)yResolution);
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 271, this.GetCompanyName());
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 305, this.GetProductName());
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 306, ExifConvert.ToExifDateTime(DateTime.Now));
 					// The handle is closed in the finally block, whether or not WriteInfo succeeds.
-					num3 = ThumbnailCreater.WriteInfo(num2);
-					if (num3 != 0)
+					result = ThumbnailCreater.WriteInfo(targetHandle);
+					if (result != 0)
 					{
-						LoggerManager.Default.WriteLog("WriteInfo failed(" + num3 + ")", LogLevel.Warnning, LogCategory.HandledException, this);
+						LoggerManager.Default.WriteLog("WriteInfo failed(" + result + ")", LogLevel.Warnning, LogCategory.HandledException, this);
 					}
 					}
 					finally
 					{
-						ThumbnailCreater.CloseExifHandle(num2);
+						ThumbnailCreater.CloseExifHandle(targetHandle);
 					}
 				}
 			}
@@ -186,41 +186,41 @@ namespace Inkjet.Destination.IO
 			{
 				return thumbnail;
 			}
-			bool flag = thumbnail.Width < thumbnail.Height;
-			if (flag && (thumbnail.Width > 120 || thumbnail.Height > 160) || (!flag && (thumbnail.Width > 160 || thumbnail.Height > 120)))
+			bool isPortrait = thumbnail.Width < thumbnail.Height;
+			if (isPortrait && (thumbnail.Width > 120 || thumbnail.Height > 160) || (!isPortrait && (thumbnail.Width > 160 || thumbnail.Height > 120)))
 			{
 				PixelFormat pixelFormat = thumbnail.PixelFormat;
 				int width;
 				int height;
-				if (flag)
+				if (isPortrait)
 				{
 					// Example: 600x1000 gives 600*0.16 = 96 wide at 160 high. Since 96 is not
 					// above 120, the result is 96x160.
-					int num = (int)((float)thumbnail.Width * (160f / (float)thumbnail.Height));
-					int num2 = (int)((float)thumbnail.Height * (120f / (float)thumbnail.Width));
-					if (num > 120)
+					int widthAtMaxHeight = (int)((float)thumbnail.Width * (160f / (float)thumbnail.Height));
+					int heightAtMaxWidth = (int)((float)thumbnail.Height * (120f / (float)thumbnail.Width));
+					if (widthAtMaxHeight > 120)
 					{
 						width = 120;
-						height = num2;
+						height = heightAtMaxWidth;
 					}
 					else
 					{
-						width = num;
+						width = widthAtMaxHeight;
 						height = 160;
 					}
 				}
 				else
 				{
-					int num3 = (int)((float)thumbnail.Width * (120f / (float)thumbnail.Height));
-					int num4 = (int)((float)thumbnail.Height * (160f / (float)thumbnail.Width));
-					if (num3 > 160)
+					int widthAtMaxHeight = (int)((float)thumbnail.Width * (120f / (float)thumbnail.Height));
+					int heightAtMaxWidth = (int)((float)thumbnail.Height * (160f / (float)thumbnail.Width));
+					if (widthAtMaxHeight > 160)
 					{
 						width = 160;
-						height = num4;
+						height = heightAtMaxWidth;
 					}
 					else
 					{
-						width = num3;
+						width = widthAtMaxHeight;
 						height = 120;
 					}
 				}
@@ -239,7 +239,7 @@ namespace Inkjet.Destination.IO
 		/// </summary>
 		private byte[] PrepareThumbnailImageData(Bitmap thumbnail, out byte numChannels)
 		{
-			byte[] array = null;
+			byte[] imageData = null;
 			numChannels = 0;
 			PixelFormat pixelFormat = thumbnail.PixelFormat;
 			switch (pixelFormat)
@@ -250,24 +250,24 @@ namespace Inkjet.Destination.IO
 			case PixelFormat.Format32bppArgb:
 			{
 				numChannels = 3;
-				array = new byte[thumbnail.Width * thumbnail.Height * (int)numChannels];
-				int num = thumbnail.Width * thumbnail.Height;
-				for (int i = 0; i < num; i++)
+				imageData = new byte[thumbnail.Width * thumbnail.Height * (int)numChannels];
+				int pixelCount = thumbnail.Width * thumbnail.Height;
+				for (int i = 0; i < pixelCount; i++)
 				{
 					// The flat index i maps to column i % Width and row i / Width.
 					int x = i % thumbnail.Width;
 					int y = i / thumbnail.Width;
 					Color pixel = thumbnail.GetPixel(x, y);
-					array[i * 3] = pixel.R;
-					array[i * 3 + 1] = pixel.G;
-					array[i * 3 + 2] = pixel.B;
+					imageData[i * 3] = pixel.R;
+					imageData[i * 3 + 1] = pixel.G;
+					imageData[i * 3 + 2] = pixel.B;
 				}
 				break;
 			}
 			default:
 				return null;
 			}
-			return array;
+			return imageData;
 		}
 	}
 }
