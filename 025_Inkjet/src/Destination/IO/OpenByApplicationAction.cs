@@ -87,28 +87,28 @@ namespace Inkjet.Destination.IO
 		}
 		private Dictionary<string, Core.Media.Image> SaveImages(IList<Core.Media.Image> images)
 		{
-			Dictionary<string, Core.Media.Image> dictionary = new Dictionary<string, Core.Media.Image>();
+			Dictionary<string, Core.Media.Image> savedImages = new Dictionary<string, Core.Media.Image>();
 			for (int i = 0; i < images.Count; i++)
 			{
 				// Each page is keyed by its saved path, so two pages saved to the same path would
 				// throw on the duplicate key.
-				dictionary.Add(this.SaveImage(images[i]), images[i]);
+				savedImages.Add(this.SaveImage(images[i]), images[i]);
 			}
-			return dictionary;
+			return savedImages;
 		}
 		private string SaveImage(Core.Media.Image image)
 		{
 			image.Sent = false;
-			string text = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(this.ImageFormat);
+			string tempPath = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(this.ImageFormat);
 			string result;
 			// With OCR enabled, pages are always saved as JPEG whatever ImageFormat is set.
 			if (this.OCRType != OCRType.NoUse)
 			{
-				result = FileOperator.SaveToFile(text, image, ImageFormat.Jpeg, this.OCRType != OCRType.NoUse, this.Compression, true, 0);
+				result = FileOperator.SaveToFile(tempPath, image, ImageFormat.Jpeg, this.OCRType != OCRType.NoUse, this.Compression, true, 0);
 			}
 			else
 			{
-				result = FileOperator.SaveToFile(text, image, this.ImageFormat, this.OCRType != OCRType.NoUse, this.Compression, true, 0);
+				result = FileOperator.SaveToFile(tempPath, image, this.ImageFormat, this.OCRType != OCRType.NoUse, this.Compression, true, 0);
 			}
 			return result;
 		}
@@ -119,47 +119,47 @@ namespace Inkjet.Destination.IO
 				this.OpenAsPictures(images);
 				return;
 			}
-			Dictionary<string, Core.Media.Image> dictionary = this.SaveImages(images);
-			Dictionary<string, List<Core.Media.Image>> dictionary2 = new Dictionary<string, List<Core.Media.Image>>();
+			Dictionary<string, Core.Media.Image> savedImages = this.SaveImages(images);
+			Dictionary<string, List<Core.Media.Image>> ocrFiles = new Dictionary<string, List<Core.Media.Image>>();
 			// Combined mode builds one OCR output for all pages. Otherwise each page gets its own
 			// output file.
 			if (this.CombineMultiplePages)
 			{
-				ArrayList arrayList = new ArrayList();
-				foreach (KeyValuePair<string, Core.Media.Image> current in dictionary)
+				ArrayList pagePaths = new ArrayList();
+				foreach (KeyValuePair<string, Core.Media.Image> savedImage in savedImages)
 				{
-					arrayList.Add(current.Key);
-					this.RegisterTempFile(current.Key);
+					pagePaths.Add(savedImage.Key);
+					this.RegisterTempFile(savedImage.Key);
 				}
-				string text = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
+				string ocrFile = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
 				// An unused file name is chosen so earlier OCR outputs are not overwritten.
-				text = FileOperator.GetAvailableFileName(text, null, false, 0);
-				SendTo.SendToOCR(arrayList, text, this.OCRType);
-				dictionary2.Add(text, new List<Core.Media.Image>(dictionary.Values));
+				ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
+				SendTo.SendToOCR(pagePaths, ocrFile, this.OCRType);
+				ocrFiles.Add(ocrFile, new List<Core.Media.Image>(savedImages.Values));
 			}
 			else
 			{
-				foreach (KeyValuePair<string, Core.Media.Image> current2 in dictionary)
+				foreach (KeyValuePair<string, Core.Media.Image> savedImage in savedImages)
 				{
-					ArrayList arrayList2 = new ArrayList();
-					arrayList2.Add(current2.Key);
-					this.RegisterTempFile(current2.Key);
-					string text2 = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
-					text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
-					SendTo.SendToOCR(arrayList2, text2, this.OCRType);
-					List<Core.Media.Image> list = new List<Core.Media.Image>();
-					list.Add(current2.Value);
-					dictionary2.Add(text2, list);
+					ArrayList pagePaths = new ArrayList();
+					pagePaths.Add(savedImage.Key);
+					this.RegisterTempFile(savedImage.Key);
+					string ocrFile = Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(this.OCRType);
+					ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
+					SendTo.SendToOCR(pagePaths, ocrFile, this.OCRType);
+					List<Core.Media.Image> pages = new List<Core.Media.Image>();
+					pages.Add(savedImage.Value);
+					ocrFiles.Add(ocrFile, pages);
 				}
 			}
-			foreach (KeyValuePair<string, List<Core.Media.Image>> current3 in dictionary2)
+			foreach (KeyValuePair<string, List<Core.Media.Image>> ocrFile in ocrFiles)
 			{
-				SendTo.ApplicationOpenFile(this.ApplicationPath, current3.Key);
-				foreach (Core.Media.Image current4 in current3.Value)
+				SendTo.ApplicationOpenFile(this.ApplicationPath, ocrFile.Key);
+				foreach (Core.Media.Image page in ocrFile.Value)
 				{
 					// Pages are marked sent only after their file has been handed to the
 					// application.
-					current4.Sent = true;
+					page.Sent = true;
 				}
 			}
 		}
@@ -168,14 +168,14 @@ namespace Inkjet.Destination.IO
 		/// </summary>
 		private void OpenAsPictures(IList<Core.Media.Image> images)
 		{
-			long num = 0L;
-			long num2 = 0L;
-			foreach (Core.Media.Image current in images)
+			long firstOpenTicks = 0L;
+			long lastOpenTicks = 0L;
+			foreach (Core.Media.Image page in images)
 			{
 				// The slow-open event can fire only once the last page took more than 5 s, and
 				// then only if it took more than ten times the first page or more than 20 s.
 				// Cancelling stops the remaining pages.
-				if (num2 > 50000000L && this.OnOpenTimeTooLong != null && (num2 > num * 10L || num2 > 200000000L))
+				if (lastOpenTicks > 50000000L && this.OnOpenTimeTooLong != null && (lastOpenTicks > firstOpenTicks * 10L || lastOpenTicks > 200000000L))
 				{
 					CancelEventArgs cancelEventArgs = new CancelEventArgs(false);
 					this.OnOpenTimeTooLong(this, cancelEventArgs);
@@ -184,16 +184,16 @@ namespace Inkjet.Destination.IO
 						break;
 					}
 				}
-				DateTime now = DateTime.Now;
-				string path = this.SaveImage(current);
+				DateTime start = DateTime.Now;
+				string path = this.SaveImage(page);
 				this.OpenAsPicture(path);
-				current.Sent = true;
-				DateTime now2 = DateTime.Now;
-				num2 = now2.Ticks - now.Ticks;
+				page.Sent = true;
+				DateTime end = DateTime.Now;
+				lastOpenTicks = end.Ticks - start.Ticks;
 				// The first page's duration is kept as the baseline.
-				if (num == 0L)
+				if (firstOpenTicks == 0L)
 				{
-					num = num2;
+					firstOpenTicks = lastOpenTicks;
 				}
 			}
 		}
