@@ -75,78 +75,78 @@ namespace Inkjet.Destination.IO
 
 		private Dictionary<string, Image> SaveImages(IList<Image> images)
 		{
-			Dictionary<string, Image> dictionary = new Dictionary<string, Image>();
+			Dictionary<string, Image> savedImages = new Dictionary<string, Image>();
 			for (int i = 0; i < images.Count; i++)
 			{
 				// Each page is marked unsent until the mail call reports success.
 				images[i].Sent = false;
-				string time = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(ImageFormat);
+				string tempPath = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetExtension(ImageFormat);
 				// Numbering is requested only when more than one page is saved; imageIndex starts
 				// at 1.
-				string savedFile = GetSavedFile(time, images[i], images.Count > 1, i + 1);
-				dictionary.Add(savedFile, images[i]);
+				string savedFile = GetSavedFile(tempPath, images[i], images.Count > 1, i + 1);
+				savedImages.Add(savedFile, images[i]);
 			}
-			return dictionary;
+			return savedImages;
 		}
 
 		protected override void ExecuteIntenal(IList<Image> images)
 		{
-			Dictionary<string, Image> dictionary = SaveImages(images);
-			string text = string.Empty;
-			ArrayList arrayList;
-			string text2;
+			Dictionary<string, Image> savedImages = SaveImages(images);
+			string attachments = string.Empty;
+			ArrayList pagePaths;
+			string ocrFile;
 			if (OCRType == OCRType.None)
 			{
-				foreach (KeyValuePair<string, Image> items in dictionary)
+				foreach (KeyValuePair<string, Image> savedImage in savedImages)
 				{
 					// Attachment list is a semicolon-separated string of paths, each followed by
 					// ';'.
-					text = text + items.Key + ";";
+					attachments = attachments + savedImage.Key + ";";
 				}
 			}
 			else if (CombineMultiplePages)
 			{
-				arrayList = new ArrayList();
-				foreach (KeyValuePair<string, Image> items2 in dictionary)
+				pagePaths = new ArrayList();
+				foreach (KeyValuePair<string, Image> savedImage in savedImages)
 				{
-					arrayList.Add(items2.Key);
-					RegisterTempFile(items2.Key);
+					pagePaths.Add(savedImage.Key);
+					RegisterTempFile(savedImage.Key);
 				}
 				// One OCR document is built from all saved pages; the image files become temporary
 				// files.
-				text2 = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
-				text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
-				SendTo.SendToOCR(arrayList, text2, OCRType);
-				text = text + text2 + ";";
+				ocrFile = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+				ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
+				SendTo.SendToOCR(pagePaths, ocrFile, OCRType);
+				attachments = attachments + ocrFile + ";";
 			}
 			else
 			{
-				foreach (KeyValuePair<string, Image> items3 in dictionary)
+				foreach (KeyValuePair<string, Image> savedImage in savedImages)
 				{
-					arrayList = new ArrayList();
-					arrayList.Add(items3.Key);
-					RegisterTempFile(items3.Key);
-					text2 = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
+					pagePaths = new ArrayList();
+					pagePaths.Add(savedImage.Key);
+					RegisterTempFile(savedImage.Key);
+					ocrFile = System.IO.Path.GetTempPath() + Inkjet.IO.Properties.Resources.DefaultImageFileName + "." + FileOperator.GetOCRFileExtension(OCRType);
 					// Each page gets its own OCR document, so the name is made unique on every
 					// pass.
-					text2 = FileOperator.GetAvailableFileName(text2, null, false, 0);
-					SendTo.SendToOCR(arrayList, text2, OCRType);
-					text = text + text2 + ";";
+					ocrFile = FileOperator.GetAvailableFileName(ocrFile, null, false, 0);
+					SendTo.SendToOCR(pagePaths, ocrFile, OCRType);
+					attachments = attachments + ocrFile + ";";
 				}
 			}
-			if (text.Length > 0)
+			if (attachments.Length > 0)
 			{
-				int num = SendTo.SendEmail(text, images);
+				int mapiResult = SendTo.SendEmail(attachments, images);
 				// Result 0 marks every page sent, 1 leaves them unsent without error, and any
 				// other value throws.
-				switch (num)
+				switch (mapiResult)
 				{
 				default:
-					throw new ExceptionEmailMapiError(num);
+					throw new ExceptionEmailMapiError(mapiResult);
 				case 0:
-					foreach (KeyValuePair<string, Image> items4 in dictionary)
+					foreach (KeyValuePair<string, Image> savedImage in savedImages)
 					{
-						items4.Value.Sent = true;
+						savedImage.Value.Sent = true;
 					}
 					break;
 				case 1:
@@ -166,12 +166,12 @@ namespace Inkjet.Destination.IO
 			}
 			else if (ImageFormat==ImageFormat.Jpeg)
 			{
-				int num = 100;
+				int quality = 100;
 				// Tries quality 100, 75, 50, 25 and 0 in turn, deleting each oversized file before
 				// the next try.
-				while (num >= 0)
+				while (quality >= 0)
 				{
-					result = FileOperator.SaveToFile(fullPath, image, ImageFormat, OCRType != OCRType.None, num, nMoreImages, imageIndex);
+					result = FileOperator.SaveToFile(fullPath, image, ImageFormat, OCRType != OCRType.None, quality, nMoreImages, imageIndex);
 					// A missing saved file is returned as is, without the size check.
 					if (!File.Exists(result))
 					{
@@ -182,7 +182,7 @@ namespace Inkjet.Destination.IO
 					// than being sent.
 					if (fileInfo.Length > 512000)
 					{
-						if (num > 0)
+						if (quality > 0)
 						{
 							try
 							{
@@ -191,7 +191,7 @@ namespace Inkjet.Destination.IO
 							catch
 							{
 							}
-							num -= 25;
+							quality -= 25;
 						}
 						else
 						{
