@@ -615,7 +615,7 @@ namespace Inkjet.Destination.IO
 
             if (String.IsNullOrEmpty(fullPath) || !File.Exists(fullPath) || !(fullPath.EndsWith(".jpg") || fullPath.EndsWith(".jpeg")))
                 return;
-            int handle1 = 0;
+            int targetHandle = 0;
             int errorCode = 0;
             try
             {
@@ -626,12 +626,12 @@ namespace Inkjet.Destination.IO
                 {
                     if (originalPath.ToLower().EndsWith("jpg") || originalPath.ToLower().EndsWith("jpeg"))
                     {
-                        int handle3 = 0;
+                        int sourceHandle = 0;
                         try
                         {
                             // Opened read-only only to copy the original's two date tags; the
                             // handle is closed in the finally block.
-                            errorCode = OpenExifHandle(originalPath, true, out handle3);
+                            errorCode = OpenExifHandle(originalPath, true, out sourceHandle);
                             if (errorCode != 0)
                             {
                                 LoggerManager.Default.WriteLog("OpenExifHandle failed(" + errorCode + ")", 3, LogCategory.Error, this);
@@ -639,22 +639,22 @@ namespace Inkjet.Destination.IO
                             else
                             {
                                 uint bufferSize = (uint)(origDateTimeOriginal.Capacity);
-                                errorCode = GetExifInfoString(handle3, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, origDateTimeOriginal, out bufferSize);
+                                errorCode = GetExifInfoString(sourceHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, origDateTimeOriginal, out bufferSize);
                                 bufferSize = (uint)(origDateTimeDigitized.Capacity);
-                                errorCode = GetExifInfoString(handle3, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, origDateTimeDigitized, out bufferSize);
+                                errorCode = GetExifInfoString(sourceHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, origDateTimeDigitized, out bufferSize);
                             }
                         }
                         finally
                         {
-                            if (handle3 != 0)
+                            if (sourceHandle != 0)
                             {
-                                CloseExifHandle(handle3);
+                                CloseExifHandle(sourceHandle);
                             }
                         }
                     }
                 }
 
-                errorCode = OpenExifHandle(fullPath, false, out handle1);
+                errorCode = OpenExifHandle(fullPath, false, out targetHandle);
                 if (errorCode != 0)
                 {
                     LoggerManager.Default.WriteLog("OpenExifHandle failed(" + errorCode + ")", 3, LogCategory.Error, this);
@@ -664,7 +664,7 @@ namespace Inkjet.Destination.IO
                 Bitmap thumbnailForExif = GetThumbnailForExif(thumbnail);
 
                 // The ushort casts wrap for values above 65535.
-                errorCode = AddJfifInfo(handle1, (UInt16)xResolution, (UInt16)yResolution, (UInt16)thumbnailForExif.Width, (UInt16)thumbnailForExif.Height);
+                errorCode = AddJfifInfo(targetHandle, (UInt16)xResolution, (UInt16)yResolution, (UInt16)thumbnailForExif.Width, (UInt16)thumbnailForExif.Height);
 
                 byte numChannels;
                 byte[] imageData = PrepareThumbnailImageData(thumbnailForExif, out numChannels);
@@ -676,7 +676,7 @@ namespace Inkjet.Destination.IO
                     try
                     {
                         Marshal.Copy(imageData, 0, ptr, imageData.Length);
-                        errorCode = AddThumbnail(handle1, (UInt16)thumbnailForExif.Width, (UInt16)thumbnailForExif.Height,
+                        errorCode = AddThumbnail(targetHandle, (UInt16)thumbnailForExif.Width, (UInt16)thumbnailForExif.Height,
                             numChannels, 8, ptr, (UInt32)imageData.Length, true);
                     }
                     finally
@@ -687,8 +687,8 @@ namespace Inkjet.Destination.IO
 
                 if (isNewScanedFile)
                 {
-                    errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, ExifConvert.ToExifDateTime(dateTimeOriginal));
-                    errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, ExifConvert.ToExifDateTime(DateTime.Now));
+                    errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, ExifConvert.ToExifDateTime(dateTimeOriginal));
+                    errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, ExifConvert.ToExifDateTime(DateTime.Now));
                 }
                 else
                 {
@@ -696,21 +696,21 @@ namespace Inkjet.Destination.IO
                     // date, which screens out empty or cut-off reads.
                     if (origDateTimeOriginal.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
                     {
-                        errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, origDateTimeOriginal.ToString());
+                        errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, origDateTimeOriginal.ToString());
                     }
                     if (origDateTimeDigitized.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
                     {
-                        errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, origDateTimeDigitized.ToString());
+                        errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, origDateTimeDigitized.ToString());
                     }
                 } 
-                errorCode = AddExifInfoRational(handle1, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_XResolution, xResolution);
-                errorCode = AddExifInfoRational(handle1, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_YResolution, yResolution);
+                errorCode = AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_XResolution, xResolution);
+                errorCode = AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_YResolution, yResolution);
 
-                errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Make, GetCompanyName());
-                errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Software, GetProductName());
-                errorCode = AddExifInfoString(handle1, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_DateTime, ExifConvert.ToExifDateTime(DateTime.Now));
+                errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Make, GetCompanyName());
+                errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Software, GetProductName());
+                errorCode = AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_DateTime, ExifConvert.ToExifDateTime(DateTime.Now));
 
-                errorCode = WriteInfo(handle1);
+                errorCode = WriteInfo(targetHandle);
                 if (errorCode != 0)
                 {
                     LoggerManager.Default.WriteLog("WriteInfo failed(" + errorCode + ")", 3, LogCategory.Error, this);
@@ -718,7 +718,7 @@ namespace Inkjet.Destination.IO
                     return;
                 }
 
-                CloseExifHandle(handle1);
+                CloseExifHandle(targetHandle);
             }
             catch (Exception ex)
             {
