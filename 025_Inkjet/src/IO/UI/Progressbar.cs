@@ -209,10 +209,10 @@ namespace Inkjet.IO.UI
                             {
                                 if (m_HelperMemoryoutNum == 0)
                                 {
-                                    Type t1 = typeof(IPCAdapter);
-                                    string s = string.Format("ipc://{0}/{1}", "VelnetoService" + "_BB0F5758B5E6", t1.Name);
-                                    IPCAdapter p1 = Activator.GetObject(t1, s) as IPCAdapter;
-                                    p1.HelperMemoryoutEvent += new EventHandler(aioHelper_HelperMemoryoutEvent);
+                                    Type adapterType = typeof(IPCAdapter);
+                                    string url = string.Format("ipc://{0}/{1}", "VelnetoService" + "_BB0F5758B5E6", adapterType.Name);
+                                    IPCAdapter adapter = Activator.GetObject(adapterType, url) as IPCAdapter;
+                                    adapter.HelperMemoryoutEvent += new EventHandler(aioHelper_HelperMemoryoutEvent);
                                     m_HelperMemoryoutNum++;
                                 }
                             }
