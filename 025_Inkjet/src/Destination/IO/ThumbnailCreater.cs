@@ -63,9 +63,9 @@ namespace Inkjet.Destination.IO
 							// Tags 36867 and 36868 in location 1 are read into 1024-character
 							// buffers. If a read fails, its buffer stays empty and that date is
 							// not copied later.
-							sourceResult = ThumbnailCreater.GetExifInfoString(handle, 1, 36867, sourceDateTimeOriginal, out infoBufLen);
+							sourceResult = ThumbnailCreater.GetExifInfoString(handle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, sourceDateTimeOriginal, out infoBufLen);
 							infoBufLen = (uint)sourceDateTimeDigitized.Capacity;
-							sourceResult = ThumbnailCreater.GetExifInfoString(handle, 1, 36868, sourceDateTimeDigitized, out infoBufLen);
+							sourceResult = ThumbnailCreater.GetExifInfoString(handle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, sourceDateTimeDigitized, out infoBufLen);
 						}
 					}
 					finally
@@ -113,8 +113,8 @@ namespace Inkjet.Destination.IO
 					// file keeps the dates copied from the source.
 					if (isNewScanedFile)
 					{
-						result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36867, ExifConvert.ToExifDateTime(dateTimeOriginal));
-						result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36868, ExifConvert.ToExifDateTime(DateTime.Now));
+						result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, ExifConvert.ToExifDateTime(dateTimeOriginal));
+						result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, ExifConvert.ToExifDateTime(DateTime.Now));
 					}
 					else
 					{
@@ -122,18 +122,18 @@ namespace Inkjet.Destination.IO
 						// formatted date. This drops empty or truncated reads.
 						if (sourceDateTimeOriginal.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
 						{
-							result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36867, sourceDateTimeOriginal.ToString());
+							result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeOriginal, sourceDateTimeOriginal.ToString());
 						}
 						if (sourceDateTimeDigitized.Length == ExifConvert.ToExifDateTime(DateTime.Now).Length)
 						{
-							result = ThumbnailCreater.AddExifInfoString(targetHandle, 1, 36868, sourceDateTimeDigitized.ToString());
+							result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, sourceDateTimeDigitized.ToString());
 						}
 					}
-					result = ThumbnailCreater.AddExifInfoRational(targetHandle, 0, 282, (float)xResolution);
-					result = ThumbnailCreater.AddExifInfoRational(targetHandle, 0, 283, (float)yResolution);
-					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 271, this.GetCompanyName());
-					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 305, this.GetProductName());
-					result = ThumbnailCreater.AddExifInfoString(targetHandle, 0, 306, ExifConvert.ToExifDateTime(DateTime.Now));
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_XResolution, (float)xResolution);
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_YResolution, (float)yResolution);
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Make, this.GetCompanyName());
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Software, this.GetProductName());
+					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_DateTime, ExifConvert.ToExifDateTime(DateTime.Now));
 					// The handle is closed in the finally block, whether or not WriteInfo succeeds.
 					result = ThumbnailCreater.WriteInfo(targetHandle);
 					if (result != 0)
