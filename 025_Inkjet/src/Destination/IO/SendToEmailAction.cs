@@ -12,8 +12,7 @@ namespace Inkjet.Destination.IO
 	public class SendToEmailAction : AbstractDestinationAction
 	{
 		/// <summary>
-		/// Size limit in bytes for a JPEG optimized for e-mail; GetSavedFile compares against the
-		/// literal 512000, so change both together.
+		/// Size limit in bytes for a JPEG optimized for e-mail.
 		/// </summary>
 		private const int OptimizedJpegFileMaxSize = 512000;
 
@@ -180,7 +179,7 @@ namespace Inkjet.Destination.IO
 					FileInfo fileInfo = new FileInfo(result);
 					// A file still over the limit at quality 0 throws EmailFileTooLarge rather
 					// than being sent.
-					if (fileInfo.Length > 512000)
+					if (fileInfo.Length > OptimizedJpegFileMaxSize)
 					{
 						if (quality > 0)
 						{
