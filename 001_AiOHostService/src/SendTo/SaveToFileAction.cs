@@ -479,7 +479,7 @@ namespace AiOHostService.SendTo
                             if (retVal != 0)
                             {
                                 LoggerManager.Default.WriteLog(string.
-                                     Concat("OpenExifHandle failed(", retVal, ")"), 3, unchecked((LogCategory)(-2)), this);
+                                     Concat("OpenExifHandle failed(", retVal, ")"), 3, LogCategory.Error, this);
                             }
                             else
                             {
@@ -507,7 +507,7 @@ namespace AiOHostService.SendTo
                 if (retVal != 0)
                 {
                     LoggerManager.Default.WriteLog(string.
-                        Concat("OpenExifHandle failed(", retVal, ")"), 3, unchecked((LogCategory)(-2)), this);
+                        Concat("OpenExifHandle failed(", retVal, ")"), 3, LogCategory.Error, this);
                     // When the handle cannot be opened, the file is left without EXIF and no error
                     // reaches the caller.
                     return;
@@ -584,7 +584,7 @@ namespace AiOHostService.SendTo
                 if (retVal != 0)
                 {
                     LoggerManager.Default.WriteLog(string.
-                        Concat("WriteInfo failed(", retVal, ")"), 3, unchecked((LogCategory)(-2)), this);
+                        Concat("WriteInfo failed(", retVal, ")"), 3, LogCategory.Error, this);
                     // On a WriteInfo failure this returns before CloseExifHandle, so the handle
                     // stays open.
                     return;
