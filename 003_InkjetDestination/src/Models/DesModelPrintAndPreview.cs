@@ -401,7 +401,7 @@ namespace Inkjet.Destination.Models
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex.ToString(), LogCategory.Error, unchecked((LogCategory)(-1)), this);
+                LoggerManager.Write(ex.ToString(), LogCategory.Error, LogCategory.Exception, this);
             }
         }
 
@@ -574,7 +574,7 @@ namespace Inkjet.Destination.Models
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.Write(ex.ToString(), LogCategory.Error, unchecked((LogCategory)(-1)), this);
+                    LoggerManager.Write(ex.ToString(), LogCategory.Error, LogCategory.Exception, this);
                 }
 
                 // Multi-page detection failures are logged and treated as not multi-page. In that

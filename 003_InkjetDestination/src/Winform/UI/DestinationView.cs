@@ -407,7 +407,7 @@ public void Initial()
 			}
 			catch (Exception ex)
 			{
-				LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this);
+				LoggerManager.Write(ex.ToString(), 1, LogCategory.Exception, this);
 			}
 			
 			m_PrintButton.Click += m_PrintButton_Click;
@@ -958,7 +958,7 @@ public void Initial()
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex.ToString(), 1, unchecked((LogCategory)(-1)), this); 
+                LoggerManager.Write(ex.ToString(), 1, LogCategory.Exception, this); 
             }
         }
 
