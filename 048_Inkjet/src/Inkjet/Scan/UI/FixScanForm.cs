@@ -69,9 +69,7 @@ namespace Inkjet.Scan.UI
             // Removal matches by target and method, so a new delegate instance unsubscribes the
             // existing one.
             this.m_PresentationModel.ScanData.PropertyChanged -= new PropertyChangedEventHandler(ScanData_PropertyChanged);
-            //Bug 29529: Crash after scan a few pages
-            //Bug 29531: Print Preview is shown different of previous page when go back
-            //Bug 29541: After scan many pages crashed
+            //Crash after scan a few or many pages, and Print Preview shown different of previous page when go back:
             //These issue cause by don't clear the frames. After navigation to the next page, the ScanFixPresentationModel.ScanData will not clear. If some issue will happen.
             m_PresentationModel.Frames.Clear();
         }
@@ -94,7 +92,7 @@ namespace Inkjet.Scan.UI
             if (m_PresentationModel != null)
             {
                 InitializeControlState();
-                // Bug 25553-Add/Remove functions still can be operate after cancel
+                // Otherwise Add/Remove functions still can be operate after cancel
                 m_PresentationModel.PropertyChanged += new PropertyChangedEventHandler(m_PresentationModel_PropertyChanged);
 
                 m_PresentationModel.HightResolutionEventHandler += new EventHandler(m_PresentationModel_HightResolutionEventHandler);
@@ -325,7 +323,7 @@ namespace Inkjet.Scan.UI
 
         void m_SizeComboBox_SelectedIndexChanged(object sender, CommonControls.Menu.PopupMenuItemEventArgs e)
         {
-            //Bug 24764 can't delete frame
+            //Otherwise can't delete frame:
             //if the focus focuses on the combobox, the event will be raised when inserting frames
             if (m_SuspendReticalAspectRatioAdjustment)
                 return;
@@ -352,7 +350,7 @@ namespace Inkjet.Scan.UI
             // flag is set, that handler returns early, so showing the frame's size in the combo
             // does not push an aspect ratio back onto the frame. The flag must be cleared again
             // afterwards, or size picks are ignored from then on.
-            this.m_SuspendReticalAspectRatioAdjustment = true;//Bug 24764 can't delete frame
+            this.m_SuspendReticalAspectRatioAdjustment = true;//otherwise can't delete frame
 
             // An empty size means the frame has no fixed aspect, so the combo shows "Custom" at
             // index 0.
@@ -499,7 +497,7 @@ namespace Inkjet.Scan.UI
             if (m_PresentationModel != null)
             {
                 InitializeControlState();
-                //Bug 25553-Add/Remove functions still can be operate after cancel
+                //Otherwise Add/Remove functions still can be operate after cancel
                 m_PresentationModel.PropertyChanged += new PropertyChangedEventHandler(m_PresentationModel_PropertyChanged);
 
                 m_PresentationModel.HightResolutionEventHandler += new EventHandler(m_PresentationModel_HightResolutionEventHandler);
@@ -534,7 +532,7 @@ namespace Inkjet.Scan.UI
             if (result == DialogResult.Yes)
             {
                 m_PresentationModel.DoExcuteScanCommand();
-                //Bug 29410: scanning must not continue after switching to another page while the high resolution warning window is still open
+                //Scanning must not continue after switching to another page while the high resolution warning window is still open
                 highResolutionForm.Close();
             }
         }
