@@ -504,7 +504,7 @@ namespace Inkjet.Destination.Models
             {
                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
-                // workaround for PHOTO-4506
+                // Kept to be restored after printing.
                 string savedDir = Environment.CurrentDirectory;
 
                 try
@@ -517,7 +517,7 @@ namespace Inkjet.Destination.Models
                     // restore preview cursor.
                     System.Windows.Forms.Cursor.Current = Cursors.Default;
 
-                    // workaround for PHOTO-4506
+                    // Restore the current directory saved before printing.
                     Environment.CurrentDirectory = savedDir;
                 }
 
