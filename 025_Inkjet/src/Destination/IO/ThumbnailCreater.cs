@@ -129,8 +129,8 @@ namespace Inkjet.Destination.IO
 							result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_SUBIFD, (int)SubIFDExifTag.EXIF_TAG_DateTimeDigitized, sourceDateTimeDigitized.ToString());
 						}
 					}
-					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_XResolution, (float)xResolution);
-					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_YResolution, (float)yResolution);
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_XResolution, xResolution);
+					result = ThumbnailCreater.AddExifInfoRational(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_YResolution, yResolution);
 					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Make, this.GetCompanyName());
 					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_Software, this.GetProductName());
 					result = ThumbnailCreater.AddExifInfoString(targetHandle, (int)TagLocation.TAG_LOCATION_IFD, (int)IFDExifTag.EXIF_TAG_DateTime, ExifConvert.ToExifDateTime(DateTime.Now));
@@ -196,8 +196,8 @@ namespace Inkjet.Destination.IO
 				{
 					// Example: 600x1000 gives 600*0.16 = 96 wide at 160 high. Since 96 is not
 					// above 120, the result is 96x160.
-					int widthAtMaxHeight = (int)((float)thumbnail.Width * (160f / (float)thumbnail.Height));
-					int heightAtMaxWidth = (int)((float)thumbnail.Height * (120f / (float)thumbnail.Width));
+					int widthAtMaxHeight = (int)(thumbnail.Width * (160f / thumbnail.Height));
+					int heightAtMaxWidth = (int)(thumbnail.Height * (120f / thumbnail.Width));
 					if (widthAtMaxHeight > 120)
 					{
 						width = 120;
@@ -211,8 +211,8 @@ namespace Inkjet.Destination.IO
 				}
 				else
 				{
-					int widthAtMaxHeight = (int)((float)thumbnail.Width * (120f / (float)thumbnail.Height));
-					int heightAtMaxWidth = (int)((float)thumbnail.Height * (160f / (float)thumbnail.Width));
+					int widthAtMaxHeight = (int)(thumbnail.Width * (120f / thumbnail.Height));
+					int heightAtMaxWidth = (int)(thumbnail.Height * (160f / thumbnail.Width));
 					if (widthAtMaxHeight > 160)
 					{
 						width = 160;
@@ -227,7 +227,7 @@ namespace Inkjet.Destination.IO
 				Bitmap bitmap = new Bitmap(width, height, pixelFormat);
 				using (Graphics graphics = Graphics.FromImage(bitmap))
 				{
-					graphics.DrawImage(thumbnail, new RectangleF(0f, 0f, (float)width, (float)height), new RectangleF(0f, 0f, (float)thumbnail.Width, (float)thumbnail.Height), GraphicsUnit.Pixel);
+					graphics.DrawImage(thumbnail, new RectangleF(0f, 0f, width, height), new RectangleF(0f, 0f, thumbnail.Width, thumbnail.Height), GraphicsUnit.Pixel);
 				}
 				return bitmap;
 			}
@@ -250,7 +250,7 @@ namespace Inkjet.Destination.IO
 			case PixelFormat.Format32bppArgb:
 			{
 				numChannels = 3;
-				imageData = new byte[thumbnail.Width * thumbnail.Height * (int)numChannels];
+				imageData = new byte[thumbnail.Width * thumbnail.Height * numChannels];
 				int pixelCount = thumbnail.Width * thumbnail.Height;
 				for (int i = 0; i < pixelCount; i++)
 				{
