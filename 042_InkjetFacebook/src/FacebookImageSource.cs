@@ -57,7 +57,7 @@ namespace Inkjet.Facebook
         /// </summary>
         public Bitmap GetBitmap(MediaElement element)
         {
-            var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+            var photo = element.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
             if (!m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
             {
                 try
@@ -77,8 +77,7 @@ namespace Inkjet.Facebook
                 }
             }
             string photoFile = m_TransferredPhotoIds[photo.PhotoId];
-            var image1 = LoadBitmap(photoFile);
-            return image1;
+            return LoadBitmap(photoFile);
         }
 
         /// <summary>
@@ -87,7 +86,7 @@ namespace Inkjet.Facebook
         /// </summary>
         public void OnDispose(MediaElement element)
         {
-            var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+            var photo = element.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
             if (photo == null)
                 return;
             string id = photo.PhotoId;
@@ -109,7 +108,7 @@ namespace Inkjet.Facebook
 
         public bool IsTransferNeeded(MediaElement element)
         {
-            var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+            var photo = element.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
 
             return !m_TransferredPhotoIds.ContainsKey(photo.PhotoId);
         }
@@ -120,7 +119,7 @@ namespace Inkjet.Facebook
         /// </summary>
         public void Transfer(MediaElement element)
         {
-            var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+            var photo = element.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
             if (m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
                 return;
             var webclient = new WebClient();
@@ -133,7 +132,7 @@ namespace Inkjet.Facebook
         public void BeginTransfer(MediaElement element, ITransferEventHandler eventHandler)
         {
 
-            var photo = ((System.Collections.Generic.IDictionary<string, object>)element.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+            var photo = element.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
             if (m_TransferredPhotoIds.ContainsKey(photo.PhotoId))
                 return;
             var webclient = new WebClient();
@@ -243,7 +242,7 @@ namespace Inkjet.Facebook
             // Only a successful download is saved. Cancelled or failed ones record nothing.
             if (!e.Cancelled && e.Error == null)
             {
-                var photo = ((System.Collections.Generic.IDictionary<string, object>)mediaElement.Properties)[FacebookImageMediaFile.PhotoPropertyName] as Photo;
+                var photo = mediaElement.Properties[FacebookImageMediaFile.PhotoPropertyName] as Photo;
                 string id = photo.PhotoId;
                 if (string.IsNullOrEmpty(id))
                     return;
