@@ -90,7 +90,7 @@ namespace Inkjet.FenriRel {
                 return;
             }
 
-            Api.Photo photo = ((IDictionary<String, Object>)element.Properties)["FenriRelPhoto"] as Api.Photo;
+            Api.Photo photo = element.Properties["FenriRelPhoto"] as Api.Photo;
             if (photo.ThumbSizeType != Api.ImageSizeEnum.MaxImage) {
                 photo = FenriRelManager.Instance.GetPhoto(photo.PhotoId);
             }
@@ -112,7 +112,7 @@ namespace Inkjet.FenriRel {
                 return;
             }
 
-            Api.Photo photo = ((IDictionary<String, Object>)element.Properties)["FenriRelPhoto"] as Api.Photo;
+            Api.Photo photo = element.Properties["FenriRelPhoto"] as Api.Photo;
             if (photo.ThumbSizeType != Api.ImageSizeEnum.MaxImage) {
                 photo = FenriRelManager.Instance.GetPhoto(photo.PhotoId);
             }
