@@ -12,7 +12,7 @@ using System.Diagnostics;
 
 namespace Inkjet.FenriRel
 {
-    [Package(LoadingMode = (LoadingMode)2, Name = "FenriRelPackage", BelongToCategories = new Categories[] { Categories.Destinations })]
+    [Package(LoadingMode = LoadingMode.OnDemand, Name = "FenriRelPackage", BelongToCategories = new Categories[] { Categories.Destinations })]
     public class FenriRelPackage : IPackage
     {
         private VelnetoCollapsiblePanel m_CollapsiblePanel;
