@@ -22,23 +22,23 @@ namespace Inkjet.GoogleDoc
             {
                 // Each exception type is mapped to its own message and error code. The order of
                 // checks matters: the first match wins.
-                NotifyUser(Properties.Resources.OutofMemoryDestination, (ErrorCode)0x81D);
+                NotifyUser(Properties.Resources.OutofMemoryDestination, ErrorCode.OutOfMemory);
             }
             else if (ex is AuthenticationException)
             {
-                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocInvalidSessionId, (ErrorCode)0x860);
+                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocInvalidSessionId, ErrorCode.SendToGoogleDocsInvalidSessionId);
             }
             else if (ex is GDataRequestException)
             {
-                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocApiError, (ErrorCode)0x85f);
+                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocApiError, ErrorCode.SendToGoogleDocsApiError);
             }
             else if (ex is WebException)
             {
-                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocWebError, (ErrorCode)0x85e);
+                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocWebError, ErrorCode.SendToGoogleDocsWebError);
             }
             else if (ex is ArgumentOutOfRangeException && (ex as ArgumentOutOfRangeException).ParamName == "FileSize")
             {
-                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocFileTooLarge, (ErrorCode)0x862);
+                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocFileTooLarge, ErrorCode.SendToGoogleDocsFileTooLarge);
             }
             else if (ex is GetImageBitmapException)
             {
@@ -52,7 +52,7 @@ namespace Inkjet.GoogleDoc
                 if (!isExist)
                 {
                     errorMessage = Properties.Resources.ErrorMsgSendToGoogleDocFailed;
-                    errorCode = (ErrorCode)0x3e8;
+                    errorCode = ErrorCode.Unknown;
                 }
                 string message = string.Format(CultureInfo.CurrentCulture, "{0}{1}", errorMessage, Properties.Resources.ErrorMsgGetOriginalBitmapFailTrailingMsg);
                 NotifyUser(message, errorCode);
@@ -62,7 +62,7 @@ namespace Inkjet.GoogleDoc
             }
             else
             {
-                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocFailed, (ErrorCode)0x85d);
+                NotifyUser(Properties.Resources.ErrorMsgSendToGoogleDocFailed, ErrorCode.SendToGoogleDocsFailed);
             }
             // Runs for every branch, after the user has been notified.
             Log(ex);
@@ -73,26 +73,26 @@ namespace Inkjet.GoogleDoc
             bool isMatch = true;
             // Preset so the out parameters are set even when nothing matches. The caller then
             // overrides them when the result is false.
-            errorCode = (ErrorCode)0x3e8;
+            errorCode = ErrorCode.Unknown;
             if (ex.InnerExp is FileLoadException)
             {
                 errorMessage = Properties.Resources.ErrorMsgLoadPictureGenericFailed;
-                errorCode = (ErrorCode)0x81C;
+                errorCode = ErrorCode.FileLoadFailed;
             }
             else if (ex.InnerExp is FileNotFoundException)
             {
                 errorMessage = Properties.Resources.ErrorMsgFileNotFound;
-                errorCode = (ErrorCode)0x833;
+                errorCode = ErrorCode.SelectedImageFilesNotFoundInDestination;
             }
             else if (ex.InnerExp is OutOfMemoryException)
             {
                 errorMessage = Properties.Resources.OutofMemoryDestination;
-                errorCode = (ErrorCode)0x81D;
+                errorCode = ErrorCode.OutOfMemory;
             }
             else if (ex.InnerExp is ArgumentException)
             {
                 errorMessage = Properties.Resources.ErrorMsgLoadPictureInvalidPictureFormat;
-                errorCode = (ErrorCode)0x81E;
+                errorCode = ErrorCode.InvalidPictureFormat;
             }
             else
             {
