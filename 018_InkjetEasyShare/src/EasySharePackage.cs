@@ -13,7 +13,7 @@ namespace Inkjet.EasyShare
     {
         // Signaled by LoadThread once initialization has finished, whether it succeeded or failed.
         // SetUp waits on it.
-        private AutoResetEvent m_blockThread1 = new AutoResetEvent(false);
+        private AutoResetEvent m_LoadFinished = new AutoResetEvent(false);
         private EasySharePlatform m_EasySharePlatformInstance = EasySharePlatform.Instance;
 
         #region IPackage members
@@ -43,7 +43,7 @@ namespace Inkjet.EasyShare
                 t1.Start();
                 // SetUp blocks until the worker thread finishes, so the initialization still
                 // completes before the panels are registered. Only the work moves off this thread.
-                m_blockThread1.WaitOne();
+                m_LoadFinished.WaitOne();
 
 
                 // If initialization failed, which LoadThread only logs, no send-to or settings
@@ -74,7 +74,7 @@ namespace Inkjet.EasyShare
                     LoggerManager.Write(ex, LogCategory.Diagnostic, this);
                 }
         }
-            m_blockThread1.Set();
+            m_LoadFinished.Set();
         }
         #endregion IPackage members
 
