@@ -413,7 +413,7 @@ namespace Inkjet.HomeCenter.Winform
                 {
                     // Multiplying before dividing keeps integer precision; the result is cut
                     // toward zero.
-                    height = (int)(width * originalSize.Height / originalSize.Width);
+                    height = width * originalSize.Height / originalSize.Width;
                 }
             }
             else
@@ -422,7 +422,7 @@ namespace Inkjet.HomeCenter.Winform
                 height = (targetSize.Height - 15) > 0 ? (targetSize.Height - 15) : height;
                 if (originalSize.Height > 0)
                 {
-                    width = (int)(height * originalSize.Width / originalSize.Height);
+                    width = height * originalSize.Width / originalSize.Height;
                 }
             }
             //get the new size
