@@ -25,7 +25,7 @@ namespace Inkjet.Automation.LaunchUpdator
         /// positive interval.
         /// </summary>
         private static uint LaunchInterval                      = (60 * 60 * 24);                                   //intervals between two check4update, preseted
-        private static uint DelayTimeOfSWUpdaterAfterFWUpdater  = (1800);                                           //For DCE-32059, delay 30 minutes to start sw updater after fw updater finishes
+        private static uint DelayTimeOfSWUpdaterAfterFWUpdater  = (1800);                                           //Delay 30 minutes to start sw updater after fw updater finishes
         private static uint TimeToWaitAfterInstall              = 60 * 60 * 24;                                     //Time to wait to call updator after installing the software updator for the first time
 
         /// <summary>
@@ -547,7 +547,7 @@ namespace Inkjet.Automation.LaunchUpdator
             // result is combined afterward.
             bool result = CanLaunch();
 
-            //For DCE-32059, delay 30 minutes to start sw updater after fw updater finishes
+            //Delay 30 minutes to start sw updater after fw updater finishes
             DateTime lastOperateTimeFW;
             bool isFWUpdateTimeExists = GetOperateTime(LaunchFWUpdator.RegKeyTimeLaunch, out lastOperateTimeFW);
             if (isFWUpdateTimeExists)
