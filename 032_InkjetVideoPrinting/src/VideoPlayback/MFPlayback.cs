@@ -210,7 +210,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                 }
 
                 MFInvoke.Play();
-                PlaybackSpeed = (PlaySpeed)64; //set speed as 1X
+                PlaybackSpeed = PlaySpeed.Normal; //set speed as 1X
             }
             catch (Exception ex)
             {
@@ -453,7 +453,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
                     // Dropping from a fast rate back to 1x goes through a pause and a restart
                     // before the new rate is applied. Play sets the speed to 64 itself, so
                     // m_PlaybackSpeed is written again after this block.
-                    if (value == (PlaySpeed)64 && (Int32)m_PlaybackSpeed > 64)
+                    if (value == PlaySpeed.Normal && (Int32)m_PlaybackSpeed > 64)
                     {
                         Pause();
                         WaitState(PlayerState.Player_Paused, false);
