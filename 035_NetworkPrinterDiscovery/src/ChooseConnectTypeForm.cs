@@ -189,7 +189,7 @@ namespace NetworkPrinterDiscovery {
         /// </summary>
         private void UpdatePictureBox() {
             if (m_PrinterModel == null) {
-                LoggerManager.Write("The printer model is null.", 3, (LogCategory)(-2), this);
+                LoggerManager.Write("The printer model is null.", 3, LogCategory.Error, this);
                 return;
             }
 

@@ -35,14 +35,14 @@ namespace NetworkPrinterDiscovery {
                 } else if (installedLegacyPriParam != null) {
                     m_InstalledInfoLabel.Text = String.Format(Resources.InstalledPrinter, installedLegacyPriParam.ModelName);
                 } else {
-                    LoggerManager.Write("Get installed USB device failed in installed form.", 3, (LogCategory)(-1), this);
+                    LoggerManager.Write("Get installed USB device failed in installed form.", 3, LogCategory.Exception, this);
                 }
             } else {
                 InstallingNetworkDeviceParamter installingNetworkDeviceParam = WorkflowContext.GetParameter<InstallingNetworkDeviceParamter>(WFParameters.INSTALLING_NETWORK_DEVICE_PARAM);
                 if (installingNetworkDeviceParam != null) {
                     m_InstalledInfoLabel.Text = String.Format(Resources.InstalledPrinter, installingNetworkDeviceParam.NetworkPrinter.FriendlyName);
                 } else {
-                    LoggerManager.Write("Get installed network device failed in installed form.", 3, (LogCategory)(-1), this);
+                    LoggerManager.Write("Get installed network device failed in installed form.", 3, LogCategory.Exception, this);
                 }
             }
 

@@ -38,7 +38,7 @@ namespace Inkjet.FenriRel
             }
             else
             {
-                LoggerManager.Write("Can not Resolve<FenriRelMediaSource>", 3, unchecked((LogCategory)(-2)), this);
+                LoggerManager.Write("Can not Resolve<FenriRelMediaSource>", 3, LogCategory.Error, this);
                 return;
             }
 

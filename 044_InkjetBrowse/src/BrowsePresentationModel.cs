@@ -79,7 +79,7 @@ namespace Inkjet.Browse
             }
             catch (Exception ex)
             {
-                LoggerManager.Write(ex.ToString(), 3, (LogCategory)(-2), this);
+                LoggerManager.Write(ex.ToString(), 3, LogCategory.Error, this);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Inkjet.Browse
             }
             catch (Exception exc)
             {
-                LoggerManager.Write(exc.ToString(), 2, (LogCategory)(-2), this);
+                LoggerManager.Write(exc.ToString(), 2, LogCategory.Error, this);
             }
         }
 
