@@ -80,18 +80,20 @@ namespace Extension
                     }
                 }
 
-                //detect machine 
-                JudgeMsXmlCondition();
-
-
-                //enable 64 bit file system redirect
-                if (_is64BitOs)
+                try
                 {
-                    // Revert only runs when no exception occurs first; an exception skips it and
-                    // goes straight to the catch.
-                    if (!Evdelix.Snowplow.Utilities.Wow64RevertWow64FsRedirection(oldValue))
+                    //detect machine 
+                    JudgeMsXmlCondition();
+                }
+                finally
+                {
+                    //enable 64 bit file system redirect, also when the check throws
+                    if (_is64BitOs)
                     {
-                        Logger.WriteInfo(this, "Enable 64 bits file system redirection failed.");
+                        if (!Evdelix.Snowplow.Utilities.Wow64RevertWow64FsRedirection(oldValue))
+                        {
+                            Logger.WriteInfo(this, "Enable 64 bits file system redirection failed.");
+                        }
                     }
                 }
             }
