@@ -127,7 +127,7 @@ namespace Inkjet.Home
             Commands.Add(cloudSetupCommand);
 
             HomeCommand createPhotoCards = new HomeCommand(OnCreatePhotoCards);
-            cloudSetupCommand.Image = Properties.Resources.HomeOrderUp;
+            createPhotoCards.Image = Properties.Resources.HomeOrderUp;
             Commands.Add(createPhotoCards);
 
             // Set last, once every command is in the list; it raises CurrentCommandChanged if
