@@ -33,12 +33,12 @@ namespace AiOPrinterTools
             Rectangle rectWindow = new Rectangle(scrollPosition.X, scrollPosition.Y, width - scrollPosition.X, height - scrollPosition.Y);
             graphics.FillRectangle(brushColor, rectWindow);
 
-            // Both axes are divided by minSize.Width, so height scales by width ratio too; at 935
-            // wide and 677 tall the image is drawn at its own width and about 72% of its height.
+            // Each axis is scaled by the window against the minimum size, so at the minimum size
+            // the image is drawn at its own size.
             var imageRect = new Rectangle(
                 0,0,
                 (int)(width * 1d / minSize.Width * m_BackGroundImage.Width),
-                (int)(height * 1d / minSize.Width * m_BackGroundImage.Height));
+                (int)(height * 1d / minSize.Height * m_BackGroundImage.Height));
             graphics.DrawImage(m_BackGroundImage, imageRect);
         }
     }

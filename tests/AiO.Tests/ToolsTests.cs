@@ -495,5 +495,23 @@ namespace AiO.Tests
             Assert.False(FileOperator.IsValidFileName("   "));
             Assert.True(FileOperator.IsValidFileName("scan 1"));
         }
+
+        [Fact]
+        public void PrinterToolsBackgroundAtTheMinimumSizeIsDrawnAtItsOwnSize()
+        {
+            Type drawer = typeof(AiOPrinterTools.CloudPrintingSetupManager).Assembly.GetType("AiOPrinterTools.BackgroundDrawer");
+            FieldInfo art = drawer.GetField("m_BackGroundImage", BindingFlags.Static | BindingFlags.NonPublic);
+            object shipped = art.GetValue(null);
+            using (var image = new Bitmap(10, 10))
+            using (var window = new Bitmap(100, 50))
+            using (Graphics graphics = Graphics.FromImage(window))
+            {
+                using (Graphics g = Graphics.FromImage(image)) g.Clear(Color.White);
+                art.SetValue(null, image);
+                try { drawer.GetMethod("Draw").Invoke(null, new object[] { graphics, 100, 50, Point.Empty, new Size(100, 50) }); }
+                finally { art.SetValue(null, shipped); }
+                Assert.Equal(255, window.GetPixel(5, 8).R);
+            }
+        }
     }
 }
