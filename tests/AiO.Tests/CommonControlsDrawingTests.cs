@@ -258,5 +258,18 @@ namespace AiO.Tests
                 foreach (Button inner in FindButtons(child)) yield return inner;
             }
         }
+
+        [Fact]
+        public void DocumentViewerDrawerTakesADocumentViewer()
+        {
+            var drawer = (IControlDrawer)Activator.CreateInstance(typeof(CommonControls.PrintLayout.DocumentViewer).Assembly
+                .GetType("CommonControls.PrintLayout.DocumentViewerDrawer"), true);
+            using (var viewer = new CommonControls.PrintLayout.DocumentViewer())
+            using (Bitmap bitmap = new Bitmap(10, 10))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                drawer.Draw(viewer, new PresentationArgs(graphics, viewer.ClientRectangle));
+            }
+        }
     }
 }

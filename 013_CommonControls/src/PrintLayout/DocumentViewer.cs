@@ -6,7 +6,7 @@ using CommonControls.Properties;
 
 namespace CommonControls.PrintLayout
 {
-    public partial class DocumentViewer : UserControl
+    public partial class DocumentViewer : UserControl, IPresentationSeparated
     {
         #region Fields
 

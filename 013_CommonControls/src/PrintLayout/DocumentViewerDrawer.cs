@@ -9,12 +9,10 @@ namespace CommonControls.PrintLayout
 
         public void Draw(IPresentationSeparated control, PresentationArgs args)
         {
-            // The cast is to this drawer type, not to a control class, so any control passed in
-            // fails it and the method throws.
-            DocumentViewerDrawer thisControl = control as DocumentViewerDrawer;
+            DocumentViewer thisControl = control as DocumentViewer;
             if (thisControl == null)
             {
-                throw new ArgumentException("Is not a DocumentViewerDrawer", "control");
+                throw new ArgumentException("Is not a DocumentViewer", "control");
             }
         }
 
