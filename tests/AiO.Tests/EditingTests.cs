@@ -251,5 +251,27 @@ namespace AiO.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// The font dialog works on fonts of its own: the caller's font and the form's stay usable
+        /// once the user picks a size.
+        /// </summary>
+        [Fact]
+        public void FontDialogLeavesTheFontsItWasGivenUsable()
+        {
+            UiThread.Run(() =>
+            {
+                using (var font = new Font(FontFamily.GenericSansSerif, 12))
+                using (var dialog = new ChooseFontForm())
+                {
+                    var sizes = (CommonControls.ListBox.CustomListBox)dialog.Controls.Find("m_SizeListBox", true)[0];
+                    sizes.TopItem = sizes.Items[0];
+                    Assert.NotEqual(IntPtr.Zero, dialog.Font.ToHfont());
+                    dialog.SelectedFont = font;
+                    sizes.TopItem = sizes.Items[1];
+                    Assert.NotEqual(IntPtr.Zero, font.ToHfont());
+                }
+            });
+        }
     }
 }

@@ -58,13 +58,14 @@ namespace Inkjet.Editing.UI
             set
             {
                 // This compares references. A new Font with the same values is still applied and
-                // still refreshes the UI, but passing the same instance again does nothing.
+                // still refreshes the UI, but passing back the instance the getter returned does
+                // nothing. The form keeps a copy, as it disposes the font it replaces.
                 if (this.m_SelectedFont == value)
                 {
                     return;
                 }
 
-                this.m_SelectedFont = value;
+                this.m_SelectedFont = (Font)value.Clone();
                 this.UpdateUiSelection();
             }
         }
