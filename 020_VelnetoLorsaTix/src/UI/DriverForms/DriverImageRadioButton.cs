@@ -40,8 +40,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
 			// here raises no SettingChanged.
 			if (blChecked != m_blLast)
 			{
-				Checked = blChecked;
 				m_blLast = blChecked;
+				Checked = blChecked;
 			}
 		}
 
