@@ -288,5 +288,19 @@ namespace AiO.Tests
                                   "value", "b", "text", "B");
             Assert.Throws<ArgumentException>(() => new ReportProfilesArgs(args));
         }
+
+        [Fact]
+        public void DriverValue_ChecksTheRadioButton_WithoutEchoingItAsAUserChange()
+        {
+            DriverRadioButton plain = new DriverRadioButton { SettingName = "documenttype", ValueForChecked = "photo" };
+            DriverImageRadioButton image = new DriverImageRadioButton { SettingName = "documenttype", ValueForChecked = "photo" };
+            int echoed = 0;
+            plain.SettingChanged += (o, e) => echoed++;
+            image.SettingChanged += (o, e) => echoed++;
+            plain.SetValue(new ValueItem { ID = "documenttype", Value = "photo" });
+            image.SetValue(new ValueItem { ID = "documenttype", Value = "photo" });
+            Assert.True(plain.Checked && image.Checked);
+            Assert.Equal(0, echoed);
+        }
     }
 }

@@ -69,8 +69,8 @@ namespace Velneto.LorsaTix.UI.DriverForms
             // by the driver raises no SettingChanged.
             if (blChecked != m_blLast)
 			{
-				Checked = blChecked;
 				m_blLast = blChecked;
+				Checked = blChecked;
 			}
         }
 
