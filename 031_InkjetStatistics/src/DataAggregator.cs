@@ -436,6 +436,7 @@ namespace Inkjet.Statistics
             DeleteNode(outputDocument, "NUM_BDRLESS_PRNTS");
             
             DeleteNode(outputDocument, "NUM_PAGE_CSTM_PRNTS");
+            DeleteNode(outputDocument, "NUM_PAGE_PLAIN_PRNTS");
             
             DeleteNode(outputDocument, "NUM_ND_BDRLESS_PRNTS");
             DeleteNode(outputDocument, "NUM_ENV_PRNTS");

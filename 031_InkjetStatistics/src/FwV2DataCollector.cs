@@ -522,9 +522,7 @@ namespace Inkjet.Statistics
                 case FieldIDs.FIELD_ID_CustomPrints:
                     return "NUM_PAGE_CSTM_PRNTS";
                 case FieldIDs.FIELD_ID_PlainPrints:
-                    // This shares its output name with NUM_PAGE_CSTM_PRNTS, so whichever of the
-                    // two records comes later in the data overwrites the other.
-                    return "NUM_PAGE_CSTM_PRNTS";
+                    return "NUM_PAGE_PLAIN_PRNTS";
                 case FieldIDs.FIELD_ID_NonDriverBorderlessPrints:
                     return "NUM_ND_BDRLESS_PRNTS";
                 case FieldIDs.FIELD_ID_EnvelopePrints:

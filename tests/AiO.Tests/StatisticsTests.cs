@@ -229,5 +229,22 @@ namespace AiO.Tests
             Assert.True(!Directory.Exists(uploads) || Directory.GetFiles(uploads).Length == 0);
             Assert.True(kept);
         }
+
+        [Fact]
+        public void FirmwareRecords_CustomAndPlainPrintCounters_AreKeptApart()
+        {
+            // Header with the data length 32 as decimal digit bytes, 16 skipped bytes, then two
+            // 8-byte records: field 217 (custom prints) = 5 and field 218 (plain prints) = 7.
+            byte[] data = new byte[100];
+            data[18] = 3; data[19] = 2;
+            BitConverter.GetBytes(217 | 8 << 16).CopyTo(data, 36);
+            BitConverter.GetBytes(5).CopyTo(data, 40);
+            BitConverter.GetBytes(218 | 8 << 16).CopyTo(data, 44);
+            BitConverter.GetBytes(7).CopyTo(data, 48);
+            var fields = (System.Collections.Generic.IDictionary<string, string>)typeof(FwV2DataCollector)
+                .GetMethod("GetProperties", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(new FwV2DataCollector(), new object[] { data });
+            Assert.Equal(new[] { "5", "7" }, System.Linq.Enumerable.OrderBy(fields.Values, v => v));
+        }
     }
 }
