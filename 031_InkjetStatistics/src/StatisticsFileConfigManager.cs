@@ -127,8 +127,9 @@ namespace Inkjet.Statistics
         {
             get
             {
-                // The same default and parse fallback as DataUploadingInterval apply here.
-                int dataAggregatingInterval = 43200;
+                // 1440 is used when the node is absent or its text is not an int, as for
+                // DataUploadingInterval.
+                int dataAggregatingInterval = 1440;
                 try
                 {
                     XmlDocument document = OpenConfigDocument();
@@ -175,8 +176,9 @@ namespace Inkjet.Statistics
         {
             get
             {
-                // The same default and parse fallback as DataUploadingInterval apply here.
-                int serviceCheckingInterval = 43200;
+                // 60 is used when the node is absent or its text is not an int, as for
+                // DataUploadingInterval.
+                int serviceCheckingInterval = 60;
                 try
                 {
                     XmlDocument document = OpenConfigDocument();
@@ -320,7 +322,7 @@ namespace Inkjet.Statistics
             configDocument.AppendChild(xmlDeclaration);
 
             // Only Enable is seeded. The interval nodes stay absent until a setter creates them,
-            // and until then the getters return 43200.
+            // and until then the getters return their defaults.
             XmlNode rootNode = configDocument.CreateElement("StatisticsConfig");
             configDocument.AppendChild( rootNode );
 

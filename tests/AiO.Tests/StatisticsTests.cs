@@ -246,5 +246,13 @@ namespace AiO.Tests
                 .Invoke(new FwV2DataCollector(), new object[] { data });
             Assert.Equal(new[] { "5", "7" }, System.Linq.Enumerable.OrderBy(fields.Values, v => v));
         }
+
+        [Fact]
+        public void FileConfig_WithoutIntervalNodes_GivesTheDefaultIntervals()
+        {
+            StatisticsFileConfigManager config = new StatisticsFileConfigManager();
+            Assert.Equal(StatisticsDefaultConfiguration.DataAggregatingInterval, config.DataAggregatingInterval);
+            Assert.Equal(StatisticsDefaultConfiguration.ServiceCheckingInterval, config.ServiceCheckingInterval);
+        }
     }
 }
