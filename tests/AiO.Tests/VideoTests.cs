@@ -278,5 +278,18 @@ namespace AiO.Tests
                 File.Delete(path);
             });
         }
+
+        [Fact]
+        public void VideoSegmentsStartAtDifferentTimes()
+        {
+            OnWindowThread(() =>
+            {
+                string path = MakeVideo("mpeg4");
+                var segments = new Inkjet.VideoPrinting.Interfaces.DefaultVideoSegmentProvider().AnalysisVideoSegment(new Video("clip", path));
+                Assert.NotEmpty(segments);
+                Assert.Equal(segments.Count, System.Linq.Enumerable.Count(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(segments, x => x.StartTime))));
+                File.Delete(path);
+            });
+        }
     }
 }

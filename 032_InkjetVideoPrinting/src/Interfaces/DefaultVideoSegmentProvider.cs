@@ -46,12 +46,12 @@ namespace Inkjet.VideoPrinting.Interfaces
             {
                 videoGrab.Open(video.Path);
                 // Get the video's time stamp in the end
-                int videoLastMinute = 1; // Only analysis the video within 1 miunite's length
-                int segmentTimeSpanMinute = videoLastMinute / m_segmentCount;
+                double videoLastMinute = 1; // Only analysis the video within 1 miunite's length
+                double segmentTimeSpanMinute = videoLastMinute / m_segmentCount;
                 m_videoTotalTimeSpan = playbackControl.FrameTotalTimeSpan;
                 int grabFrameCount = 1;
                 int realGrabFrameCount;
-                int nextGrabFrameStartMinute = 0;
+                double nextGrabFrameStartMinute = 0;
                 //Read all the frame and add into buffer
                 for (int segment = 0; segment < m_segmentCount; segment++)
                 {
@@ -65,7 +65,7 @@ namespace Inkjet.VideoPrinting.Interfaces
 
                     realGrabFrameCount = grabFrameCount;
 
-                    videoGrab.Grab(nextGrabFrameStartMinute, ref realGrabFrameCount);
+                    videoGrab.Grab(TimeSpan.FromMinutes(nextGrabFrameStartMinute), ref realGrabFrameCount);
 
                     // Getting fewer frames than asked for is treated as the end of the video.
                     if (realGrabFrameCount != grabFrameCount)
