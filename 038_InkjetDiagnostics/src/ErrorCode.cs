@@ -149,7 +149,11 @@ namespace Inkjet.Diagnostics
         SendToFenriRelInvalidSessionId,
         PrinterNotExsit,
         UploadFailedGenericError,
-        UploadFailedNoUploadUtility,
+        /// <summary>
+        /// Set explicitly to 2152, after the WIA codes, so that this and
+        /// UploadFailedNoInternetConnection (2153) do not share numbers with the SDK codes below.
+        /// </summary>
+        UploadFailedNoUploadUtility = 2152,
         UploadFailedNoInternetConnection,
 
         /// <summary>
@@ -160,9 +164,7 @@ namespace Inkjet.Diagnostics
         ArialFontError,
 
         /// <summary>
-        /// This restarts at 2120. SDKVersionTooLow therefore equals UploadFailedNoUploadUtility,
-        /// and GetSDKVersionError equals UploadFailedNoInternetConnection. Converting those numbers
-        /// back to a name cannot tell the two apart.
+        /// This restarts at 2120, directly after UploadFailedGenericError (2119).
         /// </summary>
         SDKVersionTooLow=2120,
         GetSDKVersionError,

@@ -188,5 +188,14 @@ namespace AiO.Tests
             Assert.Same(original, thrown.InnerException);
             Assert.Contains("DiskGone", ReadLog());
         }
+
+        [Fact]
+        public void UploadAndSdkVersionErrors_ShowDifferentCodes()
+        {
+            Assert.NotEqual(ErrorManager.Default.GetErrorCodeStr((int)ErrorCode.SdkVersionNotCompatible),
+                ErrorManager.Default.GetErrorCodeStr((int)ErrorCode.DiagnosticsUploadUtilityNotFound));
+            Assert.NotEqual(ErrorManager.Default.GetErrorCodeStr((int)ErrorCode.SdkVersionCheckException),
+                ErrorManager.Default.GetErrorCodeStr((int)ErrorCode.DiagnosticsUploadFailedNoInternetConnection));
+        }
     }
 }
