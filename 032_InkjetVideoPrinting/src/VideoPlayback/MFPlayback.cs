@@ -719,6 +719,7 @@ namespace Inkjet.VideoPrinting.VideoPlayback
         /// <remarks>This Method should work after file Open</remarks>
         public void Grab(TimeSpan startTime, ref Int32 frameCount)
         {
+            Grab((Int32)(startTime.TotalSeconds * m_FrameRate), ref frameCount);
         }
 
         /// <summary>
