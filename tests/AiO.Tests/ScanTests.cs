@@ -134,6 +134,21 @@ namespace AiO.Tests
             Assert.True(m_Shell.Form.Enabled, "main form enabled");
         }
 
+        [Fact]
+        public void Failed_preview_or_scan_on_the_first_page_gives_the_main_form_back()
+        {
+            string unreadable = Path.Combine(m_Folder, "unreadable.png");
+            File.WriteAllText(unreadable, "not a picture");
+            Environment.SetEnvironmentVariable("AIO_SCANNER_IMAGE", unreadable);
+            StartScanWorkflow();
+            ScanNoImagePresenter noImage = (ScanNoImagePresenter)m_Scan.Pages["ScanNoImage"].Content;
+            noImage.View.PresentationModel.ExecutePreviewScanCommand();
+            Assert.True(m_Shell.Form.Enabled, "enabled after the failed preview");
+            noImage.View.PresentationModel.ExecuteScanCommand();
+            Assert.True(m_Shell.Form.Enabled, "enabled after the failed scan");
+            Assert.Equal("ScanNoImage", m_Scan.CurrentPage.Name);
+        }
+
         /// <summary>The printer as the scan button names it: USB, its model's ids, the scanner's driver number.</summary>
         private const string Device = "<devicelist><device><usb><vid>1A2B</vid><pid>5250</pid><sn>SN0001</sn><DriverId>0001</DriverId></usb></device></devicelist>";
 

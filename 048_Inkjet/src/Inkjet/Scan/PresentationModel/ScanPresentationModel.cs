@@ -187,6 +187,9 @@ namespace Inkjet.Scan.PresentationModel
             LoggerManager.Default.WriteLog(
                "Scan completed...", 3, LogCategory.Media, this);
 
+            var mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
+            mainForm.Enabled = true;
+
             // On a failed scan nothing is added to the tray and no statistics are recorded.
             if (!e.Flag)
             {
@@ -195,9 +198,6 @@ namespace Inkjet.Scan.PresentationModel
 
                 return;
             }
-
-            var mainForm = ServiceLocator.Current.GetService<Control>("MainForm") as Form;
-            mainForm.Enabled = true;
 
             // The images are tagged before they reach the tray, so the tray only ever sees final
             // colour and document flags.
