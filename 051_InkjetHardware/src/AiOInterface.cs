@@ -654,7 +654,7 @@ namespace Inkjet.Hardware
 				case FieldIDs.FIELD_ID_CustomPrints:
 									return "NUM_PAGE_CSTM_PRNTS";
 				case FieldIDs.FIELD_ID_PlainPrints:
-									return "NUM_PAGE_CSTM_PRNTS";
+									return "NUM_PAGE_PLAIN_PRNTS";
 				case FieldIDs.FIELD_ID_NonDriverBorderlessPrints:
 									return "NUM_ND_BDRLESS_PRNTS";
 				case FieldIDs.FIELD_ID_EnvelopePrints:

@@ -136,5 +136,24 @@ namespace AiO.Tests
             Assert.Equal(BRADERIA5000AddrTypeEnum.BRADERIA5000_ADDRTYPE_NULL, read.QuickDialButtons[0].Type);
             Assert.Equal(BRADERIA5000AddrTypeEnum.BRADERIA5000_ADDRTYPE_NULL, read.QuickDialNumbers[3].Type);
         }
+
+        [Fact]
+        public void DiagnosticReplyKeepsEveryCounter()
+        {
+            // Header (command echo, data length 40 as decimal digits), record header, then the
+            // custom-prints, plain-prints and scans counters: id, length, 4-byte value.
+            var reply = new System.Collections.Generic.List<byte>(new byte[16]) { 0, 0, 4, 0 };
+            reply.AddRange(new byte[16]);
+            foreach (ushort[] field in new[] { new ushort[] { 217, 5 }, new ushort[] { 218, 7 }, new ushort[] { 211, 9 } })
+            {
+                reply.AddRange(BitConverter.GetBytes(field[0]));
+                reply.AddRange(BitConverter.GetBytes((ushort)8));
+                reply.AddRange(BitConverter.GetBytes((uint)field[1]));
+            }
+            AiOInterface.ParseData(reply.ToArray());
+            Assert.Equal(3, AiOInterface.DictXmlValues.Count);
+            Assert.Equal("5", AiOInterface.DictXmlValues["NUM_PAGE_CSTM_PRNTS"]);
+            Assert.Equal("9", AiOInterface.DictXmlValues["NUM_SCN"]);
+        }
     }
 }
