@@ -969,8 +969,11 @@ namespace Inkjet.GoogleDoc
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
 
-            finishEvent.WaitOne(Properties.Settings.Default.TimeIntervalToQuitProcess, false);
-            finishEvent.Close();
+            // On a timeout the worker still signals the event later, so it is left open for it.
+            if (finishEvent.WaitOne(Properties.Settings.Default.TimeIntervalToQuitProcess, false))
+            {
+                finishEvent.Close();
+            }
 
             if (!isOk || !File.Exists(saveFilePath))
             {
