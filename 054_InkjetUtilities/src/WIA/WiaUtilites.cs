@@ -967,7 +967,9 @@ namespace Inkjet.Utilities.WIA
 
                 // because the velneto aio does not have ThumbnailWidth and ThumbnailHeight properties
                 // we don't need to scale the thumbnail image anymore - it comes decent size
-                retImg = tempBitmap;
+                // The copy no longer reads from the stream, which is closed below.
+                retImg = new Bitmap(tempBitmap);
+                tempBitmap.Dispose();
 
                 if (m_TransferThumbnail)
                 {
@@ -999,8 +1001,8 @@ namespace Inkjet.Utilities.WIA
             
             if (thumbnailStream != null)
             {
-                // Bitmap.FromStream keeps reading from its stream. The bitmap returned above was
-                // built on this stream, which is now closed.
+                // Bitmap.FromStream keeps reading from its stream; the bitmap returned above is a
+                // copy, so the stream can be closed.
                 thumbnailStream.Dispose();
                 thumbnailStream = null;
             }
