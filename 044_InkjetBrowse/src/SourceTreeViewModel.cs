@@ -55,6 +55,7 @@ namespace Inkjet.Browse
                     // A new dummy root replaces the old one, so FirstGeneration returns the new
                     // children, and any reference to the previous Root goes stale.
                     m_BrowseMediaTypeSource = value;
+                    m_MediaCenter.SourceMedia = value;
                     //reload the media types and sources.
                     m_DummyRoot = new DummyFolderTreeViewModel(m_MediaCenter);
                     m_DummyRoot.Refresh();

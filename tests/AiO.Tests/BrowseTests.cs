@@ -133,5 +133,19 @@ namespace AiO.Tests
             model.Sort("dateasc");
             Assert.Equal(new[] { "b.png", "img10.png", "img9.png" }, model.NamesWhen("b.png", "img10.png", "img9.png"));
         }
+
+        [Fact]
+        public void TheSourceTreeOfVideosListsTheVideoLibrary()
+        {
+            var center = new MediaCenter();
+            Type type = typeof(MediaCenter).Assembly.GetType("Inkjet.Browse.SourceTreeViewModel");
+            object tree = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { center }, null);
+
+            type.GetProperty("BrowseMediaTypeSource").SetValue(tree, SourceMediaType.Video, null);
+
+            object root = ((System.Collections.IEnumerable)type.GetProperty("FirstGeneration").GetValue(tree, null)).Cast<object>().Single();
+            MediaFolder folder = (MediaFolder)root.GetType().GetProperty("MediaFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root, null);
+            Assert.IsAssignableFrom<VideoMediaLibrary>(folder.Library);
+        }
     }
 }
