@@ -451,6 +451,7 @@ namespace Inkjet.Browse
             m_NodeDictionary[selectedNode].IsSelected = true;
 
             m_LastSelectedNode = selectedNode;
+            m_SelectedItem = new BrowseTreeListItem { SourceName = selectedNode.Name, DisplayName = selectedNode.Text, Tag = selectedNode.Tag };
 
             FireSelectedItemChangedEvent();
         }

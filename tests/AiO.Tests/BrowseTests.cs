@@ -147,5 +147,24 @@ namespace AiO.Tests
             MediaFolder folder = (MediaFolder)root.GetType().GetProperty("MediaFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root, null);
             Assert.IsAssignableFrom<VideoMediaLibrary>(folder.Library);
         }
+
+        [Fact]
+        public void AFolderSelectedInTheTreeIsTheTreesSelectedItem()
+        {
+            UiThread.Run(() =>
+            {
+                Assembly aio = typeof(MediaCenter).Assembly;
+                object model = Activator.CreateInstance(aio.GetType("Inkjet.Browse.SourceTreeViewModel"), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { new MediaCenter() }, null);
+                object list = Activator.CreateInstance(aio.GetType("Inkjet.Browse.BrowseTreeList"), true);
+                list.GetType().GetProperty("Model").SetValue(list, model, null);
+                var tree = (CommonControls.List.TreeList)list.GetType().GetField("m_TreeList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+
+                tree.SelectedNode = tree.RootNode.ChildNodes[0];
+
+                object item = list.GetType().GetProperty("SelectedItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list, null);
+                Assert.NotNull(item);
+                Assert.Equal(tree.SelectedNode.Text, item.GetType().GetProperty("DisplayName").GetValue(item, null));
+            });
+        }
     }
 }
