@@ -293,9 +293,14 @@ namespace NetworkPrinterDiscovery
                     InstallingDeviceParameter installingDeviceParameter = CurrentForm.Workflow.Context.GetParameter<InstallingDeviceParameter>(0);
                     if (installingDeviceParameter != null)
                     {
+                        printerDiscovered = usbDiscoveryManager.IsDeviceInstalled(installingDeviceParameter.InstallingDevice.SerialNumber);
                         if (printerDiscovered)
                         {
                             formType = typeof(InstalledForm);
+                        }
+                        else
+                        {
+                            formType = typeof(InstallingDriverForm);
                         }
                     }
                     else if (this.PreviousForm is ChoosePrinterModelForm)

@@ -236,5 +236,56 @@ namespace AiO.Tests
                 return name.StartsWith(Series, StringComparison.Ordinal) ? Series : null;
             }
         }
+
+        [Fact]
+        public void ASuccessfulLegacyInstallWaitsOnTheInstallingPageForTheConnectedPrintersQueue()
+        {
+            string installerKey = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareInstallerRegKeyPath", string.Empty);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(installerKey))
+            {
+                key.SetValue("InstallerPath", "/bin/true");
+                key.SetValue("InstallDrvCmdLine", "/s");
+            }
+            try
+            {
+                UiThread.Run(() =>
+                {
+                    ContainerForm container = new ContainerForm();
+                    InstallWorkflowLauncher.BuildEnv(container);
+                    IHardwareManager hardware = ApplicationManager.ServiceProvider.GetService<IHardwareManager>();
+                    try
+                    {
+                        IWorkflow workflow = ApplicationManager.ServiceProvider.GetService<IWorkBench>().CurrentWorkflow;
+                        // A printer on USB with no queue for it yet.
+                        USBDiscoveryManager.Device device = new USBDiscoveryManager.Device();
+                        device.Model = Model;
+                        device.SerialNumber = "SN0002";
+                        workflow.Context.SetParameter<NetworkPrinterDiscovery.Workflow.InstallingDeviceParameter>(0, new NetworkPrinterDiscovery.Workflow.InstallingDeviceParameter(device));
+                        workflow.Context.SetParameter<NetworkPrinterDiscovery.Workflow.ConnectionTypeParameter>(0, new NetworkPrinterDiscovery.Workflow.ConnectionTypeParameter(ConnectinoType.USB));
+                        new Inkjet.Windows.Action.LocateAction(typeof(NoLegacyDriverDetectedForm)).DoAction(workflow);
+
+                        // Next runs the installer, which exits with 0.
+                        workflow.CurrentForm.NavigateActions[1].DoAction(workflow);
+
+                        Assert.IsType<InstallingDriverForm>(workflow.CurrentForm);
+                    }
+                    finally
+                    {
+                        // Disposing the page ends its wait for the queue.
+                        container.Dispose();
+                        PrinterWatcher.Stop(hardware.AiOPrinters);
+                        hardware.AiOPrinters.Dispose();
+                    }
+                });
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(installerKey))
+                {
+                    key.DeleteValue("InstallerPath", false);
+                    key.DeleteValue("InstallDrvCmdLine", false);
+                }
+            }
+        }
     }
 }
