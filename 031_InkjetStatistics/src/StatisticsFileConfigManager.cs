@@ -127,9 +127,9 @@ namespace Inkjet.Statistics
         {
             get
             {
-                // 1440 is used when the node is absent or its text is not an int, as for
+                // The default is used when the node is absent or its text is not an int, as for
                 // DataUploadingInterval.
-                int dataAggregatingInterval = 1440;
+                int dataAggregatingInterval = StatisticsDefaultConfiguration.DataAggregatingInterval;
                 try
                 {
                     XmlDocument document = OpenConfigDocument();
@@ -176,9 +176,9 @@ namespace Inkjet.Statistics
         {
             get
             {
-                // 60 is used when the node is absent or its text is not an int, as for
+                // The default is used when the node is absent or its text is not an int, as for
                 // DataUploadingInterval.
-                int serviceCheckingInterval = 60;
+                int serviceCheckingInterval = StatisticsDefaultConfiguration.ServiceCheckingInterval;
                 try
                 {
                     XmlDocument document = OpenConfigDocument();
