@@ -30,6 +30,7 @@ namespace AiO.Tests
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "aio-editing-" + Guid.NewGuid().ToString("N"));
         private readonly IMediaElementTray m_Tray = new MediaElementTray();
         private readonly ErrorLog m_Errors = new ErrorLog();
+        private readonly AiOContainer m_Container = new AiOContainer();
 
         private class ErrorLog : IErrorHandler
         {
@@ -40,7 +41,7 @@ namespace AiO.Tests
         public EditingTests()
         {
             Directory.CreateDirectory(m_Folder);
-            var container = new AiOContainer();
+            var container = m_Container;
             ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
             container.Register<IServiceLocator>(new ServiceLocator(container));
             container.Register<IMediaElementTray>(m_Tray);
@@ -272,6 +273,32 @@ namespace AiO.Tests
                     Assert.NotEqual(IntPtr.Zero, font.ToHfont());
                 }
             });
+        }
+
+        /// <summary>
+        /// A slider moved on while the edit of its last value still runs: once that edit ends,
+        /// the picture gets the slider's new value.
+        /// </summary>
+        [Fact]
+        public void SliderMovedDuringAnEditIsAppliedOnceItEnds()
+        {
+            m_Container.Register<Inkjet.Core.Navigation.INavigationService>(new Inkjet.NavigatorBar.NavigationService());
+            Image image = TrayPicture();
+            var viewModel = new EditViewModel(new EditOperationViewModel(), new EditPreviewViewModel());
+            viewModel.Image = image;
+            EditOperationViewModel operation = viewModel.OperationViewModel;
+            var greys = new System.Collections.Concurrent.BlockingCollection<int>();
+            var release = new System.Threading.ManualResetEventSlim();
+            operation.ImageEdited += (sender, e) => { greys.Add(image.Bitmap.GetPixel(30, 20).R); release.Wait(5000); };
+
+            int grey;
+            operation.EditData.Brightness = 10;
+            Assert.True(greys.TryTake(out grey, 5000));
+            Assert.Equal(113, grey);
+            operation.EditData.Brightness = 30;
+            release.Set();
+            Assert.True(greys.TryTake(out grey, 5000), "the last brightness was not applied");
+            Assert.Equal(138, grey);
         }
     }
 }

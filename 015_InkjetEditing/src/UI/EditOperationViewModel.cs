@@ -30,6 +30,7 @@ namespace Inkjet.Editing.UI
         private CropSizeEnum m_SelectedCropSize;
         private bool m_FreeSizeCrop;
         private bool m_SuspendPropertyChangeEditing;
+        private System.ComponentModel.PropertyChangedEventArgs m_PendingChange;
         private bool m_IsCropUndoable;
         private bool m_IsCropDoable;
 
@@ -492,14 +493,16 @@ namespace Inkjet.Editing.UI
         {
             if (m_SuspendPropertyChangeEditing)
             {
+                m_PendingChange = e;
                 return;
             }
 
             // Only one edit runs at a time on this instance. A property change that arrives while
-            // an edit holds the flag returns early instead of waiting, so its change is never
-            // applied as a separate filter.
+            // an edit holds the flag returns early instead of waiting; it is kept and applied once
+            // that edit ends.
             lock (this)
             {
+                m_PendingChange = null;
                 m_SuspendPropertyChangeEditing = true;
                 // Set before the switch so that writes to EditData made inside the edit (resetting
                 // Velneto Perfect Touch, copying filter results back) do not start another
@@ -705,6 +708,14 @@ namespace Inkjet.Editing.UI
                     SuspendOperation = false;
                 }
             }
+
+            // The last change kept while this edit ran is applied now, with the values EditData
+            // holds then.
+            System.ComponentModel.PropertyChangedEventArgs pending = Interlocked.Exchange(ref m_PendingChange, null);
+            if (pending != null)
+            {
+                PerformPropertyChangedEditing(pending);
+            }
         }
 
         private void FireImageEditedEvent(bool resetLayout)
@@ -726,13 +737,19 @@ namespace Inkjet.Editing.UI
 
             if (m_SuspendPropertyChangeEditing)
             {
+                // Writes made by the running edit itself (it holds the lock) are dropped; the last
+                // change from elsewhere is kept for when that edit ends.
+                if (!Monitor.IsEntered(this))
+                {
+                    m_PendingChange = e;
+                }
                 return;
             }
 
             lock (this)
             {
                 // A new thread is started for each change. Changes that arrive while one is
-                // running are dropped by the flag checks, not queued.
+                // running are not queued: only the last of them is kept by the flag checks.
                 new Thread(() =>
                     {
                         PerformPropertyChangedEditing(e);
