@@ -133,10 +133,13 @@ namespace Inkjet.Editing.UI
                     lvi.Tag = fontFamily;
 
                     // The HFONT from ToHfont is selected into the memory DC so GetFontLanguageInfo
-                    // reports on this font; the previously selected object is not kept, and the DC
-                    // is deleted only after the loop.
-                    Win32.SelectObject(fontDcHandle, lvi.Font.ToHfont());
+                    // reports on this font; the previously selected object is then put back so the
+                    // HFONT can be deleted, and the DC is deleted only after the loop.
+                    IntPtr fontHandle = lvi.Font.ToHfont();
+                    IntPtr previousObject = Win32.SelectObject(fontDcHandle, fontHandle);
                     int info = Win32.GetFontLanguageInfo(fontDcHandle);
+                    Win32.SelectObject(fontDcHandle, previousObject);
+                    CommonControls.ListView.Win32.DeleteObject(fontHandle);
                     if (info != 0)
                     {
                         // A font whose language info is exactly FliGlyphs, with no other flag set,
