@@ -98,11 +98,12 @@ namespace CommonControls.Label
             Graphics graphics = e.Graphics;
             graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
             using (Brush foreBrush = new SolidBrush(this.ForeColor))
+            using (StringFormat stringFormat = m_StringFormat.StringFormat)
             {
                 // The text is laid out in the whole client size from the origin, so Padding is not
                 // applied.
                 Rectangle drawingRect = new Rectangle(Point.Empty, this.Size);
-                graphics.DrawString(Text, this.Font, foreBrush, drawingRect, m_StringFormat.StringFormat); 
+                graphics.DrawString(Text, this.Font, foreBrush, drawingRect, stringFormat); 
             }
         }
 
