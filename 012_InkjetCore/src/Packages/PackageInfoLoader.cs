@@ -75,7 +75,7 @@ namespace Inkjet.Core.Packages
         /// <summary>
         /// A DLL whose file name, compared case-insensitively, matches an already reflection-loaded
         /// assembly is skipped, so each file is scanned at most once per domain. A file that is not
-        /// a managed assembly makes ReflectionOnlyLoadFrom throw and stops the whole scan.
+        /// a managed assembly is skipped as well.
         /// </summary>
         private IEnumerable<PackageInfo> GetNotLoadedPackageInfos(DirectoryInfo directory, Type IPackageType)
         {
@@ -95,7 +95,16 @@ namespace Inkjet.Core.Packages
                 }
                 if (!isLoaded)
                 {
-                    var assembly = Assembly.ReflectionOnlyLoadFrom(file.FullName);
+                    Assembly assembly;
+                    try
+                    {
+                        assembly = Assembly.ReflectionOnlyLoadFrom(file.FullName);
+                    }
+                    catch (BadImageFormatException)
+                    {
+                        // A native DLL is not a package; the scan goes on with the next file.
+                        continue;
+                    }
                     var types = assembly.GetExportedTypes();
                     foreach (var type in types)
                     {
