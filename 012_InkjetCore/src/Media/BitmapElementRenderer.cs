@@ -96,6 +96,8 @@ namespace Inkjet.Core.Media
                 Bitmap dummyBmap = new Bitmap(1, 1);
                 Graphics dummyGraphics = Graphics.FromImage(dummyBmap);
                 int dpix = (int)dummyGraphics.DpiX;
+                dummyGraphics.Dispose();
+                dummyBmap.Dispose();
                 // Points to pixels at that DPI: 12 pt at 96 dpi gives 12 * 96 / 72 = 16 px.
                 float emSize = (float)textBox.FontSize * 1.0f * dpix / 72.0f;
                 //元图像，宽和高都小于480的图像需要高质量字符。
@@ -108,6 +110,9 @@ namespace Inkjet.Core.Media
                 textBox.DrawStringOnImage(g, textBox.TextContent, rightFont, solidBrush,
                     textBox.TextBounds.Rectangle, sf, (float)textBox.TextBounds.OperationRatio, hiQualityFont);
                 g.Dispose();
+                rightFont.Dispose();
+                sf.Dispose();
+                solidBrush.Dispose();
             }
         }
 
