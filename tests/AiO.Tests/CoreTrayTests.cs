@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Inkjet.Core;
 using Inkjet.Core.Events;
 using Inkjet.Core.Media;
@@ -60,6 +62,20 @@ namespace AiO.Tests
             Assert.Equal(2, tray.MediaElements.Count);
             Assert.Empty(videoTray.MediaElements);
             shell.Form.Dispose();
+        }
+
+        [Fact]
+        public void DiscardedInfoIsCollectedWhileItsElementLives()
+        {
+            MediaElement element = Element("f.jpg");
+            WeakReference info = null;
+            var thread = new Thread(() => info = new WeakReference(new MediaElementInfo(element)));
+            thread.Start();
+            thread.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.False(info.IsAlive);
+            GC.KeepAlive(element);
         }
     }
 }

@@ -15,6 +15,12 @@ namespace Inkjet.Core.Tray
         private MediaElement m_MediaElement;
 
         /// <summary>
+        /// The ThumbnailChanged handler given to the element; it reaches this object only
+        /// through a weak reference.
+        /// </summary>
+        private readonly EventHandler m_ThumbnailChangedHandler;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="MediaElementInfo"/> class.
         /// </summary>
         /// <param name="element">The media element.</param>
@@ -28,9 +34,11 @@ namespace Inkjet.Core.Tray
             }
 
             m_MediaElement = element;
-            // The element's event holds a reference to this info object, so while the element is
-            // reachable this object stays reachable too.
-            m_MediaElement.ThumbnailChanged += MediaElement_ThumbnailChanged;
+            // The element's event holds this info object only weakly, so a discarded info is
+            // collected while the element lives, and its finalizer then detaches the handler.
+            var weakThis = new WeakReference(this);
+            m_ThumbnailChangedHandler = (sender, e) => (weakThis.Target as MediaElementInfo)?.MediaElement_ThumbnailChanged(sender, e);
+            m_MediaElement.ThumbnailChanged += m_ThumbnailChangedHandler;
         }
 
         /// <summary>
@@ -52,7 +60,7 @@ namespace Inkjet.Core.Tray
         {
             // The finalizer is the only caller, and this detaches only from the element held at
             // that time.
-            m_MediaElement.ThumbnailChanged -= MediaElement_ThumbnailChanged;
+            m_MediaElement.ThumbnailChanged -= m_ThumbnailChangedHandler;
         }
 
         /// <summary>
@@ -86,13 +94,13 @@ namespace Inkjet.Core.Tray
                     // Replacing the element moves the ThumbnailChanged subscription to the new element.
                     if (m_MediaElement != null)
                     {
-                        m_MediaElement.ThumbnailChanged -= MediaElement_ThumbnailChanged;
+                        m_MediaElement.ThumbnailChanged -= m_ThumbnailChangedHandler;
                     }
 
                     m_MediaElement = value;
                     if (m_MediaElement != null)
                     {
-                        m_MediaElement.ThumbnailChanged += MediaElement_ThumbnailChanged;
+                        m_MediaElement.ThumbnailChanged += m_ThumbnailChangedHandler;
                     }
 
                     RaisePropertyChanged("MediaElement");
