@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Inkjet.Core;
 using Inkjet.Core.Media;
@@ -84,6 +85,24 @@ namespace AiO.Tests
             Assert.Equal(Color.Red.ToArgb(), image.Bitmap.GetPixel(5, 5).ToArgb());
             Assert.False(repository.Contains(image));
             shell.Form.Dispose();
+        }
+
+        [Fact]
+        public void MapsViewsPastFourGigabytesOfALargeFile()
+        {
+            string path = Path.Combine(m_Desktop, m_Folder, "large.norderix");
+            const long size = (1L << 32) + 65536;
+            using (var stream = new FileStream(path, FileMode.CreateNew))
+            {
+                stream.SetLength(size);
+                stream.Position = size - 1;
+                stream.WriteByte(42);
+            }
+            using (var map = new MemoryMap(path))
+            {
+                Assert.Equal(42, Marshal.ReadByte(map.MapViewPartOfFile(0xFFFF0000, 131072), 131071));
+                Assert.Equal(42, Marshal.ReadByte(new IntPtr(map.MapViewEntireFile().ToInt64() + size - 1)));
+            }
         }
     }
 }

@@ -218,9 +218,8 @@ namespace Inkjet.Core.Media.Imaging
             {
                 throw new ArgumentException("The file specified does not exist.", "filePath");
             }
-            // The length is cut to 32 bits, so files of 4 GB or more wrap to a smaller length;
-            // every later bounds check uses this cut value.
-            m_FileLength = (UInt32)fileInfo.Length;
+            // The full 64-bit length is kept, so the bounds checks hold for files of 4 GB or more.
+            m_FileLength = fileInfo.Length;
 
 
             // The file handle and mapping are opened here, so a constructed instance always holds
@@ -246,7 +245,9 @@ namespace Inkjet.Core.Media.Imaging
 
         public IntPtr MapViewEntireFile()
         {
-            return DoMapViewOfFile(0, m_FileLength);
+            // A length of 0 maps up to the end of the file, so a file of 4 GB or more, whose
+            // length does not fit the 32-bit view length, is mapped whole as well.
+            return DoMapViewOfFile(0, 0);
         }
 
 
@@ -329,8 +330,8 @@ namespace Inkjet.Core.Media.Imaging
                 throw new ArgumentException("startIndex is not a multiple of the allocation granularity.", "startIndex");
             }
             // The check allows startIndex + length == m_FileLength, so a view can reach the last
-            // byte; the sum is unsigned and can wrap past this check.
-            if (startIndex + length > m_FileLength)
+            // byte; the sum is taken in 64 bits so it cannot wrap past this check.
+            if ((Int64)startIndex + length > m_FileLength)
             {
                 throw new ArgumentException("startIndex + length can not be equal to or greater than the length of the file.", "length");
             }
@@ -426,7 +427,7 @@ namespace Inkjet.Core.Media.Imaging
 
         private IntPtr m_FileHandle;
         private IntPtr m_FileMappingHandle;
-        private readonly UInt32 m_FileLength;
+        private readonly Int64 m_FileLength;
         private const Int32 INVALID_HANDLE = -1;
         private const UInt32 FILE_MAP_ALL_ACCESS = 0xF001F;
 
