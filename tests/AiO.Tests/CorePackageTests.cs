@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Inkjet.Core;
 using Inkjet.Core.Packages;
 using Xunit;
@@ -131,13 +130,9 @@ namespace AiO.Tests
         {
             File.WriteAllBytes(Path.Combine(m_Dir, "native.dll"), new byte[] { 0x7F, (byte)'E', (byte)'L', (byte)'F', 2, 1, 1, 0 });
             File.Copy(typeof(CorePackageTests).Assembly.Location, Path.Combine(m_Dir, "plugin.dll"));
-            Type loaderType = typeof(IPackage).Assembly.GetType("Inkjet.Core.Packages.PackageInfoLoader");
-            object loader = Activator.CreateInstance(loaderType, true);
-            loaderType.GetMethod("LoadAssemblies", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(loader, new object[] { new[] { typeof(IPackage).Assembly.Location } });
-            var infos = (IEnumerable<PackageInfo>)loaderType.GetMethod("GetPackageInfos", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(loader, new object[] { m_Dir });
-            Assert.Contains(infos, p => p.Name == "CoreBasePackage");
+            var store = new PackageStore();
+            new DirectoryPackageProvider(store) { Path = m_Dir }.Run();
+            Assert.Contains(store.GetPackages(), p => p.Name == "CoreBasePackage");
         }
 
         [Fact]

@@ -7,6 +7,7 @@ namespace Inkjet.Core.Packages
     /// <summary>
     /// 组件的元数据
     /// </summary>
+    [Serializable]
     public class PackageInfo
     {
 
