@@ -68,9 +68,9 @@ namespace Inkjet.Core.Packages
                 var asss = new List<string>();
                 foreach (var item in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    // Dynamic (AssemblyBuilder) assemblies are skipped when they have a location;
-                    // those without one are still added, with an empty path.
-                    if (!(item is System.Reflection.Emit.AssemblyBuilder) || string.IsNullOrEmpty(item.Location))
+                    // Dynamic (AssemblyBuilder) assemblies, and any assembly without a location, are
+                    // skipped: there is no file to load.
+                    if (!(item is System.Reflection.Emit.AssemblyBuilder) && !string.IsNullOrEmpty(item.Location))
                     {
                         asss.Add(item.Location);
                     }
