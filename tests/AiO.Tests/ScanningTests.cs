@@ -222,5 +222,23 @@ namespace AiO.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ScannedFileOfMoreThanFourGigabytesIsMappedWhole()
+        {
+            string path = Path.Combine(m_Folder, "large.norderix");
+            const long size = (1L << 32) + 65536;
+            using (var stream = new FileStream(path, FileMode.CreateNew))
+            {
+                stream.SetLength(size);
+                stream.Position = size - 1;
+                stream.WriteByte(42);
+            }
+            using (var map = new Inkjet.Scanning.Norderix.MemoryMap(path))
+            {
+                Assert.Equal(42, Marshal.ReadByte(map.MapViewPartOfFile(0xFFFF0000, 131072), 131071));
+                Assert.Equal(42, Marshal.ReadByte(new IntPtr(map.MapViewEntireFile().ToInt64() + size - 1)));
+            }
+        }
     }
 }

@@ -255,7 +255,7 @@ namespace Inkjet.Scanning.Norderix
 
         private IntPtr m_FileHandle = IntPtr.Zero;
         private IntPtr m_FileMappingHandle = IntPtr.Zero;
-        private readonly UInt32 m_FileLength = 0;
+        private readonly Int64 m_FileLength = 0;
 
         /// <summary>
         /// 进程级内存映射计数.
@@ -297,8 +297,9 @@ namespace Inkjet.Scanning.Norderix
                     "The file specified does not exist.", "filePath");
             }
             // The length is captured once at construction. All view bounds are checked against it,
-            // so growth of the file afterwards is not visible to this instance.
-            this.m_FileLength = (UInt32)info.Length;
+            // so growth of the file afterwards is not visible to this instance. The full 64-bit
+            // length is kept, so the checks hold for files of 4 GB or more.
+            this.m_FileLength = info.Length;
 
             // 这里只打开内存映射，还不持有映射视图；
             // 映射视图无需绑定到内存映射，实际上完全可以同时创建多个映射视图.
@@ -329,9 +330,10 @@ namespace Inkjet.Scanning.Norderix
         /// </summary>
         public IntPtr MapViewEntireFile()
         {
-            // This maps bytes 0 up to the file length. An empty file is rejected before mapping,
-            // because startIndex 0 is not less than length 0.
-            return this.DoMapViewOfFile(0, this.m_FileLength);
+            // A length of 0 maps up to the end of the file, so a file of 4 GB or more, whose length
+            // does not fit the 32-bit view length, is mapped whole as well. An empty file is
+            // rejected before mapping, because startIndex 0 is not less than length 0.
+            return this.DoMapViewOfFile(0, 0);
         }
 
         /// <summary>
@@ -452,7 +454,7 @@ namespace Inkjet.Scanning.Norderix
             // A view whose end lands exactly on the file length is accepted. A length of 0 lets
             // MapViewOfFile map through to the end of the mapping, but 0 is still what gets
             // recorded.
-            if (startIndex + length > m_FileLength)
+            if ((Int64)startIndex + length > m_FileLength)
             {
                 throw new ArgumentException(
                     "startIndex + length can not be equal to or greater than the length of the file.",
