@@ -278,7 +278,8 @@ namespace Inkjet.Core.Media
             int i = 0;
             PointF ContentSize = new PointF();
             // The font is rebuilt in pixels at size divided by zoom, so a 18-point font at zoom 2
-            // is drawn at 9 pixels. BreakLines must measure with this same font.
+            // is drawn at 9 pixels. BreakLines must measure with this same font, which is disposed
+            // once the text is drawn.
             font = new Font(font.Name, font.Size / zoomRatio, font.Style, GraphicsUnit.Pixel);
             List<int> lines = this.BreakLines(g, layoutRectangle, s, font, zoomRatio);
             float oneLineHeight = font.Height;
@@ -382,6 +383,7 @@ namespace Inkjet.Core.Media
                     break;
                 
             }
+            font.Dispose();
             return ContentSize;
         }
 
