@@ -27,7 +27,8 @@ namespace Evdelix.Utilities
             {
                 SafeViewOfFileHandle hSafeViewOfFile =
                     SafeNativeMethods.MapViewOfFile(invalid, (uint)SafeNativeMethods.FILE_MAP.WRITE, 0, 0, UIntPtr.Zero);
-                char[] chars = arg.ToCharArray();
+                // The terminating zero ends the text for the reader, even over a longer earlier one.
+                char[] chars = (arg + "\0").ToCharArray();
                 Marshal.Copy(chars, 0, hSafeViewOfFile.DangerousGetHandle(), chars.Length);
             }
             finally

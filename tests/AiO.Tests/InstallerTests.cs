@@ -224,6 +224,19 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void AShorterStringOverwritesTheWholeTextInTheSharedMemory()
+        {
+            string id = "InstallerTests" + Guid.NewGuid().ToString("N");
+            using (var mapping = Evdelix.Utilities.ProcessCommunication.CreateMappedFile(id, 64))
+            {
+                Evdelix.Utilities.ProcessCommunication.WriteToMemoryMappedFile(id, "a longer text");
+                Evdelix.Utilities.ProcessCommunication.WriteToMemoryMappedFile(id, "short");
+
+                Assert.Equal("short", Evdelix.Utilities.ProcessCommunication.ReadStringFromMemoryMappedFile(id));
+            }
+        }
+
+        [Fact]
         public void DownloadedFileMustMatchItsMD5()
         {
             InstallData.Default.Properties["DownloadTempFolder"] = "InstallerTestsDownload";
