@@ -415,9 +415,10 @@ namespace TorraTo
                 }
                 try
                 {
-                    // Polls once a second with no limit until State is 1. If the printer never
-                    // reaches that state, this blocks the worker and every queued request behind
-                    // it.
+                    // Polls once a second until State is 1, for at most MAX_CONNECTION_TRY
+                    // polls as a connection attempt. A printer that never reaches that state
+                    // fails the upgrade instead of blocking the worker and every queued request.
+                    int Try = 0;
                     while (true)
                     {
                         driver.SelectPrinter(messageRequest.Tag as string);
@@ -427,6 +428,10 @@ namespace TorraTo
                         if (polledStatus.State == 1)
                         {
                             break;
+                        }
+                        else if (++Try > MAX_CONNECTION_TRY)
+                        {
+                            throw new TimeoutException("The printer did not come back to state 1 after the upgrade.");
                         }
                         else
                         {
