@@ -194,7 +194,7 @@ namespace AiO.Tests
 
         /// <summary>Runs a scan-to request on the host's own service object, as its IPC endpoint does.</summary>
         private int ScanTo(Inkjet.Automation.ScanTo scanTo, string pictureFolder, string device = Device, Inkjet.DeviceSettings.Application program = null,
-            Inkjet.Automation.ScanType scanType = Inkjet.Automation.ScanType.Color)
+            Inkjet.Automation.ScanType scanType = Inkjet.Automation.ScanType.Color, string baseName = null)
         {
             // The host finds its data (the shipped scan settings) in the install folder.
             string keyPath = Inkjet.Configuration.ProductConfigService.Instance.GetStringValue("SoftwareRegKeyPath", string.Empty);
@@ -209,6 +209,7 @@ namespace AiO.Tests
                 settings.PictureLocation = pictureFolder;
                 settings.PicturePromptForFilename = false;
                 settings.PictureSaveInNewFolder = false;
+                settings.PictureBaseName = baseName ?? settings.PictureBaseName;
                 DeviceSettings.SetScanSettings(settings);
                 if (program != null)
                 {
@@ -258,6 +259,38 @@ namespace AiO.Tests
                     Assert.True(centre.R + centre.G + centre.B < 300, "a photo, not the white page");
                 }
             }
+        }
+
+        [Fact]
+        public void Scan_button_to_file_that_cannot_save_tells_the_user()
+        {
+            PutPhotosOnPlaten();
+            string folder = Path.Combine(m_Folder, "saved");
+            Directory.CreateDirectory(folder);
+            // The host's messages are answered as they open, and noted.
+            var shown = new System.Collections.Generic.List<string>();
+            System.Windows.Forms.Timer answerer = null;
+            OnHostThread(() =>
+            {
+                answerer = new System.Windows.Forms.Timer { Interval = 200 };
+                answerer.Tick += (sender, e) =>
+                {
+                    foreach (Form dialog in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.Cast<Form>(System.Windows.Forms.Application.OpenForms), f => f.Modal)))
+                    {
+                        shown.Add(dialog.GetType().Name);
+                        dialog.Close();
+                    }
+                };
+                answerer.Start();
+                return 0;
+            });
+
+            // A base name with a folder separator in it is no file name.
+            Assert.Equal(-17, ScanTo(Inkjet.Automation.ScanTo.File, folder, baseName: "scan/1"));
+            OnHostThread(() => { answerer.Dispose(); return 0; });
+
+            Assert.Empty(Directory.GetFiles(folder));
+            Assert.Contains("SysDefaultFontErrorMessageForm", shown);
         }
 
         [Fact]

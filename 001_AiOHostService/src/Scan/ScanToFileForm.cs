@@ -855,8 +855,8 @@ namespace AiOHostService.Scan
                 catch (Exception exp)
                 {
                     Log(exp);
-                    ErrorHandler.Handle(this, ErrorCode.FAIL_SAVE_TO_FILE, Resources.ErrorMsgSaveToFileFailed);
                 }
+                ErrorHandler.Handle(this, ErrorCode.FAIL_SAVE_TO_FILE, Resources.ErrorMsgSaveToFileFailed);
             }
             finally
             {
