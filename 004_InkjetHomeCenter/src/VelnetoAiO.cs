@@ -135,17 +135,27 @@ namespace Inkjet.HomeCenter
                 Form mainForm = GetMainForm();
 
                 int index = 0;
-                // make sure main form handle is created.
+                // make sure main form handle is created. Only the form's own thread creates it: a
+                // background caller (a request over IPC) waits for that thread, up to the count
+                // below, since a handle made here would have no message loop.
                 while (!mainForm.IsHandleCreated)
                 {
-                    // call handle will force creat the handle.
-                    try
+                    if (System.Threading.Thread.CurrentThread.IsBackground)
                     {
-                        IntPtr handle = mainForm.Handle;
+                        System.Threading.Thread.Sleep(10);
                     }
-                    catch (Exception)
+                    else
                     {
-                        Log("Get Main Form Handle failed!");
+                        // call handle will force creat the handle; a failure is not retried.
+                        try
+                        {
+                            IntPtr handle = mainForm.Handle;
+                        }
+                        catch (Exception)
+                        {
+                            Log("Get Main Form Handle failed!");
+                            break;
+                        }
                     }
 
                     index++;

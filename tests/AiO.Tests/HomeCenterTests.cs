@@ -332,6 +332,36 @@ namespace AiO.Tests
         }
 
         /// <summary>
+        /// Pictures handed over on a background thread (as over IPC) before the main window has
+        /// its handle wait for the window's own thread to make it, and open on that thread.
+        /// </summary>
+        [Fact]
+        public void PicturesSentBeforeTheWindowIsMadeWaitForItsThread()
+        {
+            UiThread.Run(() =>
+            {
+                var container = new AiOContainer();
+                container.Register<IServiceLocator>(new ServiceLocator(container));
+                ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
+                Form main = new Form();
+                container.Register<Control>("MainForm", main);
+                var app = (IVelnetoAiO)System.Activator.CreateInstance(typeof(AppEngine).Assembly.GetType("Inkjet.HomeCenter.VelnetoAiO"));
+                var caller = new System.Threading.Thread(() =>
+                {
+                    try { app.OpenPrintImages(new string[0]); } catch (System.Exception) { }
+                }) { IsBackground = true };
+                caller.Start();
+                System.Threading.Thread.Sleep(300);
+
+                System.IntPtr handle = main.Handle;
+                while (caller.IsAlive) Application.DoEvents();
+
+                Assert.False(main.InvokeRequired);
+                main.Dispose();
+            });
+        }
+
+        /// <summary>
         /// Scanned pictures handed over by the scan service (OpenImages over IPC) go to the tray
         /// and the Scan workflow opens on its Edit page.
         /// </summary>
