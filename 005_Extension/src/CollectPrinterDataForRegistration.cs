@@ -85,8 +85,8 @@ namespace Extension
                 string ksn = string.Empty;
                 string modelName = string.Empty;
 
-                // If the product key is absent, ksn and modelName stay empty and the data store is
-                // still rewritten with empty values.
+                // If the product key is absent, there is no printer data to collect and the data
+                // store is left as it is.
                 RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(_regPath,true);
                 if (parentKey != null)
                 {
@@ -103,6 +103,10 @@ namespace Extension
                         parentKey.Close();
                         return;
                     }
+                }
+                else
+                {
+                    return;
                 }
 
                 string newContent = string.Empty;

@@ -312,6 +312,28 @@ namespace AiO.Tests
             }
         }
 
+        [Fact]
+        public void RegistrationDataStoreIsKeptWhenTheProductHasNoKey()
+        {
+            string shortName = Path.GetFileName(m_Dir);
+            string store = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), shortName, "Installer/Registration/DataStore.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(store));
+            File.WriteAllText(store, "HASH\r\nKSN=SN0001\r\nProductName=Velneto AIO 5100\r\n");
+            PropertyCollection p = InstallData.Default.Properties;
+            p["CompanyName"] = "InstallerTests";
+            p[InstallContext.ProductName] = shortName;
+            p["ShortCompanyName"] = shortName;
+            try
+            {
+                RunAction("CollectPrinterDataForRegistration");
+                Assert.Equal(new[] { "HASH", "KSN=SN0001", "ProductName=Velneto AIO 5100" }, File.ReadAllLines(store));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), shortName), true);
+            }
+        }
+
         /// <summary>The engine runs the service actions; the services are the stand-in manager's files.</summary>
         private string RunServiceActions(string properties, params string[] actions)
         {
