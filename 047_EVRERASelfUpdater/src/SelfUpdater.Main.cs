@@ -392,8 +392,8 @@ namespace EVRERASelfUpdater
 
                 // The full path of the main module is compared, so only the registration tool at
                 // the expected location is matched. Reading MainModule of another process can
-                // throw when access is denied or the bitness differs, and that exception is not an
-                // ApplicationException.
+                // throw when access is denied or the bitness differs; WaitForOccupiedFilesClosed
+                // catches that Win32Exception.
                 if (process.MainModule != null && process.MainModule.FileName == Path.Combine(SpecialFolders.CommonAppData, RegExePath))
                 {
                     return false;
@@ -441,6 +441,13 @@ namespace EVRERASelfUpdater
             }
             catch (ApplicationException ex)
             {
+                ExceptionCaught(ex);
+                return false;
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                // A process named Registration that can't be read or killed ends the wait as a
+                // failure.
                 ExceptionCaught(ex);
                 return false;
             }
@@ -1054,8 +1061,10 @@ namespace EVRERASelfUpdater
                 // caller overwrites the installed file.
                 if(!string.IsNullOrEmpty(left.FileVersion) && !string.IsNullOrEmpty(right.FileVersion))
                 {
-                    Version v1 = new Version(left.FileVersion);
-                    Version v2 = new Version(right.FileVersion);
+                    // The numeric version fields are compared, not the version text, which often
+                    // carries extra words, such as "2.0.0.0 (release build)".
+                    Version v1 = new Version(left.FileMajorPart, left.FileMinorPart, left.FileBuildPart, left.FilePrivatePart);
+                    Version v2 = new Version(right.FileMajorPart, right.FileMinorPart, right.FileBuildPart, right.FilePrivatePart);
                     return v1.CompareTo(v2);
                 }
                 else

@@ -150,6 +150,32 @@ namespace AiO.Tests
             Assert.Equal("new utilities", File.ReadAllText(Path.Combine(m_Dir, "dest/Utilities.dll")));
         }
 
+        /// <summary>An assembly named Extension in the folder, whose version resource holds this text.</summary>
+        private string VersionedFile(string folder, string fileVersion)
+        {
+            Directory.CreateDirectory(Path.Combine(m_Dir, folder));
+            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new System.Reflection.AssemblyName("Extension"), System.Reflection.Emit.AssemblyBuilderAccess.Save, Path.Combine(m_Dir, folder));
+            builder.SetCustomAttribute(new System.Reflection.Emit.CustomAttributeBuilder(typeof(System.Reflection.AssemblyFileVersionAttribute).GetConstructor(new[] { typeof(string) }), new object[] { fileVersion }));
+            builder.DefineDynamicModule("Extension", "Extension.dll");
+            builder.DefineVersionInfoResource();
+            builder.Save("Extension.dll");
+            return Path.Combine(m_Dir, folder, "Extension.dll");
+        }
+
+        [Fact]
+        public void SelfUpdateReplacesAnOlderFileWhoseVersionTextCarriesWords()
+        {
+            string source = VersionedFile("src", "2.0.0.0 (release build)");
+            string dest = VersionedFile("dest", "1.0.0.0 (release build)");
+            MakeFile("src/Utilities.dll", "new utilities");
+            PrepareSelfUpdate("Extension.dll", "Utilities.dll");
+
+            SelfUpdater.ExecuteInternal();
+
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(dest));
+            Assert.Equal("new utilities", File.ReadAllText(Path.Combine(m_Dir, "dest/Utilities.dll")));
+        }
+
         [Fact]
         public void FailedSelfUpdateRestoresEveryCopiedFileIncludingSetup()
         {
