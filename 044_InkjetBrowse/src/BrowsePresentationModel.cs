@@ -120,16 +120,16 @@ namespace Inkjet.Browse
                 {
                     throw new ArgumentNullException();
                 }
-                // Stop, switch, start and clear run as one step, so that no other locked caller
+                // Stop, switch, clear and start run as one step, so that no other locked caller
                 // can see the old folder's handlers paired with the new folder.
                 lock (this)
                 {
                     StopBrowseCurrentFolder();
                     m_CurrentMediaFolder = folder;
-                    BeginBrowseCurrentFolder();
-                    // Cleared after the new browse has started. Files added during the browse may
-                    // be selected again through OnMediaFileBrowsing.
+                    // Cleared before the new browse starts, so files that OnMediaFileBrowsing
+                    // selects while it starts stay in the list.
                     m_SelectedFileCollection.Clear();
+                    BeginBrowseCurrentFolder();
                     // Remembers this folder as the default browse path. Nothing is stored when no
                     // workbench service was found.
                     this.AddRecentFolderToSettings(folder);

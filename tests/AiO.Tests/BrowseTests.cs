@@ -90,6 +90,17 @@ namespace AiO.Tests
                 }
             }
 
+            public int SelectedCount
+            {
+                get { return ((ObservableObjectCollection<MediaFile>)m_Model.GetType().GetProperty("SelectedFileCollection").GetValue(m_Model, null)).Count; }
+            }
+
+            public void OnBrowseStarted(System.Action action)
+            {
+                EventInfo browseStarted = m_Model.GetType().GetEvent("BrowseStarted", BindingFlags.Instance | BindingFlags.NonPublic);
+                browseStarted.GetAddMethod(true).Invoke(m_Model, new object[] { new EventHandler((s, e) => action()) });
+            }
+
             public void Browse(MediaFolder folder, EventWaitHandle completed)
             {
                 EventInfo browseCompleted = m_Model.GetType().GetEvent("BrowseCompleted", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -132,6 +143,28 @@ namespace AiO.Tests
             Assert.Equal(new[] { "img9.png", "b.png", "img10.png" }, model.NamesWhen("img9.png", "b.png", "img10.png"));
             model.Sort("dateasc");
             Assert.Equal(new[] { "b.png", "img10.png", "img9.png" }, model.NamesWhen("b.png", "img10.png", "img9.png"));
+        }
+
+        [Fact]
+        public void FilesSelectedAsTheBrowseStartsStayInTheSelection()
+        {
+            Picture("a.png");
+            Picture("b.png");
+            var center = new MediaCenter();
+            var model = new Model(center);
+            MediaFolder desktop = center.GetSources().Single();
+            Assert.True(desktop.RefreshSubFolders());
+            MediaFolder folder = desktop.SubFolders.Single(f => f.Name == m_Folder);
+            // Each file is marked selected as it is listed, as a file already in the tray is; the
+            // files are listed on the browse's worker while the start notice is still running.
+            ServiceLocator.Current.GetService<IEventAggregator>().GetEvent<Event<MediaFileBrowsingEventArgs>>().Subscribe(e => e.Selected = true, ThreadOption.PublisherThread, true);
+            var done = new ManualResetEvent(false);
+            model.OnBrowseStarted(() => done.WaitOne(10000));
+
+            model.Browse(folder, done);
+
+            Assert.True(done.WaitOne(10000));
+            Assert.Equal(2, model.SelectedCount);
         }
 
         [Fact]
