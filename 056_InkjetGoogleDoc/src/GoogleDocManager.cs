@@ -473,9 +473,12 @@ namespace Inkjet.GoogleDoc
                 if(m_Credentials == null)
                 {
                     try {
-                        // With no credentials, SessionCheck may raise the edit login event. A
-                        // cancelled dialog throws out of that handler and ends the upload here.
-                        SessionCheck();
+                        // With no credentials, SessionCheck may raise the edit login event. When it
+                        // fails (offline, or the login dialog cancelled), the upload ends here.
+                        if (!SessionCheck())
+                        {
+                            throw new AuthenticationException("No session to upload with.");
+                        }
                     }catch(Exception ex)
                     {
                         FireUploadFinishedEvent(null);

@@ -182,6 +182,43 @@ namespace AiO.Tests
         }
 
         [Fact]
+        public void DocumentsUploadByFolderNameStopsWhenTheLoginIsCancelled()
+        {
+            // The session check asks for a network interface first; with none and no main window it
+            // waits for one.
+            if (!Inkjet.Utilities.InternetStatus.IsConnectedToInternet()) return;
+            string webPhotos = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
+            Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", Path.Combine(m_Folder, "web"));
+            CoreShell shell = Shell(Picture("red", Color.Red));
+            var manager = Inkjet.GoogleDoc.GoogleDocManager.Instance;
+            typeof(Inkjet.GoogleDoc.GoogleDocManager).GetMethod("InitializeMediaTray", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+            manager.ApplicationName = "AiO.Tests";
+            // Signed out and never signed in: no credentials.
+            manager.Logout();
+            typeof(Inkjet.GoogleDoc.GoogleDocManager).GetField("m_Credentials", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, null);
+            // The login is answered by a cancel alone: a send panel an earlier test left would show
+            // its login dialog and wait.
+            FieldInfo loginNeeded = typeof(Inkjet.GoogleDoc.GoogleDocManager).GetField("LoginNeededInEdit", BindingFlags.Instance | BindingFlags.NonPublic);
+            object panelsLogin = loginNeeded.GetValue(manager);
+            loginNeeded.SetValue(manager, new EventHandler((s, e) => { throw new Exception("Cancel login"); }));
+            int started = 0;
+            EventHandler<Inkjet.GoogleDoc.SendToGoogleDocProgressChangedEventArgs> folderStarted = (s, e) => started++;
+            manager.UploadStarted += folderStarted;
+            try
+            {
+                Assert.Throws<Google.GData.Client.AuthenticationException>(() => manager.Upload("Receipts", false));
+                Assert.Equal(0, started);
+            }
+            finally
+            {
+                loginNeeded.SetValue(manager, panelsLogin);
+                manager.UploadStarted -= folderStarted;
+                shell.Form.Dispose();
+                Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", webPhotos);
+            }
+        }
+
+        [Fact]
         public void OrganizerListsItsAlbumsAsASourceSendsToANewAlbumAndRefusesThatNameAgain()
         {
             string albums = Path.Combine(m_Folder, "easyshare");
