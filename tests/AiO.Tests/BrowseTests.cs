@@ -46,6 +46,14 @@ namespace AiO.Tests
             }
         }
 
+        /// <summary>This test's folder, as the desktop source lists it.</summary>
+        private MediaFolder TestFolder(MediaCenter center)
+        {
+            MediaFolder desktop = center.GetSources().Single();
+            Assert.True(desktop.RefreshSubFolders());
+            return desktop.SubFolders.Single(f => f.Name == m_Folder);
+        }
+
         /// <summary>The page's presentation model (internal to the Browse part), reached by reflection.</summary>
         private class Model
         {
@@ -117,9 +125,7 @@ namespace AiO.Tests
             Picture("b.png");
             var center = new MediaCenter();
             var model = new Model(center);
-            MediaFolder desktop = center.GetSources().Single();
-            Assert.True(desktop.RefreshSubFolders());
-            MediaFolder folder = desktop.SubFolders.Single(f => f.Name == m_Folder);
+            MediaFolder folder = TestFolder(center);
             var done = new ManualResetEvent(false);
 
             model.Browse(folder, done);
@@ -152,9 +158,7 @@ namespace AiO.Tests
             Picture("b.png");
             var center = new MediaCenter();
             var model = new Model(center);
-            MediaFolder desktop = center.GetSources().Single();
-            Assert.True(desktop.RefreshSubFolders());
-            MediaFolder folder = desktop.SubFolders.Single(f => f.Name == m_Folder);
+            MediaFolder folder = TestFolder(center);
             // Each file is marked selected as it is listed, as a file already in the tray is; the
             // files are listed on the browse's worker while the start notice is still running.
             ServiceLocator.Current.GetService<IEventAggregator>().GetEvent<Event<MediaFileBrowsingEventArgs>>().Subscribe(e => e.Selected = true, ThreadOption.PublisherThread, true);
