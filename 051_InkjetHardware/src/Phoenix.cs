@@ -646,9 +646,11 @@ namespace Inkjet.Hardware
 				// Empty cells are copied too because each cell must be set. If they are
 				// empty, the code should still set the cell to an empty entry.
 				addrs[0] = inVal[i];
-				// Per-slot results are not checked, so a failed slot does not stop the remaining
-				// ones from being written.
-				PhoenixSDK.SetQuickDialButton(i, addrs, Phoenix.TimeOut * 2);
+				// A failed slot throws at once; the slots after it are not written.
+				if(!PhoenixSDK.SetQuickDialButton(i, addrs, Phoenix.TimeOut * 2))
+				{
+					throw new Exception("PhoenixSDK.SetQuickDialButton returned: false");
+				}
 			}
 		}
 
