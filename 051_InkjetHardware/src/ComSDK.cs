@@ -1054,8 +1054,8 @@ namespace Inkjet.Hardware
         //quickDial.m_pData from QuickDial.xml userdata (PUMA)
         public void SetQuickDialButton(BRADERIA5000AddrType[] inVal)
         {
-            // Sends each button with its own index. A failed button is logged and the loop
-            // continues, so the method never reports partial failure.
+            // Sends each button with its own index. A failed button is logged and throws, so
+            // the buttons after it are not written.
             uint i = 0;
             BRADERIA5000AddrType[] id = new BRADERIA5000AddrType[BRADERIA5000_MAX_QUICKDIAL_BUTTONS_PUMA];
 
@@ -1073,6 +1073,7 @@ namespace Inkjet.Hardware
                 catch (Exception)
                 {
                     LoggerManager.Write("TronCOMSDK.SetQuickDialButton returned: false", 3, LogCategory.Warning, null);
+                    throw new Exception("TronCOMSDK.SetQuickDialButton returned: false");
                 }
             }
         }
