@@ -570,9 +570,12 @@ namespace Inkjet.Scanning.Twain
                 {
                     // Convert the filename string to bytes that will be sent.
                     byte[] arrayfilename = ASCIIEncoding.Default.GetBytes(imageFileName.ToCharArray());
-                    // The native filename buffer has a fixed size. The path bytes and the
-                    // terminator written below must fit in it, so a long transfer path can overrun
-                    // it.
+                    // The native filename buffer holds 256 bytes. A path whose bytes and terminator
+                    // do not fit throws before the copy, and the caller reports the transfer as failed.
+                    if (arrayfilename.Length >= 256)
+                    {
+                        throw new PathTooLongException(imageFileName);
+                    }
                     Marshal.Copy(arrayfilename, 0, new IntPtr(setupFileTransfer.FileName), arrayfilename.Length);
                     // Set the file format.
                     setupFileTransfer.Format = 0x8002;
