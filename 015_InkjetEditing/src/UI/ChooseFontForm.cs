@@ -358,6 +358,24 @@ namespace Inkjet.Editing.UI
         }
 
         /// <summary>
+        /// Makes the selected font in the given style. If its family lacks that style, the
+        /// constructor throws and the font is made in the form's family instead, as
+        /// UpdateSelectedFont does.
+        /// </summary>
+        private Font CreateFontInStyle(FontStyle style)
+        {
+            try
+            {
+                return new Font(this.SelectedFont.FontFamily, this.SelectedFont.Size, style);
+            }
+            catch (Exception ex)
+            {
+                LoggerManager.Write(ex, LogLevel.Error, this);
+                return new Font(this.Font.FontFamily, this.SelectedFont.Size, style);
+            }
+        }
+
+        /// <summary>
         /// Handles the CheckedChanged event of the m_TextUnderlineCheckBox control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
@@ -367,7 +385,7 @@ namespace Inkjet.Editing.UI
             // The field is written directly, not through SelectedFont, so UpdateUiSelection does
             // not run again from inside a check box event. The font being replaced is not disposed
             // here.
-            this.m_SelectedFont = new Font(this.SelectedFont.FontFamily, this.SelectedFont.Size,
+            this.m_SelectedFont = CreateFontInStyle(
                 this.m_TextUnderlineCheckBox.Checked ? (this.SelectedFont.Style | FontStyle.Underline) :
                     (this.SelectedFont.Style & ~FontStyle.Underline));
         }
@@ -379,7 +397,7 @@ namespace Inkjet.Editing.UI
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void m_TextItalicCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            this.m_SelectedFont = new Font(this.SelectedFont.FontFamily, this.SelectedFont.Size,
+            this.m_SelectedFont = CreateFontInStyle(
                 this.m_TextItalicCheckBox.Checked ? (this.SelectedFont.Style | FontStyle.Italic) :
                     (this.SelectedFont.Style & ~FontStyle.Italic));
         }
@@ -391,7 +409,7 @@ namespace Inkjet.Editing.UI
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void m_TextBoldCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            this.m_SelectedFont = new Font(this.SelectedFont.FontFamily, this.SelectedFont.Size,
+            this.m_SelectedFont = CreateFontInStyle(
                 this.m_TextBoldCheckBox.Checked ? (this.SelectedFont.Style | FontStyle.Bold) :
                     (this.SelectedFont.Style & ~FontStyle.Bold));
         }
