@@ -1,4 +1,7 @@
+using System;
 using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
 using CommonControls.Reticals;
 using Xunit;
 
@@ -67,6 +70,38 @@ namespace AiO.Tests
             Assert.Equal(100f, retical.Width, 3);
             Assert.Equal(50f, retical.Height, 3);
             Assert.Equal(new PointF(100, 100), retical.OriginalPosition);
+        }
+
+        [Fact]
+        public void NumericUpDownTakesDigitsTypedBelowItsMinimum()
+        {
+            // The copy size box: 10 to 500. Its text is selected and 1 then 5 are typed over it.
+            UiThread.Run(() =>
+            {
+                using (Form form = new Form())
+                {
+                    CommonControls.TextBox.CustomNumericUpDown upDown = new CommonControls.TextBox.CustomNumericUpDown { MaxValue = 500, MinValue = 10 };
+                    form.Controls.Add(upDown);
+                    form.Show();
+                    upDown.Value = 100;
+                    TextBox box = (TextBox)typeof(CommonControls.TextBox.CustomNumericUpDown)
+                        .GetField("m_ValueTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(upDown);
+                    MethodInfo wndProc = typeof(TextBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                    box.Focus();
+                    box.SelectAll();
+                    foreach (char digit in "15")
+                    {
+                        // A key press reaches the box as key down, character and key up.
+                        foreach (int msg in new[] { 0x0100, 0x0102, 0x0101 })
+                        {
+                            wndProc.Invoke(box, new object[] { Message.Create(box.Handle, msg, (IntPtr)(msg == 0x0102 ? digit : (int)Keys.D0 + digit - '0'), IntPtr.Zero) });
+                        }
+                    }
+
+                    Assert.Equal("15", box.Text);
+                    Assert.Equal(15m, upDown.Value);
+                }
+            });
         }
     }
 }

@@ -903,12 +903,14 @@ namespace CommonControls.TextBox
         /// <summary>
         /// Runs after every key release, including arrows and Backspace, and commits the typed
         /// text. Text that cannot be parsed, such as an empty box, leaves val at 0 and is then
-        /// clamped, so clearing the box with min 5 shows 5. Rewriting Text may move the caret.
+        /// clamped, so clearing the box with min 5 shows 5. A number below MinValue commits
+        /// MinValue but stays in the box, so more digits can follow (with min 10, typing 1 then 5
+        /// gives 15); Leave shows the committed value. Rewriting Text may move the caret.
         /// </summary>
         private void m_ValueTextBox_KeyUp(object sender, KeyEventArgs e)
         {
             decimal val = 0;
-            decimal.TryParse(m_ValueTextBox.Text, out val);
+            bool parsed = decimal.TryParse(m_ValueTextBox.Text, out val);
 
             if (val > m_MaxValue)
             {
@@ -928,6 +930,14 @@ namespace CommonControls.TextBox
                 ValueChanged(this, null);
             }
 
+            if (!parsed || val >= m_MinValue)
+            {
+                UpdateText();
+            }
+        }
+
+        private void m_ValueTextBox_Leave(object sender, EventArgs e)
+        {
             UpdateText();
         }
 
@@ -944,6 +954,7 @@ namespace CommonControls.TextBox
             m_ValueTextBox.KeyDown += new KeyEventHandler(this.m_ValueTextBox_KeyDown);
             m_ValueTextBox.KeyPress += new KeyPressEventHandler(this.m_ValueTextBox_KeyPress);
             m_ValueTextBox.KeyUp += new KeyEventHandler(this.m_ValueTextBox_KeyUp);
+            m_ValueTextBox.Leave += new EventHandler(this.m_ValueTextBox_Leave);
         }
 
         private void UnSubscribEvents()
@@ -959,6 +970,7 @@ namespace CommonControls.TextBox
             m_ValueTextBox.KeyDown -= new KeyEventHandler(this.m_ValueTextBox_KeyDown);
             m_ValueTextBox.KeyPress -= new KeyPressEventHandler(this.m_ValueTextBox_KeyPress);
             m_ValueTextBox.KeyUp -= new KeyEventHandler(this.m_ValueTextBox_KeyUp);
+            m_ValueTextBox.Leave -= new EventHandler(this.m_ValueTextBox_Leave);
         }
 
         /// <summary>
