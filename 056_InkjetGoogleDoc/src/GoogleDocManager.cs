@@ -283,14 +283,15 @@ namespace Inkjet.GoogleDoc
         public void Logout()
         {
             IsLoggedIn = false;
+            m_Credentials = null;
             ClearConfiguration();
             CurrentSession = null;
             m_GoogleDocService.SetAuthenticationToken(null);
         }
 
         /// <summary>
-        /// Does nothing until a login or resumed session has set m_Credentials. Refetches every
-        /// document, then keeps as folders only those with no parent folder.
+        /// Does nothing unless a login or resumed session has set m_Credentials since the last
+        /// logout. Refetches every document, then keeps as folders only those with no parent folder.
         /// </summary>
         public void UpdateDocList()
         {
@@ -921,20 +922,25 @@ namespace Inkjet.GoogleDoc
                 eventWaitHandle.Close();
             }
 
-            IAiOHelper AiOHelperInterface = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + chanelName + "/" + objectName);
-            if (ocrType == Inkjet.DeviceSettings.OCRType.PDF)
+            try
             {
-                isOk = AiOHelperInterface.CreatePDF(fileList, saveFilePath, OCRDefs.PdfQuality.Normal);
+                IAiOHelper AiOHelperInterface = (IAiOHelper)Activator.GetObject(typeof(IAiOHelper), "ipc://" + chanelName + "/" + objectName);
+                if (ocrType == Inkjet.DeviceSettings.OCRType.PDF)
+                {
+                    isOk = AiOHelperInterface.CreatePDF(fileList, saveFilePath, OCRDefs.PdfQuality.Normal);
+                }
+                else if (ocrType == Inkjet.DeviceSettings.OCRType.RTF)
+                {
+                    isOk = AiOHelperInterface.CreateRTF(fileList, saveFilePath, OCRDefs.PdfQuality.Normal);
+                }
             }
-            else if (ocrType == Inkjet.DeviceSettings.OCRType.RTF)
+            finally
             {
-                isOk = AiOHelperInterface.CreateRTF(fileList, saveFilePath, OCRDefs.PdfQuality.Normal);
-            }
-
-            if (process != null)
-            {
-                process.Kill();
-                process.WaitForExit(5 * 1000);
+                if (process != null)
+                {
+                    process.Kill();
+                    process.WaitForExit(5 * 1000);
+                }
             }
 
             return isOk;

@@ -193,9 +193,8 @@ namespace AiO.Tests
             var manager = Inkjet.GoogleDoc.GoogleDocManager.Instance;
             typeof(Inkjet.GoogleDoc.GoogleDocManager).GetMethod("InitializeMediaTray", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
             manager.ApplicationName = "AiO.Tests";
-            // Signed out and never signed in: no credentials.
+            // Signed out: no credentials.
             manager.Logout();
-            typeof(Inkjet.GoogleDoc.GoogleDocManager).GetField("m_Credentials", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, null);
             // The login is answered by a cancel alone: a send panel an earlier test left would show
             // its login dialog and wait.
             FieldInfo loginNeeded = typeof(Inkjet.GoogleDoc.GoogleDocManager).GetField("LoginNeededInEdit", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -216,6 +215,22 @@ namespace AiO.Tests
                 shell.Form.Dispose();
                 Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", webPhotos);
             }
+        }
+
+        [Fact]
+        public void DocumentsSignedOutNoLongerListTheAccountsFolders()
+        {
+            string webPhotos = Environment.GetEnvironmentVariable("AIO_WEB_PHOTOS");
+            Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", Path.Combine(m_Folder, "web"));
+            var manager = Inkjet.GoogleDoc.GoogleDocManager.Instance;
+            manager.ApplicationName = "AiO.Tests";
+            manager.Login("dora@example.org", "secret");
+            manager.Logout();
+            Directory.CreateDirectory(Path.Combine(m_Folder, "web", "GoogleDocs", "dora@example.org", "Taxes"));
+
+            manager.UpdateDocList();
+            Assert.DoesNotContain(manager.AllFolders, folder => folder.Title == "Taxes");
+            Environment.SetEnvironmentVariable("AIO_WEB_PHOTOS", webPhotos);
         }
 
         [Fact]
